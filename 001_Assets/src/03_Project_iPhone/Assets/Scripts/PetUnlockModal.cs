@@ -1,0 +1,7 @@
+using UnityEngine;
+
+
+public class PetUnlockModal : ConfirmModal
+{
+	public TextMesh textDesc;
+}

@@ -1,0 +1,56 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class PandaUIButtonCloseWeekRank : PandaUIButton
+{
+	public string sceneName;
+
+	public bool clearWindowQueue;
+
+	public bool pushInWindowQueue = true;
+
+	[SerializeField]
+	private GameObject WeeklyRewardModal;
+
+	protected override void Update()
+	{
+		base.Update();
+	}
+
+	protected override void ButtonClicked()
+	{
+		((Component)this).collider.enabled = false;
+		Time.timeScale = 1f;
+		LCSocialPlatform.lastWeekRankingList.Clear();
+		if (DiscoPandaGamePlatform.weekGambleType.type1 > 0 || DiscoPandaGamePlatform.weekGambleType.type2 > 0)
+		{
+			Object.Instantiate(WeeklyRewardModal);
+			if ((bool)AudioPlayer.GetInstance())
+			{
+				if ((double)Random.value < 0.5)
+				{
+					AudioPlayer.GetInstance().PlaySoundFile("Game_SpecialSalePopup_01");
+				}
+				else
+				{
+					AudioPlayer.GetInstance().PlaySoundFile("Game_SpecialSalePopup_02");
+				}
+			}
+			return;
+		}
+		if (clearWindowQueue)
+		{
+			GameManager.windowQueue.Clear();
+		}
+		if (pushInWindowQueue)
+		{
+			GameManager.windowQueue.Add(Application.loadedLevelName);
+		}
+		if (GameManager.windowQueue.Contains(sceneName))
+		{
+			GameManager.windowQueue.Remove(sceneName);
+		}
+		PlayerPrefs.SetInt("weeklyNotification", 0);
+		Application.LoadLevel(sceneName);
+	}
+}

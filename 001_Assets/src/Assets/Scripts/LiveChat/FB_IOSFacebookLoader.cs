@@ -1,0 +1,21 @@
+using FB;
+
+namespace Facebook
+{
+	public class IOSFacebookLoader : CompiledFacebookLoader
+	{
+		public IOSFacebookLoader()
+			: base()
+		{
+		}
+		protected override IFacebook fb
+		{
+			get
+			{
+				return FBComponentFactory.GetComponent<IOSFacebook>(IfNotExist.AddNew);
+			}
+			
+		}
+
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class PvPItemController : MonoBehaviour
+{
+	void Start()
+	{
+	}
+
+}

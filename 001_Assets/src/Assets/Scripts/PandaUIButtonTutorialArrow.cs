@@ -1,0 +1,24 @@
+using UnityEngine;
+
+public class PandaUIButtonTutorialArrow : PandaUIButton 
+{
+	public PandaUITutorial window;
+	public bool isNext=false;
+	protected override void Update()
+	{
+		base.Update();
+		
+
+	}
+	
+	protected override void ButtonClicked()
+	{
+		if(isNext)
+			window.Next();
+		else
+			window.Prev();
+
+	}
+
+	
+}

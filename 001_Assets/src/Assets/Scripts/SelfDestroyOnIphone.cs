@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class SelfDestroyOnIphone : MonoBehaviour 
+{
+    private void Awake()
+    {
+        
+    }
+
+}

@@ -1,0 +1,13 @@
+namespace WELROFEN
+{
+	using P31RestKit;
+	using WELROFEN;
+	
+	public partial class LCRestAPISecurity
+	{
+		public LCRestAPISecurity()
+		{
+		}
+
+	}
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class uLinkServer : MonoBehaviour
+{
+	void Start ()
+	{
+	}
+	
+	void Update ()
+	{
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class ConfirmModal_Challenge : ConfirmModal
+{
+	public TextMesh challangePriceText;
+}

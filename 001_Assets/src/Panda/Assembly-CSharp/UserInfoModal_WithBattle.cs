@@ -1,0 +1,10 @@
+using UnityEngine;
+using zneGif;
+public class UserInfoModal_WithBattle : UserInfoModal
+{
+	public TextMesh pvpWinCountMax;
+
+	public TextMesh pvpWinCountAll;
+
+	public TextMesh pvpWinCountNow;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class PandaRunway
+{
+	public GameObject panda;
+	public PANDAINFO info;
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class FreeTryMessage : PandaUIButton
+{
+    protected override void ButtonClicked()
+    {
+        Destroy(this.gameObject);
+    }
+}

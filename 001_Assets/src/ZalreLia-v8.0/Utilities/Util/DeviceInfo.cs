@@ -1,0 +1,5 @@
+namespace ZalreLia.Utilities
+{
+	public class DeviceInfo : DeviceInfoAndroid
+	{}
+}

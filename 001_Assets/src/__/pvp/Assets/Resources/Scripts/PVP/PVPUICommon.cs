@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class PVPUICommon : MonoBehaviour
+{
+    void Start ()
+    {
+    }
+
+	void Update ()
+    {
+    }
+}
