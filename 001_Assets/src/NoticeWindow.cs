@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using WELROFEN;
-using LitJson;
 
 public class Notice : MonoBehaviour
 {

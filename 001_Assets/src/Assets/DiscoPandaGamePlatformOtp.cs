@@ -1,2 +1,3 @@
 public partial class DiscoPandaGamePlatformOtp {
+	public static string[] otps { get { return WELROFEN.LCRestAPISecurity.otps; } }
 }

@@ -4,12 +4,7 @@ using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using System.Security.Cryptography;
 
-using RGSK;
-using PluginCore;
-using P31RestKit;
-using P31RestKit.Criteria;
-using JsonMapper = JsonFx.Json.JsonMapper;
-using LC = FenvoRa;
+using LC = WELROFEN;
 
 
 public class LCPlatform : MonoBehaviour

@@ -13,7 +13,8 @@ public enum EMINI_NOTICE_SCENE
 {
 	MYWORLD,				// 마이월드
 	RESULT,					// 결과창
-	NEXTSTAGE				// 다음스테이지	
+	NEXTSTAGE,				// 다음스테이지	
+	CoinStore				// 코인상점
 }
 
 public enum EMINI_NOTICE_SIZE

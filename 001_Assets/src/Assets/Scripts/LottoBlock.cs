@@ -1,5 +1,4 @@
 using UnityEngine;
-using DPG.Common;
 
 public class LottoBlock : MonoBehaviour {
     public GameObject selectButton;

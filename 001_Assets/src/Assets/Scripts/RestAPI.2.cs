@@ -1,7 +1,7 @@
 using System.Collections;
 using UnityEngine;
 
-public class RestAPI : MonoBehaviour
+public partial class RestAPI : MonoBehaviour
 {
     public Hashtable ParsingFeedToPet(ref Hashtable datas)
     {

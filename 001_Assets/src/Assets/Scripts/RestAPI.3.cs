@@ -2,10 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System;
 using System.Collections.Generic;
-using SimpleJSON;
-using P31RestKit;
-using Holoville.HOTween;
-using Holoville.HOTween.Plugins;
 
 
 public partial class RestAPI : MonoBehaviour
@@ -149,9 +145,10 @@ public partial class RestAPI : MonoBehaviour
 
 		#region panda info
 
-	protected PANDAINFO SubParsingPandaInfo (Hashtable pandaInfo)
+	protected PANDAINFO SubParsingPandaInfo (Hashtable pandaInfo, PANDAINFO info = null)
 	{	
-		PANDAINFO info = new PANDAINFO ();
+		if (info == null)
+			info = new PANDAINFO ();
 		
 		info.id = pandaInfo ["id"].ToString ();
 

@@ -4,7 +4,6 @@ using System.Text;
 using System;
 using UnityEngine;
 using WELROFEN;
-using P31RestKit;
 
 public class RankingScroll : MonoBehaviour
 {
@@ -76,6 +75,7 @@ public class RankingScroll : MonoBehaviour
     private bool m_IsCreateTopUserList = false;
 
     public static ERANK_TYPE m_IsClanRankTab;
+    public static class IS_CLAN_RANK_TYPE { public const ERANK_TYPE PANDA = ERANK_TYPE.RankInClan; }
 
     public GameObject loadingListSign;
 

@@ -1,7 +1,6 @@
 using WELROFEN;
 using UnityEngine;
 using System.Collections;
-using LitJson;
 
 public class LWCelebration : MonoBehaviour
 {	

@@ -1,5 +1,4 @@
 using UnityEngine;
-using zGIFENC;
 
 public class RankShareInfo : MonoBehaviour {
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using zGIFENC;
 
 public class RankUpUserInfo : MonoBehaviour {
 

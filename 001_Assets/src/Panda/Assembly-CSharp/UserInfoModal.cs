@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using zneGif;
 
 public class UserInfoModal : ConfirmModal
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using zneGif;
 public class UserInfoModal_WithBattle : UserInfoModal
 {
 	public TextMesh pvpWinCountMax;

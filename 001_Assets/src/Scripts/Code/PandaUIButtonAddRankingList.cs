@@ -1,8 +1,6 @@
 using UnityEngine;
 
 using ZalreLia;
-using IFacebook;
-using DPGAPI;
 using IXNEBEX;
  
 

@@ -3,10 +3,7 @@ using System;
 
 using ZalreLia;
 using ZalreLia.RGA;
-using IFacebook;
-using DPGAPI;
 using IXNEBEX;
-using DPGAnalysis;
 
 public class PandaUIButtonMessage : PandaUIButton {
 		public GameObject newSign;

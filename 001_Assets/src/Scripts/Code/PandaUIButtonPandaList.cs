@@ -3,10 +3,7 @@ using System;
 using System.Collections;
 
 using ZalreLia;
-using IFacebook;
-using DPGAPI;
 using IXNEBEX;
-using DPGAnalysis;
 
 
 using System.Collections.Generic;
@@ -102,7 +99,7 @@ public class PandaUIButtonPandaList : PandaUIButtonLoadScene {
 								
 								SetCharacterTutorial();
 								
-								IXNEBEX.UserManager.AddNewTutorialStatusForSync(characterTutorial: true);
+								IXNEBEX.UserManager.AddNewTutorialStatusForSync(isCharacterTutorialDone: true);
 								
 								IXNEBEX.DataIOManager.SaveUserAll();
 						} else {

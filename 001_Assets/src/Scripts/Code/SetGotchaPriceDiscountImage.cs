@@ -1,9 +1,6 @@
 using UnityEngine;
 using ZalreLia;
-using DPGAPI;
 using IXNEBEX;
-using IFacebook;
-using DPGAnalysis;
 
 public class SetGotchaPriceDiscountImage : MonoBehaviour {
 		

@@ -1,7 +1,5 @@
 using UnityEngine;
 using ZalreLia;
-using IFacebook;
-using DPGAPI;
 using IXNEBEX;
 
 

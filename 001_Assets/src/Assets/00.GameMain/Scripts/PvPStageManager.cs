@@ -3,7 +3,7 @@ using uLink;
 using System.Collections;
 using System.Collections.Generic;
 
-public class PvPStageManager : MonoBehaviour
+public class PvPStageManager : UnityEngine.MonoBehaviour
 {	
 	[SerializeField]
 	protected TileFactory tileFac;

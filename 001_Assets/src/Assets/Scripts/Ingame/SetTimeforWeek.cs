@@ -1,4 +1,5 @@
 using UnityEngine;
+using WELROFEN;
 
 public class SetTimeforWeek : MonoBehaviour
 {

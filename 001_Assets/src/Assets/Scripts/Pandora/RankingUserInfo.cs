@@ -51,7 +51,7 @@ public class RankingUserInfo : MonoBehaviour
 	
 	void Awake()
 	{
-		if( RankingScroll.m_IsClanRankTab == false && PandaUIButtonToggleRank.SortBySingle )
+		if( RankingScroll.m_IsClanRankTab != ERANK_TYPE.ClanRank && PandaUIButtonToggleRank.SortBySingle )
 		{
 			score.renderer.enabled = false;
 			scoreText.renderer.enabled = true;
@@ -59,7 +59,7 @@ public class RankingUserInfo : MonoBehaviour
 			if( contributeScoreText != null )	contributeScoreText.renderer.enabled = false;
 			if( contributeScoreX != null )	contributeScoreX.renderer.enabled = false;
 		}
-		else if( RankingScroll.m_IsClanRankTab == false && PandaUIButtonToggleRank.SortBySingle == false )
+		else if( RankingScroll.m_IsClanRankTab != ERANK_TYPE.ClanRank && PandaUIButtonToggleRank.SortBySingle == false )
 		{
 			score.renderer.enabled = false;
 			if( balloon != null )	balloon.enabled = false;

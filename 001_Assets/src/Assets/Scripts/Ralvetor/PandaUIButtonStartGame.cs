@@ -3,10 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 using WELROFEN;
 using IXNEBEX;
-using DPG.Server.ClientWrapper;
 using UnityEngine;
 using Object = UnityEngine.Object;
-using RestAPIBackYard;
 using ZalreLia.RGA;
 
 public class PandaUIButtonStartGame : PandaUIButtonLoadScene

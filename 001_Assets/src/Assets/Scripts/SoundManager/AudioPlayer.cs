@@ -103,6 +103,8 @@ public class AudioPlayer : MonoBehaviour
         }
     }
 
+    public void PlaySoundFile(Soundlist sound) { PlaySound(sound); }
+
     public void PlaySoundFileDelayed(float delay, string soundFileName)
     {
         if (string.IsNullOrEmpty(soundFileName))

@@ -1,6 +1,5 @@
 namespace WELROFEN
 {
-	using P31RestKit;
 	using WELROFEN;
 	
 	public partial class LCRestAPISecurity

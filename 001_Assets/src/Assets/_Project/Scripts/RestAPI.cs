@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Security.Cryptography;
 using System.Collections;
-using P31RestKit;
 
 /**
  * Handling Restful APIs

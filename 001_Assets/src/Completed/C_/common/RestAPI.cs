@@ -3,7 +3,6 @@ using System;
 using System.Text;
 using System.Collections;
 using System.Security.Cryptography;
-using MiniJSON;
 
 public partial class RestAPI : MonoBehaviour
 {

@@ -8,9 +8,6 @@ using System.Security.Cryptography;
 using UnityEngine;
 
 using WELROFEN;
-using LC.Social;
-using LC.Platform;
-using LC.Server;
 
 //클라이언트와 서버의 MAJOR버전이 동일해야 플레이가 가능
 //MINOR버전은 서버쪽과 맞지 않아도 플레이가 가능하지만 일부 기능을 사용할 수 없으므로 되도록 맞추는 것을 권장

@@ -1,6 +1,5 @@
 using System.Timers;
 using UnityEngine;
-using zneGif;
 
 public class RankingClanWeeklyGoal : MonoBehaviour
 {

@@ -7,9 +7,9 @@ public class RankingPandaSelector : MonoBehaviour
         renderer.enabled = false;
     }
 
-    public void SetRankingPanda(bool isPandaUsed, string pandaID)
+    public void SetRankingPanda(bool inuse, string pandaID)
     {
-        if (isPandaUsed == false)
+        if (inuse == false)
         {
             renderer.enabled = false;
         }

@@ -14,9 +14,9 @@ public class RankingPetSelector : MonoBehaviour
         renderer.enabled = false;
     }
 
-    public void SetRankingPet(bool isPetUsed, int petNum, int petLevel)
+    public void SetRankingPet(bool inuse, int petNum, int petLevel)
     {
-        if (isPetUsed == false)
+        if (inuse == false)
         {
             renderer.enabled = false;
         }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using DPG.Server;
 
 public class ClanRankTap : PandaUIButton
 {

@@ -1,4 +1,3 @@
-using DPG.localization;
 using UnityEngine;
 using _SocialPlatform = LCSocialPlatform;
 

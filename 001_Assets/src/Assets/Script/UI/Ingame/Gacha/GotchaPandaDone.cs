@@ -1,7 +1,5 @@
 using UnityEngine;
 using WELROFEN;
-using ProtocolEnum;
-using P31RestKit;
 
 public class GotchaPandaDone : MonoBehaviour
 {

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 
 using WELROFEN;
 
-using Excel;
-using GDE;
 
 namespace IXNEBEX
 {

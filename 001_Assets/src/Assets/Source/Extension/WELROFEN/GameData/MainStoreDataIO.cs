@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 using WELROFEN;
 
-using Excel;
 
 
 namespace IXNEBEX

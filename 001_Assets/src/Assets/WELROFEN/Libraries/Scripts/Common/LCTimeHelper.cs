@@ -90,5 +90,13 @@ namespace WELROFEN
 		{
 			return ConvertFromString(ref resultDateTime, dateTimeText, DateTimeKind.Utc);
 		}
+		public static bool ConvertFromString(ref DateTime resultDateTime, string dateTimeText, DateTimeKind dateTimeKind)
+		{
+			DateTime parsed;
+			System.Globalization.DateTimeStyles styles = dateTimeKind == DateTimeKind.Utc ? System.Globalization.DateTimeStyles.AdjustToUniversal | System.Globalization.DateTimeStyles.AssumeUniversal : System.Globalization.DateTimeStyles.None;
+			if (!DateTime.TryParse(dateTimeText, System.Globalization.CultureInfo.InvariantCulture, styles, out parsed)) return false;
+			resultDateTime = DateTime.SpecifyKind(parsed, dateTimeKind);
+			return true;
+		}
 	}
 }

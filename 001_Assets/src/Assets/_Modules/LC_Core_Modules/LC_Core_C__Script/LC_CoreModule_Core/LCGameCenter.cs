@@ -1,8 +1,6 @@
 namespace WELROFEN
 {
 	using UnityEngine;
-	using eFramework.UI;
-	using TitleEnum;
 	using UnityEngine.SocialPlatforms;
 
 	public class LCGameCenter

@@ -152,9 +152,8 @@ public partial class RestAPI : MonoBehaviour {
     IEnumerator CallRestAPIByHTTP( RestAPIReturnCallback callback, LC_WWW.HTTPMETHOD method, int sequenceNumber, string url, RestAPIProtocol bodProtocol, Hashtable parameters, Hashtable header ) {
 		Debug.Log("Try : " + url );
 
-		GameManager.loadingScreen.Error("Under Construction", "This feature is under construction\nOR\n need network!!");
-		callback( new Hashtable() );
-		yield break;
+		lc_www = new LC_WWW( method, url, parameters );
+		yield return StartCoroutine( GetRestApiReturnData( callback, sequenceNumber, lc_www, bodProtocol ) );
     }
     IEnumerator GetRestApiReturnData( RestAPIReturnCallback callback, int sequenceNumber, LC_WWW lc_www, RestAPIProtocol bodProtocol ) {
         yield return null;

@@ -370,7 +370,7 @@ namespace WELROFEN
 
 				LCDebug.CoreLog("LCFacebook.RequestApp : " + result.Text);
 
-				if (!string.IsNullOrEmpty(result.Error) && result.Text.Contains("request"))
+				if (string.IsNullOrEmpty(result.Error) && result.Text.Contains("request"))
 				{
 					if (callback != null) 
 						callback(true, result, null);
@@ -404,7 +404,7 @@ namespace WELROFEN
 			(FBResult result) => {
 				LCDebug.CoreLog("LCFacebook.Post : " + result.Text);
 
-				if (!string.IsNullOrEmpty(result.Error) && result.Text.Contains(FACEBOOK_KEY_ID))
+				if (string.IsNullOrEmpty(result.Error) && result.Text.Contains(FACEBOOK_KEY_ID))
 				{
 					if (callback != null) 
 						callback(true, result);

@@ -1,7 +1,6 @@
 using WELROFEN;
 using GooglePlayGames;
 using GooglePlayGames.BasicApi;
-using GooglePlayGames.BasicApi.Multiplayer;
 using Debug = UnityEngine.Debug;
 using PlayerPrefs = UnityEngine.PlayerPrefs;
 using Social = UnityEngine.Social;

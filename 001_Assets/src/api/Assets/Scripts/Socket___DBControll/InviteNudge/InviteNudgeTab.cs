@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-using DataLitPackageForClient;
-using LC.Moonlight.RestAPIClient;
 
 public class InviteNudgeTab : PandaUIButton
 {

@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.Collections;
 
-using DataLitPackageForClient;
-using LC.Moonlight.RestAPIClient;
 
 public class InviteScroll : MonoBehaviour
 {

@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-using DataLitPackageForClient;
-using LC.Moonlight.RestAPIClient;
 
 public class PandaUIButtonInviteUser : PandaUIButtonOpenModal
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Res;
 
 public class Item : PandaUIButton
 {

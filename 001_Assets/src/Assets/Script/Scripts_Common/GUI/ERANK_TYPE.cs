@@ -1,0 +1,7 @@
+// Tab of the lobby ranking (RankingScroll.m_IsClanRankTab, ClanRankTap).
+public enum ERANK_TYPE
+{
+	RankInTotal,
+	RankInClan,
+	ClanRank
+}

@@ -1,0 +1,7 @@
+// Horizontal alignment of UIAlign.
+public enum AlignXTo
+{
+	Left,
+	Center,
+	Right
+}

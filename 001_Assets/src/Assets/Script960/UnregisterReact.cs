@@ -1,0 +1,5 @@
+// Whom UnregisteredUserReact reacts to.
+public enum UnregisterReact
+{
+	UnregisterdPlayerOnly
+}

@@ -1,0 +1,6 @@
+// Bonus score for a number of perfect chains.
+public class PERFECTBONUSINFO
+{
+	public int numOfPerfect;
+	public int bonusScore;
+}

@@ -1,0 +1,3 @@
+public delegate void FeverStartCallback();
+
+public delegate void FeverFinishCallback(bool autoPop);

@@ -1,0 +1,8 @@
+// Which help PandaUIHelpWindow shows.
+public enum TUTORIAL_TYPE
+{
+	total,
+	petFirstIn,
+	readyFirstIn,
+	pandaFirstIn
+}

@@ -1,0 +1,4 @@
+namespace WELROFEN
+{
+	public delegate void LCGameCenterCallback(bool isSuccess);
+}

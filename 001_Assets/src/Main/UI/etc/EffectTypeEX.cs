@@ -1,0 +1,5 @@
+// Effect kinds of LCEffectorEXC.
+public enum EffectTypeEX
+{
+	Move
+}

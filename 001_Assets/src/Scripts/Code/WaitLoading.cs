@@ -1,0 +1,5 @@
+// Which loading ShowIfLoadingDone waits for.
+public enum WaitLoading
+{
+	Wait1st
+}

@@ -1,0 +1,1 @@
+public delegate void SocialPlaformCallback(SOCIALPROTOCOL protocol, bool isSuccess);

@@ -1,0 +1,4 @@
+namespace WELROFEN
+{
+	public delegate void LCGooglePlaySuccessCallback(bool isSuccess);
+}

@@ -1,0 +1,6 @@
+// Game mode chosen on GameModeTapPvPTest's tabs.
+public enum DanceMode
+{
+	Disco_NormalGameMode,
+	Hiphop_PvPGameMode
+}

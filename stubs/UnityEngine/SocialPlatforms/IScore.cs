@@ -1,0 +1,8 @@
+// Stand-in for the Unity engine (UnityEngine.SocialPlatforms): IScore, one leaderboard entry.
+namespace UnityEngine.SocialPlatforms
+{
+	public interface IScore
+	{
+		long value { get; }
+	}
+}

@@ -1,0 +1,13 @@
+// Stand-in for the Unity engine (UnityEngine): WrapMode, how animations and curves behave past their ends.
+namespace UnityEngine
+{
+	public enum WrapMode
+	{
+		Once = 1,
+		Loop = 2,
+		PingPong = 4,
+		Default = 0,
+		ClampForever = 8,
+		Clamp = 1
+	}
+}
