@@ -27,9 +27,10 @@ public static class Game
 	{
 		StartServer();
 		DataPath = dataPath ?? Path.Combine(Path.GetTempPath(), "discopanda-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(DataPath);
+		Directory.CreateDirectory(Path.Combine(DataPath, "files"));
 		Host.Reset();
-		Host.SetPersistentDataPath(DataPath);
+		// As on the device, persistentDataPath is a folder inside the app's own one (LCStorage saves beside it).
+		Host.SetPersistentDataPath(Path.Combine(DataPath, "files"));
 		Host.SetBuildScenes(Scenes.BuildOrder);
 		Host.SetSceneLoader(Scenes.Load);
 	}

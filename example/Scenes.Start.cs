@@ -59,6 +59,7 @@ public static partial class Scenes
 	// First login: Facebook, guest (with its confirm popup) and Google start.
 	static void FirstLogin()
 	{
+		StartKeptObjects();
 		FirstLogin first = Add<FirstLogin>("FirstLogin");
 		first.confirmModalPrefab = StartModal<ConfirmModal>("ConfirmModal");
 
@@ -80,45 +81,78 @@ public static partial class Scenes
 
 	static void GameStartSceneSelector()
 	{
+		StartKeptObjects();
 		GameStartSceneSelector selector = Add<GameStartSceneSelector>("GameStartSceneSelector");
 		Set(selector, "confirmModalPref", StartModal<ConfirmModal>("ConfirmModal"));
+		selector.attendanceNoticePrefab = EventsAttendanceLotto();
 	}
 
-	// The lobby: the ranking list.
+	// The lobby: the ranking list. The start sets the windows it may open on arrival (the Facebook notices); the
+	// lobby's own parts are set by LobbyObjects.
 	static void RankingList()
 	{
-		Add<RankingScroll>("RankingScroll");
+		StartKeptObjects();
+		GameObject go = new GameObject("RankingScroll");
+		go.SetActive(false);
+		RankingScroll scroll = go.AddComponent<RankingScroll>();
+		scroll.m_EventBadge = StartChild<MeshRenderer>(scroll, "EventBadge").gameObject;
+		scroll.confirmModal = StartModal<ConfirmModal>("ConfirmModal");
+		scroll.alreadyFBLoginNoticePrefab = StartModal<ErrorNotice>("AlreadyFBLoginNotice");
+		// The selected and the other tab's text (an empty array is already there, so it is set here).
+		scroll.TapTextMaterial = new[] { new Material(Shader.Find("Diffuse")) { name = "TapTextOn" }, new Material(Shader.Find("Diffuse")) { name = "TapTextOff" } };
+		LobbyObjects(scroll);
+		go.SetActive(true);
 	}
 
-	// The loading screen kept across scenes (one: a later scene's copy is not made while it lives).
+	// A scene started directly (from the command line, not through the title): first the objects the title leaves
+	// alive (the platform's Android object included), as they are when the title came before.
+	static void StartKeptObjects()
+	{
+		if (GameManager.loadingScreen != null)
+			return;
+		StartLoadingScreen();
+		Add<RestAPI>("RestAPI");
+		StartAudioPlayer();
+		Add<LCPlatform>("LCPlatform");
+		Add<LCSocialPlatform>("LCSocialPlatform");
+		Add<PandaChecker>("PandaChecker");
+	}
+
+	// The loading screen kept across scenes (one: a later scene's copy is not made while it lives). Its Awake reads
+	// its parts, so it is made as a prefab and placed as a copy, as a scene object is loaded with its fields set.
 	static void StartLoadingScreen()
 	{
 		if (GameManager.loadingScreen != null)
 			return;
-		GameObject go = new GameObject("LoadingScreen");
-		foreach (string part in new[] { "m_BG", "m_Loading", "m_LoadingText", "m_TipSign" })
-			StartChild<MeshRenderer>(go.transform, part);
-		GameObject textBox = StartChild<MeshRenderer>(go.transform, "m_TextBox").gameObject;
-		TextMesh tip = StartText("m_TextTip", go.transform);
-		BoxCollider collider = go.AddComponent<BoxCollider>();
-		LoadingScreen screen = go.AddComponent<LoadingScreen>();
-		// Awake already ran (it turns the screen off and needs the parts): set them before it, on the object.
-		screen.m_TextTip = tip;
-		screen.m_TextBox = textBox.GetComponent<MeshRenderer>();
-		screen.m_BGCollider = collider;
-		screen.m_BG = go.transform.Find("m_BG").GetComponent<MeshRenderer>();
-		screen.m_Loading = go.transform.Find("m_Loading").GetComponent<MeshRenderer>();
-		screen.m_LoadingText = go.transform.Find("m_LoadingText").GetComponent<MeshRenderer>();
-		screen.m_TipSign = go.transform.Find("m_TipSign").GetComponent<MeshRenderer>();
+		LoadingScreen screen = Prefab<LoadingScreen>("LoadingScreen");
+		screen.m_BG = StartChild<MeshRenderer>(screen, "BG");
+		screen.m_Loading = StartChild<MeshRenderer>(screen, "Loading");
+		screen.m_LoadingText = StartChild<MeshRenderer>(screen, "LoadingText");
+		screen.m_TipSign = StartChild<MeshRenderer>(screen, "TipSign");
+		screen.m_TextBox = StartChild<MeshRenderer>(screen, "TextBox");
+		screen.m_TextTip = StartText("TextTip", screen);
+		screen.m_BGCollider = screen.gameObject.AddComponent<BoxCollider>();
 		screen.m_TransfromShotLoading = screen.m_Loading.transform;
 		screen.m_ErrorNotice = StartModal<ErrorNotice>("ErrorNotice");
-		screen.ScreenOff();
+		for (int i = 0; i < screen.petPrefab.Length; i++)
+		{
+			LoadingPetMovement pet = Prefab<LoadingPetMovement>("LoadingPet" + i);
+			pet.gameObject.AddComponent<Animation>();
+			pet.m_PetMaterial = new Material(Shader.Find("Diffuse"));
+			screen.petPrefab[i] = pet;
+		}
+		UnityEngine.Object.Instantiate(screen).name = "LoadingScreen";
 	}
 
 	static void StartAudioPlayer()
 	{
 		AudioPlayer audio = Add<AudioPlayer>("AudioPlayer");
-		Set(audio, "audios", new AudioClip[256]);
+		// One slot per sound of the list; the file names are left empty (no sound is played here).
+		int sounds = 0;
+		foreach (Soundlist sound in Enum.GetValues(typeof(Soundlist)))
+			sounds = Math.Max(sounds, (int)sound + 1);
+		Set(audio, "AudioFilenameList", new string[sounds]);
+		Set(audio, "audios", new AudioClip[sounds]);
 		Set(audio, "BGM", audio.gameObject.AddComponent<AudioSource>());
 	}
 

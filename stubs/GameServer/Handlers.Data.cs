@@ -19,7 +19,7 @@ namespace GameServer
 			Add("/gamedata/feverpatternperfectscore/", c => J("status", "success_gamedata_feverpatternperfectscore", "perfect_scores",
 				Data.Rows("FeverPatternPerfectScore").Select(r => (object)J("id", BaseData.Int(r, 0), "perfect_score", BaseData.Int(r, 1))).ToList()), false);
 			// The base sheets the server was given (none without a data folder): their SHA-1, then each one's bytes as stored.
-			Add("/gamedata/sheet/hash/", c => J("status", "success_gamedata_sheet_hash", "hash_list",
+			Add("/gamedata/sheet/hash/", c => J("status", "success_gamedata_sheet_hash", "assetbundle_version", AssetBundleVersion, "hash_list",
 				Data.Sheets.Select(s => (object)J("sheet_name", s.Key, "sha_1_digest", BaseData.Sha1(s.Value))).ToList()), false);
 			Add("/gamedata/sheet/", c =>
 			{
@@ -35,11 +35,23 @@ namespace GameServer
 			return file.StartsWith("android_", StringComparison.Ordinal);
 		}
 
-		// A placeholder: the Unity stand-in keeps a downloaded bundle's bytes as one text asset and does not decode them.
-		private static object Bundle(Call c)
+		// The asset bundles' version as a whole (told with the sheet hashes), and each bundle's name and version.
+		public string AssetBundleVersion = "1";
+		public readonly Dictionary<string, string> AssetBundles = new Dictionary<string, string> { { "common", "1" } };
+
+		// The core list of the current version, as the saved fields of an AssetBundleCore; a listed bundle is a
+		// placeholder (the Unity stand-in keeps its bytes as one text asset); anything else is not found.
+		private object Bundle(Call c)
 		{
 			string file = c.Path.Substring(c.Path.LastIndexOf('/') + 1);
-			return Encoding.UTF8.GetBytes("bundle " + file);
+			if (file == "android_bundlecore." + AssetBundleVersion)
+				return Encoding.UTF8.GetBytes(System.Text.Json.JsonSerializer.Serialize(J("type", "AssetBundleCore", "BundleNames", AssetBundles.Keys.ToList(), "BundleVersions", AssetBundles.Values.ToList())));
+			foreach (KeyValuePair<string, string> bundle in AssetBundles)
+			{
+				if (file == "android_" + bundle.Key + "." + bundle.Value)
+					return Encoding.UTF8.GetBytes("bundle " + file);
+			}
+			return null;
 		}
 	}
 }

@@ -133,11 +133,12 @@ namespace GameServer
 			return J("status", "success_game_play", "player", PlayerJson(p, c.Now));
 		}
 
-		// Sent by the PvP server for the winner (pid) against rid; dummy "rival" means rid is an AI opponent.
+		// Sent by the PvP server for the winner (pid) against rid; dummy "rival" means a match with the AI: the side that is
+		// not a player (the AI's own id when it won) is not recorded.
 		private object CompletePvP(Call c)
 		{
 			int win = c.Int("win"), lose = c.Int("lose");
-			bool rivalIsDummy = c.Get("dummy") == "rival";
+			bool rivalIsDummy = c.Get("dummy") == "rival" && IsPlayerId(c.Pid);
 			PlayerState me = IsPlayerId(c.Pid) ? GetOrCreate(c.Pid, c.Now) : new PlayerState(c.Pid);
 			PlayerState rival = !rivalIsDummy && IsPlayerId(c.Get("rid")) ? GetOrCreate(c.Get("rid"), c.Now) : new PlayerState(c.Get("rid"));
 			int robbed = 10 * win;

@@ -108,7 +108,7 @@ namespace GameServer
 				"result", J("reward_type", rewardType, "reward_amount", amount, "asset_name", asset, "item_name", rewardType));
 		}
 
-		// The PvP items, one per PvP item kind (HPUp, AttackUp, FeverUp, Stone, Smoke), paid in coins when the match starts.
+		// The PvP items, one per PvP item kind (ids 1-5: HPUp, AttackUp, FeverUp, Stone, Smoke), paid in coins when the match starts.
 		private static List<Dictionary<string, object>> PvpItems()
 		{
 			string[] effects = { "hp", "attack", "fever", "stone", "smoke" };
@@ -116,7 +116,7 @@ namespace GameServer
 			List<Dictionary<string, object>> items = new List<Dictionary<string, object>>();
 			for (int i = 0; i < effects.Length; i++)
 			{
-				items.Add(J("id", i.ToString(), "name", effects[i], "description", effects[i], "purchase_type", "coin", "purchase_value", prices[i],
+				items.Add(J("id", (i + 1).ToString(), "name", effects[i], "description", effects[i], "purchase_type", "coin", "purchase_value", prices[i],
 					"order_num", i + 1, "buyable", true, "effect_type", effects[i], "effect_param", 10, "asset", "PVPItem" + i));
 			}
 			return items;

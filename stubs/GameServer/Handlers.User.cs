@@ -24,10 +24,8 @@ namespace GameServer
 			Add("/frieds/", c => J("status", "success_frieds", "friends", RankList(c, p => p.Point)));
 			Add("/clanrank/", ClanRank);
 			Add("/contrank/", ContributeRank);
-			Add("/mininotice/", c => J("status", "success_mininoti", "mininoti", new List<object>()));
 			Add("/review/", c => J("status", "success_review", "reviews", c.Player.Rewarded.Where(r => r.StartsWith("review:")).Select(r => (object)r.Substring(7)).ToList()));
 			Add("/review/reward/get/", c => Reward(c, "review:" + c.Get("os"), "success_review_reward_get", "cash", 5));
-			Add("/events/achieve/", c => Status("failed_event_does_not_exist"));
 			Add("/marketingreward/get/", c => Reward(c, "marketing:" + c.Get("eid"), "success_marketingevents", "coin", 100));
 			Add("/loadfresca/reward/", c => Reward(c, "loadfresca:" + c.Get("eid"), "success_loadfresca_reward", "coin", 100, "failed_already_used"));
 			Add("/event/obnenix/reward/", ObnenixEvent);
@@ -55,11 +53,11 @@ namespace GameServer
 			PlayerState p = IsPlayerId(c.Pid) ? GetOrCreate(c.Pid, c.Now) : null;
 			Dictionary<string, object> answer = J(
 				"status", "success_init", "on_maintenance", false, "server_unixtime", c.Now, "daily_invite_limit", 20,
-				"notices", new List<object>(), "events", new List<object>(), "data_versions", dataVersions,
+				"notices", new List<object>(), "events", EventsJson(p, c.Now), "data_versions", dataVersions,
 				"game_settings", Data.Rows("GameSetting").Select(r => (object)J("id", Num(r[0]), "value", r[1])).ToList(),
 				"in_game_conditions", Data.Rows("InGameCondition").Select(r => (object)J("id", Num(r[0]), "condition_item_id", r[1], "condition_type", r[2], "value", r[3], "count", Num(r[4]), "last_dance_score", r[5])).ToList(),
 				"recharge_settings", Data.Rows("RechargeSetting").Select(r => (object)J("id", r[0], "reward_type", r[3], "reward_amount", Num(r[4]))).ToList(),
-				"cookieoven_settings", new List<object>(), "client_versions", new List<object>(), "loadfresca", new List<object>(),
+				"cookieoven_settings", CookieOvenJson(), "client_versions", new List<object>(), "loadfresca", PromotionsJson(),
 				"review_reward", J("cash", 5));
 			if (p != null && p.LastFreeGamble > 0)
 				answer["date_last_gamble"] = DateText(p.LastFreeGamble);
@@ -96,6 +94,9 @@ namespace GameServer
 				}
 				if (f.BestPandaLog.Length > 0)
 					entry["best_panda_log"] = f.BestPandaLog;
+				string[] title = Data.Rows("TitleData").FirstOrDefault(r => f.AllBestPoint >= BaseData.Int(r, 7) && (BaseData.Int(r, 8) < 0 || f.AllBestPoint <= BaseData.Int(r, 8)));
+				if (title != null)
+					entry["badge_asset_name"] = title[3];
 				friendList.Add(entry);
 			}
 			List<PlayerState> lastWeek = friends.OrderByDescending(f => f.LastWeekPoint).ToList();
@@ -119,6 +120,7 @@ namespace GameServer
 					"rank_lastweek", new List<object>(), "contrank_lastweek", new List<object>(),
 					"my_clan", J("clan_id", p.ClanId, "clan_name", p.ClanName, "clan_img", p.ClanImage, "score", ClanMembers(p.ClanId).Sum(m => m.ClanScore)));
 			}
+			Attendance(p, c.Now, answer);
 			return answer;
 		}
 

@@ -55,6 +55,8 @@ namespace GameServer
 
 		public readonly List<Message> Messages = new List<Message>();
 		public int WeeklyGamble1 = 1, WeeklyGamble2 = 1;
+		public long LastLoginDay;
+		public int LoginStreak;
 		public int ClanScore;
 		public int PvpWin, PvpLose, PvpWinningStreak, PvpBestStreak;
 		public int NumSendEnergy, NumInvite, NumNudge, ContinueCount;

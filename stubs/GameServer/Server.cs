@@ -54,6 +54,7 @@ namespace GameServer
 			AddPandaRoutes();
 			AddMessageRoutes();
 			AddDataRoutes();
+			AddEventRoutes();
 		}
 
 		public int Port { get; private set; }

@@ -85,7 +85,9 @@ namespace UnityEngine
 			}
 		}
 
-		// The bundle format is not read: the bundle holds the downloaded bytes as one TextAsset.
+		// The bundle format is not read: the bundle holds the downloaded bytes as one TextAsset, except a bundle saved
+		// as one JSON object {"type": "<script class>", "<field>": value, ...}, whose main asset is an object of that
+		// class with those fields (as Unity rebuilds a script's object from its saved fields).
 		public AssetBundle assetBundle
 		{
 			get
@@ -95,11 +97,43 @@ namespace UnityEngine
 				if (m_AssetBundle == null)
 				{
 					string bundleName = Path.GetFileNameWithoutExtension(new Uri(m_Url, UriKind.RelativeOrAbsolute).IsAbsoluteUri ? new Uri(m_Url).AbsolutePath : m_Url);
-					TextAsset data = new TextAsset(bundleName, bytes);
+					Object data = ScriptAsset(text) ?? new TextAsset(bundleName, bytes);
 					m_AssetBundle = new AssetBundle(bundleName, data, new Object[] { data });
 				}
 				return m_AssetBundle;
 			}
+		}
+
+		private static Object ScriptAsset(string json)
+		{
+			System.Collections.Hashtable saved = json.StartsWith("{", StringComparison.Ordinal) ? JSON.JsonDecode(json) as System.Collections.Hashtable : null;
+			if (saved == null || !(saved["type"] is string))
+				return null;
+			Type type = null;
+			foreach (System.Reflection.Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+				type = type ?? assembly.GetType((string)saved["type"]);
+			if (type == null || !typeof(Object).IsAssignableFrom(type))
+				return null;
+			Object asset = (Object)Activator.CreateInstance(type);
+			foreach (System.Collections.DictionaryEntry entry in saved)
+			{
+				System.Reflection.FieldInfo field = type.GetField((string)entry.Key);
+				if (field == null)
+					continue;
+				if (entry.Value is System.Collections.ArrayList items && typeof(System.Collections.IList).IsAssignableFrom(field.FieldType))
+				{
+					Type itemType = field.FieldType.IsGenericType ? field.FieldType.GetGenericArguments()[0] : typeof(object);
+					System.Collections.IList list = (System.Collections.IList)Activator.CreateInstance(field.FieldType);
+					foreach (object item in items)
+						list.Add(Convert.ChangeType(item, itemType, System.Globalization.CultureInfo.InvariantCulture));
+					field.SetValue(asset, list);
+				}
+				else
+				{
+					field.SetValue(asset, Convert.ChangeType(entry.Value, field.FieldType, System.Globalization.CultureInfo.InvariantCulture));
+				}
+			}
+			return asset;
 		}
 
 		public void Dispose()

@@ -115,7 +115,7 @@ public class PvPServerData
 	/// <param name="id">Identifier.</param>
 	public float GetEnemyMaxHP(string id)
 	{
-		foreach( string key in Players )
+		foreach( string key in MaxHealth.Keys )
 		{
 			if( key != id )
 			{

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 public class PETGAMBELSETINFO
 {
 	public string setName;
-	public List<PETGAMBLEITEMINFO> itemList;
+	public List<PETGAMBLEITEMINFO> itemList = new List<PETGAMBLEITEMINFO>();
 	public bool canReward;
 	public int rewardCount;
 	public REWARDTYPE rewardType;

@@ -1430,6 +1430,8 @@ public class RankingScroll : MonoBehaviour
             else
                 topPos_y = 2.0f;
 
+            if (GameManager.contrankRefreshNeeded)
+                RestAPI.singleton.GetContributeRank(RestAPICallback12, LCSocialPlatform.myUserInfo.clanID);
             instance.SetClanUserList();
         }
         else if (m_IsClanRankTab == ERANK_TYPE.ClanRank)

@@ -86,8 +86,18 @@ public class PandaUIButtonUnlockPet : PandaUIButtonOpenModal
 	}
 	
 	protected override void GotConfirmFromModal() {
-		GameManager.loadingScreen.Error("Under Construction", "This feature is under construction\nOR\n need network!!");
+		RestAPI.singleton.PetFastUnlock(PetFastUnlockCallback, petID);
 		GameManager.ShotLoadingScreenOn(true);
+	}
+
+	void PetFastUnlockCallback(System.Collections.Hashtable returnData) {
+		GameManager.LoadingScreenOff();
+		if (returnData.ContainsKey("status") && (int)returnData["status"] != (int)STATUS.SUCCESS) {
+			GameManager.loadingScreen.Error((STATUS)(int)returnData["status"], "PU001GF:" + returnData["errorCode"]);
+			return;
+		}
+		ItemStore.GetInstance().PetStoreRefresh();
+		base.GotConfirmFromModal();
 	}
 
 	protected void GotConfirmFromModal2() {
@@ -100,7 +110,7 @@ public class PandaUIButtonUnlockPet : PandaUIButtonOpenModal
 	}
 	
 	protected void GotConfirmFromModalDiscount() {
-		GameManager.loadingScreen.Error("Under Construction", "This feature is under construction\nOR\n need network!!");
+		RestAPI.singleton.PetFastUnlock(PetFastUnlockCallback, petID, true);
 		GameManager.ShotLoadingScreenOn(true);
 	}
 }

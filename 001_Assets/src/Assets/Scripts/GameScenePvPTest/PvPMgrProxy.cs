@@ -318,6 +318,7 @@ public class PvPMgrProxy : PvPMgrBaseClient {
 		if(DiscoPandaGamePlatform.developMode) Debug.Log(" > Proxy : uLink_OnNetworkInstantiate") ;
         if ( info.networkView.initialData != null ){
 			User        = info.networkView.initialData.Read<PvPUserInfo>() ;
+            info.networkView.initialData.Read<int>();
             EUserType   = info.networkView.initialData.Read<EUSER_TYPE>();
 
             MultiItemStore.Inst.EnemyFound();

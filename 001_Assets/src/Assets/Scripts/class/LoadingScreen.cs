@@ -442,5 +442,7 @@ public class LoadingScreen : MonoBehaviour {
 
 			IXNEBEX.Server.Request.Setting.SyncTimeWithoutCheckError(null);
 		}
+		else
+			LCPlatform.CheckEnergyFullNotification();
 	}
 }

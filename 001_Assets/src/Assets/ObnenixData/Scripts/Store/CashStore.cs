@@ -35,6 +35,7 @@ public class CashStore : MonoBehaviour
         // IAP Setting
         LCPrime31IABManager.IsThrereGoogleAccounts();
         GoogleIAB.queryInventory(LCPrime31IABManager.androidItemProductIdentifierList);
+        CheckFailedGettingCashItem();
     }
 
     //////////////////////////////////////////////////////////////////////////////

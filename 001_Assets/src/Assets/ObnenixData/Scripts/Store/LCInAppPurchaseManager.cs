@@ -89,20 +89,6 @@ public class LCInAppPurchaseManager
 		SendToServer (purchase);
 	}
 
-	/// <summary>
-	/// 결제는 됐는데 지급되지 않은 구매를 서버에 다시 보낸다 (스토어 조회 결과에서).
-	/// </summary>
-	public static void RequestCreditForOwnedPurchase (GooglePurchase purchase)
-	{
-		LCInAppPurchaseManager manager = singleton;
-
-		if (manager.isSendingToServer || manager.purchaseCallback != null)
-			return;
-
-		manager._selectedItemId = purchase.productId.Substring (LCPrime31IABManager.PRODUCT_ID_PREFIX.Length);
-		manager.SendToServer (purchase);
-	}
-
 	void SendToServer (GooglePurchase purchase)
 	{
 		isSendingToServer = true;

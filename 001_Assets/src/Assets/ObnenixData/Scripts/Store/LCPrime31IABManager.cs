@@ -204,13 +204,8 @@ public class LCPrime31IABManager
 			}
 		}
 
-		// 결제는 됐는데 지급되지 않은 구매가 있으면 서버에 다시 지급을 요청한다.
-		if (ownedPurchaseList.Count > 0) {
-			isThereFailedPurchasedItem = true;
-			LCInAppPurchaseManager.RequestCreditForOwnedPurchase (ownedPurchaseList [0]);
-		} else {
-			isThereFailedPurchasedItem = false;
-		}
+		// 결제는 됐는데 지급되지 않은 구매가 있으면 새로 사지 않는다 (CashStore.CheckFailedGettingCashItem 이 다시 지급을 요청한다).
+		isThereFailedPurchasedItem = ownedPurchaseList.Count > 0;
 	}
 
 	void OnQueryInventoryFailed (string error)

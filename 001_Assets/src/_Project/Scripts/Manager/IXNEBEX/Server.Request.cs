@@ -55,11 +55,13 @@ namespace IXNEBEX
 				private Data() { }
 
 				/// <summary>
-				/// GET /gamedata/sheet/hash/ : {"status":"success_gamedata_sheet_hash","hash_list":[{"sheet_name","sha_1_digest"}]}
+				/// GET /gamedata/sheet/hash/ : {"status":"success_gamedata_sheet_hash","assetbundle_version","hash_list":[{"sheet_name","sha_1_digest"}]}
 				/// </summary>
 				public static void CheckAllSheetWithHash(LCRestAPIResultCallback callback)
 				{
-					Send("/gamedata/sheet/hash/", callback, null);
+					Send("/gamedata/sheet/hash/", callback, delegate(Hashtable returnTable) {
+						LCStringParser.ParseToString(ref AssetBundleLoader.assetBundleVersion, returnTable["assetbundle_version"]);
+					});
 				}
 
 				/// <summary>

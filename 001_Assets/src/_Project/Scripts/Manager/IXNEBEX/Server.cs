@@ -28,7 +28,7 @@ namespace IXNEBEX
 		/// <summary>
 		/// Same server as RestAPI.
 		/// </summary>
-		public static string baseURL {
+		private static string baseURL {
 			get {
 				if (DiscoPandaGamePlatform.serverType == SERVERTYPE.BETA) return "https://api-dev.example";
 				if (DiscoPandaGamePlatform.serverType == SERVERTYPE.PRODUCT_TEST) return "https://api-dev.example";
@@ -121,7 +121,7 @@ namespace IXNEBEX
 		/// <summary>
 		/// The STATUS a server status string stands for (the RestAPI parsers' mapping).
 		/// </summary>
-		public static STATUS GetStatus(string status)
+		private static STATUS GetStatus(string status)
 		{
 			if (string.IsNullOrEmpty(status)) return STATUS.Fail;
 			if (status.StartsWith("success")) return STATUS.Success;

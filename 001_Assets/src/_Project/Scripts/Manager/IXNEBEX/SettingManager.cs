@@ -40,7 +40,7 @@ namespace IXNEBEX
 			else instance.rechargeInfoList.Add(rechargeInfo);
 		}
 
-		public static SettingRechargeInfo GetRechargeInfo(string type)
+		private static SettingRechargeInfo GetRechargeInfo(string type)
 		{
 			CheckInit();
 			return instance.rechargeInfoList.Find(delegate(SettingRechargeInfo obj) { return obj.type == type; });

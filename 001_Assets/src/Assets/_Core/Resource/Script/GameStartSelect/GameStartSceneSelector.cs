@@ -83,13 +83,14 @@ public class GameStartSceneSelector : MonoBehaviour
 				
 		if (returnTable != null &&
 			returnTable["status"] != null &&
-			returnTable["status"].ToString() == "success_home")
+			(STATUS)returnTable["status"] == STATUS.Success)
 		{
 			var status = returnTable["status"].ToString();
 			
 			if(DiscoPandaGamePlatform.continueGambleData.Count != 0 && LCSocialPlatform.myUserInfo.gambleCount > 0)
 			{
 				windowZ += -5;
+				CheckAttendanceWindow(windowZ, false, false);
 			}
 
 			if(returnTable["week_rank"] != null && returnTable["week_rank"].ToString() != string.Empty)

@@ -53,6 +53,8 @@ public class PandaUIButtonBuyCoin : PandaUIButtonOpenModal
 					Debug.Log("RGAN:Coin" + id.ToString());
 					ZalreLia.RGA.RGAnalyticsManager.SendEvent("CoinShop", "Coin"+id.ToString(), "3", buyingCoinPrice.ToString(), LCSocialPlatform.myUserInfo.cash.ToString());
 				}
+				else
+					IXNEBEX.Server.CheckCommonError(returnTable);
 			}
 			else
 			{

@@ -1,0 +1,154 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+// The host's PvP server (the game holds the server's objects but nothing that starts them): it opens the uLink server
+// on the PvP port and, for each player who connects, makes a session of the game's own objects (PvPMgrCreator on the
+// server, PvPMgrOwner and PvPMgrProxy on the clients): the player against the server's AI, or against a second player.
+// The AI, and a second player (one game client runs in a process), act through their server objects' RPC entry, as
+// a client's PvPMgrBaseClient does.
+public class PvPServerHost : MonoBehaviour
+{
+	public const int Port = 5000;
+
+	public static PvPServerHost Inst { get; private set; }
+
+	// The id of the player the next connecting player meets; null: the server's AI.
+	public string SecondPlayerId;
+
+	// Seconds between the AI's attacks once the match runs (0: it does not attack).
+	public float AiAttackEvery = 4f;
+
+	// The session of the last player who connected: its id (unique in the process, as the sessions' data is kept) and
+	// the opponent's server object.
+	public static int SessionId { get; private set; }
+	public PvPMgrCreator Opponent { get; private set; }
+
+	public PvPServerData Data
+	{
+		get { return PvPServerDataManager.Inst.CreateInGameData(SessionId); }
+	}
+
+	private GameObject m_CreatorPrefab;
+	private GameObject m_OwnerPrefab;
+	private GameObject m_ProxyPrefab;
+	private readonly Dictionary<int, GameObject> m_Opponents = new Dictionary<int, GameObject>();
+	private float m_AiTimer;
+	private bool m_OpponentIsAI;
+
+	// Starts the server once (after an engine reset, again).
+	public static PvPServerHost Ensure()
+	{
+		if (Inst)
+			return Inst;
+		uLink.Network.InitializeServer(16, Port);
+		GameObject go = new GameObject("PvPServer");
+		Object.DontDestroyOnLoad(go);
+		PvPServerHost host = go.AddComponent<PvPServerHost>();
+		host.m_CreatorPrefab = Host.CreatePrefab("PvPMgrCreator");
+		host.m_CreatorPrefab.AddComponent<PvPMgrCreator>();
+		host.m_OwnerPrefab = Host.CreatePrefab("PvPMgrOwner");
+		host.m_OwnerPrefab.AddComponent<PvPMgrOwner>();
+		host.m_ProxyPrefab = Host.CreatePrefab("PvPMgrProxy");
+		host.m_ProxyPrefab.AddComponent<PvPMgrProxy>();
+		Inst = host;
+		return host;
+	}
+
+	// A player (its login data is its user id) starts a session with the opponent.
+	private void uLink_OnPlayerConnected(uLink.NetworkPlayer player)
+	{
+		string userId = System.Convert.ToString(player.localData);
+		SessionId++;
+		m_OpponentIsAI = SecondPlayerId == null;
+		EMATCH_TYPE match = m_OpponentIsAI ? EMATCH_TYPE.WithAI : EMATCH_TYPE.WithUser;
+
+		PvPUserInfo user = UserInfo(userId, player);
+		PvPUserInfo rival = UserInfo(m_OpponentIsAI ? userId : SecondPlayerId, uLink.NetworkPlayer.server);
+		if (m_OpponentIsAI)
+		{
+			rival.Id = PVPCONST.AI_KEYWORD + "_AI";
+			rival.NickName = "AI";
+		}
+		uLink.Network.Instantiate(player, m_ProxyPrefab, m_OwnerPrefab, m_CreatorPrefab, Vector3.zero, Quaternion.identity, 0,
+			user, SessionId, EUSER_TYPE.User, match);
+		GameObject opponent = uLink.Network.Instantiate(uLink.NetworkPlayer.server, m_ProxyPrefab, m_OwnerPrefab, m_CreatorPrefab, Vector3.zero, Quaternion.identity, 0,
+			rival, SessionId, m_OpponentIsAI ? EUSER_TYPE.AI : EUSER_TYPE.User, match);
+		m_Opponents[player.id] = opponent;
+		Opponent = opponent.GetComponent<PvPMgrCreator>();
+		m_AiTimer = 0f;
+		if (m_OpponentIsAI)
+			Send("PlayerReady");
+	}
+
+	private void uLink_OnPlayerDisconnected(uLink.NetworkPlayer player)
+	{
+		uLink.Network.DestroyPlayerObjects(player);
+		GameObject opponent;
+		if (m_Opponents.TryGetValue(player.id, out opponent))
+		{
+			m_Opponents.Remove(player.id);
+			if (opponent)
+				Object.Destroy(opponent);
+		}
+	}
+
+	// The opponent's move, sent to its server object as its client would send it.
+	public void Send(string method, string arg = null)
+	{
+		if (!Opponent)
+			return;
+		if (arg == null)
+			Opponent.networkView.RPC("ReceiveRPCWithMethod", uLink.RPCMode.Server, method);
+		else
+			Opponent.networkView.RPC("ReceiveRPCWithMethodAndArg", uLink.RPCMode.Server, method, arg);
+	}
+
+	// The AI attacks at its pace while the match runs, and waits while a fever attack is being shown.
+	private void Update()
+	{
+		if (!m_OpponentIsAI || !Opponent || AiAttackEvery <= 0f)
+			return;
+		PvPServerData data = Data;
+		if (!data.Started || data.Finished || data.Status == EAI_STATUS.Busy)
+			return;
+		m_AiTimer += Time.deltaTime;
+		if (m_AiTimer < AiAttackEvery)
+			return;
+		m_AiTimer = 0f;
+		Send("StartAttackAnim", AiAttackEvery.ToString(System.Globalization.CultureInfo.InvariantCulture));
+	}
+
+	// What the PvP server knows of a player: the game server's record and its active panda's PvP strength.
+	private static PvPUserInfo UserInfo(string userId, uLink.NetworkPlayer network)
+	{
+		PvPUserInfo info = new PvPUserInfo();
+		info.Id = userId;
+		info.NetworkInfo = network;
+		GameServer.PlayerState p = Game.Server.Player(userId);
+		if (p == null)
+			return info;
+		info.NickName = p.Nickname;
+		info.ImageUrl = p.ImageUrl;
+		info.ClanId = p.ClanId;
+		info.Level = p.Level;
+		info.Win = p.PvpWin;
+		info.Lose = p.PvpLose;
+		info.WiningStreak = p.PvpWinningStreak;
+		info.BestStreak = p.PvpBestStreak;
+		GameServer.PlayerState.Panda panda;
+		if (p.Pandas.TryGetValue(p.ActivePandaId, out panda))
+		{
+			info.ActivatedPandaId = panda.Id;
+			info.PandaLevel = panda.Level;
+			GameServer.BaseData.Panda row = Game.Server.Data.FindPanda(panda.Id);
+			GameServer.BaseData.PandaLevel level = row != null ? row.At(panda.Level) : null;
+			if (level != null)
+			{
+				info.AttackDamage = level.AttackDamage;
+				info.FeverDamage = level.FeverDamage;
+				info.Health = level.Health;
+			}
+		}
+		return info;
+	}
+}

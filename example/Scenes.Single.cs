@@ -1,0 +1,342 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+// Single play: the puzzle scenes (GameScene, GameSceneTutorial, GameSceneMinigame) and the scenes around a game
+// (ItemStore, EmptyLoading, GameResult, MiniGameResult, Tutorial, Tutorial_GameResult and what follows a result).
+public static partial class Scenes
+{
+	// --- GameScene ---
+
+	static void GameScene()
+	{
+		SinglePuzzle<StageManager> puzzle = SingleBoard<StageManager>("StageManager", "TileFactory");
+		StageManager stage = puzzle.Stage;
+		Set(stage, "pandaFac", puzzle.PandaFac);
+		Set(stage, "cableFac", puzzle.CableFac);
+		Set(stage, "chainNum", puzzle.ChainNum);
+		Set(stage, "comboGage", puzzle.ComboGage);
+		Set(stage, "seScreen", puzzle.SEScreen);
+		Set(stage, "feverBG", SinglePrefabSprite("FeverBG"));
+		Set(stage, "blockBoard", SingleSprite("BlockBoard", null));
+		Set(stage, "blockBoardMats", SingleMats("BlockBoard", 2));
+		Set(stage, "IngameTop", SingleSprite("IngameTop", null));
+
+		// The pause button: a pause window while it is open; closing it resumes.
+		PandaUIButtonGamePause pause = SingleNew<PandaUIButtonGamePause>("PauseButton");
+		pause.gameObject.AddComponent<BoxCollider>();
+		pause.transform.position = new Vector3(2.5f, 4.5f, 0f);
+		pause.pauseWindowPrefab = SinglePrefabSprite("PauseWindow");
+		Set(stage, "pauseButton", pause.gameObject);
+		SingleWake();
+	}
+
+	// --- ItemStore: the ready page (pick pets, start) ---
+
+	// The pets (as in the pet shop: one Item per pet with its lock sign) with the coin and cash bars, and the start
+	// button. Made as a prefab whose empty fields are filled as the scene holds them, then placed.
+	static void ItemStore()
+	{
+		GameObject root = Host.CreatePrefab("ItemStore");
+		ItemStore store = root.AddComponent<ItemStore>();
+		store.coinBar = PetsPart<SetCoin>(root.transform, "CoinBar");
+		store.coinBar.IsItemStore = true;
+		store.cashBar = PetsPart<SetCash>(root.transform, "CashBar");
+		store.items = new Item[PetsIDs.Length];
+		for (int i = 0; i < PetsIDs.Length; i++)
+		{
+			Item item = PetsPart<Item>(root.transform, "Item" + PetsIDs[i]);
+			item.serverID = PetsIDs[i];
+			item.nameStringID = 2058 + i;
+			item.functionStringID = 2064 + i;
+			item.itemStore = store;
+			item.lockedSign = PetsPart<PandaUIButtonUnlockPet>(item.transform, "LockedSign");
+			item.lockedSign.petIndex = i;
+			store.items[i] = item;
+		}
+		PandaUIButtonStartGame start = PetsPart<PandaUIButtonStartGame>(root.transform, "ButtonStart");
+		start.itemStore = store;
+		PandaUIButtonLoadScene back = PetsPart<PandaUIButtonLoadScene>(root.transform, "ButtonBack");
+		back.sceneName = "RankingList";
+		PetsPlace(root);
+	}
+
+	// --- The board and the gauges every puzzle scene holds ---
+
+	// The parts of a puzzle scene, made asleep (their Awake runs in SingleWake, after the fields are set).
+	sealed class SinglePuzzle<TStage> where TStage : MonoBehaviour
+	{
+		public TStage Stage;
+		public TileFactory TileFac;
+		public FeverGage FeverGage;
+		public TimerGage TimerGage;
+		public ScoreBar ScoreBar;
+		public SpecialPopFactory SpFactory;
+		public PandaScoreFactory PandaFac;
+		public ChainCableFactory CableFac;
+		public ChainNumber ChainNum;
+		public ComboGage ComboGage;
+		public StartEndScreen SEScreen;
+		public InGameArtChanger ArtChanger;
+	}
+
+	static SinglePuzzle<TStage> SingleBoard<TStage>(string stageName, string factoryName) where TStage : MonoBehaviour
+	{
+		return SingleBoard<TStage, TileFactory, FeverGage, TimerGage, ScoreBar>(stageName, factoryName);
+	}
+
+	static SinglePuzzle<TStage> SingleBoard<TStage, TFactory, TFever, TTimer, TScore>(string stageName, string factoryName)
+		where TStage : MonoBehaviour where TFactory : TileFactory where TFever : FeverGage where TTimer : TimerGage where TScore : ScoreBar
+	{
+		SinglePuzzle<TStage> p = new SinglePuzzle<TStage>();
+
+		// The camera the board is seen (and touched) through.
+		GameObject cam = new GameObject("Main Camera");
+		cam.tag = "MainCamera";
+		cam.transform.position = new Vector3(0f, 0f, -10f);
+		cam.AddComponent<Camera>();
+
+		TileBoundary boundary = SingleNew<TileBoundary>("TileBoundary");
+		boundary.transform.position = new Vector3(0f, -1f, 0f);
+		boundary.transform.localScale = new Vector3(6f, 6f, 1f);
+		PandaScoreBoundary pandaBoundary = SingleNew<PandaScoreBoundary>("PandaScoreBoundary");
+		pandaBoundary.transform.position = new Vector3(0f, 3.2f, 0f);
+		pandaBoundary.transform.localScale = new Vector3(6f, 0.8f, 1f);
+
+		// Blocks: a tile prefab with its mesh, special mark, lighting and the panda on it.
+		Tile tile = Prefab<Tile>("Tile");
+		tile.meshObject = SingleChild("Mesh", tile, true);
+		tile.specialObject = SingleChild("Special", tile, true);
+		tile.specialObjectAxis = SingleChild("SpecialAxis", tile, false);
+		tile.lightingObject = SingleChild("Lighting", tile, true);
+		PandaOnTile pandaOnTile = SingleChild("Panda", tile, true).AddComponent<PandaOnTile>();
+		Set(pandaOnTile, "pandaMats", SingleMats("Panda", 4));
+		pandaOnTile.acX = SingleCurve();
+		pandaOnTile.acY = SingleCurve();
+		Set(tile, "pandaObject", pandaOnTile);
+		Set(tile, "selectedPulse", SingleCurve());
+		Set(tile, "selectedPulse2", SingleCurve());
+		tile.blockMats = SingleMats("Block", 6);
+		tile.blockMatsSelected = SingleMats("BlockSelected", 6);
+		tile.blockMatsDark = SingleMats("BlockDark", 6);
+		tile.specialMats = SingleMats("BlockSpecial", 6);
+		tile.specialMatsOver = SingleMats("BlockSpecialOver", 6);
+		tile.fillMats = SingleMats("BlockFill", 6);
+		tile.spMats = SingleMats("SpecialMark", 9);
+		tile.specialObjAnimCurve = SingleCurve();
+
+		p.TileFac = SingleNew<TFactory>(factoryName);
+		p.TileFac.tileNumX = 5;
+		p.TileFac.tileNumY = 5;
+		Set(p.TileFac, "tilePrefab", tile.gameObject);
+		p.TileFac.perfectSign = SingleNew<PerfectSign>("PerfectSign");
+		p.TileFac.perfectSign.gameObject.AddComponent<MeshRenderer>();
+		Set(p.TileFac, "perfectFeverSign", SingleNew<PerfectFeverSign>("PerfectFeverSign"));
+		p.TileFac.popCongrat3Man = SingleParticles("PopCongrat3");
+		p.TileFac.popCongrat4Man = SingleParticles("PopCongrat4");
+		p.TileFac.popCongratNormalMan = SingleParticles("PopCongratNormal");
+		p.TileFac.popCongratPerfectMan = SingleParticles("PopCongratPerfect");
+		p.TileFac.popCongratFeverMan = SingleParticles("PopCongratFever");
+		p.TileFac.tutorialFinger = SingleNew<TutorialFinger>("TutorialFinger");
+		p.TileFac.tutorialFinger.gameObject.AddComponent<MeshRenderer>();
+
+		p.SpFactory = SingleNew<SpecialPopFactory>("SpecialPopFactory");
+		PrefabFactory prefabs = SingleNew<PrefabFactory>("PrefabFactory");
+		prefabs.thunderParticlePrefab = SinglePrefabSprite("ThunderParticle");
+		prefabs.x2 = SinglePrefabSprite("X2Sign").AddComponent<X2X4Sign>();
+		prefabs.x4 = SinglePrefabSprite("X4Sign").AddComponent<X2X4Sign>();
+
+		// Pets' item pictures that slide in when a pet's item works.
+		PetImageShower petShower = SingleSprite("PetImageShower", null).AddComponent<PetImageShower>();
+		petShower.petMats = SingleMats("Pet", 7);
+		petShower.showingAnim = SingleCurve();
+		PetImageIncoming petIncoming = SingleSprite("PetImageIncoming", null).AddComponent<PetImageIncoming>();
+		petIncoming.petMats = SingleMats("PetIncoming", 7);
+		petIncoming.showingAnim = SingleCurve();
+		petIncoming.BGAnim = SingleCurve();
+		petIncoming.BG = SingleChild("BG", petIncoming, true);
+
+		// Background art that turns to fever art.
+		p.ArtChanger = SingleNew<InGameArtChanger>("InGameArtChanger");
+		p.ArtChanger.BG = SingleChild("BG", p.ArtChanger, true);
+		p.ArtChanger.Ground = SingleChild("Ground", p.ArtChanger, true);
+		p.ArtChanger.bgBox = SingleChild("BGBox", p.ArtChanger, true);
+		p.ArtChanger.matBGNormal = SingleMats("BGNormal", 1)[0];
+		p.ArtChanger.matBGFever = SingleMats("BGFever", 1)[0];
+		p.ArtChanger.matGroundNormal = SingleMats("GroundNormal", 1)[0];
+		p.ArtChanger.matGroundFever = SingleMats("GroundFever", 1)[0];
+		p.ArtChanger.feverObjects = new GameObject[0];
+		p.ArtChanger.feverEffectMusicNotesPrefab = SinglePrefabSprite("FeverMusicNotes");
+		PulseBox feverBox = SingleChild("FeverBox", p.ArtChanger, true).AddComponent<PulseBox>();
+		feverBox.scaleCurve = SingleCurve();
+		feverBox.alphaCurve = SingleCurve();
+		feverBox.mats = SingleMats("FeverBox", 2);
+		p.ArtChanger.feverBox = feverBox;
+
+		p.FeverGage = SingleNew<TFever>("FeverGage");
+		SingleRenderer(p.FeverGage.gameObject);
+		p.FeverGage.artChanger = p.ArtChanger;
+		p.FeverGage.backDance = new atlas_BackDanceSprite[0];
+		p.FeverGage.feverFBXPrefab = SingleChild("FeverFBX", p.FeverGage, false);
+		p.FeverGage.feverFBXPrefab.SetActive(false);
+		p.FeverGage.feverStartSign = SingleChild("FeverSign", p.FeverGage, true).AddComponent<SignFever>();
+		p.FeverGage.feverStartSign.scaleCurve = SingleCurve();
+		p.FeverGage.feverStartSign.alphaCurve = SingleCurve();
+
+		// Score: the printed number, the popping numbers and the x2/x4... marks.
+		p.ScoreBar = SingleNew<TScore>("ScoreBar");
+		Set(p.ScoreBar, "scorePrinter", SingleNew<UINumberPrinter>("ScorePrinter"));
+		Set(p.ScoreBar, "poppingNumberPrefab", SinglePrefabSprite("PoppingNumber"));
+		Set(p.ScoreBar, "numPoppingMats", SingleMats("PoppingNumber", 10));
+		Set(p.ScoreBar, "numPoppingMatsBig", SingleMats("PoppingNumberBig", 10));
+		X24816Sign[] marks = new X24816Sign[6];
+		for (int i = 0; i < marks.Length; i++)
+			marks[i] = SingleChild("X" + (2 << i), p.ScoreBar, true).AddComponent<X24816Sign>();
+		Set(p.ScoreBar, "scoreX248", marks);
+		Set(p.ScoreBar, "perfectComboBonus", SingleChild("PerfectComboBonus", p.ScoreBar, true));
+		p.ScoreBar.transYCurve = SingleCurve();
+		p.ScoreBar.scaleYCurve = SingleCurve();
+		p.ScoreBar.alphaCurve = SingleCurve();
+		p.ScoreBar.sumTransYCurve = SingleCurve();
+
+		// Ready / Go / time over / last dance signs.
+		p.SEScreen = SingleNew<StartEndScreen>("StartEndScreen");
+		SingleRenderer(p.SEScreen.gameObject);
+		Set(p.SEScreen, "ReadySign", SingleChild("ReadySign", p.SEScreen, true));
+		Set(p.SEScreen, "ReadyFBX", SinglePrefabSprite("ReadyFBX"));
+		Set(p.SEScreen, "GoSign", SingleChild("GoSign", p.SEScreen, true));
+		Set(p.SEScreen, "DiscoFBX", SinglePrefabSprite("DiscoFBX"));
+		Set(p.SEScreen, "GameoverSign", SingleChild("GameoverSign", p.SEScreen, true));
+		Set(p.SEScreen, "GameOverFBX", SingleChild("GameOverFBX", p.SEScreen, true));
+		Set(p.SEScreen, "LastDanceSign", SingleChild("LastDanceSign", p.SEScreen, true));
+		Set(p.SEScreen, "LastDanceFBX", SinglePrefabSprite("LastDanceFBX"));
+		Set(p.SEScreen, "LastDanceNumber10Sign", SingleChild("LastDanceNumber10", p.SEScreen, true));
+		Set(p.SEScreen, "LastDanceNumber1Sign", SingleChild("LastDanceNumber1", p.SEScreen, true));
+		Set(p.SEScreen, "LastDanceNumberMats", SingleMats("LastDanceNumber", 10));
+		GameObject secMore = SingleChild("SecMoreSign", p.SEScreen, true);
+		Set(p.SEScreen, "SecMoreSign", secMore);
+		Set(p.SEScreen, "SecMoreSecSign", SingleChild("SecMoreSec", secMore, true));
+		Set(p.SEScreen, "SecMoreSec10Sign", SingleChild("SecMoreSec10", secMore, true));
+		Set(p.SEScreen, "SecMats", SingleMats("Sec", 10));
+		TextMesh secMoreText = Text("SecMoreText", secMore.transform);
+		SingleRenderer(secMoreText.gameObject);
+		Set(p.SEScreen, "secMoreText", secMoreText);
+		TextMesh originalTimeText = Text("OriginalTimeText", p.SEScreen);
+		SingleRenderer(originalTimeText.gameObject);
+		Set(p.SEScreen, "originalTimeText", originalTimeText);
+		p.SEScreen.finishScaleCurve = SingleCurve();
+
+		p.TimerGage = SingleNew<TTimer>("TimerGage");
+		p.TimerGage.seScreen = p.SEScreen;
+		p.TimerGage.artChanger = p.ArtChanger;
+		Sec3ResumeScreen resume = SinglePrefabSprite("Sec3ResumeScreen").AddComponent<Sec3ResumeScreen>();
+		resume.numMats = SingleMats("Sec3", 4);
+		resume.sec = SingleChild("Sec", resume, true);
+		p.TimerGage.sec3ResumePrefab = resume;
+
+		p.PandaFac = SingleNew<PandaScoreFactory>("PandaScoreFactory");
+		PandaOnTile scoredPanda = SinglePrefabSprite("PandaScored").AddComponent<PandaOnTile>();
+		Set(scoredPanda, "pandaMats", SingleMats("PandaScored", 4));
+		scoredPanda.acX = SingleCurve();
+		scoredPanda.acY = SingleCurve();
+		Set(p.PandaFac, "pandaPrefab", scoredPanda);
+		p.CableFac = SingleNew<ChainCableFactory>("ChainCableFactory");
+		p.CableFac.cablePrefab = SinglePrefabSprite("ChainCable");
+		p.ChainNum = SingleNew<ChainNumber>("ChainNumber");
+		p.ComboGage = SingleNew<ComboGage>("ComboGage");
+
+		p.Stage = SingleNew<TStage>(stageName);
+		Set(p.Stage, "tileFac", p.TileFac);
+		Set(p.Stage, "feverGage", p.FeverGage);
+		Set(p.Stage, "timerGage", p.TimerGage);
+		Set(p.Stage, "spFactory", p.SpFactory);
+		return p;
+	}
+
+	// --- Helpers for the single-play scenes ---
+
+	// Root objects made asleep, woken together by SingleWake so that each Awake sees its fields set.
+	static readonly List<GameObject> SingleSleeping = new List<GameObject>();
+
+	static T SingleNew<T>(string name) where T : Component
+	{
+		GameObject go = new GameObject(name);
+		go.SetActive(false);
+		SingleSleeping.Add(go);
+		return go.AddComponent<T>();
+	}
+
+	static void SingleWake()
+	{
+		GameObject[] sleeping = SingleSleeping.ToArray();
+		SingleSleeping.Clear();
+		foreach (GameObject go in sleeping)
+			go.SetActive(true);
+	}
+
+	// A child object (with a renderer and its own material when asked).
+	static GameObject SingleChild(string name, Component parent, bool renderer)
+	{
+		return SingleChild(name, parent.gameObject, renderer);
+	}
+
+	static GameObject SingleChild(string name, GameObject parent, bool renderer)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.parent = parent.transform;
+		if (renderer)
+			SingleRenderer(go);
+		return go;
+	}
+
+	// A root object of the scene with a renderer.
+	static GameObject SingleSprite(string name, Component parent)
+	{
+		GameObject go = new GameObject(name);
+		if (parent != null)
+			go.transform.parent = parent.transform;
+		SingleRenderer(go);
+		return go;
+	}
+
+	static GameObject SinglePrefabSprite(string name)
+	{
+		GameObject go = Host.CreatePrefab(name);
+		SingleRenderer(go);
+		return go;
+	}
+
+	static void SingleRenderer(GameObject go)
+	{
+		MeshRenderer r = go.AddComponent<MeshRenderer>();
+		r.sharedMaterial = new Material(Shader.Find("Diffuse"));
+		r.sharedMaterial.name = go.name;
+	}
+
+	static Material[] SingleMats(string name, int count)
+	{
+		Material[] mats = new Material[count];
+		for (int i = 0; i < count; i++)
+		{
+			mats[i] = new Material(Shader.Find("Diffuse"));
+			mats[i].name = name + i;
+		}
+		return mats;
+	}
+
+	// A curve at 1 for the first second (scales and alphas that stay as they are).
+	static AnimationCurve SingleCurve()
+	{
+		return new AnimationCurve(new Keyframe(0f, 1f), new Keyframe(1f, 1f));
+	}
+
+	static ParticleManager SingleParticles(string name)
+	{
+		ParticleManager pm = SingleNew<ParticleManager>(name);
+		pm.PE = pm.gameObject.AddComponent<ParticleEmitter>();
+		pm.scaleAC = SingleCurve();
+		pm.alphaAC = SingleCurve();
+		pm.positionAC = SingleCurve();
+		return pm;
+	}
+}
