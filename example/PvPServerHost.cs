@@ -13,10 +13,10 @@ public class PvPServerHost : MonoBehaviour
 	public static PvPServerHost Inst { get; private set; }
 
 	// The id of the player the next connecting player meets; null: the server's AI.
-	public string SecondPlayerId;
+	public string SecondPlayerId { get; set; }
 
 	// Seconds between the AI's attacks once the match runs (0: it does not attack).
-	public float AiAttackEvery = 4f;
+	public float AiAttackEvery { get; set; }
 
 	// The session of the last player who connected: its id (unique in the process, as the sessions' data is kept) and
 	// the opponent's server object.
@@ -44,6 +44,7 @@ public class PvPServerHost : MonoBehaviour
 		GameObject go = new GameObject("PvPServer");
 		Object.DontDestroyOnLoad(go);
 		PvPServerHost host = go.AddComponent<PvPServerHost>();
+		host.AiAttackEvery = 4f;
 		host.m_CreatorPrefab = Host.CreatePrefab("PvPMgrCreator");
 		host.m_CreatorPrefab.AddComponent<PvPMgrCreator>();
 		host.m_OwnerPrefab = Host.CreatePrefab("PvPMgrOwner");

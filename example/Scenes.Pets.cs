@@ -305,6 +305,7 @@ public static partial class Scenes
 	// material, eight of each for an array, an empty list; what it makes gets its fields the same way.
 	static void PetsWire(Component component, int depth = 0)
 	{
+		if (depth == 0) Debug.Log("DBG wire " + component.GetType().Name + " " + component.name);
 		if (depth > 3 || Array.IndexOf(PetsUnwired, component.GetType()) >= 0)
 			return;
 		for (Type t = component.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(PandaUIButton) && t.Assembly == typeof(GameStart).Assembly; t = t.BaseType)
@@ -314,6 +315,7 @@ public static partial class Scenes
 				if (f.IsInitOnly || f.IsNotSerialized || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null))
 					continue;
 				object value = f.GetValue(component);
+				if (component is Item && depth == 0) Debug.Log("DBG f " + f.Name + " " + f.FieldType.Name + " null=" + (value == null) + " isObj=" + (value is UnityEngine.Object));
 				if (value is UnityEngine.Object ? (UnityEngine.Object)value != null : value != null)
 					continue;
 				Type type = f.FieldType;

@@ -151,6 +151,19 @@ public static partial class Scenes
 		timer.tmesh = ShopText("Text", timer);
 	}
 
+	// The "not enough cash / coins / energy" window (the enoughCash, enoughCoin, enoughEnergy prefab fields of the
+	// loading screen, the ready screen and the gamble buttons): its button goes to the store (storeScene: CashStore,
+	// CoinStore or EnergyStore) through EmptyLoading, its close button shuts it.
+	static GameObject ShopNotEnough(string storeScene)
+	{
+		GameObject window = Host.CreatePrefab("Enough" + storeScene);
+		ShopText("Title", window.transform);
+		ShopText("Body", window.transform);
+		ShopChild<PandaUIButtonEnoughCash>(window.transform, "PandaUIButtonEnoughCash").sceneName = storeScene;
+		ShopChild<PandaUIButtonDeleteModal>(window.transform, "Close").modalWindow = window;
+		return window;
+	}
+
 	static PandaUIButtonBuyCash ShopCashButton(Component slot, ErrorNotice notice)
 	{
 		PandaUIButtonBuyCash button = ShopChild<PandaUIButtonBuyCash>(slot, "PandaUIButtonBuyCash");
@@ -184,18 +197,27 @@ public static partial class Scenes
 		return modal;
 	}
 
+	// A child object carrying the component (added after parenting, so a prefab's child gets no messages).
 	static T ShopChild<T>(Component parent, string name) where T : Component
 	{
+		return ShopChild<T>(parent.transform, name);
+	}
+
+	static T ShopChild<T>(Transform parent, string name) where T : Component
+	{
 		GameObject go = new GameObject(name);
-		go.transform.parent = parent.transform;
+		go.transform.parent = parent;
 		return go.AddComponent<T>();
 	}
 
+	// A text with its renderer, as a TextMesh is in a scene.
 	static TextMesh ShopText(string name, Component parent)
 	{
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent.transform;
-		go.AddComponent<MeshRenderer>();
-		return go.AddComponent<TextMesh>();
+		return ShopText(name, parent.transform);
+	}
+
+	static TextMesh ShopText(string name, Transform parent)
+	{
+		return ShopChild<MeshRenderer>(parent, name).gameObject.AddComponent<TextMesh>();
 	}
 }

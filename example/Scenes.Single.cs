@@ -52,13 +52,66 @@ public static partial class Scenes
 			item.itemStore = store;
 			item.lockedSign = PetsPart<PandaUIButtonUnlockPet>(item.transform, "LockedSign");
 			item.lockedSign.petIndex = i;
+			item.petObject = PetsPart<PetLevelClothes>(item.transform, "Pet");
+			item.petObject.petMaterial = new Material(Shader.Find("Diffuse"));
 			store.items[i] = item;
 		}
 		PandaUIButtonStartGame start = PetsPart<PandaUIButtonStartGame>(root.transform, "ButtonStart");
 		start.itemStore = store;
+		// The energy (wonton) icons; the first shown one is eaten when the game starts.
+		start.m_WontonList = new GameObject[5];
+		for (int i = 0; i < start.m_WontonList.Length; i++)
+			start.m_WontonList[i] = PetsPart<Transform>(root.transform, "Wonton" + i).gameObject;
 		PandaUIButtonLoadScene back = PetsPart<PandaUIButtonLoadScene>(root.transform, "ButtonBack");
 		back.sceneName = "RankingList";
 		PetsPlace(root);
+	}
+
+	// --- After a game: the loading step and the result ---
+
+	// The empty scene that loads EmptyLoading.LoadLevelName.
+	static void EmptyLoading()
+	{
+		Add<EmptyLoading>("EmptyLoading");
+	}
+
+	// The result: score, rewards, the pets of the game; close goes on (lobby or the follow-up the result picks),
+	// play goes to the ready page. The clan-point and review checks run beside it.
+	static void GameResult()
+	{
+		GameObject root = Host.CreatePrefab("GameResult");
+		GameResult result = root.AddComponent<GameResult>();
+		result.buttonClose = PetsPart<PandaUIButtonLoadScene>(root.transform, "ButtonClose");
+		result.buttonClose.sceneName = "RankingList";
+		result.buttonPlay = PetsPart<PandaUIButtonLoadScene>(root.transform, "ButtonPlay");
+		result.buttonPlay.sceneName = "ItemStore";
+		result.petResult = new GameResultPet[2];
+		for (int i = 0; i < result.petResult.Length; i++)
+			result.petResult[i] = PetsPart<GameResultPet>(root.transform, "PetResult" + i);
+		result.petPrefab = new PetLevelClothes[PetsIDs.Length];
+		for (int i = 0; i < result.petPrefab.Length; i++)
+		{
+			result.petPrefab[i] = PetsPrefab<PetLevelClothes>("ResultPet" + i);
+			result.petPrefab[i].petMaterial = new Material(Shader.Find("Diffuse"));
+		}
+		PetsPart<ContributeClanPointCheck>(root.transform, "ContributeClanPointCheck");
+		PetsPart<ReviewCheck>(root.transform, "ReviewCheck");
+		SinglePlace(root);
+	}
+
+	static void LevelUp()
+	{
+		SinglePlace(Host.CreatePrefab("LevelUp").AddComponent<LevelUp>().gameObject);
+	}
+
+	static void NewBadge()
+	{
+		SinglePlace(Host.CreatePrefab("NewBadge").AddComponent<NewBadge>().gameObject);
+	}
+
+	static void RankUp()
+	{
+		SinglePlace(Host.CreatePrefab("RankUp").AddComponent<RankUpScroll>().gameObject);
 	}
 
 	// --- The board and the gauges every puzzle scene holds ---
@@ -254,6 +307,16 @@ public static partial class Scenes
 	}
 
 	// --- Helpers for the single-play scenes ---
+
+	// Places a scene made as a prefab, after filling the fields its objects leave empty (the parts made for a
+	// field get theirs in the next pass).
+	static void SinglePlace(GameObject prefab)
+	{
+		for (int pass = 0; pass < 4; pass++)
+			foreach (MonoBehaviour script in prefab.GetComponentsInChildren<MonoBehaviour>(true))
+				PetsWire(script);
+		PetsPlace(prefab);
+	}
 
 	// Root objects made asleep, woken together by SingleWake so that each Awake sees its fields set.
 	static readonly List<GameObject> SingleSleeping = new List<GameObject>();

@@ -29,7 +29,8 @@ public static partial class Scenes
 		Set(loader, "errorWindow", StartModal<ErrorNotice>("ErrorNotice"));
 	}
 
-	// Title: GameStart and the objects kept from here on (loading screen, RestAPI, sound, platform, social, pandas).
+	// Title: GameStart and the objects kept from here on (loading screen, RestAPI, sound, platform, social, Google
+	// Play, pandas).
 	static void AppStart()
 	{
 		StartLoadingScreen();
@@ -37,6 +38,7 @@ public static partial class Scenes
 		StartAudioPlayer();
 		Add<LCPlatform>("LCPlatform");
 		Add<LCSocialPlatform>("LCSocialPlatform");
+		Add<LCGooglePlayGamesObject>("LCGooglePlayGames");
 		Add<PandaChecker>("PandaChecker");
 
 		GameStart start = Add<GameStart>("GameStart");
@@ -65,7 +67,8 @@ public static partial class Scenes
 
 		PandaUIButtonLogin facebook = Add<PandaUIButtonLogin>("PandaUIButtonLogin");
 		facebook.loadingText = Add<LoadingTextAnimationManager>("LoadingText");
-		Set(facebook, "loginProcess", facebook.gameObject.AddComponent<FacebookLoginProcess>());
+		// On its own object: the button hides itself once Facebook is logged in, while the process goes on.
+		Set(facebook, "loginProcess", Add<FacebookLoginProcess>("FacebookLoginProcess"));
 
 		PandaUIButtonGuestLogin guest = Add<PandaUIButtonGuestLogin>("PandaUIButtonGuestLogin");
 		facebook.m_GuestLogin = guest.gameObject;
@@ -115,6 +118,7 @@ public static partial class Scenes
 		StartAudioPlayer();
 		Add<LCPlatform>("LCPlatform");
 		Add<LCSocialPlatform>("LCSocialPlatform");
+		Add<LCGooglePlayGamesObject>("LCGooglePlayGames");
 		Add<PandaChecker>("PandaChecker");
 	}
 

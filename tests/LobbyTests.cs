@@ -1,55 +1,171 @@
 using System;
-using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
+using WELROFEN;
 using Xunit;
 
-// The lobby (J9-J12): loading and syncing the ranking list, the rank tabs, a player's profile, energy and notifications.
+// The lobby (J9-J12): loading and syncing the ranking list, the rank tabs and sort, a player's profile, energy
+// regeneration and the local notifications.
 public class LobbyTests
 {
-	static void Dump(string tag)
+	// A fresh guest in the lobby, once the lobby has had the server's answers.
+	static string LobbyGuest()
 	{
-		foreach (RankingUserInfo r in UnityEngine.Object.FindObjectsOfType<RankingUserInfo>())
-			Console.WriteLine(tag + " ROW " + r.name + " " + r.username.text + " score=" + r.score.text + " st=" + r.scoreText.text + " rank=" + r.ranking.text + " active=" + r.gameObject.activeSelf + " badge=" + r.badge.renderer.enabled + " " + r.badge.renderer.sharedMaterial?.name);
-		RankingScroll s = UnityEngine.Object.FindObjectOfType<RankingScroll>();
-		Console.WriteLine(tag + " TAB " + RankingScroll.m_IsClanRankTab + " single=" + PandaUIButtonToggleRank.SortBySingle + " still=" + ((TextMesh)typeof(RankingScroll).GetField("StillNotTopLankClanText", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(s)).renderer.enabled);
-		foreach (string line in Host.Logs.Where(l => l.StartsWith("Exception")))
-			Console.WriteLine(tag + " LOG " + line.Substring(0, Math.Min(300, line.Length)));
+		Assert.True(StartFlow.GuestToLobby(), "a fresh guest reaches the lobby");
+		// The lobby reloads itself by build index (tabs, sort): it must be one of the build's scenes.
+		if (!Scenes.BuildOrder.Contains("RankingList"))
+		{
+			Host.SetBuildScenes(Scenes.BuildOrder.Append("RankingList").ToArray());
+			Game.LoadScene("RankingList");
+		}
+		LobbyWait();
+		return LCSocialPlatform.myUserInfo.userId;
 	}
 
-	static void ClickWhere<T>(Func<T, bool> which) where T : Component
+	// Runs until the lobby's list is built and the loading screen is gone (the Home answer came).
+	static void LobbyWait()
 	{
-		T target = UnityEngine.Object.FindObjectsOfType<T>().First(which);
-		Host.Click(target.gameObject);
+		Host.RunFrames(2);
+		Assert.True(Host.RunUntil(() => TopMe() != null && !string.IsNullOrEmpty(TopMe().username.text) && !GameManager.loadingScreen.m_BG.enabled, 3000), "the lobby's list is built");
+		Host.RunFrames(10);
+	}
+
+	static RankingUserInfo TopMe()
+	{
+		return UnityEngine.Object.FindObjectsOfType<RankingUserInfo>().FirstOrDefault(r => r.name.StartsWith("RankingTopMe"));
+	}
+
+	static RankingUserInfo[] Rows()
+	{
+		return UnityEngine.Object.FindObjectsOfType<RankingUserInfo>().Where(r => r.name.StartsWith("RankingUserInfo")).ToArray();
+	}
+
+	static void Click<T>(Func<T, bool> which) where T : Component
+	{
+		Host.Click(UnityEngine.Object.FindObjectsOfType<T>().First(which).gameObject);
 		Host.RunFrames(3);
 	}
 
+	// J9: the first lobby of a fresh guest syncs the local data to the server, shows the server's new-message count
+	// on the badge, the player's own bar, and the first-login curtain (level 1).
 	[Fact]
-	public void Explore()
+	public void LobbySyncsTheGuestAndShowsMessageBadgeAndFirstLoginCurtain()
 	{
 		Assert.True(StartFlow.GuestToLobby(), "a fresh guest reaches the lobby");
-		Host.RunFrames(120);
-		Dump("A");
-		Host.SetBuildScenes(Scenes.BuildOrder.Append("RankingList").ToArray());
-		Game.LoadScene("RankingList");
-		Host.RunFrames(120);
-		Dump("A2");
-		ClickWhere<ClanRankTap>(t => t.m_ClanRankTab == ERANK_TYPE.ClanRank);
-		Host.RunFrames(120);
-		Dump("B");
-		ClickWhere<ClanRankTap>(t => t.m_ClanRankTab == ERANK_TYPE.RankInTotal);
-		Host.RunFrames(120);
-		Dump("C");
-		ClickWhere<ClanRankTap>(t => t.m_ClanRankTab == ERANK_TYPE.RankInClan);
-		Host.RunFrames(120);
-		Dump("D");
-		ClickWhere<PandaUIButtonOpenUserInfoModal>(p => p.friendNumber == 0);
-		Host.RunFrames(10);
-		UserInfoModal m = UnityEngine.Object.FindObjectOfType<UserInfoModal>();
-		Console.WriteLine("MODAL " + (m == null ? "none" : m.username.text + " lv=" + m.level.text + " hs=" + m.highscore.text + " badge=" + m.badge.renderer.enabled + " " + m.badgeName.text));
-		ClickWhere<PandaUIButtonToggleRank>(p => true);
-		Host.RunFrames(120);
-		Dump("E");
-		Console.WriteLine("REQ " + string.Join(" ", Game.Server.Requests));
+		LobbyWait();
+		string pid = LCSocialPlatform.myUserInfo.userId;
+		GameServer.PlayerState player = Game.Server.Player(pid);
+
+		Assert.NotNull(player);
+		Assert.Equal(LCSocialPlatform.myUserInfo.userName, player.Nickname);
+		RankingScroll scroll = UnityEngine.Object.FindObjectOfType<RankingScroll>();
+		Assert.True(scroll.m_MessageBadge.activeSelf);
+		Assert.Equal(player.Messages.Count.ToString(), scroll.m_TextMessageNum.text);
+		Assert.True(scroll.FirstLoginCurtain.activeSelf);
+		Assert.Equal("GUEST" + pid.Substring(1, 9) + "...", TopMe().username.text);
+	}
+
+	// J10: the single/PvP toggle reloads the lobby; the PvP sort lists the clan's contribution ranking (asked of the
+	// server), the single sort lists the players of the Home answer (here the guest alone, first).
+	[Fact]
+	public void SortToggleReloadsTheLobbyWithContributionThenScoreRanking()
+	{
+		LobbyGuest();
+		int contrank = Game.Server.Requests.Count(r => r == "/contrank/");
+
+		Click<PandaUIButtonToggleRank>(t => true);
+		LobbyWait();
+		Assert.False(PandaUIButtonToggleRank.SortBySingle);
+		Assert.Equal(contrank + 1, Game.Server.Requests.Count(r => r == "/contrank/"));
+		Assert.Empty(Rows());
+
+		Click<PandaUIButtonToggleRank>(t => true);
+		LobbyWait();
+		Assert.True(PandaUIButtonToggleRank.SortBySingle);
+		RankingUserInfo row = Assert.Single(Rows());
+		Assert.Equal(LCSocialPlatform.myUserInfo.userId, row.id);
+		Assert.Equal("Rank1", row.rankingPicture.renderer.sharedMaterial.name);
+	}
+
+	// Below level 2 the lobby keeps to the in-clan tab: a tab click reloads it, in the in-clan tab still.
+	[Fact]
+	public void BelowLevelTwoTheLobbyKeepsToTheInClanTab()
+	{
+		LobbyGuest();
+		int homes = Game.Server.Requests.Count(r => r == "/home/");
+
+		Click<ClanRankTap>(t => t.m_ClanRankTab == ERANK_TYPE.ClanRank);
+		LobbyWait();
+		Assert.Equal(homes + 1, Game.Server.Requests.Count(r => r == "/home/"));
+		Assert.Equal(ERANK_TYPE.RankInClan, RankingScroll.m_IsClanRankTab);
+		Assert.Single(Rows());
+	}
+
+	// J11: tapping a ranking row's picture opens that player's profile: name, level, best score and the badge of
+	// the title the server gives for that score.
+	[Fact]
+	public void TappingARankingRowOpensThatPlayersProfile()
+	{
+		string pid = LobbyGuest();
+		RankingUserInfo row = Assert.Single(Rows());
+
+		Host.Click(row.picture.gameObject);
+		Host.RunFrames(3);
+		UserInfoModal modal = UnityEngine.Object.FindObjectOfType<UserInfoModal>();
+		Assert.NotNull(modal);
+		Assert.Equal(LCSocialPlatform.myUserInfo.userName, modal.username.text);
+		Assert.Equal(Game.Server.Player(pid).Level.ToString(), modal.level.text);
+		Assert.Equal("0", modal.highscore.text);
+		Assert.True(modal.badge.renderer.enabled);
+		Assert.Equal("BadgeBig01", modal.badge.renderer.sharedMaterial.name);
+	}
+
+	// J12: energy spent on two games comes back one point per regen interval while the app is away, up to the
+	// maximum and no further; going to the background schedules the "energy full" push for when it is full.
+	[Fact]
+	public void EnergyRefillsToItsMaxWithTimeAndTheFullPushIsScheduled()
+	{
+		LobbyGuest();
+		UserInfo me = LCSocialPlatform.myUserInfo;
+		IXNEBEX.Server.Offline.Puzzle.StartOriginalMode(null, null);
+		IXNEBEX.Server.Offline.Puzzle.StartOriginalMode(null, null);
+		Host.RunFrames(2);
+		Assert.Equal(me.maxEnergy - 2, me.currentEnergy);
+		SetEnergyBarEnergyTime bar = UnityEngine.Object.FindObjectOfType<SetEnergyBarEnergyTime>();
+		Assert.Matches(@"^\d+:\d\d$", bar.tmesh.text);
+		Assert.False(bar.energyIcons[me.maxEnergy - 1].renderer.enabled);
+
+		Host.SetApplicationPaused(true);
+		double due = double.Parse(PlayerPrefs.GetString(LCNotification.KEY_LOCAL_TIME + LOCALPUSHTYPE.EnergyFull), CultureInfo.InvariantCulture);
+		Assert.InRange(due - LCTimeHelper.currentTimestamp, 2 * me.EnergyRegenInterval - 5, 2 * me.EnergyRegenInterval);
+
+		TimeSpan away = TimeSpan.FromHours(1);
+		Game.Server.AdvanceTime(away);
+		try
+		{
+			Host.SetApplicationPaused(false);
+			Assert.True(Host.RunUntil(() => bar.tmesh.text == "FULL", 600), "the bar shows full");
+			Host.RunFrames(10);
+			Assert.Equal(me.maxEnergy, me.currentEnergy);
+			Assert.Equal(me.maxEnergy.ToString(), UnityEngine.Object.FindObjectOfType<SetEnergy>().tmesh.text);
+			Assert.All(bar.energyIcons, icon => Assert.True(icon.renderer.enabled));
+		}
+		finally
+		{
+			Game.Server.AdvanceTime(-away);
+		}
+	}
+
+	// With full energy there is nothing to wait for: going to the background schedules no "energy full" push.
+	[Fact]
+	public void NoEnergyFullPushWhenEnergyIsFull()
+	{
+		LobbyGuest();
+		Assert.Equal(LCSocialPlatform.myUserInfo.maxEnergy, LCSocialPlatform.myUserInfo.currentEnergy);
+
+		Host.SetApplicationPaused(true);
+		Assert.False(PlayerPrefs.HasKey(LCNotification.KEY_LOCAL_TIME + LOCALPUSHTYPE.EnergyFull));
+		Host.SetApplicationPaused(false);
 	}
 }

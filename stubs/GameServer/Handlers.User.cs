@@ -53,11 +53,11 @@ namespace GameServer
 			PlayerState p = IsPlayerId(c.Pid) ? GetOrCreate(c.Pid, c.Now) : null;
 			Dictionary<string, object> answer = J(
 				"status", "success_init", "on_maintenance", false, "server_unixtime", c.Now, "daily_invite_limit", 20,
-				"notices", new List<object>(), "events", EventsJson(p, c.Now), "data_versions", dataVersions,
+				"notices", NoticesJson(), "events", EventsJson(p, c.Now), "data_versions", dataVersions,
 				"game_settings", Data.Rows("GameSetting").Select(r => (object)J("id", Num(r[0]), "value", r[1])).ToList(),
 				"in_game_conditions", Data.Rows("InGameCondition").Select(r => (object)J("id", Num(r[0]), "condition_item_id", r[1], "condition_type", r[2], "value", r[3], "count", Num(r[4]), "last_dance_score", r[5])).ToList(),
 				"recharge_settings", Data.Rows("RechargeSetting").Select(r => (object)J("id", r[0], "reward_type", r[3], "reward_amount", Num(r[4]))).ToList(),
-				"cookieoven_settings", CookieOvenJson(), "client_versions", new List<object>(), "loadfresca", PromotionsJson(),
+				"cookieoven_settings", CookieOvenJson(), "client_versions", ClientVersionsJson(), "loadfresca", PromotionsJson(),
 				"review_reward", J("cash", 5));
 			if (p != null && p.LastFreeGamble > 0)
 				answer["date_last_gamble"] = DateText(p.LastFreeGamble);

@@ -54,7 +54,6 @@ public class PandaUIButtonBuyEnergy : PandaUIButtonOpenModal {
 					Debug.Log("RGAN:Pack" + id.ToString());
 					ZalreLia.RGA.RGAnalyticsManager.SendEvent("DumplingShop", "Pack"+id.ToString(), "3", buyingEnergyPrice.ToString(), LCSocialPlatform.myUserInfo.cash.ToString());
 				} else {
-					IXNEBEX.Server.CheckCommonError(returnTable);
 					StoreTimeTracker.TrackPurchasingFailure("Energy_" + id.ToString() + "_" + buyingEnergyNumber.ToString());
 				}
 			}

@@ -64,6 +64,18 @@ public class LCGooglePlayGamesObject : MonoBehaviour
 		}
 	}
 
+	// Update: the plugin answers a sign-in by its signed-in state; once it holds, the sign-in's callback is called (once).
+
+	void Update()
+	{
+		LCGooglePlaySuccessCallback signInCallback = LCGooglePlayGames.lcGooglePlaySignInSuccessCallback;
+		if (signInCallback != null && PlayGameServices.isSignedIn())
+		{
+			LCGooglePlayGames.lcGooglePlaySignInSuccessCallback = null;
+			signInCallback(true);
+		}
+	}
+
 	public new Coroutine StartCoroutine(System.Collections.IEnumerator Iteration)
 	{
 		return base.StartCoroutine (Iteration);
