@@ -29,6 +29,9 @@ public static class Game
 		DataPath = dataPath ?? Path.Combine(Path.GetTempPath(), "discopanda-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(Path.Combine(DataPath, "files"));
 		Host.Reset();
+		FB.StandInReset();
+		GoogleIAB.StandInReset();
+		PlayGameServices.StandInReset();
 		// As on the device, persistentDataPath is a folder inside the app's own one (LCStorage saves beside it).
 		Host.SetPersistentDataPath(Path.Combine(DataPath, "files"));
 		Host.SetBuildScenes(Scenes.BuildOrder);

@@ -28,7 +28,8 @@ public static class Program
 			Game.LoadScene(scene);
 			if (click != null)
 			{
-				Host.RunFrames(120);
+				Type button = typeof(GameStart).Assembly.GetType(click);
+				Host.RunUntil(() => button != null && UnityEngine.Object.FindObjectOfType(button) != null, frames);
 				Console.WriteLine(Game.Click(click) ? "clicked " + click : "no " + click + " in " + Application.loadedLevelName);
 			}
 			bool reached = Game.RunUntilScene(until, frames);

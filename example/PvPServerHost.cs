@@ -119,15 +119,14 @@ public class PvPServerHost : MonoBehaviour
 		Send("StartAttackAnim", AiAttackEvery.ToString(System.Globalization.CultureInfo.InvariantCulture));
 	}
 
-	// What the PvP server knows of a player: the game server's record and its active panda's PvP strength.
+	// What the PvP server knows of a player: the game server's record (made if the player has not called it yet) and
+	// its active panda's PvP strength.
 	private static PvPUserInfo UserInfo(string userId, uLink.NetworkPlayer network)
 	{
 		PvPUserInfo info = new PvPUserInfo();
 		info.Id = userId;
 		info.NetworkInfo = network;
-		GameServer.PlayerState p = Game.Server.Player(userId);
-		if (p == null)
-			return info;
+		GameServer.PlayerState p = Game.Server.CreatePlayer(userId);
 		info.NickName = p.Nickname;
 		info.ImageUrl = p.ImageUrl;
 		info.ClanId = p.ClanId;

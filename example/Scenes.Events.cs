@@ -4,7 +4,7 @@ using UnityEngine;
 
 // Ranking results, clans, attendance, events, notices and marketing: last week's rank with its roulettes, the
 // clan contribution rank, the attendance lotto window the scene selector shows, and the lobby's cookie oven, clan
-// buttons, promotion picture and the parts of the game result that ask for a review or tell a clan contribution.
+// buttons and promotion picture.
 public static partial class Scenes
 {
 	// Last week's friend rank: the list, my row, the celebration of a top-three place, share and close. Close opens
@@ -168,19 +168,6 @@ public static partial class Scenes
 			close.AddComponent<BoxCollider>();
 			close.AddComponent<LoadFrescaDeleteWindow>().frescaCam = cam;
 		});
-	}
-
-	// The game result's parts of these areas: the review prompt and the clan contribution window.
-	public static void EventsGameResultObjects()
-	{
-		EventsAdd<ReviewCheck>("ReviewCheck", null, false, r => r.reviewObject = EventsModal<ErrorNotice>("ReviewNotice"));
-		ConfirmModal_ContributeClanPoint contribute = EventsModal<ConfirmModal_ContributeClanPoint>("ContributeClanPoint");
-		Set(contribute, "contributePoint", EventsText("ContributePoint", contribute.transform));
-		Set(contribute, "clanPicture", EventsPart("ClanPicture", contribute.transform).AddComponent<zneGifAnimation>());
-		Set(contribute, "clanName", EventsText("ClanName", contribute.transform));
-		Set(contribute, "checkBox", EventsAdd<PandaUIButtonCheckBox>("CheckBox", contribute.transform, true, null));
-		Set(contribute, "takingTalkText", EventsText("TakingTalk", contribute.transform));
-		EventsAdd<ContributeClanPointCheck>("ContributeClanPointCheck", null, false, c => Set(c, "contributeClanPointPopup", contribute));
 	}
 
 	// --- Parts ---

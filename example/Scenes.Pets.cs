@@ -286,8 +286,6 @@ public static partial class Scenes
 			foreach (MonoBehaviour script in made.GetComponentsInChildren<MonoBehaviour>(true))
 				PetsWire(script);
 		}
-		ItemStore dbg = prefab.GetComponent<ItemStore>();
-		if (dbg != null) foreach (Item it in dbg.items) Debug.Log("DBG item " + it.serverID + " pet=" + (it.petObject != null) + " mat=" + (it.petObject != null && it.petObject.petMaterial != null) + " lock=" + (it.lockedSign != null));
 		UnityEngine.Object.Instantiate(prefab).name = prefab.name;
 	}
 
@@ -305,18 +303,16 @@ public static partial class Scenes
 	// material, eight of each for an array, an empty list; what it makes gets its fields the same way.
 	static void PetsWire(Component component, int depth = 0)
 	{
-		if (depth == 0) Debug.Log("DBG wire " + component.GetType().Name + " " + component.name);
 		if (depth > 3 || Array.IndexOf(PetsUnwired, component.GetType()) >= 0)
 			return;
 		for (Type t = component.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(PandaUIButton) && t.Assembly == typeof(GameStart).Assembly; t = t.BaseType)
 		{
 			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 			{
-				if (f.IsInitOnly || f.IsNotSerialized || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null))
+				if (f.IsInitOnly || (f.Attributes & FieldAttributes.NotSerialized) != 0 || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null))
 					continue;
 				object value = f.GetValue(component);
-				if (component is Item && depth == 0) Debug.Log("DBG f " + f.Name + " " + f.FieldType.Name + " null=" + (value == null) + " isObj=" + (value is UnityEngine.Object));
-				if (value is UnityEngine.Object ? (UnityEngine.Object)value != null : value != null)
+				if (value is UnityEngine.Object ? (UnityEngine.Object)value != null : value != null && !(value is Array && ((Array)value).Length == 0))
 					continue;
 				Type type = f.FieldType;
 				if (type == typeof(AnimationCurve))
@@ -362,6 +358,7 @@ public static partial class Scenes
 		if (type == typeof(GameObject))
 			return prefab ? parent.gameObject : PetsPart<Transform>(parent, name).gameObject;
 		Component made = prefab ? (parent.GetComponent(type) ?? parent.gameObject.AddComponent(type)) : PetsPart(type, parent, name);
+		PetsWire(made, depth + 1);
 		return made;
 	}
 }

@@ -138,23 +138,225 @@ public static partial class Scenes
 		return store;
 	}
 
+	// --- GameScenePvPTest ---
+
+	static void GameScenePvPTest()
+	{
+		PvPCamera();
+		TileBoundary boundary = PvPNew<TileBoundary>("TileBoundary");
+		boundary.transform.position = new Vector3(0f, -1f, 0f);
+		boundary.transform.localScale = new Vector3(6f, 6f, 1f);
+		PandaScoreBoundary pandaBoundary = PvPNew<PandaScoreBoundary>("PandaScoreBoundary");
+		pandaBoundary.transform.position = new Vector3(0f, 3.2f, 0f);
+		pandaBoundary.transform.localScale = new Vector3(6f, 0.8f, 1f);
+
+		// The blocks: a PvP tile prefab.
+		PvPTile tile = PvPPrefab<PvPTile>("PvPTile");
+		PvPFill(tile);
+		PvPTileFactory tileFac = PvPNew<PvPTileFactory>("PvPTileFactory");
+		tileFac.tileNumX = 5;
+		tileFac.tileNumY = 5;
+		Set(tileFac, "tilePrefab", tile.gameObject);
+
+		// Gauges: fever, the timer the tiles ask (the match has no time limit of its own), the scores.
+		PvPFeverGage feverGage = PvPNew<PvPFeverGage>("PvPFeverGage");
+		PvPRenderer(feverGage.gameObject);
+		Set(feverGage, "_feverPanda", new PvPFeverPanda[5]);
+		PvPTimerGage timer = PvPNew<PvPTimerGage>("PvPTimerGage");
+		PvPRenderer(timer.gameObject);
+		ScoreBar scoreBar = PvPNew<ScoreBar>("ScoreBar");
+		PvPNew<PvPScoreBar>("PvPScoreBar");
+		PvPStartEndScreen seScreen = PvPNew<PvPStartEndScreen>("PvPStartEndScreen");
+		PvPRenderer(seScreen.gameObject);
+
+		PvPStageManager stage = PvPNew<PvPStageManager>("PvPStageManager");
+		Set(stage, "tileFac", tileFac);
+		Set(stage, "feverGage", feverGage);
+		Set(stage, "seScreen", seScreen);
+		Set(stage, "pandaFac", PvPNew<PandaScoreFactory>("PandaScoreFactory"));
+		Set(stage, "cableFac", PvPNew<ChainCableFactory>("ChainCableFactory"));
+		Set(stage, "chainNum", PvPNew<ChainNumber>("ChainNumber"));
+		Set(stage, "comboGage", PvPNew<ComboGage>("ComboGage"));
+		Set(stage, "spFactory", PvPNew<SpecialPopFactory>("SpecialPopFactory"));
+		PvPNew<PrefabFactory>("PrefabFactory");
+		PvPNew<PetImageShower>("PetImageShower");
+
+		// Both players' gauges and effects, handed to the PvP managers by the linker; the item buttons.
+		PvPUILinker linker = PvPNew<PvPUILinker>("PvPUILinker");
+		PvPItemSetter itemSetter = PvPChild("PvPItemSetter", linker, false).AddComponent<PvPItemSetter>();
+		Set(itemSetter, "_items", new PvPItemIcon[3]);
+		Set(linker, "_itemSetter", itemSetter);
+		PvPFill(itemSetter);
+		PvPPandaAssets(PvPMgrOwner.User, PvPMgrProxy.User);
+		PvPExit("PvPEXITButton", "RankingList", new Vector3(-4f, 5f, 0f));
+
+		foreach (Component c in PvPSleepingParts.ToArray())
+			PvPFill(c);
+		PvPWake();
+	}
+
+	// --- GameResultMulti ---
+
+	static void GameResultMulti()
+	{
+		PvPCamera();
+		SetCoin coin = PvPNew<SetCoin>("SetCoin");
+		coin.IsResult = true;
+		PvPNew<SetCash>("SetCash").IsResult = true;
+		PvPPandaAssets(PvPMgrOwner.User, PvPMgrProxy.User);
+		GameResultMulti result = PvPNew<GameResultMulti>("GameResultMulti");
+		MultiResultReward reward = PvPNew<MultiResultReward>("MultiResultReward");
+		PandaUIButtonLoadScene exit = PvPNew<PandaUIButtonLoadScene>("ExitButton");
+		exit.gameObject.AddComponent<BoxCollider>();
+		exit.sceneName = "RankingList";
+		PandaUIButtonLoadScene retry = PvPNew<PandaUIButtonLoadScene>("RetryButton");
+		retry.gameObject.AddComponent<BoxCollider>();
+		retry.sceneName = "MultiItemStore";
+		Set(reward, "exitButton", exit);
+		Set(reward, "retryButton", retry);
+		Set(result, "buttonReplay", retry.gameObject);
+		PandaUIButtonCallback view = PvPNew<PandaUIButtonCallback>("ViewButton");
+		view.gameObject.AddComponent<BoxCollider>();
+		Set(reward, "viewButton", view);
+		foreach (string pet in new[] { "myPet", "otherPet" })
+			Set(reward, pet, PvPProxyPet(pet));
+
+		foreach (Component c in PvPSleepingParts.ToArray())
+			PvPFill(c);
+		PvPWake();
+	}
+
+	static MultiProxyPet PvPProxyPet(string name)
+	{
+		MultiProxyPet pet = PvPNew<MultiProxyPet>(name);
+		Set(pet, "target", PvPChild("Target", pet, false));
+		Set(pet, "petFBXPrefList", PvPPets());
+		return pet;
+	}
+
+	// The dancing pandas of the match (PandaChecker's models come with the asset bundles, which hold none here): a
+	// plain model for each panda the PvP screens instantiate, when the panda checker has none.
+	static void PvPPandaAssets(params PvPUserInfo[] users)
+	{
+		PandaChecker checker = UnityEngine.Object.FindObjectOfType(typeof(PandaChecker)) as PandaChecker;
+		if (checker == null)
+			return;
+		List<string> ids = new List<string> { "1000" };
+		foreach (PvPUserInfo user in users)
+		{
+			if (user != null)
+				ids.Add(user.ActivatedPandaId);
+		}
+		foreach (string id in ids)
+		{
+			int pandaId = int.Parse(id);
+			if (PandaChecker.GetPandaAssetData(pandaId) != null)
+				continue;
+			PandaAssetData data = new PandaAssetData();
+			data.pandaID = pandaId;
+			data.dancingPandaNormal = Host.CreatePrefab("DancingPanda" + id);
+			data.dancingPandaNormal.AddComponent<Animation>();
+			PvPRenderer(data.dancingPandaNormal);
+			data.dancingPandaNormalMaterial = data.dancingPandaNormal.renderer.sharedMaterial;
+			checker.assetDataList.Add(data);
+		}
+	}
+
 	// --- Helpers ---
+
+	// Gives each inspector reference the component left empty a plain object: a child object (with a renderer), or a
+	// prefab for fields named as prefabs; a component of the field's type on it (its own references given the same
+	// way); materials, texts and curves. References set before are kept; arrays of objects keep their length (material
+	// lists left empty get ten).
+	static void PvPFill(Component c, int depth = 0)
+	{
+		for (System.Type t = c.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+		{
+			foreach (System.Reflection.FieldInfo f in t.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
+			{
+				if (f.IsInitOnly || (!f.IsPublic && f.GetCustomAttributes(typeof(SerializeField), true).Length == 0))
+					continue;
+				System.Type ft = f.FieldType;
+				object value = f.GetValue(c);
+				bool prefab = f.Name.ToLowerInvariant().Contains("pref");
+				if (ft.IsArray)
+				{
+					System.Array array = value as System.Array;
+					if (ft.GetElementType() == typeof(Material) && (array == null || array.Length == 0))
+						array = PvPMats(f.Name, 10, true);
+					if (array == null)
+						continue;
+					for (int i = 0; i < array.Length; i++)
+					{
+						object element = array.GetValue(i);
+						if (element == null || element.Equals(null))
+							array.SetValue(PvPMake(ft.GetElementType(), f.Name + i, c, prefab, depth), i);
+					}
+					f.SetValue(c, array);
+				}
+				else if (ft == typeof(AnimationCurve))
+				{
+					if (value == null || ((AnimationCurve)value).length == 0)
+						f.SetValue(c, new AnimationCurve(new Keyframe(0f, 1f), new Keyframe(1f, 1f)));
+				}
+				else if (value == null || value.Equals(null))
+				{
+					object made = PvPMake(ft, f.Name, c, prefab, depth);
+					if (made != null)
+						f.SetValue(c, made);
+				}
+			}
+		}
+	}
+
+	static object PvPMake(System.Type type, string name, Component parent, bool prefab, int depth)
+	{
+		if (type == typeof(Material))
+			return PvPMats(name, 1, true)[0];
+		if (depth > 3 || type.IsAbstract || !(type == typeof(GameObject) || type == typeof(Transform) || typeof(Component).IsAssignableFrom(type)) || type == parent.GetType())
+			return null;
+		GameObject go = prefab ? Host.CreatePrefab(name) : new GameObject(name);
+		if (!prefab)
+			go.transform.parent = parent.transform;
+		if (type == typeof(TextMesh))
+		{
+			PvPRenderer(go);
+			return go.AddComponent<TextMesh>();
+		}
+		if (type != typeof(MeshRenderer) && type != typeof(Renderer))
+			PvPRenderer(go);
+		if (type == typeof(GameObject))
+			return go;
+		if (type == typeof(Transform))
+			return go.transform;
+		if (type == typeof(Renderer))
+			return go.AddComponent<MeshRenderer>();
+		Component made = go.GetComponent(type) ?? go.AddComponent(type);
+		if (made is MonoBehaviour)
+			PvPFill(made, depth + 1);
+		return made;
+	}
+
 
 	// Root objects made asleep, woken together by PvPWake so that each Awake sees its fields set.
 	static readonly List<GameObject> PvPSleeping = new List<GameObject>();
+	static readonly List<Component> PvPSleepingParts = new List<Component>();
 
 	static T PvPNew<T>(string name) where T : Component
 	{
 		GameObject go = new GameObject(name);
 		go.SetActive(false);
 		PvPSleeping.Add(go);
-		return go.AddComponent<T>();
+		T part = go.AddComponent<T>();
+		PvPSleepingParts.Add(part);
+		return part;
 	}
 
 	static void PvPWake()
 	{
 		GameObject[] sleeping = PvPSleeping.ToArray();
 		PvPSleeping.Clear();
+		PvPSleepingParts.Clear();
 		foreach (GameObject go in sleeping)
 			go.SetActive(true);
 	}

@@ -26,9 +26,110 @@ public static partial class Scenes
 		PandaUIButtonGamePause pause = SingleNew<PandaUIButtonGamePause>("PauseButton");
 		pause.gameObject.AddComponent<BoxCollider>();
 		pause.transform.position = new Vector3(2.5f, 4.5f, 0f);
-		pause.pauseWindowPrefab = SinglePrefabSprite("PauseWindow");
+		// The pause window: its resume button closes it.
+		GameObject pauseWindow = SinglePrefabSprite("PauseWindow");
+		PandaUIButtonDeleteModal resume = SingleChild("ButtonResume", pauseWindow, true).AddComponent<PandaUIButtonDeleteModal>();
+		resume.gameObject.AddComponent<BoxCollider>();
+		resume.modalWindow = pauseWindow;
+		pause.pauseWindowPrefab = pauseWindow;
 		Set(stage, "pauseButton", pause.gameObject);
 		SingleWake();
+	}
+
+	// --- GameSceneTutorial: the guided first game ---
+
+	// The tutorial board (TileFactory lays the tutorial tiles), its message panels (a start panel, then one text
+	// a step: 0 start, 1-3 chains, 4 fever, 5-7 x2 / pattern / colouring blocks), the retry sign and the step gauge.
+	// When the last panel is read the stage opens ConfirmModal_Tutorial from Resources, whose OK goes to the
+	// tutorial's result.
+	static void GameSceneTutorial()
+	{
+		SinglePuzzle<StageManagerTutorial> puzzle = SingleBoard<StageManagerTutorial>("StageManagerTutorial", "TileFactory");
+		StageManagerTutorial stage = puzzle.Stage;
+		Set(stage, "pandaFac", puzzle.PandaFac);
+		Set(stage, "cableFac", puzzle.CableFac);
+		Set(stage, "chainNum", puzzle.ChainNum);
+		Set(stage, "comboGage", puzzle.ComboGage);
+		Set(stage, "feverBG", SinglePrefabSprite("FeverBG"));
+
+		TutorialPanelAnim startPanel = SingleTutorialPanel("TutorialMSGStart", stage, 0);
+		TutorialPanelAnim panel = SingleTutorialPanel("TutorialMSG", stage, 8);
+		panel.noBack = SingleChild("NoBack", panel, true);
+		panel.tutorialPandaFace = SingleChild("PandaFace", panel, true);
+		panel.tutorialx2Sign = SingleChild("X2Sign", panel, true);
+		panel.tutorialPaintSign = SingleChild("PaintSign", panel, true);
+		panel.tutorialSpecialSign = SingleChild("SpecialSign", panel, true);
+		panel.OKSign = SingleChild("OKSign", panel, true);
+		Set(stage, "tutorialMSGStart", startPanel);
+		Set(stage, "tutorialMSG", panel);
+		TutorialStartPanel start = SingleNew<TutorialStartPanel>("TutorialStartPanel");
+		SingleRenderer(start.gameObject);
+		start.gameObject.AddComponent<BoxCollider>();
+		start.anim = startPanel;
+		start.man = stage;
+		TutorialRetryPanel retry = SingleNew<TutorialRetryPanel>("TutorialRetryPanel");
+		SingleRenderer(retry.gameObject);
+		Set(stage, "tutorialRetry", retry);
+		Set(stage, "tutorialMSGMats", SingleMats("TutorialMSG", 8));
+		Set(stage, "tutorialGage", SingleSprite("TutorialGage", null));
+		Set(stage, "tutorialGageNum", Text("TutorialGageNum"));
+		Set(SingleNew<TutorialFactory>("TutorialFactory"), "tilePrefab", ((GameObject)typeof(TileFactory).GetField("tilePrefab", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(puzzle.TileFac)).GetComponent<Tile>());
+
+		// The "tutorial done" window the stage loads from Resources: OK goes on to the tutorial's result.
+		GameObject finish = (GameObject)Resources.Load("ConfirmModal_Tutorial");
+		if (finish.GetComponent<ConfirmModal>() == null)
+		{
+			ConfirmModal modal = finish.AddComponent<ConfirmModal>();
+			modal.textTitle = Text("Title", modal);
+			modal.textBody = Text("Body", modal);
+			PandaUIButtonLoadScene ok = SingleChild("OK", finish, true).AddComponent<PandaUIButtonLoadScene>();
+			ok.gameObject.AddComponent<BoxCollider>();
+			ok.sceneName = "Tutorial_GameResult";
+		}
+		SingleWake();
+	}
+
+	static TutorialPanelAnim SingleTutorialPanel(string name, StageManagerTutorial stage, int texts)
+	{
+		TutorialPanelAnim panel = SingleNew<TutorialPanelAnim>(name);
+		SingleRenderer(panel.gameObject);
+		panel.gameObject.AddComponent<BoxCollider>();
+		panel.tutorialManager = stage;
+		panel.upAni = SingleCurve();
+		panel.flipAni = SingleCurve();
+		panel.tutorialText = new TextMesh[texts];
+		for (int i = 0; i < texts; i++)
+		{
+			panel.tutorialText[i] = Text("Text" + i, panel);
+			SingleRenderer(panel.tutorialText[i].gameObject);
+		}
+		return panel;
+	}
+
+	// The tutorial's result: the result page (which reports the finished tutorial) with the how-to pages; the
+	// last page shows the way back to the lobby.
+	static void Tutorial_GameResult()
+	{
+		GameResult();
+		GameObject root = Host.CreatePrefab("PandaUITutorial");
+		PandaUITutorial pages = root.AddComponent<PandaUITutorial>();
+		pages.m_ListHelpMaterial = SingleMats("TutorialHelp", 3);
+		pages.m_RenderHelp = PetsPart<MeshRenderer>(root.transform, "Help");
+		pages.m_TxtPageInfo = Text("PageInfo", pages);
+		pages.textTitle = Text("Title", pages);
+		pages.textBody = Text("Body", pages);
+		PandaUIButtonTutorialArrow next = PetsPart<PandaUIButtonTutorialArrow>(root.transform, "ButtonNext");
+		next.window = pages;
+		next.isNext = true;
+		PandaUIButtonTutorialArrow prev = PetsPart<PandaUIButtonTutorialArrow>(root.transform, "ButtonPrev");
+		prev.window = pages;
+		pages.m_BtnNext = next.gameObject;
+		pages.m_BtnPrev = prev.gameObject;
+		PandaUIButtonLoadScene close = PetsPart<PandaUIButtonLoadScene>(root.transform, "ButtonClose");
+		close.sceneName = "RankingList";
+		close.gameObject.AddComponent<ScaleAnim>().m_AnimCurve = SingleCurve();
+		pages.backButton = close;
+		SinglePlace(root);
 	}
 
 	// --- ItemStore: the ready page (pick pets, start) ---
@@ -58,6 +159,9 @@ public static partial class Scenes
 		}
 		PandaUIButtonStartGame start = PetsPart<PandaUIButtonStartGame>(root.transform, "ButtonStart");
 		start.itemStore = store;
+		start.enoughEnergy = ShopNotEnough("EnergyStore");
+		start.enoughCoin = ShopNotEnough("CoinStore");
+		start.enoughCash = ShopNotEnough("CashStore");
 		// The energy (wonton) icons; the first shown one is eaten when the game starts.
 		start.m_WontonList = new GameObject[5];
 		for (int i = 0; i < start.m_WontonList.Length; i++)
@@ -94,6 +198,8 @@ public static partial class Scenes
 			result.petPrefab[i] = PetsPrefab<PetLevelClothes>("ResultPet" + i);
 			result.petPrefab[i].petMaterial = new Material(Shader.Find("Diffuse"));
 		}
+		result.m_Exp = PetsPart<SetExperience>(root.transform, "Exp");
+		result.m_Exp.renderer.sharedMaterial = new Material(Shader.Find("Diffuse"));
 		PetsPart<ContributeClanPointCheck>(root.transform, "ContributeClanPointCheck");
 		PetsPart<ReviewCheck>(root.transform, "ReviewCheck");
 		SinglePlace(root);

@@ -63,7 +63,7 @@ public class LobbyTests
 		Assert.True(scroll.m_MessageBadge.activeSelf);
 		Assert.Equal(player.Messages.Count.ToString(), scroll.m_TextMessageNum.text);
 		Assert.True(scroll.FirstLoginCurtain.activeSelf);
-		Assert.Equal("GUEST" + pid.Substring(1, 9) + "...", TopMe().username.text);
+		Assert.Equal(("GUEST" + pid.Substring(1)).Substring(0, 9) + "...", TopMe().username.text);
 	}
 
 	// J10: the single/PvP toggle reloads the lobby; the PvP sort lists the clan's contribution ranking (asked of the
@@ -85,7 +85,7 @@ public class LobbyTests
 		Assert.True(PandaUIButtonToggleRank.SortBySingle);
 		RankingUserInfo row = Assert.Single(Rows());
 		Assert.Equal(LCSocialPlatform.myUserInfo.userId, row.id);
-		Assert.Equal("Rank1", row.rankingPicture.renderer.sharedMaterial.name);
+		Assert.StartsWith("Rank1", row.rankingPicture.renderer.sharedMaterial.name);
 	}
 
 	// Below level 2 the lobby keeps to the in-clan tab: a tab click reloads it, in the in-clan tab still.

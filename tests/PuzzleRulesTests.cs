@@ -154,6 +154,35 @@ public class PuzzleRulesTests
 		SinglePlay.Settle();
 		Assert.Equal(DiscoPandaGamePlatform.GetChainBasicScore(3) + DiscoPandaGamePlatform.GetChainBasicScore(5), ScoreBar.score);
 	}
+
+	// Time up: input stops; at the last dance one tile pops for each perfect of the game, the n-th with the
+	// base data's bonus for n perfects; then the game ends and the result loads.
+	[Fact]
+	public void TimeUpEndsInputThenTheLastDanceBlowsOneTilePerPerfect()
+	{
+		SinglePlay.StartGameScene();
+		string[] board = { "11123", "44523", "55543", "23412", "34231" };
+		for (int i = 0; i < 2; i++)
+		{
+			SinglePlay.Paint(board);
+			SinglePlay.Chain(0, 4, 1, 4, 2, 4);
+			SinglePlay.Settle();
+		}
+		Assert.Equal(2, SinglePlay.Tiles.perfectSign.perfectCounter);
+		int score = ScoreBar.score;
+
+		Assert.True(Host.RunUntil(() => SinglePlay.Status == StageStatus.Void, 70 * 60), "time up stops the play");
+		Assert.False(GameObject.Find("PauseButton").collider.enabled, "no pause after time up");
+		Assert.True(Host.RunUntil(() => SinglePlay.Status == StageStatus.Finished, 20 * 60), "the last dance ends");
+		int bonus = 0;
+		foreach (PERFECTBONUSINFO info in DiscoPandaGamePlatform.perfectBonusData)
+			if (info.numOfPerfect == 1 || info.numOfPerfect == 2)
+				bonus += info.bonusScore;
+		Assert.Equal(score + bonus, ScoreBar.score);
+		Assert.Equal(ScoreBar.score, GameManager.lastPlayPoint);
+		Assert.Equal(0, SinglePlay.Tiles.perfectSign.perfectCounter);
+		Assert.True(Game.RunUntilScene("GameResult", 300), "the result loads");
+	}
 }
 
 // Plays GameScene for the tests: starts it on the base data, paints the board, drags chains.
@@ -161,13 +190,23 @@ static class SinglePlay
 {
 	const BindingFlags Any = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
 
-	public static StageManager Stage { get { return UnityEngine.Object.FindObjectOfType<StageManager>(); } }
+	// The scene's stage: StageManager (or a kind of it) or StageManagerTutorial.
+	public static MonoBehaviour Stage
+	{
+		get
+		{
+			StageManager stage = UnityEngine.Object.FindObjectOfType<StageManager>();
+			if (stage != null)
+				return stage;
+			return UnityEngine.Object.FindObjectOfType<StageManagerTutorial>();
+		}
+	}
 
 	public static TileFactory Tiles { get { return TileFactory.GetInstance(); } }
 
 	public static StageStatus Status
 	{
-		get { return (StageStatus)typeof(StageManager).GetField("status", Any).GetValue(Stage); }
+		get { return (StageStatus)Stage.GetType().GetField("status", Any).GetValue(Stage); }
 	}
 
 	// The tile at column x, row y (row 0 at the bottom).
@@ -237,7 +276,7 @@ static class SinglePlay
 		{
 			Tile next = At(xy[i], xy[i + 1]);
 			Assert.True(next.IsChainable(last), "chainable at " + xy[i] + "," + xy[i + 1]);
-			typeof(StageManager).GetMethod("MoreTileSelected", Any).Invoke(Stage, new object[] { next });
+			Stage.GetType().GetMethod("MoreTileSelected", Any).Invoke(Stage, new object[] { next });
 			last = next;
 		}
 		Host.RunFrames(3);

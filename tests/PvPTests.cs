@@ -5,31 +5,41 @@ using Xunit;
 
 public class PvPTests
 {
+	static void Dump(int from, string tag)
+	{
+		foreach (string line in Host.Logs.Skip(from).Where(l => l.StartsWith("Error") || l.StartsWith("Exception") || l.Contains("Session") || l.Contains("Loaded level") || l.Contains("Warning")))
+			Console.WriteLine(tag + " " + (line.Length > 1500 ? line.Substring(0, 1500) : line));
+	}
+
 	[Fact]
 	public void Explore()
 	{
 		Host.EchoLogs = false;
 		Assert.True(StartFlow.GuestToLobby(), "lobby");
-		Console.WriteLine("USER " + LCSocialPlatform.myUserInfo.userId + " level " + LCSocialPlatform.myUserInfo.level + " coin " + LCSocialPlatform.myUserInfo.coin);
-		GameServer.PlayerState ps = Game.Server.Player(LCSocialPlatform.myUserInfo.userId);
-		Console.WriteLine("LOG state " + (ps == null ? "null" : ps.ActivePandaId + " pandas " + string.Join(",", ps.Pandas.Keys)));
-		Console.WriteLine("LOG reqs " + string.Join(" ", Game.Server.Requests));
-		foreach (string l in Host.Logs.Where(l => l.Contains("pid="))) Console.WriteLine("LOG pid " + System.Text.RegularExpressions.Regex.Match(l, "pid=[^&]*").Value);
+		LCSocialPlatform.myUserInfo.level = 5;
+		LCSocialPlatform.myUserInfo.coin = 2000;
+		GameManager.multiItemStoreRefreshNeeded = true;
 		int n = Host.Logs.Count;
 		Game.LoadScene("MultiItemStore");
-		Host.RunFrames(120);
-		Host.RunFrames(600);
-		foreach (PvPMgrCreator c in UnityEngine.Object.FindObjectsOfType(typeof(PvPMgrCreator)))
-		{
-			PvPUserInfo u = (PvPUserInfo)typeof(PvPMgrCreator).GetField("_userData", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(c);
-			Console.WriteLine("LOG creator " + c.name + " id=" + (u == null ? "null" : u.Id + " nick " + u.NickName + " hp " + u.Health) + " opp " + (c == PvPServerHost.Inst.Opponent));
-		}
+		bool found = Host.RunUntil(() => UnityEngine.Object.FindObjectOfType(typeof(PandaUIButtonStartGameMulti)) is PandaUIButtonStartGameMulti b && b.collider.enabled, 600);
+		Console.WriteLine("LOG found " + found + " items " + DiscoPandaGamePlatform.multiItemList.Count);
+		Dump(n, "A");
 		n = Host.Logs.Count;
-		PvPServerHost.Inst.Send("PlayerReady");
-		Host.RunFrames(3);
-		foreach (string line in Host.Logs.Skip(n)) Console.WriteLine("LOG2 " + line);
-		Console.WriteLine("LOG opp " + (PvPServerHost.Inst.Opponent != null) + " session " + PvPServerHost.SessionId + " players " + string.Join(",", PvPServerHost.Inst.Data.Players) + " ready " + PvPServerHost.Inst.Data.ReadyToPlay.Count);
-		foreach (string line in Host.Logs.Skip(n).Where(l => !l.Contains("LCStorage") && !l.Contains(" / 4 = ") && !l.Contains("Co_SendByHTTP : Response >>")))
-			Console.WriteLine("LOG " + (line.Length > 300 ? line.Substring(0, 300) : line));
+		Game.Click("MultiItem1");
+		Console.WriteLine("LOG click start " + Game.Click("PandaUIButtonStartGameMulti"));
+		bool inGame = Game.RunUntilScene("GameScenePvPTest", 600);
+		Console.WriteLine("LOG ingame " + inGame);
+		Host.RunFrames(300);
+		Dump(n, "B");
+		n = Host.Logs.Count;
+		for (int i = 0; i < 20 && Application.loadedLevelName == "GameScenePvPTest"; i++)
+		{
+			PvPMgrOwner.Inst.StartAttackAnim(5f);
+			Host.RunFrames(30);
+		}
+		bool result = Game.RunUntilScene("GameResultMulti", 600);
+		Console.WriteLine("LOG result " + result + " " + GameResultMulti.WinLose);
+		Host.RunFrames(300);
+		Dump(n, "C");
 	}
 }

@@ -1,33 +1,256 @@
 using System;
-using System.IO;
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
+using WELROFEN;
 using Xunit;
 
-// The start (J1-J8): boot, title, login, scene selector, through the example's scene table.
+// The start (J1-J8): boot, title, first login, scene selector, through the example's scene table.
 public class StartTests
 {
-	// J5: a fresh install, guest login from the first-login screen: a device account D_<device id> is made and
-	// saved, and the lobby comes.
+	const string StoreUrl = "market://details?id=com.seldetro.discopanda";
+
+	// The scenes loaded since the last boot, in order.
+	static string[] ScenesLoaded()
+	{
+		return Host.Logs.Where(l => l.StartsWith("Loaded level")).Select(l => l.Substring(l.IndexOf(": ") + 2)).ToArray();
+	}
+
+	static List<string> RequestsSince(int count)
+	{
+		return Game.Server.Requests.Skip(count).ToList();
+	}
+
+	// A fresh install (Facebook not logged in) at the title, run until the first-login screen is loaded.
+	static void FreshFirstLogin()
+	{
+		FB.StandInReset();
+		Game.Boot();
+		Game.LoadScene("AppStart");
+		Assert.True(Game.RunUntilScene("FirstLogin"));
+	}
+
+	static string DeviceAccount()
+	{
+		return "D_" + SystemInfo.deviceUniqueIdentifier.ToUpper();
+	}
+
+	// J1: the boot syncs the clock and the base sheets, reads the bundle version, downloads and loads the bundles,
+	// then opens the title.
 	[Fact]
-	public void GuestLoginOnFreshInstallReachesLobbyWithDeviceAccount()
+	public void BootSyncsSheetsDownloadsBundlesAndOpensTitle()
+	{
+		Game.Boot();
+		int before = Game.Server.Requests.Count;
+		Game.LoadScene("AssetBundleLoad");
+		Assert.True(Game.RunUntilScene("AppStart"));
+
+		List<string> requests = RequestsSince(before);
+		Assert.Contains("/server/unixtime/", requests);
+		Assert.Contains("/gamedata/sheet/hash/", requests);
+		Assert.Contains("/gamedata/sheet/", requests);
+		Assert.Contains(requests, r => r.EndsWith("/android_bundlecore.1"));
+		Assert.Contains(requests, r => r.EndsWith("/android_common.1"));
+		Assert.Equal("1", LCStorage.LoadToString("DPGAssetBundleLog.dpgd"));
+		Assert.True(LCStorage.IsExist("android_common.1"));
+	}
+
+	// J1's rule: saved bundles of the server's version are loaded from storage; a new version is downloaded.
+	[Fact]
+	public void SavedBundlesAreNotDownloadedAgainUntilTheVersionChanges()
+	{
+		Game.Boot();
+		Game.LoadScene("AssetBundleLoad");
+		Assert.True(Game.RunUntilScene("AppStart"));
+		string data = Game.DataPath;
+
+		Game.Boot(data);
+		int before = Game.Server.Requests.Count;
+		Game.LoadScene("AssetBundleLoad");
+		Assert.True(Game.RunUntilScene("AppStart"));
+		Assert.DoesNotContain(RequestsSince(before), r => r.Contains("/android_"));
+
+		Game.Server.AssetBundleVersion = "2";
+		Game.Server.AssetBundles["common"] = "2";
+		try
+		{
+			Game.Boot(data);
+			before = Game.Server.Requests.Count;
+			Game.LoadScene("AssetBundleLoad");
+			Assert.True(Game.RunUntilScene("AppStart"));
+			Assert.Contains(RequestsSince(before), r => r.EndsWith("/android_common.2"));
+			Assert.Equal("2", LCStorage.LoadToString("DPGAssetBundleLog.dpgd"));
+		}
+		finally
+		{
+			Game.Server.AssetBundleVersion = "1";
+			Game.Server.AssetBundles["common"] = "1";
+		}
+	}
+
+	// J2 (and the rule that the guest's id is saved and loaded again): a second run over the same data folder loads
+	// the saved user through LoginObject and goes by the scene selector to the lobby, without the first login.
+	[Fact]
+	public void ReturningPlayerIsLoadedFromSaveAndGoesToLobby()
 	{
 		Assert.True(StartFlow.GuestToLobby());
-		Assert.Equal("D_" + SystemInfo.deviceUniqueIdentifier.ToUpper(), LCSocialPlatform.myUserInfo.userId);
-		Assert.True(IXNEBEX.DataIOManager.IsExistUserFile());
-	}
-}
-public class StartScratch
-{
-	[Fact]
-	public void Dump()
-	{
-		bool ok = StartFlow.GuestToLobby();
-		Host.RunFrames(100);
+		Host.RunFrames(30);
+		string saved = LCSocialPlatform.myUserInfo.userId;
+		LCSocialPlatform.AllSocialInfoClear();
+
 		Game.Boot(Game.DataPath);
 		Game.LoadScene("AppStart");
-		ok = Game.RunUntilScene("RankingList", 3000);
-		Host.RunFrames(100);
-		System.IO.File.WriteAllLines("/tmp/start_dump.txt", Host.Logs);
-		System.IO.File.AppendAllText("/tmp/start_dump.txt", "RESULT " + ok + " " + Application.loadedLevelName + "\n");
+		Assert.True(Game.RunUntilScene("RankingList"));
+		Assert.Equal(new[] { "AppStart", "GameStartSceneSelector", "RankingList" }, ScenesLoaded());
+		Assert.Contains(Host.Logs, l => l.Contains("GameStart.DoCheckSocialLogin : Let's Play Again"));
+		Assert.Equal(DeviceAccount(), saved);
+		Assert.Equal(saved, LCSocialPlatform.myUserInfo.userId);
+	}
+
+	// J3: a server client version above the client's (as RestAPI.Init reads it) makes the title ask for the update;
+	// its OK opens the store and quits. Nothing in the game calls RestAPI.Init (LoginObject.LoginCallback is not
+	// handed on), so the test makes that one call itself.
+	[Fact]
+	public void ServerClientVersionAboveClientsSendsToStoreAndQuits()
+	{
+		Game.Server.ClientVersion = "2.0";
+		try
+		{
+			Assert.True(StartFlow.GuestToLobby());
+			bool answered = false;
+			RestAPI.singleton.Init(returnData => answered = true);
+			Assert.True(Host.RunUntil(() => answered, 600));
+
+			Game.Boot();
+			Game.LoadScene("AppStart");
+			Host.RunFrames(5);
+			ConfirmModal popup = UnityEngine.Object.FindObjectOfType<ConfirmModal>();
+			Assert.Equal(PandaUITextMesh.GetText(2109), popup.textTitle.text);
+			Assert.True(Game.Click("PandaUIButtonOKModal"));
+			Assert.Contains(StoreUrl, Host.OpenedUrls);
+			Assert.True(Host.QuitRequested);
+		}
+		finally
+		{
+			Game.Server.ClientVersion = null;
+			DiscoPandaGamePlatform.CLIENT_VERSION_FROM_SERVER = 0f;
+			LoginObject.IsUpdate = false;
+			Time.timeScale = 1f;
+		}
+	}
+
+	// J3's rule: with no newer version from the server the title goes on to the first login.
+	[Fact]
+	public void NoNewerClientVersionGoesOnWithoutUpdate()
+	{
+		FreshFirstLogin();
+		Assert.Empty(Host.OpenedUrls);
+		Assert.False(Host.QuitRequested);
+	}
+
+	// J4: Facebook login on the first-login screen makes the F_<facebook id> account, syncs it to the server and
+	// reaches the lobby.
+	[Fact]
+	public void FacebookLoginMakesFacebookAccountAndReachesLobby()
+	{
+		FreshFirstLogin();
+		try
+		{
+			Assert.True(Game.Click("PandaUIButtonLogin"));
+			Assert.True(Game.RunUntilScene("RankingList"));
+			string account = "F_" + FB.UserId;
+			Assert.Equal(account, LCSocialPlatform.myUserInfo.userId);
+			Assert.NotNull(Game.Server.Player(account));
+		}
+		finally
+		{
+			FB.StandInReset();
+			FirstLogin.windowShowed = false;
+		}
+	}
+
+	// J5: guest login through its popup makes the device account D_<device id>, saves it, and reaches the lobby,
+	// where it is synced to the server.
+	[Fact]
+	public void GuestLoginThroughPopupMakesDeviceAccountAndReachesLobby()
+	{
+		FreshFirstLogin();
+		Host.RunFrames(2);
+		Assert.True(Game.Click("PandaUIButtonGuestLoginPopup"));
+		PandaUIButtonGuestLogin confirm = UnityEngine.Object.FindObjectsOfType<PandaUIButtonGuestLogin>()
+			.Single(b => b.transform.root.name.StartsWith("GuestLoginPopup"));
+		Host.Click(confirm.gameObject);
+		Assert.True(Game.RunUntilScene("RankingList"));
+		Assert.Equal(DeviceAccount(), LCSocialPlatform.myUserInfo.userId);
+		Assert.True(IXNEBEX.DataIOManager.IsExistUserFile());
+		Assert.True(Host.RunUntil(() => Game.Server.Player(DeviceAccount()) != null, 300));
+	}
+
+	// J6: Google start signs in to Google Play with a device account and goes through the selector to the lobby.
+	// The button hides itself at its Start (the game shows it nowhere), so it is pressed by the game's own shortcut.
+	[Fact]
+	public void GoogleStartSignsInWithDeviceAccountAndReachesLobby()
+	{
+		FreshFirstLogin();
+		PandaUIButtonGooglePlusStart google = UnityEngine.Object.FindObjectOfType<PandaUIButtonGooglePlusStart>();
+		Host.RunFrames(2);
+		google.ExecButtonClicked();
+		Assert.True(Game.RunUntilScene("RankingList"));
+		Assert.True(LCGooglePlayGames.isLoggedIn());
+		Assert.Equal(DeviceAccount(), LCSocialPlatform.myUserInfo.userId);
+		Assert.Contains("GameStartSceneSelector", ScenesLoaded());
+	}
+
+	// J7: the server's notices and events reach the client through RestAPI.Init (called by the test: nothing in
+	// the game calls it), the lists LoginObject shows its windows from.
+	[Fact]
+	public void InitReadsServerNoticesAndEvents()
+	{
+		Game.Server.Notices.Add(new GameServer.Server.Notice { Id = "n1", Title = "Maintenance", Description = "Tonight" });
+		Game.Server.Events.Add(new GameServer.Server.GameEvent { Id = "e1", Title = "Invite", Description = "Invite friends" });
+		try
+		{
+			Assert.True(StartFlow.GuestToLobby());
+			bool answered = false;
+			RestAPI.singleton.Init(returnData => answered = true);
+			Assert.True(Host.RunUntil(() => answered, 600));
+			Assert.Contains(LCPlatform.noticeList, n => n.id == "n1" && n.description == "Tonight");
+			Assert.Contains(LCPlatform.eventList, e => e.id == "e1" && e.description == "Invite friends");
+		}
+		finally
+		{
+			Game.Server.Notices.Clear();
+			Game.Server.Events.RemoveAll(e => e.Id == "e1");
+			LCPlatform.noticeList.Clear();
+			LCPlatform.eventList.Clear();
+		}
+	}
+
+	// J8: a returning player whose last visit was before this week's ranking began gets the week-changed popup
+	// in the selector, which waits for it to be closed before the lobby.
+	[Fact]
+	public void NewRankingWeekSinceLastVisitShowsPopupBeforeLobby()
+	{
+		Assert.True(StartFlow.GuestToLobby());
+		Host.RunFrames(30);
+		LCSocialPlatform.AllSocialInfoClear();
+		Game.Server.AdvanceTime(TimeSpan.FromDays(7));
+		try
+		{
+			Game.Boot(Game.DataPath);
+			Game.LoadScene("AssetBundleLoad");
+			Assert.True(Game.RunUntilScene("GameStartSceneSelector"));
+			Host.RunFrames(60);
+			Assert.Equal("GameStartSceneSelector", Application.loadedLevelName);
+			ConfirmModal popup = UnityEngine.Object.FindObjectOfType<ConfirmModal>();
+			Assert.Equal(PandaUITextMesh.GetText(10091), popup.textTitle.text);
+			Assert.True(Game.Click("PandaUIButtonOKModal"));
+			Assert.True(Game.RunUntilScene("RankingList"));
+		}
+		finally
+		{
+			Game.Server.AdvanceTime(TimeSpan.FromDays(-7));
+			LCTimeHelper.SetCustomTimestamp(0);
+		}
 	}
 }

@@ -48,6 +48,9 @@ namespace GameServer
 			new object[] { "cash", 1, "UI_Cash_Small" }, new object[] { "coin", 500, "UI_Coin_Small" }
 		};
 
+		// The promotion pictures' image (/loadfresca/image/?id=): one white pixel.
+		private const string PromotionPicture = "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mP8/5+hHgAHggJ/PchI7wAAAABJRU5ErkJggg==";
+
 		public readonly List<GameEvent> Events = new List<GameEvent>();
 		public readonly List<MiniNotice> MiniNotices = new List<MiniNotice>();
 		public readonly List<Promotion> Promotions = new List<Promotion>();
@@ -55,6 +58,7 @@ namespace GameServer
 		private void AddEventRoutes()
 		{
 			Add("/events/achieve/", AchieveEvent);
+			Add("/loadfresca/image/", c => Convert.FromBase64String(PromotionPicture), false);
 			Add("/mininotice/", c => J("status", "success_mininoti", "mininoti", MiniNotices.Select(n => (object)J(
 				"id", n.Id, "text", n.Text, "x", n.X, "y", n.Y, "activation", n.Active ? "T" : "F", "size", n.Size, "type", n.Type, "page", n.Page)).ToList()));
 		}

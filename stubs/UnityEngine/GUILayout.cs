@@ -1,8 +1,11 @@
-// Stand-in for the Unity engine (UnityEngine): GUILayout, immediate-mode debug GUI (nothing is shown: buttons are never pressed, fields hand back their text).
+// Stand-in for the Unity engine (UnityEngine): GUILayout, immediate-mode debug GUI (nothing is shown: a button is pressed only when the host presses it by its text, fields hand back their text).
 namespace UnityEngine
 {
 	public class GUILayout
 	{
+		// The text of the button the host pressed (Host.PressGUIButton), until a GUI pass meets it.
+		internal static string s_PressedButton;
+
 		public static GUILayoutOption Width(float width)
 		{
 			return new GUILayoutOption();
@@ -23,7 +26,10 @@ namespace UnityEngine
 
 		public static bool Button(string text, params GUILayoutOption[] options)
 		{
-			return false;
+			if (s_PressedButton == null || s_PressedButton != text)
+				return false;
+			s_PressedButton = null;
+			return true;
 		}
 
 		public static string TextField(string text, params GUILayoutOption[] options)

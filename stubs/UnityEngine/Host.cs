@@ -130,6 +130,12 @@ namespace UnityEngine
 			s_Keys.Enqueue(key);
 		}
 
+		// The next GUI pass (OnGUI) that draws a GUILayout button with this text sees it pressed.
+		public static void PressGUIButton(string text)
+		{
+			GUILayout.s_PressedButton = text;
+		}
+
 		private static void ApplyInput()
 		{
 			Input.ClearFrame();
@@ -213,6 +219,7 @@ namespace UnityEngine
 			s_Clicks.Clear();
 			s_Keys.Clear();
 			s_KeyHeld = null;
+			GUILayout.s_PressedButton = null;
 			s_Pointer = PointerPhase.None;
 			PointerTarget = null;
 			s_OpenedUrls.Clear();

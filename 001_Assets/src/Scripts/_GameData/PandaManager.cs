@@ -110,6 +110,7 @@ namespace IXNEBEX
 				}
 				panda.skillDescription = PandaUITextMesh.GetServerText (PandaChecker.GetPandaDescriptionSettingNumber (int.Parse (panda.id)));
 				panda.levelDescription = levelInfo.description;
+				panda.nextLevelDescription = moreInfo.IsContainLevelInfo (nLevel + 1) ? moreInfo.GetLevelInfo(nLevel + 1).description : levelInfo.description;
 				panda.effectType = levelInfo.effectType;
 				panda.effectParam = levelInfo.effectParam;
 				

@@ -260,6 +260,8 @@ public class GameResult : MonoBehaviour
 		if( RestAPI.singleton )
 		{
 			RestAPICallback(null);
+			if( GameManager.IsTutorial )
+				RestAPI.singleton.FinishTutorial( RestAPICallbackTuto );
 		}
 
 		
