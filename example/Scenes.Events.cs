@@ -103,6 +103,29 @@ public static partial class Scenes
 		return lotto.gameObject;
 	}
 
+	// The event reward window (PandaUIButtonInviteUser.m_EventRewardWindowPrefab): what the event gave (cash, coin,
+	// energy, exp, or a pet that dances), with its close button.
+	public static EventRewardWindow EventsRewardWindow()
+	{
+		EventRewardWindow window = Prefab<EventRewardWindow>("EventRewardWindow");
+		window.textTitle = EventsText("Title", window.transform);
+		window.textBody = EventsText("Body", window.transform);
+		window.Cash = EventsPart("Cash", window.transform);
+		window.Coin = EventsPart("Coin", window.transform);
+		window.Exp = EventsPart("Exp", window.transform);
+		window.Energy = EventsPart("Energy", window.transform);
+		window.petPrefab = new PetLevelClothes[6];
+		for (int i = 0; i < window.petPrefab.Length; i++)
+		{
+			window.petPrefab[i] = Prefab<PetLevelClothes>("EventPet" + i);
+			window.petPrefab[i].gameObject.AddComponent<Animation>();
+			window.petPrefab[i].petMaterial = EventsMat("EventPet" + i);
+			window.petPrefab[i].clothes = new GameObject[0];
+		}
+		EventsAdd<PandaUIButtonDeleteModal>("Close", window.transform, true, b => b.modalWindow = window.gameObject);
+		return window;
+	}
+
 	// The lobby's parts of these areas: the cookie oven, the clan's picture, name, weekly goal and buttons (AfreecaTV
 	// pages, group gift) and the promotion picture (LoadFresca) with its close button.
 	public static void EventsLobbyObjects()

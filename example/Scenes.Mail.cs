@@ -139,6 +139,13 @@ public static partial class Scenes
 		});
 	}
 
+	// The Facebook post button of the result scenes (level up, new badge, rank up, last week's rank, pet and panda
+	// results, game result): it posts what the scene shows.
+	public static FBPost MailPostButton(Transform parent)
+	{
+		return MailButton<FBPost>("FBPost", parent);
+	}
+
 	// The window that asks to send a gift, an invitation, a nudge or a brag: the friend's name, the sender, the
 	// picture and the message (a tap on it changes the text), with OK and cancel.
 	public static ObnenixConfirmModal MailObnenixModal()
@@ -168,6 +175,7 @@ public static partial class Scenes
 		row.button.gameObject.AddComponent<MeshRenderer>();
 		row.button.confirmModalPrefab = MailObnenixModal();
 		row.button.m_NoticePrefab = notice;
+		row.button.m_EventRewardWindowPrefab = EventsRewardWindow();
 		foreach (string mat in new[] { "m_Can", "m_Cant", "m_NudgeCan", "m_NudgeCant" })
 			Set(row.button, mat, MailMat(mat));
 

@@ -15,6 +15,7 @@ public static partial class Scenes
 	// bars, the feed button, the pet gacha button with its window, and the collection boards.
 	static void PetStore()
 	{
+		PetsCamera();
 		GameObject items = Host.CreatePrefab("Items");
 		ItemStore store = items.AddComponent<ItemStore>();
 		store.coinBar = PetsPart<SetCoin>(items.transform, "CoinBar");
@@ -34,6 +35,9 @@ public static partial class Scenes
 			item.lockedSign.petIndex = i;
 			item.lockedSign.confirmModalPrefab = PetsModal<PetUnlockConfirmModal>("PetUnlockConfirmModal");
 			item.lockedSign.confirmedModalPrefab = PetsModal<PetUnlockModal>("PetUnlockModal");
+			PandaUIButtonHiddenLevelUp hiddenLevelUp = PetsPart<PandaUIButtonHiddenLevelUp>(item.transform, "HiddenLock");
+			hiddenLevelUp.petID = PetsIDs[i];
+			item.hiddenLock = hiddenLevelUp.gameObject;
 			store.items[i] = item;
 		}
 		PetsPlace(items);
@@ -48,6 +52,7 @@ public static partial class Scenes
 	// The collection boards on their own (PandaUIButtonLoadCollection's scene).
 	static void ItemCollection()
 	{
+		PetsCamera();
 		PetsCollection();
 	}
 
@@ -86,6 +91,7 @@ public static partial class Scenes
 		if (UnityEngine.Object.FindObjectOfType<PandaExpireTimeChecker>() == null)
 			Add<PandaExpireTimeChecker>("PandaExpireTimeChecker");
 
+		PetsCamera();
 		GameObject root = Host.CreatePrefab("BuffPanda");
 		BuffPanda list = root.AddComponent<BuffPanda>();
 		PandaBox box = PetsPart<PandaBox>(root.transform, "PandaBoxBig");
@@ -94,6 +100,8 @@ public static partial class Scenes
 		Set(box, "pandaStage", stage);
 		Set(list, "pandaStage", stage);
 		list.pandaBoxBig = box;
+		PetsPart<SetCoin>(root.transform, "CoinBar");
+		PetsPart<SetCash>(root.transform, "CashBar");
 
 		box.buttonSelectPanda = PetsPart<PandaUIButtonSelectPanda>(box.transform, "ButtonSelect");
 		box.buttonSelect = box.buttonSelectPanda.gameObject;
@@ -110,6 +118,7 @@ public static partial class Scenes
 		box.buttonLevelUpPanda.confirmModal = PetsModal<ConfirmModal_PandaLevelUp>("ConfirmModal_PandaLevelUp");
 		box.buttonNotSale = PetsPart<PandaUIButtonPandaNotSale>(box.transform, "ButtonNotSale");
 		box.buttonNotSale.modal = PetsModal<ConfirmModal>("NotSaleModal");
+		box.levelGage = PetsPart<Transform>(PetsPart<Transform>(box.transform, "LevelGageBG"), "LevelGage").gameObject;
 		box.tv = PetsPart<TVIconForPanda>(box.transform, "TV");
 		box.tv.buffPanda = list;
 		box.tv.confirmModalPrefab = PetsModal<ConfirmModal>("TVModal");
@@ -192,6 +201,14 @@ public static partial class Scenes
 		return modal.gameObject;
 	}
 
+	// The scene's camera (the scrolling lists read the pointer through it).
+	static void PetsCamera()
+	{
+		Camera camera = Add<Camera>("Main Camera");
+		camera.tag = "MainCamera";
+		camera.transform.position = new Vector3(0f, 0f, -10f);
+	}
+
 	// The collection boards: one ItemBoard per pet with its three set-reward buttons and its seven pieces.
 	static void PetsCollection()
 	{
@@ -225,6 +242,9 @@ public static partial class Scenes
 	static BuyCashConfirmModal PetsBuyCashModal()
 	{
 		BuyCashConfirmModal modal = PetsPrefab<BuyCashConfirmModal>("BuyCashConfirmModal");
+		PetsPart<PandaUIButtonCredit>(modal.transform, "ButtonCredit").modalWindow = modal;
+		PetsPart<PandaUIButtonGift>(modal.transform, "ButtonGift").modalWindow = modal;
+		PetsPart<PandaUIButtonPhone>(modal.transform, "ButtonPhone").modalWindow = modal;
 		return modal;
 	}
 

@@ -5,6 +5,35 @@ using UnityEngine;
 // (GameScenePvPTest) and its result (GameResultMulti); and the lobby's PvP buttons (mode select, PvP closed sign).
 public static partial class Scenes
 {
+	// --- The lobby's PvP part ---
+
+	// The mode buttons (single / PvP) and the "PvP is closed" sign over the PvP button (the sign removes itself unless
+	// the server texts close PvP). Part of the lobby scene (RankingList).
+	public static void PvPLobbyObjects()
+	{
+		PandaUIButtonModeSelectSingle single = PvPModeButton("ButtonModeSingle", false, new Vector3(-2f, -5f, 0f));
+		PandaUIButtonModeSelectSingle multi = PvPModeButton("ButtonModePvP", true, new Vector3(2f, -5f, 0f));
+		single.otherButton = multi;
+		multi.otherButton = single;
+		PandaUIButtonPVPTemporaryClosure closure = PvPNew<PandaUIButtonPVPTemporaryClosure>("PvPTemporaryClosure");
+		closure.transform.position = multi.transform.position;
+		Set(closure, "closureDescription", PvPText("ClosureDescription", closure));
+		Set(closure, "disableButton", multi.gameObject);
+		PvPWake();
+	}
+
+	static PandaUIButtonModeSelectSingle PvPModeButton(string name, bool multi, Vector3 position)
+	{
+		PandaUIButtonModeSelectSingle button = PvPNew<PandaUIButtonModeSelectSingle>(name);
+		PvPRenderer(button.gameObject);
+		button.gameObject.AddComponent<BoxCollider>();
+		button.transform.position = position;
+		Set(button, "multi", multi);
+		Set(button, "buttonMats", PvPMats(name, 2, false));
+		Set(button, "commentSub", PvPChild("Comment", button, true));
+		return button;
+	}
+
 	// --- MultiItemStore ---
 
 	static void MultiItemStore()
@@ -184,7 +213,17 @@ public static partial class Scenes
 		// Both players' gauges and effects, handed to the PvP managers by the linker; the item buttons.
 		PvPUILinker linker = PvPNew<PvPUILinker>("PvPUILinker");
 		PvPItemSetter itemSetter = PvPChild("PvPItemSetter", linker, false).AddComponent<PvPItemSetter>();
-		Set(itemSetter, "_items", new PvPItemIcon[3]);
+		PvPItemIcon[] icons = new PvPItemIcon[3];
+		for (int i = 0; i < icons.Length; i++)
+		{
+			icons[i] = PvPChild("PvPItemIcon" + (i + 1), itemSetter, true).AddComponent<PvPItemIcon>();
+			icons[i].gameObject.AddComponent<BoxCollider>();
+			GameObject icon = PvPChild("_icon", icons[i], true);
+			icon.AddComponent<BoxCollider>();
+			Set(icons[i], "_icon", icon.transform);
+			PvPFill(icons[i]);
+		}
+		Set(itemSetter, "_items", icons);
 		Set(linker, "_itemSetter", itemSetter);
 		PvPFill(itemSetter);
 		PvPPandaAssets(PvPMgrOwner.User, PvPMgrProxy.User);
@@ -201,6 +240,7 @@ public static partial class Scenes
 	{
 		PvPCamera();
 		SetCoin coin = PvPNew<SetCoin>("SetCoin");
+		PvPRenderer(coin.gameObject);
 		coin.IsResult = true;
 		PvPNew<SetCash>("SetCash").IsResult = true;
 		PvPPandaAssets(PvPMgrOwner.User, PvPMgrProxy.User);
@@ -326,7 +366,10 @@ public static partial class Scenes
 		if (type != typeof(MeshRenderer) && type != typeof(Renderer))
 			PvPRenderer(go);
 		if (type == typeof(GameObject))
+		{
+			go.AddComponent<BoxCollider>();
 			return go;
+		}
 		if (type == typeof(Transform))
 			return go.transform;
 		if (type == typeof(Renderer))

@@ -3,14 +3,20 @@ using System.Collections.Generic;
 using UnityEngine;
 
 // Single play: the puzzle scenes (GameScene, GameSceneTutorial, GameSceneMinigame) and the scenes around a game
-// (ItemStore, EmptyLoading, GameResult, MiniGameResult, Tutorial, Tutorial_GameResult and what follows a result).
+// (ItemStore, EmptyLoading, GameResult, MiniGameResult, Tutorial_GameResult, and LevelUp / NewBadge / RankUp after a result).
 public static partial class Scenes
 {
 	// --- GameScene ---
 
 	static void GameScene()
 	{
-		SinglePuzzle<StageManager> puzzle = SingleBoard<StageManager>("StageManager", "TileFactory");
+		SingleStage(SingleBoard<StageManager>("StageManager", "TileFactory"));
+		SingleWake();
+	}
+
+	// The stage's own parts besides the board: start/end screen, background art and the pause button.
+	static void SingleStage<TStage>(SinglePuzzle<TStage> puzzle) where TStage : StageManager
+	{
 		StageManager stage = puzzle.Stage;
 		Set(stage, "pandaFac", puzzle.PandaFac);
 		Set(stage, "cableFac", puzzle.CableFac);
@@ -26,14 +32,50 @@ public static partial class Scenes
 		PandaUIButtonGamePause pause = SingleNew<PandaUIButtonGamePause>("PauseButton");
 		pause.gameObject.AddComponent<BoxCollider>();
 		pause.transform.position = new Vector3(2.5f, 4.5f, 0f);
-		// The pause window: its resume button closes it.
 		GameObject pauseWindow = SinglePrefabSprite("PauseWindow");
 		PandaUIButtonDeleteModal resume = SingleChild("ButtonResume", pauseWindow, true).AddComponent<PandaUIButtonDeleteModal>();
 		resume.gameObject.AddComponent<BoxCollider>();
 		resume.modalWindow = pauseWindow;
 		pause.pauseWindowPrefab = pauseWindow;
 		Set(stage, "pauseButton", pause.gameObject);
+	}
+
+	// --- GameSceneMinigame: the panda challenge (a fever game counting perfects) ---
+
+	// The board with the mini-game's fever gauge and timer, the perfect count against the mission's target and the
+	// gauges that follow the perfects (fever challenge) and the score (fixed challenge).
+	static void GameSceneMinigame()
+	{
+		SinglePuzzle<StageManagerMinigame> puzzle = SingleBoard<StageManagerMinigame, TileFactory, FeverGageMinigame, TimerGageMinigame, ScoreBar>("StageManagerMinigame", "TileFactory");
+		SingleStage(puzzle);
+		PerfectTargetCount count = SingleNew<PerfectTargetCount>("PerfectTargetCount");
+		count.countText = Text("CountText", count);
+		count.perfectSign = SingleChild("PerfectSign", count, true);
+		count.missedSign = SingleChild("MissedSign", count, true);
+		count.successSign = SingleChild("SuccessSign", count, true);
+		Set(puzzle.Stage, "perfectTargetCount", count);
+		GageManagerFever feverCount = SingleNew<GageManagerFever>("GageManagerFever");
+		SingleRenderer(feverCount.gameObject);
+		feverCount.gageText = Text("GageText", feverCount);
+		GageManagerFixed scoreGage = SingleNew<GageManagerFixed>("GageManagerFixed");
+		SingleRenderer(scoreGage.gameObject);
+		scoreGage.gageText = Text("GageText", scoreGage);
 		SingleWake();
+	}
+
+	// The mini-game's result: success (the panda won, shown dancing) or failure (the count reached, retry).
+	static void MiniGameResult()
+	{
+		GameObject root = Host.CreatePrefab("MiniGameResult");
+		MiniGameResult result = root.AddComponent<MiniGameResult>();
+		foreach (string sign in new[] { "successPerfectSign", "successPerfectTargetNumber", "successPerfectTargetNumber10", "failedPerfectSign", "failedPerfectSlash", "failedPerfectTargetNumber", "failedPerfectTargetNumber10", "failedPerfectPointNumber", "failedPerfectPointNumber10" })
+		{
+			GameObject go = SingleChild(sign, root, true);
+			Set(result, sign, go);
+		}
+		Set(result, "numbs", SingleMats("Number", 10));
+		PetsPart<MiniGameButtonSuccess>(root.transform, "ButtonSuccess");
+		SinglePlace(root);
 	}
 
 	// --- GameSceneTutorial: the guided first game ---
@@ -159,6 +201,7 @@ public static partial class Scenes
 		}
 		PandaUIButtonStartGame start = PetsPart<PandaUIButtonStartGame>(root.transform, "ButtonStart");
 		start.itemStore = store;
+		start.readyTutorialPrefab = SingleHelpWindow(TUTORIAL_TYPE.readyFirstIn, 3).gameObject;
 		start.enoughEnergy = ShopNotEnough("EnergyStore");
 		start.enoughCoin = ShopNotEnough("CoinStore");
 		start.enoughCash = ShopNotEnough("CashStore");
@@ -169,6 +212,42 @@ public static partial class Scenes
 		PandaUIButtonLoadScene back = PetsPart<PandaUIButtonLoadScene>(root.transform, "ButtonBack");
 		back.sceneName = "RankingList";
 		PetsPlace(root);
+	}
+
+	// --- Help pages ---
+
+	// The paged help window (how to play; the first-visit help of the ready page, pet shop and panda list): a
+	// picture a page, its title and text, the page number, next / previous arrows and a close button. A prefab,
+	// for the buttons and pages that open it.
+	static PandaUIHelpWindow SingleHelpWindow(TUTORIAL_TYPE type, int pages)
+	{
+		PandaUIHelpWindow help = Prefab<PandaUIHelpWindow>("HelpWindow" + type);
+		help.tutorialType = type;
+		help.m_ListHelpMaterial = SingleMats("Help" + type, pages);
+		help.m_RenderHelp = SingleChild("Picture", help, true).GetComponent<MeshRenderer>();
+		help.m_TxtPageInfo = Text("PageInfo", help);
+		help.titleText = Text("TitleText", help);
+		help.textDescription = Text("Description", help);
+		help.x2Description = Text("X2Description", help);
+		help.SPDescription = Text("SPDescription", help);
+		help.patternDescription = Text("PatternDescription", help);
+		foreach (TextMesh text in new[] { help.x2Description, help.SPDescription, help.patternDescription })
+			SingleRenderer(text.gameObject);
+		help.textTitle = Text("Title", help);
+		help.textBody = Text("Body", help);
+		PandaUIButtonHelpArrow next = SingleChild("ButtonNext", help, true).AddComponent<PandaUIButtonHelpArrow>();
+		next.gameObject.AddComponent<BoxCollider>();
+		next.window = help;
+		next.isNext = true;
+		PandaUIButtonHelpArrow prev = SingleChild("ButtonPrev", help, true).AddComponent<PandaUIButtonHelpArrow>();
+		prev.gameObject.AddComponent<BoxCollider>();
+		prev.window = help;
+		help.m_BtnNext = next.gameObject;
+		help.m_BtnPrev = prev.gameObject;
+		PandaUIButtonDeleteModal close = SingleChild("ButtonClose", help, true).AddComponent<PandaUIButtonDeleteModal>();
+		close.gameObject.AddComponent<BoxCollider>();
+		help.backButton = close;
+		return help;
 	}
 
 	// --- After a game: the loading step and the result ---

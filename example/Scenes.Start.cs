@@ -138,6 +138,9 @@ public static partial class Scenes
 		screen.m_BGCollider = screen.gameObject.AddComponent<BoxCollider>();
 		screen.m_TransfromShotLoading = screen.m_Loading.transform;
 		screen.m_ErrorNotice = StartModal<ErrorNotice>("ErrorNotice");
+		screen.enoughCash = ShopNotEnough("CashStore");
+		screen.enoughCoin = ShopNotEnough("CoinStore");
+		screen.enoughEnergy = ShopNotEnough("EnergyStore");
 		for (int i = 0; i < screen.petPrefab.Length; i++)
 		{
 			LoadingPetMovement pet = Prefab<LoadingPetMovement>("LoadingPet" + i);

@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using WELROFEN;
 using Xunit;
@@ -9,26 +10,36 @@ using Xunit;
 // regeneration and the local notifications.
 public class LobbyTests
 {
-	// A fresh guest in the lobby, once the lobby has had the server's answers.
+	// A fresh guest in the lobby, entered again (its in-clan tab tapped) so that the list is built from the first
+	// visit's Home answer.
 	static string LobbyGuest()
 	{
+		// The sort the lobby remembers in memory (a PvP result sets it) starts as in a fresh app.
+		PandaUIButtonToggleRank.SortBySingle = true;
 		Assert.True(StartFlow.GuestToLobby(), "a fresh guest reaches the lobby");
-		// The lobby reloads itself by build index (tabs, sort): it must be one of the build's scenes.
-		if (!Scenes.BuildOrder.Contains("RankingList"))
-		{
-			Host.SetBuildScenes(Scenes.BuildOrder.Append("RankingList").ToArray());
-			Game.LoadScene("RankingList");
-		}
+		LobbyWait();
+		Click<ClanRankTap>(t => t.m_ClanRankTab == ERANK_TYPE.RankInClan);
 		LobbyWait();
 		return LCSocialPlatform.myUserInfo.userId;
 	}
 
-	// Runs until the lobby's list is built and the loading screen is gone (the Home answer came).
+	// Runs until the lobby has built its list and the loading screen is gone (the Home answer came).
 	static void LobbyWait()
 	{
 		Host.RunFrames(2);
-		Assert.True(Host.RunUntil(() => TopMe() != null && !string.IsNullOrEmpty(TopMe().username.text) && !GameManager.loadingScreen.m_BG.enabled, 3000), "the lobby's list is built");
+		Assert.True(Host.RunUntil(() => LobbyListBuilt() && !GameManager.loadingScreen.m_BG.enabled, 3000), "the lobby's list is built");
 		Host.RunFrames(10);
+	}
+
+	static bool LobbyListBuilt()
+	{
+		RankingScroll scroll = UnityEngine.Object.FindObjectOfType<RankingScroll>();
+		return scroll != null && (LobbyFlag(scroll, "m_IsCreateClanUserList") || LobbyFlag(scroll, "m_IsCreateTopUserList"));
+	}
+
+	static bool LobbyFlag(RankingScroll scroll, string name)
+	{
+		return (bool)typeof(RankingScroll).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(scroll);
 	}
 
 	static RankingUserInfo TopMe()
@@ -52,6 +63,7 @@ public class LobbyTests
 	[Fact]
 	public void LobbySyncsTheGuestAndShowsMessageBadgeAndFirstLoginCurtain()
 	{
+		PandaUIButtonToggleRank.SortBySingle = true;
 		Assert.True(StartFlow.GuestToLobby(), "a fresh guest reaches the lobby");
 		LobbyWait();
 		string pid = LCSocialPlatform.myUserInfo.userId;
@@ -86,6 +98,40 @@ public class LobbyTests
 		RankingUserInfo row = Assert.Single(Rows());
 		Assert.Equal(LCSocialPlatform.myUserInfo.userId, row.id);
 		Assert.StartsWith("Rank1", row.rankingPicture.renderer.sharedMaterial.name);
+	}
+
+	// J10: at level 2 the rank tabs switch the lobby's list: the top-clan tab (no clan ranked yet: its notice, no
+	// player rows, no single/PvP toggle), the total tab, and back to the in-clan tab with the players' rows.
+	[Fact]
+	public void RankTabsSwitchTheLobbysList()
+	{
+		LobbyGuest();
+		for (int i = 0; i < 10; i++)
+		{
+			IXNEBEX.Server.Offline.Puzzle.StartOriginalMode(null, null);
+			IXNEBEX.Server.Offline.Puzzle.CompleteOriginalMode(null, 1000, 0);
+		}
+		Assert.Equal(2, LCSocialPlatform.myUserInfo.level);
+
+		Click<ClanRankTap>(t => t.m_ClanRankTab == ERANK_TYPE.ClanRank);
+		LobbyWait();
+		Assert.Equal(ERANK_TYPE.ClanRank, RankingScroll.m_IsClanRankTab);
+		RankingScroll scroll = UnityEngine.Object.FindObjectOfType<RankingScroll>();
+		TextMesh noClan = (TextMesh)typeof(RankingScroll).GetField("StillNotTopLankClanText", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(scroll);
+		Assert.True(noClan.renderer.enabled);
+		Assert.Empty(Rows());
+		Assert.Null(UnityEngine.Object.FindObjectOfType<PandaUIButtonToggleRank>());
+
+		Click<ClanRankTap>(t => t.m_ClanRankTab == ERANK_TYPE.RankInTotal);
+		LobbyWait();
+		Assert.Equal(ERANK_TYPE.RankInTotal, RankingScroll.m_IsClanRankTab);
+		Assert.Equal(string.Format("{0:###,###,##0}", LCSocialPlatform.myUserInfo.highScore), TopMe().score.text);
+
+		Click<ClanRankTap>(t => t.m_ClanRankTab == ERANK_TYPE.RankInClan);
+		LobbyWait();
+		Assert.Equal(ERANK_TYPE.RankInClan, RankingScroll.m_IsClanRankTab);
+		Assert.Equal(2, Game.Server.Player(LCSocialPlatform.myUserInfo.userId).Level);
+		Assert.Single(Rows());
 	}
 
 	// Below level 2 the lobby keeps to the in-clan tab: a tab click reloads it, in the in-clan tab still.

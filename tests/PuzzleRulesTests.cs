@@ -183,6 +183,23 @@ public class PuzzleRulesTests
 		Assert.Equal(0, SinglePlay.Tiles.perfectSign.perfectCounter);
 		Assert.True(Game.RunUntilScene("GameResult", 300), "the result loads");
 	}
+
+	// Pause: the clock stops while the pause window is open; its resume button closes it and the clock runs on.
+	[Fact]
+	public void PauseStopsTheClockUntilTheWindowCloses()
+	{
+		SinglePlay.StartGameScene();
+		TimerGage timer = TimerGage.GetInstance();
+		SinglePlay.Tap(GameObject.Find("PauseButton"));
+		Assert.Equal(0f, Time.timeScale);
+		float paused = timer.time;
+		Host.RunFrames(60);
+		Assert.Equal(paused, timer.time);
+		SinglePlay.Tap(GameObject.Find("ButtonResume"));
+		Host.RunFrames(60);
+		Assert.Equal(1f, Time.timeScale);
+		Assert.True(timer.time < paused - 0.9f, "the clock runs again");
+	}
 }
 
 // Plays GameScene for the tests: starts it on the base data, paints the board, drags chains.

@@ -26,13 +26,15 @@ public class ServerLayerTests
 		Assert.True(StartFlow.GuestToLobby());
 		GameServer.PlayerState player = Game.Server.Player(LCSocialPlatform.myUserInfo.userId) ?? Game.Server.CreatePlayer(LCSocialPlatform.myUserInfo.userId);
 		player.Cash = 20;
+		Host.RunFrames(60);
+		int coin = LCSocialPlatform.myUserInfo.coin;
 		Hashtable answer = null;
 		Server.Request.Purchase.BuyCoin((type, www, text, table) => answer = table, "1");
 		Assert.True(Host.RunUntil(() => answer != null, 600));
 
 		Assert.Equal("success_cashcoinitems_buy", answer["status"]);
 		Assert.Equal(15, player.Cash);
-		Assert.Equal(player.Coin, LCSocialPlatform.myUserInfo.coin);
+		Assert.Equal(coin + 1000, LCSocialPlatform.myUserInfo.coin);
 		Assert.Equal(15, LCSocialPlatform.myUserInfo.cash);
 	}
 

@@ -161,6 +161,71 @@ public class ShopTests
 		Assert.True(Game.RunUntilScene("CoinStore", 60));
 	}
 
+	// Each "not enough" start (the loading screen's windows, the error notice's OK, the ready page's links) opens
+	// its store, and the store's back button returns to where the player was (the window queue).
+	[Fact]
+	public void J29_EachNotEnoughStartOpensItsStoreAndBackReturns()
+	{
+		Guest();
+		GameManager.coinDiscountTimer = System.DateTime.MinValue; // no coin sale running
+		(string from, string store, System.Action start)[] starts =
+		{
+			("RankingList", "CashStore", () => { GameManager.loadingScreen.EnoughCash(); ClickSlot<PandaUIButtonEnoughCash>(); }),
+			("RankingList", "CoinStore", () => { GameManager.loadingScreen.EnoughCoin(); ClickSlot<PandaUIButtonEnoughCash>(); }),
+			("RankingList", "EnergyStore", () => { GameManager.loadingScreen.EnoughEnergy(); ClickSlot<PandaUIButtonEnoughCash>(); }),
+			("RankingList", "CoinStore", () => { GameManager.loadingScreen.Error(STATUS.NotEnoughCoin); Confirm<ErrorNotice>(); }),
+			("RankingList", "EnergyStore", () => { GameManager.loadingScreen.Error(STATUS.NotEnoughEnergy); Confirm<ErrorNotice>(); }),
+			("ItemStore", "CoinStore", () => Object.FindObjectOfType<ItemStore>().GoToCoinStore()),
+			("ItemStore", "CashStore", () => Object.FindObjectOfType<ItemStore>().GoToCashStore()),
+		};
+		foreach ((string from, string store, System.Action start) in starts)
+		{
+			if (Application.loadedLevelName != from)
+				Open(from);
+			start();
+			Assert.True(Game.RunUntilScene(store, 120), from + " to " + store);
+			Host.RunFrames(3);
+			Assert.True(Game.Click("PandaUIButtonPopWindow"));
+			Assert.True(Game.RunUntilScene(from, 120), store + " back to " + from);
+		}
+	}
+
+	// A sale push opens the sale store with each pack at its sale price beside its usual one; for five minutes after
+	// the coin sale push, the way to the coin store leads to the coin sale store.
+	[Fact]
+	public void SalePushShowsEachPackAtItsSalePriceAndTheWayToTheCoinStoreLeadsToTheSale()
+	{
+		Guest();
+		GameManager.ParseAdfrescaData("action|Discount|page|CashStore");
+		Assert.True(Game.RunUntilScene("CashStoreDiscount", 120));
+		CashDiscount cash = Object.FindObjectOfType<CashStoreDiscount>().cashBuys[0];
+		Assert.Equal(("7", "1000원", "10", "10"), (cash.button.id, cash.price.text, cash.cashs.text, cash.originalCashs.text));
+
+		GameManager.ParseAdfrescaData("action|Discount|page|CoinStore");
+		Assert.True(Game.RunUntilScene("CoinStoreDiscount", 120));
+		CoinDiscount coin = Object.FindObjectOfType<CoinStoreDiscount>().coinBuys[1];
+		Assert.Equal(("7", "12", "14", "3000"), (coin.button.id, coin.price.text, coin.originalPrice.text, coin.coins.text));
+
+		Assert.True(Game.Click("PandaUIButtonPopWindow"));
+		Assert.True(Game.RunUntilScene("CashStoreDiscount", 120));
+		GameManager.loadingScreen.EnoughCoin();
+		ClickSlot<PandaUIButtonEnoughCash>();
+		Assert.True(Game.RunUntilScene("CoinStoreDiscount", 120));
+	}
+
+	// The sale's time is counted on the wall clock (DateTime), not on the frame time, so only its end is run here:
+	// a sale store whose sale is over sends the player to the lobby and forgets the window queue.
+	[Fact]
+	public void SaleStoreWhoseSaleIsOverGoesToTheLobby()
+	{
+		Guest();
+		GameManager.cashDiscountTimer = System.DateTime.UtcNow.AddMinutes(-2);
+		GameManager.windowQueue.Add("CoinStore");
+		Open("CashStoreDiscount");
+		Assert.True(Game.RunUntilScene("RankingList", 120));
+		Assert.Empty(GameManager.windowQueue);
+	}
+
 	[Fact]
 	public void J28_EnergyPackBoughtWithCash()
 	{

@@ -3,27 +3,171 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// Single play from the lobby: start a game, its result, the mini-game, the tutorial and the help pages.
+// Single play from the lobby: start a game, its result and what follows, the mini-game, the tutorial, the help pages.
 public class SingleTests
 {
+	// J13: Play in the lobby opens the ready page; Start spends an energy and loads the game.
 	[Fact]
-	public void Explore()
+	public void PlayGoesThroughTheReadyPageToTheGameAndSpendsAnEnergy()
+	{
+		SingleFlow.LobbyWithExp(1000);
+		int energy = LCSocialPlatform.myUserInfo.currentEnergy;
+		SingleFlow.ToReadyPage();
+		Assert.True(Game.Click("PandaUIButtonStartGame"));
+		Assert.True(Game.RunUntilScene("GameScene", 600));
+		Assert.Equal(energy - 1, LCSocialPlatform.myUserInfo.currentEnergy);
+		Assert.NotNull(UnityEngine.Object.FindObjectOfType<StageManager>());
+	}
+
+	// J13 without energy: the ready page shows the way to the energy store and no game starts.
+	[Fact]
+	public void WithoutEnergyStartShowsTheEnergyStoreWay()
+	{
+		SingleFlow.LobbyWithExp(1000);
+		SingleFlow.ToReadyPage();
+		LCSocialPlatform.myUserInfo.currentEnergy = 0;
+		Assert.True(Game.Click("PandaUIButtonStartGame"));
+		Host.RunFrames(30);
+		Assert.Equal("ItemStore", Application.loadedLevelName);
+		PandaUIButtonEnoughCash toStore = UnityEngine.Object.FindObjectOfType<PandaUIButtonEnoughCash>();
+		Assert.NotNull(toStore);
+		Assert.Equal("EnergyStore", toStore.sceneName);
+	}
+
+	// J15: when the time is up the score is counted locally and sent with the user's data; the server keeps the
+	// game, and the result comes through EmptyLoading.
+	[Fact]
+	public void TimeUpSendsTheGameAndShowsTheResult()
+	{
+		SingleFlow.LobbyWithExp(1000);
+		int exp = LCSocialPlatform.myUserInfo.exp;
+		SingleFlow.PlayOneChainUntil("EmptyLoading");
+		Assert.True(Game.RunUntilScene("GameResult", 300));
+		GameServer.PlayerState player = Game.Server.Player(LCSocialPlatform.myUserInfo.userId);
+		Assert.Equal(1, player.NumGameComplete);
+		Assert.True(player.Exp > exp, "the game's exp reached the server");
+		Assert.Equal(GameManager.lastPlayPoint + GameManager.lastPlayPoint * LCSocialPlatform.myUserInfo.score_bonus / 100, player.AllBestPoint);
+	}
+
+	// J16: the result shows the rewards and reports the best score to the leaderboard; the level the game reached
+	// sends close to the level-up page, and its close returns to the lobby.
+	[Fact]
+	public void TheResultReportsTheBestAndGoesOnToTheLevelUp()
+	{
+		SingleFlow.LobbyWithExp(2950);
+		int calls = PlayGameServices.Calls.Count;
+		SingleFlow.PlayOneChainUntil("GameResult");
+		Assert.Equal(3, LCSocialPlatform.myUserInfo.level);
+		GameResult result = UnityEngine.Object.FindObjectOfType<GameResult>();
+		Assert.Equal(LCSocialPlatform.myUserInfo.coinReward.ToString(), result.coinReward.text);
+		Assert.Equal(LCSocialPlatform.myUserInfo.expReward.ToString(), result.expReward.text);
+		Assert.Equal("submitScore(LEADERBOARD_ID_PLACEHOLDER, " + LCSocialPlatform.myUserInfo.allBestScore + ")", PlayGameServices.Calls.GetRange(calls, PlayGameServices.Calls.Count - calls).Find(c => c.StartsWith("submitScore")));
+
+		SingleFlow.ClickObject(result.buttonClose.gameObject);
+		Assert.True(Game.RunUntilScene("LevelUp", 300));
+		SingleFlow.ClickObject(UnityEngine.Object.FindObjectOfType<LevelUp>().buttonClose.gameObject);
+		Assert.True(Game.RunUntilScene("RankingList", 300));
+	}
+
+	// J18: a new player's first Start goes to the guided game; each step's chain (the finger's tiles) moves it on,
+	// the fourth starts the fever; the last panels lead to the "done" window, whose OK shows the tutorial's result,
+	// which tells the server the tutorial is finished.
+	[Fact]
+	public void TheFirstGameIsTheTutorialAndItsEndIsReported()
 	{
 		Assert.True(StartFlow.GuestToLobby());
-		IXNEBEX.UserManager.SetUserEXP(1000);
-		Host.RunFrames(60);
-		Console.WriteLine("energy " + LCSocialPlatform.myUserInfo.currentEnergy + " level " + LCSocialPlatform.myUserInfo.level);
-		Assert.True(Game.Click("PandaUIButtonSkipShopStart"));
-		Assert.True(Game.RunUntilScene("ItemStore"));
-		Host.RunFrames(60);
+		SingleFlow.ToReadyPage();
 		Assert.True(Game.Click("PandaUIButtonStartGame"));
-		Game.RunUntilScene("GameScene", 600);
-		Console.WriteLine("scene " + Application.loadedLevelName);
-		Game.RunUntilScene("GameResult", 6000);
-		string pid = LCSocialPlatform.myUserInfo.userId;
-		Console.WriteLine("server point " + Game.Server.Player(pid).Point + " complete " + Game.Server.Player(pid).NumGameComplete + " exp " + Game.Server.Player(pid).Exp + " client score " + LCSocialPlatform.myUserInfo.score);
-		Host.RunFrames(120);
-		Console.WriteLine("scene " + Application.loadedLevelName + " energy " + LCSocialPlatform.myUserInfo.currentEnergy);
-		foreach (string l in Host.Logs) if (l.Contains("xception") || l.StartsWith("Loaded")) Console.WriteLine("LOG " + l.Substring(0, Math.Min(l.Length, 1500)));
+		Assert.True(Game.RunUntilScene("GameSceneTutorial", 600));
+		Host.RunFrames(30);
+		Assert.True(Game.Click("TutorialStartPanel"));
+		TutorialFinger finger = UnityEngine.Object.FindObjectOfType<TutorialFinger>();
+		for (int step = 1; step <= 4; step++)
+		{
+			SinglePlay.Settle();
+			List<int> shown = (List<int>)typeof(TutorialFinger).GetField("tutorialTiles", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(finger);
+			List<int> xy = new List<int>();
+			foreach (int i in shown)
+			{
+				xy.Add(i % 5);
+				xy.Add(i / 5);
+			}
+			SinglePlay.Chain(xy.ToArray());
+		}
+		Assert.True(FeverGage.GetInstance().IsInFeverMode(), "the fourth step's chain starts the fever");
+		TutorialPanelAnim panel = (TutorialPanelAnim)typeof(StageManagerTutorial).GetField("tutorialMSG", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(SinglePlay.Stage);
+		for (int i = 0; i < 3; i++)
+		{
+			Host.RunFrames(40);
+			SingleFlow.ClickObject(panel.gameObject);
+		}
+		Host.RunFrames(60);
+		Assert.Equal(0f, Time.timeScale);
+		SingleFlow.ClickObject(GameObject.Find("OK"));
+		Assert.True(Game.RunUntilScene("Tutorial_GameResult", 300));
+		Assert.True(Host.RunUntil(() => Game.Server.Player(LCSocialPlatform.myUserInfo.userId).TutorialFinished, 300), "the server knows the tutorial is done");
+	}
+
+	// J19: the help window (here the ready page's first-visit help) pages forward and back: no back arrow on the
+	// first page, no next arrow on the last, the page number follows; close shuts it.
+	[Fact]
+	public void TheHelpWindowPagesForwardAndBack()
+	{
+		SingleFlow.LobbyWithExp(1000);
+		SingleFlow.ToReadyPage();
+		PandaUIHelpWindow help = UnityEngine.Object.FindObjectOfType<PandaUIHelpWindow>();
+		Assert.NotNull(help);
+		GameObject next = help.m_BtnNext, prev = help.m_BtnPrev;
+		Assert.Equal("1 / 3", help.m_TxtPageInfo.text);
+		Assert.False(prev.activeSelf);
+		SingleFlow.ClickObject(next);
+		SingleFlow.ClickObject(next);
+		Assert.Equal("3 / 3", help.m_TxtPageInfo.text);
+		Assert.False(next.activeSelf);
+		Assert.Equal(help.m_ListHelpMaterial[2].name, help.m_RenderHelp.sharedMaterial.name.Replace(" (Instance)", ""));
+		SingleFlow.ClickObject(prev);
+		Assert.Equal("2 / 3", help.m_TxtPageInfo.text);
+		Assert.True(next.activeSelf && prev.activeSelf);
+		SingleFlow.ClickObject(help.backButton.gameObject);
+		Host.RunFrames(2);
+		Assert.True(help == null, "closed");
+	}
+}
+
+// The way into single play for the tests.
+static class SingleFlow
+{
+	// The lobby as a player who has played before: a new guest with the exp given (the game's own exp rule),
+	// past the first-play tutorial (level 2 or more).
+	public static void LobbyWithExp(int exp)
+	{
+		Assert.True(StartFlow.GuestToLobby());
+		IXNEBEX.UserManager.SetUserEXP(exp);
+		Assert.True(LCSocialPlatform.myUserInfo.level >= 2);
+	}
+
+	// From the lobby: the ready page, Start, one chain in the game, then frames until the scene named.
+	public static void PlayOneChainUntil(string scene)
+	{
+		ToReadyPage();
+		Assert.True(Game.Click("PandaUIButtonStartGame"));
+		Assert.True(Game.RunUntilScene("GameScene", 600));
+		SinglePlay.Settle();
+		SinglePlay.Chain(SinglePlay.SameColourPair());
+		Assert.True(Game.RunUntilScene(scene, 80 * 60), "reached " + scene);
+	}
+
+	public static void ClickObject(GameObject target)
+	{
+		Host.Click(target);
+		Host.RunFrames(3);
+	}
+
+	// The lobby's Play: the ready page (ItemStore).
+	public static void ToReadyPage()
+	{
+		Assert.True(Game.Click("PandaUIButtonSkipShopStart"));
+		Assert.True(Game.RunUntilScene("ItemStore", 300));
+		Host.RunFrames(30);
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for the Disco Panda game server: the mailbox (messages and their gifts), energy gifts between players, invitations, nudges and clan (BJ) gifts.
+// Stand-in for the Disco Panda game server: the mailbox (messages and their gifts), energy gifts between players, invitations, nudges, rank brags and clan (BJ) gifts.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -24,6 +24,7 @@ namespace GameServer
 			Add("/energyrequest/", c => J("status", "success_energyrequest", "num_invite_remain", Math.Max(0, DailyInviteLimit - c.Player.InvitedFriends.Count).ToString(), "used_friend_ids", c.Player.InvitedFriends.Cast<object>().ToList()));
 			Add("/energyrequest/send/", Invite);
 			Add("/nudge/send/", c => { c.Player.NumNudge++; return Status("success_nudge_send"); });
+			Add("/game/showoff/", c => J("status", "success_game_showoff", "player", PlayerJson(c.Player, c.Now)));
 		}
 
 		private static Dictionary<string, object> MessageJson(PlayerState.Message m)

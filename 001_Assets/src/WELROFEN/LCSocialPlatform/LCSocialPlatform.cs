@@ -98,31 +98,52 @@ public class LCSocialPlatform : MonoBehaviour
 
 	#region Social messages
 
+	// Invite, nudge and brag go to the friend as a Facebook app request with the message the player picked;
+	// once it is sent, the server counts it (and gives the reward).
+
 	public static void InviteFriend(SocialPlaformCallback callback, string friendId, int textIndex)
 	{
-		RestAPI.singleton.InviteFriend((Hashtable returnData) =>
-		{
-			if (callback != null)
-				callback(SOCIALPROTOCOL.REQUESTAPP, IsSuccess(returnData));
-		}, friendId);
+		RequestApp(SOCIALMESSAGETYPE.INVITE, textIndex, SOCIALPROTOCOL.REQUESTAPP, callback, () =>
+			RestAPI.singleton.InviteFriend((Hashtable returnData) =>
+			{
+				if (callback != null)
+					callback(SOCIALPROTOCOL.REQUESTAPP, IsSuccess(returnData));
+			}, friendId));
 	}
 
 	public static void SendNudgeMessage(SocialPlaformCallback callback, string friendId, int textIndex)
 	{
-		RestAPI.singleton.SendNudgeMessage((Hashtable returnData) =>
-		{
-			if (callback != null)
-				callback(SOCIALPROTOCOL.POST, IsSuccess(returnData));
-		}, friendId);
+		RequestApp(SOCIALMESSAGETYPE.NUDGE, textIndex, SOCIALPROTOCOL.POST, callback, () =>
+			RestAPI.singleton.SendNudgeMessage((Hashtable returnData) =>
+			{
+				if (callback != null)
+					callback(SOCIALPROTOCOL.POST, IsSuccess(returnData));
+			}, friendId));
 	}
 
 	public static void SendBragMessage(SocialPlaformCallback callback, string friendId, int score, int level, int textIndex)
 	{
-		RestAPI.singleton.SendBragMessage((Hashtable returnData) =>
+		RequestApp(SOCIALMESSAGETYPE.RANKBRAG, textIndex, SOCIALPROTOCOL.POST, callback, () =>
+			RestAPI.singleton.SendBragMessage((Hashtable returnData) =>
+			{
+				if (callback != null)
+					callback(SOCIALPROTOCOL.POST, IsSuccess(returnData));
+			}));
+	}
+
+	// The message of this type and text index (as the confirm window shows it) as an app request; sent calls onSent,
+	// a failed request calls back at once.
+	private static void RequestApp(SOCIALMESSAGETYPE type, int textIndex, SOCIALPROTOCOL protocol, SocialPlaformCallback callback, Action onSent)
+	{
+		string message = IXNEBEX.LocaleTextManager.GetPushMessage(200 + (int)type, textIndex).Replace("[SenderName]", myUserInfo.userFirstName);
+
+		WELROFEN.LCFacebook.RequestApp((bool isSuccess, FBResult result, List<WELROFEN.LCFacebookUserInfo> userList) =>
 		{
-			if (callback != null)
-				callback(SOCIALPROTOCOL.POST, IsSuccess(returnData));
-		});
+			if (isSuccess)
+				onSent();
+			else if (callback != null)
+				callback(protocol, false);
+		}, message);
 	}
 
 	public static void SendGiftToClanGroup(SocialPlaformCallback callback, string senderName, string message, int textIndex)

@@ -25,8 +25,8 @@ public class LCInAppPurchaseManager
 	#endregion ▶Singleton
 
 	#region ▶Field
-	// 서버의 캐시 아이템 목록 (RestAPI.GetCashItemList)
-	public static List<ITEMINFO> itemList = new List<ITEMINFO> ();
+	// 캐시 아이템 목록: 기본 데이터 CashItem 시트 (LCPrime31IABManager.itemList) 와 같은 목록, RestAPI.GetCashItemList 가 새로 채운다
+	public static List<ITEMINFO> itemList = LCPrime31IABManager.itemList;
 
 	// 스토어에서 결제는 됐지만 아직 지급 (소비) 되지 않은 상품 아이디 (HasPurchasedItem)
 	public static List<string> itemPurchsedList = new List<string> ();

@@ -432,6 +432,7 @@ public Hashtable ParsingHome(ref Hashtable datas) {
                                     }
                                     data.canNudge = f.canNudge;
                                     data.canBrag = true;
+                                    data.canPushObnenix = true;
                                     data.canInvite = f.canInvite;
                                     data.giftRemainTime = int.Parse(friendData["remain_time"].ToString());
                                     data.allBestScore = int.Parse(friendData["all_best_point"].ToString());

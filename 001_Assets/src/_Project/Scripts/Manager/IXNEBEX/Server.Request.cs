@@ -467,7 +467,7 @@ namespace IXNEBEX
 				StringBuilder pets = new StringBuilder();
 				foreach (PETINFO pet in PetManager.GetAllPetList())
 				{
-					if (pet.isUnlocked || pet.level >= 1) pets.Append((pets.Length > 0 ? "|" : string.Empty) + pet.id + ":" + pet.level + ":" + pet.exp);
+					if (pet.isUnlocked) pets.Append((pets.Length > 0 ? "|" : string.Empty) + pet.id + ":" + pet.level + ":" + pet.exp);
 				}
 				getParameters["pets"] = pets.ToString();
 			}

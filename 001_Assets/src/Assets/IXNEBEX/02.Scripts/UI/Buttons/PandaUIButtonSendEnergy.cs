@@ -78,7 +78,7 @@ public class PandaUIButtonSendEnergy : PandaUIButtonOpenModal
 
         IXNEBEX.Server.Request.Message.SendEnergyGift(SendCallback, LCSocialPlatform.RankingList[friendNumber].userId, text);
 
-        RGAnalyticsManager.SendEvent("Gift_Dumplings", LCSocialPlatform.topUserList[friendNumber].userId + ";" + "Success");
+        RGAnalyticsManager.SendEvent("Gift_Dumplings", LCSocialPlatform.RankingList[friendNumber].userId + ";" + "Success");
     }
 
     public void CanGift(bool canGiftValue)

@@ -199,6 +199,13 @@ namespace IXNEBEX
 				DiscoPandaGamePlatform.FeverMode_GageDecreaseSpeed = feverDecrease;
 				
 				DiscoPandaGamePlatform.FeverMode_PerfectGageIncreaseAmount = feverPerfectIncrease;
+				DiscoPandaGamePlatform.FeverGage_Mini_TotalAmount = totalPT;
+				DiscoPandaGamePlatform.NomalMode_Mini_GageIncreaseAmount = normalIncrease;
+				DiscoPandaGamePlatform.NomalMode_Mini_GageDecreaseSpeed = normalDecrease;
+				DiscoPandaGamePlatform.NomalMode_Mini_PerfectGageIncreaseAmount = normalPerfectIncrease;
+				DiscoPandaGamePlatform.FeverMode_Mini_GageIncreaseAmount = feverIncrease;
+				DiscoPandaGamePlatform.FeverMode_Mini_GageDecreaseSpeed = feverDecrease;
+				DiscoPandaGamePlatform.FeverMode_Mini_PerfectGageIncreaseAmount = feverPerfectIncrease;
 			}
 			
 			return true;
