@@ -161,11 +161,7 @@ public static partial class Scenes
 	// button, which asks with the confirm window and then says what was got), the load-more button.
 	public static InviteScroll MailInviteObjects(Transform parent)
 	{
-		Notice notice = Prefab<Notice>("Notice");
-		notice.textTitle = StartText("Title", notice);
-		notice.textBody = StartText("Body", notice);
-		notice.ConfirmButton = StartChild<PandaUIButtonDeleteModal>(notice, "Close");
-		notice.ConfirmButton.modalWindow = notice.gameObject;
+		Notice notice = MailNotice();
 
 		InviteUserInfo row = Prefab<InviteUserInfo>("InviteUserInfo");
 		row.username = StartText("UserName", row);
@@ -196,7 +192,46 @@ public static partial class Scenes
 		});
 	}
 
+	// The brag list: the friends ranked below the player, each with a brag button (asks with the confirm window, then
+	// says what was got).
+	public static RankShareScroll MailRankShareObjects(Transform parent)
+	{
+		RankShareInfo row = Prefab<RankShareInfo>("RankShareInfo");
+		row.username = StartText("UserName", row);
+		row.score = StartText("Score", row);
+		row.ranking = StartText("Ranking", row);
+		row.rankingPicture = StartChild<MeshRenderer>(row, "RankingPicture").gameObject;
+		row.rank1 = MailMat("Rank1");
+		row.rank2 = MailMat("Rank2");
+		row.rank3 = MailMat("Rank3");
+		row.picture = StartChild<zneGifAnimation>(row, "Picture");
+		row.button = StartChild<PandaUIButtonRankShare>(row, "PandaUIButtonRankShare");
+		row.button.gameObject.AddComponent<MeshRenderer>();
+		row.button.confirmModalPrefab = MailObnenixModal();
+		row.button.m_SuccessNotice = MailNotice();
+		row.button.m_CanRankShare = MailMat("CanRankShare");
+		row.button.m_CantRankShare = MailMat("CantRankShare");
+
+		return MailAwake<RankShareScroll>("RankShareScroll", parent, scroll =>
+		{
+			scroll.userInfoPrefab = row;
+			scroll.m_FontArita = new Font { name = "Arita" };
+			scroll.m_FontAritaMaterial = MailMat("Arita");
+		});
+	}
+
 	// --- Helpers ---
+
+	// A notice window prefab: title, body and its close button.
+	static Notice MailNotice()
+	{
+		Notice notice = Prefab<Notice>("Notice");
+		notice.textTitle = StartText("Title", notice);
+		notice.textBody = StartText("Body", notice);
+		notice.ConfirmButton = StartChild<PandaUIButtonDeleteModal>(notice, "Close");
+		notice.ConfirmButton.modalWindow = notice.gameObject;
+		return notice;
+	}
 
 	// A root object (or a child) carrying the component, its fields set before it wakes.
 	static T MailAwake<T>(string name, Transform parent, Action<T> fields) where T : Component

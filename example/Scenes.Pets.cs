@@ -290,7 +290,7 @@ public static partial class Scenes
 
 	static void PetsShown(GameObject go)
 	{
-		go.AddComponent<MeshRenderer>();
+		go.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Diffuse"));
 		go.AddComponent<BoxCollider>();
 		go.AddComponent<Animation>();
 	}

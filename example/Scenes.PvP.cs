@@ -96,6 +96,34 @@ public static partial class Scenes
 		start.buttonOff = PvPMats("StartOff", 1, false)[0];
 		store.startGameMulti = start;
 
+		// The pet picker: a button that opens it, one item per pet, and its confirm button.
+		MultiPetItemWindow petWindow = PvPNew<MultiPetItemWindow>("MultiPetItemWindow");
+		List<MultiPetItem> petItems = new List<MultiPetItem>();
+		foreach (PetServerID pet in new[] { PetServerID.Chick, PetServerID.Chipmunk, PetServerID.Rabbit, PetServerID.Cat, PetServerID.Turtle, PetServerID.Pig })
+		{
+			MultiPetItem item = PvPChild("MultiPetItem" + (int)pet, petWindow, true).AddComponent<MultiPetItem>();
+			Set(item, "initPetID", pet);
+			Set(item, "button", PvPButton("Button", item));
+			PetLevelClothes fbx = PvPChild("PetFBX", item, true).AddComponent<PetLevelClothes>();
+			fbx.gameObject.AddComponent<Animation>();
+			Set(item, "petFBX", fbx);
+			PvPFill(item);
+			petItems.Add(item);
+		}
+		Set(petWindow, "petItemList", petItems);
+		Set(petWindow, "buttonOpenPopup", PvPButton("ButtonOpenPetPopup", petWindow));
+		Set(petWindow, "buttonConfirm", PvPButton("ButtonConfirmPet", petWindow));
+		Set(petWindow, "buttonConfirmMaterialList", new List<Material>(PvPMats("ButtonConfirm", 2, false)));
+		MultiProxyPet myPet = PvPNew<MultiProxyPet>("MyPet");
+		Set(myPet, "target", PvPChild("Target", myPet, false));
+		Set(myPet, "petFBXPrefList", PvPPets());
+		Set(petWindow, "myPet", myPet);
+		MultiProxyPet buttonPet = PvPChild("ButtonPetFBX", petWindow, false).AddComponent<MultiProxyPet>();
+		Set(buttonPet, "target", PvPChild("Target", buttonPet, false));
+		Set(buttonPet, "petFBXPrefList", PvPPets());
+		Set(petWindow, "buttonPetFBX", buttonPet);
+		PvPFill(petWindow);
+
 		// The opponent's pet, shown when the opponent picks one.
 		MultiProxyPet proxyPet = PvPNew<MultiProxyPet>("MultiProxyPet");
 		Set(proxyPet, "isInst", true);
@@ -108,6 +136,13 @@ public static partial class Scenes
 		// Connects as this scene opens (its Awake).
 		PvPNew<ClientConnector>("ClientConnector");
 		PvPWake();
+	}
+
+	static PandaUIButtonCallback PvPButton(string name, Component parent)
+	{
+		PandaUIButtonCallback button = PvPChild(name, parent, true).AddComponent<PandaUIButtonCallback>();
+		button.gameObject.AddComponent<BoxCollider>();
+		return button;
 	}
 
 	static MultiUserInfo PvPUserInfo(string name)

@@ -75,7 +75,24 @@ public static partial class Scenes
 		}
 		Set(result, "numbs", SingleMats("Number", 10));
 		PetsPart<MiniGameButtonSuccess>(root.transform, "ButtonSuccess");
+		SingleDancingPanda(GameManager.targetPandaIDInFeverMode);
 		SinglePlace(root);
+	}
+
+	// The dancing model of the challenge's panda, among the pandas' art the kept PandaChecker holds.
+	static void SingleDancingPanda(string id)
+	{
+		PandaChecker checker = UnityEngine.Object.FindObjectOfType<PandaChecker>();
+		int pandaId;
+		if (checker == null || !int.TryParse(id, out pandaId) || PandaChecker.GetPandaAssetData(pandaId) != null)
+			return;
+		PandaAssetData data = new PandaAssetData();
+		data.pandaID = pandaId;
+		data.dancingPandaNormal = Host.CreatePrefab("DancingPanda" + id);
+		data.dancingPandaNormal.AddComponent<Animation>();
+		SingleRenderer(data.dancingPandaNormal);
+		data.dancingPandaNormalMaterial = data.dancingPandaNormal.renderer.sharedMaterial;
+		checker.assetDataList.Add(data);
 	}
 
 	// --- GameSceneTutorial: the guided first game ---

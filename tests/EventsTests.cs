@@ -1,12 +1,294 @@
 using System;
+using System.Linq;
+using GameServer;
 using UnityEngine;
 using Xunit;
 
-public class EventsTests
+// Ranking results, clans, attendance, events, notices and marketing (J38-J44).
+public class EventsTests : IDisposable
 {
-	[Fact]
-	public void Probe()
+	TimeSpan m_Advanced;
+
+	// Moves the server's clock forward for this test (put back when it ends).
+	void Later(TimeSpan span)
+	{
+		Game.Server.AdvanceTime(span);
+		m_Advanced += span;
+	}
+
+	public void Dispose()
+	{
+		Game.StartServer().AdvanceTime(-m_Advanced);
+	}
+
+	// A fresh guest in the lobby, known to the server.
+	static void Guest()
 	{
 		Assert.True(StartFlow.GuestToLobby());
+		Assert.True(Host.RunUntil(() => Me() != null, 300), "the server knows the guest");
+	}
+
+	static PlayerState Me()
+	{
+		return Game.Server.Player(LCSocialPlatform.myUserInfo.userId);
+	}
+
+	static T Find<T>() where T : UnityEngine.Object
+	{
+		return UnityEngine.Object.FindObjectOfType<T>();
+	}
+
+	// The reward type an asset name shows.
+	static string TypeOf(string asset)
+	{
+		return asset == "UI_Coin_Small" ? "coin" : asset == "UI_Cash_Small" ? "cash" : "energy";
+	}
+
+	// RestAPI.Init, which the title's login chain would call (LoginObject.LoginCallback, not handed on by the game):
+	// the server's events, promotion pictures, cookie oven prizes, review reward and clock.
+	static void Init()
+	{
+		bool answered = false;
+		RestAPI.singleton.Init(r => answered = true);
+		Assert.True(Host.RunUntil(() => answered, 600), "init answered");
+	}
+
+	// The login chain's Home (LoginObject.RestAPICallback2): its answer kept for the scene selector, which comes next.
+	static void HomeThenSelector()
+	{
+		bool answered = false;
+		RestAPI.singleton.Home(r => { GameManager.homeReturnData = r; answered = true; });
+		Assert.True(Host.RunUntil(() => answered, 600), "home answered");
+		Game.LoadScene("GameStartSceneSelector");
+		Host.RunFrames(2);
+	}
+
+	// The start button of the roulette of one kind of chance (1 or 2) in the open roulette window.
+	static PandaUIButtonRouletteStart Roulette(int type)
+	{
+		return UnityEngine.Object.FindObjectsOfType<PandaUIButtonRouletteStart>().First(b => b.transform.parent.name == "Type" + type);
+	}
+
+	// Spins one roulette and waits for its reward window; returns the reward's type and amount the roulette landed on.
+	static (string type, int amount) Spin(int type)
+	{
+		PandaUIButtonRouletteStart start = Roulette(type);
+		Host.Click(start.gameObject);
+		Assert.True(Host.RunUntil(() => Find<WeeklyRewardModal>() != null, 600), "the reward window comes");
+		Transform t = start.transform.parent;
+		RouletteSlotItem real = t.Find("RealSlot").GetComponent<RouletteSlotItem>();
+		UINumberPrinter number = t.Find("RealNumber").GetComponentInChildren<UINumberPrinter>();
+		Assert.Equal("X " + number.numberToBePrinted, Find<WeeklyRewardModal>().rewardCountText.text);
+		return (TypeOf(real.itemName), number.numberToBePrinted);
+	}
+
+	// J38: after the week turns, last week's rank shows my score; closing it opens the roulette, each spin lands on the
+	// reward the server gave (and credited), and the reward window goes on to the lobby once both chances are spent.
+	[Fact]
+	public void WeeklyRouletteLandsOnTheServersRewardThenGoesToTheLobby()
+	{
+		Guest();
+		PlayerState me = Me();
+		me.Point = 4321;
+		Later(TimeSpan.FromDays(7));
+		Game.LoadScene("RankingList");
+		Assert.True(Host.RunUntil(() => LCSocialPlatform.lastWeekRankingList.Any(u => u.score == 4321), 600), "the week's result comes with Home");
+
+		Game.LoadScene("LastWeekRank");
+		Host.RunFrames(3);
+		Assert.Equal("4,321", Find<LWRankingScroll>().myInfo.score.text);
+		Assert.True(Game.Click("PandaUIButtonCloseWeekRank"));
+
+		foreach (int type in new[] { 1, 2 })
+		{
+			int coin = me.Coin, cash = me.Cash, energy = me.Energy;
+			(string reward, int amount) = Spin(type);
+			int[] before = { coin, cash, energy };
+			int[] after = { me.Coin, me.Cash, me.Energy };
+			int index = Array.IndexOf(new[] { "coin", "cash", "energy" }, reward);
+			Assert.Equal(before[index] + amount, after[index]);
+			Assert.True(Game.Click("PandaUIButtonRewardModal"));
+		}
+		Assert.True(Game.RunUntilScene("RankingList"));
+		Assert.Equal(0, me.WeeklyGamble1 + me.WeeklyGamble2);
+	}
+
+	// A spent roulette only says so: no request, no reward window; the other kind still spins.
+	[Fact]
+	public void SpentRouletteShowsItsInfoAndSendsNothing()
+	{
+		Guest();
+		PlayerState me = Me();
+		me.WeeklyGamble1 = 0;
+		Game.LoadScene("RankingList");
+		Assert.True(Host.RunUntil(() => DiscoPandaGamePlatform.weekGambleType.type1 == 0, 600));
+		Game.LoadScene("LastWeekRank");
+		Host.RunFrames(3);
+		Game.Click("PandaUIButtonCloseWeekRank");
+		int sent = Game.Server.Requests.Count(r => r == "/weeklygamblebuy/");
+		Host.Click(Roulette(1).gameObject);
+		Host.RunFrames(300);
+		Assert.True(Roulette(1).infoText.renderer.enabled);
+		Assert.Null(Find<WeeklyRewardModal>());
+		Assert.Equal(sent, Game.Server.Requests.Count(r => r == "/weeklygamblebuy/"));
+		Spin(2);
+	}
+
+	// The clan contribution rank's chance button goes on to the lobby when the clan roulette has no chances.
+	[Fact]
+	public void ClanRankWithoutRouletteChancesGoesToTheLobby()
+	{
+		Guest();
+		Game.LoadScene("LastWeekContributeRank");
+		Host.RunFrames(3);
+		Assert.Equal(0, DiscoPandaGamePlatform.weekGambleClanType.type1 + DiscoPandaGamePlatform.weekGambleClanType.type2);
+		Assert.True(Game.Click("PandaUIButtonChanceWeekClanRank"));
+		Assert.Null(Find<PandaUIButtonRouletteStart_ClanRank>());
+		Assert.True(Game.RunUntilScene("RankingList"));
+	}
+
+	// J40: on the second day in a row the scene selector shows the attendance lotto; the opened card shows the
+	// reward the server dealt first (and credited); confirming shows the rest and, the notice closed, the lobby comes.
+	[Fact]
+	public void AttendanceLottoOpensTheServersCardThenGoesToTheLobby()
+	{
+		Guest();
+		PlayerState me = Me();
+		int[] before = { me.Coin, me.Cash, me.Energy };
+		Later(TimeSpan.FromDays(1));
+		HomeThenSelector();
+		AttendanceLotto lotto = Find<AttendanceLotto>();
+		Assert.NotNull(lotto);
+		Host.RunFrames(2);
+		Assert.False(lotto.confirmButton.activeSelf);
+
+		CONTINUEGAMBLEDATA won = DiscoPandaGamePlatform.continueGambleData[0];
+		Host.Click(lotto.lottoBlocks[0].selectButton);
+		Host.RunFrames(3);
+		Assert.Equal("+" + won.rewardAmount, lotto.lottoBlocks[0].RewardTextShort.text);
+		Assert.Equal(won.assetName, lotto.lottoBlocks[0].items.Single(i => i != null).renderer.material.mainTexture.name);
+		Assert.True(lotto.confirmButton.activeSelf, "one chance on the second day");
+		int index = Array.IndexOf(new[] { "coin", "cash", "energy" }, TypeOf(won.assetName));
+		Assert.Equal(before[index] + won.rewardAmount, new[] { me.Coin, me.Cash, me.Energy }[index]);
+
+		Host.Click(lotto.confirmButton);
+		Assert.True(Host.RunUntil(() => Find<Notice>() != null, 300));
+		Assert.All(lotto.lottoBlocks, b => Assert.StartsWith("+", b.RewardTextShort.text));
+		Assert.Equal("GameStartSceneSelector", Application.loadedLevelName);
+		Host.Click(Find<Notice>().ConfirmButton.gameObject);
+		Assert.True(Game.RunUntilScene("RankingList"));
+	}
+
+	// The lotto needs days in a row: none on a first login or after a missed day, and the selector goes on.
+	[Fact]
+	public void AttendanceNeedsDaysInARow()
+	{
+		Guest();
+		Later(TimeSpan.FromDays(2));
+		HomeThenSelector();
+		Assert.True(Game.RunUntilScene("RankingList"));
+		Assert.Equal(1, Me().LoginStreak);
+		Assert.Equal(0, LCSocialPlatform.myUserInfo.gambleCount);
+	}
+
+	// J43: the oven starts baking (timer kept, local notification set) and shows the time left while baking; once
+	// the time has passed a tap hands out the cookies' coins through the server and clears the timer.
+	[Fact]
+	public void CookieOvenBakesThenGivesItsCoins()
+	{
+		Guest();
+		Init();
+		Assert.True(Game.Click("PandaUIButtonCookieOven"));
+		Assert.True(PlayerPrefs.HasKey("cookieDoneDateYear"));
+		Assert.True(PlayerPrefs.HasKey(LCNotification.KEY_LOCAL_TIME + LOCALPUSHTYPE.FinishCookieOven));
+		Assert.True(Game.Click("PandaUIButtonCookieOven"));
+		Host.RunFrames(2);
+		Assert.Matches("^(1:00:00|0:59:5[0-9])$", Find<SetCookieBakingTimer>().tmesh.text);
+
+		PlayerState me = Me();
+		int coin = me.Coin;
+		Later(TimeSpan.FromHours(2));
+		Init();
+		Assert.True(Game.Click("PandaUIButtonCookieOven"));
+		GetCookieBaked baked = Find<GetCookieBaked>();
+		Assert.NotNull(baked);
+		int reward = int.Parse(baked.tmesh.text.TrimStart('+'));
+		Assert.Contains(reward, DiscoPandaGamePlatform.cookieOvenInfoList.Select(c => c.rewardAmount));
+		Assert.True(Host.RunUntil(() => me.Coin == coin + reward, 300), "the server gives the coins");
+		Assert.False(PlayerPrefs.HasKey("cookieDoneDateYear"));
+		Assert.False(PlayerPrefs.HasKey(LCNotification.KEY_LOCAL_TIME + LOCALPUSHTYPE.FinishCookieOven));
+	}
+
+	// J39: a clan page button asks first; OK opens the clan's AfreecaTV page, cancel opens nothing.
+	[Fact]
+	public void ClanHomeOpensItsPageOnlyOnceConfirmed()
+	{
+		Guest();
+		string url = "http://m.afreeca.com/" + LCSocialPlatform.myUserInfo.clanID;
+		Assert.True(Game.Click("PandaUIButtonOpenBJHome"));
+		Assert.True(Game.Click("PandaUIButtonDeleteModal"));
+		Assert.DoesNotContain(url, Host.OpenedUrls);
+		Assert.True(Game.Click("PandaUIButtonOpenBJHome"));
+		Assert.True(Game.Click("PandaUIButtonOKModal"));
+		Assert.Contains(url, Host.OpenedUrls);
+	}
+
+	// J42: a promotion picture for the lobby is shown once its image has come; a tap on it runs its scheme: here
+	// the reward, which the server gives once; the event is then dropped from the list.
+	[Fact]
+	public void PromotionPictureRewardIsGivenOnTap()
+	{
+		Game.StartServer().Promotions.Add(new Server.Promotion { Id = 91, Page = "Main", ImageUrl = "https://api-dev.example/loadfresca/image/?id=91", Scheme = "action=Reward" });
+		try
+		{
+			Guest();
+			Init();
+			Game.LoadScene("RankingList");
+			LoadFrescaCam cam = null;
+			Assert.True(Host.RunUntil(() => (cam = Find<LoadFrescaCam>()) != null && cam.frescaWindow.activeSelf, 600), "the picture is shown");
+			int coin = Me().Coin;
+			Host.Click(cam.buttonScheme.gameObject);
+			Assert.True(Host.RunUntil(() => Me().Coin == coin + 100, 300), "the server gives the reward");
+			Assert.DoesNotContain(DiscoPandaGamePlatform.loadFrescaEventList, e => e.eventID == 91);
+		}
+		finally
+		{
+			Game.Server.Promotions.Clear();
+			DiscoPandaGamePlatform.loadFrescaEventList.Clear();
+		}
+	}
+
+	// J42: Adfresca's reward scheme asks the server, which gives it once.
+	[Fact]
+	public void AdfrescaRewardIsGivenOnce()
+	{
+		Guest();
+		PlayerState me = Me();
+		int coin = me.Coin;
+		GameManager.ParseAdfrescaData("action|Reward|rewardID|92");
+		Assert.True(Host.RunUntil(() => me.Coin == coin + 100, 300));
+		GameManager.ParseAdfrescaData("action|Reward|rewardID|92");
+		Host.RunFrames(60);
+		Assert.Equal(coin + 100, me.Coin);
+	}
+
+	// J44: after the fifth play the result asks for a review with the server's reward; OK opens the store page.
+	[Fact]
+	public void ReviewPromptAfterTheFifthPlayOpensTheStore()
+	{
+		SingleFlow.LobbyWithExp(1000);
+		Init();
+		Host.RunFrames(120);
+		// Four games played before this one.
+		LCSocialPlatform.myUserInfo.EventCount_GamePlayCount = LCSocialPlatform.myUserInfo.gameCompleteCount = 4;
+		IXNEBEX.DataIOManager.SaveUserAll();
+		Me().NumGameComplete = Me().NumGamePlay = 4;
+		SingleFlow.PlayOneChainUntil("GameResult");
+		Host.RunFrames(30);
+		ErrorNotice prompt = UnityEngine.Object.FindObjectsOfType<ErrorNotice>().FirstOrDefault(n => n.textTitle.text == PandaUITextMesh.GetText(2120));
+		Assert.NotNull(prompt);
+		Assert.Contains(DiscoPandaGamePlatform.reviewRewardInfo.amount.ToString(), prompt.textBody.text);
+		prompt.GotConfirm();
+		Assert.Contains("market://details?id=com.seldetro.discopanda", Host.OpenedUrls);
 	}
 }

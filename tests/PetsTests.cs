@@ -1,30 +1,387 @@
-using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
 
+// Gacha, pets and pandas (J31-J37): the pet and panda gachas, the collection rewards, the pet shop (unlock, feed,
+// hidden level), the panda list (select), buying and levelling up a panda, and the price, balance and level rules.
 public class PetsTests
 {
-	[Fact]
-	public void Explore()
+	static UserInfo Me { get { return LCSocialPlatform.myUserInfo; } }
+
+	// A fresh guest in the lobby with the given coins and cash. The server and the user data agree: no pet, no panda
+	// (the server stand-in gives a new player its first ones, a fresh guest's data has none).
+	static GameServer.PlayerState Guest(int coin, int cash)
 	{
-		Assert.True(StartFlow.GuestToLobby(), "guest");
+		GoogleIAB.StandInReset();
+		Assert.True(StartFlow.GuestToLobby(), "a fresh guest reaches the lobby");
+		GameServer.PlayerState player = Game.Server.CreatePlayer(Me.userId);
+		Me.coin = player.Coin = coin;
+		Me.cash = player.Cash = cash;
+		player.Pets.Clear();
+		player.Pandas.Clear();
+		player.ActivePandaId = string.Empty;
+		// The game's static lists outlive a boot in this process; a fresh install owns none of them.
+		foreach (PANDAINFO panda in DiscoPandaGamePlatform.PandaList)
+		{
+			panda.level = 0;
+			panda.activated = false;
+		}
+		foreach (PETINFO pet in DiscoPandaGamePlatform.petList)
+			pet.isUnlocked = false;
+		s_RequestsBefore = Game.Server.Requests.Count;
+		return player;
+	}
+
+	// The player owns the panda at that level, in the user data and at the server.
+	static void OwnPanda(GameServer.PlayerState player, string id, int level)
+	{
+		PANDAINFO panda = PandaChecker.GetPandainfoFromID(int.Parse(id));
+		panda.level = level;
+		IXNEBEX.PandaManager.ArrangePandaFromLevel(panda, Me.level);
+		player.Pandas[id] = new GameServer.PlayerState.Panda { Id = id, Level = level };
+	}
+
+	static void OwnPet(GameServer.PlayerState player, string id, int level)
+	{
+		PETINFO pet = DiscoPandaGamePlatform.petList.First(p => p.id == id);
+		pet.isUnlocked = true;
+		pet.level = level;
+		IXNEBEX.PetManager.ArrangePetFromLevel(pet);
+		player.Pets[id] = new GameServer.PlayerState.Pet { Id = id, Level = level, Exp = pet.exp };
+	}
+
+	static void Open(string scene)
+	{
+		Game.LoadScene(scene);
+		Host.RunFrames(5);
+	}
+
+	static T Find<T>(string name) where T : Component
+	{
+		return Object.FindObjectsOfType<T>().First(c => c.name == name);
+	}
+
+	static void Click(Component button)
+	{
+		Host.Click(button.gameObject);
+		Host.RunFrames(3);
+	}
+
+	// Clicks OK on the newest open window of that kind.
+	static void Confirm<T>() where T : ConfirmModal
+	{
+		Click(Object.FindObjectsOfType<T>().Last().GetComponentInChildren<PandaUIButtonOKModal>());
+	}
+
+	static bool Wait(System.Func<bool> condition)
+	{
+		return Host.RunUntil(condition, 900);
+	}
+
+	static int s_RequestsBefore;
+
+	// Requests of the path that the game sent since the guest was made.
+	static int Sent(string path)
+	{
+		return Game.Server.Requests.Skip(s_RequestsBefore).Count(r => r == path);
+	}
+
+	static bool Shown(string windowName)
+	{
+		return Object.FindObjectsOfType<Transform>().Any(t => t.parent == null && t.name == windowName + "(Clone)");
+	}
+
+	// The pet gacha window; the coin and cash draws show once the day's free draw is used.
+	static void OpenPetGacha(bool freeDrawUsed)
+	{
+		DiscoPandaGamePlatform.lastGambleDate = freeDrawUsed ? WELROFEN.LCTimeHelper.currentDateTime.Date : System.DateTime.MinValue;
+		Open("PetStore");
+		Click(Object.FindObjectOfType<PandaUIButtonGotcha>());
+	}
+
+	static int ChickItemsHeld()
+	{
+		return DiscoPandaGamePlatform.petGambleCollectionInfo["101"].SelectMany(set => set.itemList).Sum(item => item.count);
+	}
+
+	[Fact]
+	public void J31_PetGachaForCoinsPaysAndGivesTheDrawnItem()
+	{
+		GameServer.PlayerState player = Guest(5000, 10);
+		OpenPetGacha(true);
+		int held = ChickItemsHeld();
+
+		Click(Find<PandaUIButtonGotchaStart>("ButtonGotcha_gamble_type1"));
+
+		Assert.True(Wait(() => Object.FindObjectOfType<GotchaDone>() != null), "the result window opens");
+		Host.RunFrames(2);
+		GAMBLERESULT won = DiscoPandaGamePlatform.gambleResult;
+		int coinsWon = won.petId == 0 ? won.amount : 0;
+		Assert.Equal(5000 - 2000 + coinsWon, player.Coin);
+		Assert.Equal(player.Coin, Me.coin);
+		Assert.Equal(player.CollectionItems.Where(i => i.Key.StartsWith("101:")).Sum(i => i.Value), ChickItemsHeld() - held);
+	}
+
+	[Fact]
+	public void PetGachaChecksItsPriceInItsOwnCurrencyBeforeSending()
+	{
+		Guest(1999, 100);
+		OpenPetGacha(true);
+		Assert.Equal("2000", Find<SetGotchaPrice>("Price").tmesh.text);
+
+		Click(Find<PandaUIButtonGotchaStart>("ButtonGotcha_gamble_type1"));
+		Assert.True(Shown("EnoughCoin"), "the coin button asks for coins, cash does not count");
+
+		Me.cash = 4;
+		Me.coin = 100000;
+		Click(Find<PandaUIButtonGotchaStart>("ButtonGotcha_gamble_type2"));
+		Assert.True(Shown("EnoughCash"), "the cash button asks for cash, coins do not count");
+		Assert.Equal(0, Sent("/petgamble/buy/"));
+	}
+
+	[Fact]
+	public void FreeGachaIsFreeAndOnceADay()
+	{
+		GameServer.PlayerState player = Guest(0, 0);
+		OpenPetGacha(false);
+		PandaUIButtonGotchaStart free = Find<PandaUIButtonGotchaStart>("ButtonGotcha_gamble_free");
+
+		Click(free);
+		Assert.True(Wait(() => Object.FindObjectOfType<GotchaDone>() != null), "the free draw gives its result");
+		Assert.Equal(1, Sent("/petgamble/buy/"));
+		Assert.Equal(0, player.Cash);
+
+		Host.RunFrames(2);
+		Assert.False(free.collider.enabled, "the free button is off for the rest of the day");
+		Click(free);
+		Assert.Equal(1, Sent("/petgamble/buy/"));
+	}
+
+	[Fact]
+	public void J32_PandaGachaForCoinsPaysAndGivesAPanda()
+	{
+		GameServer.PlayerState player = Guest(6000, 10);
+		Open("BuffPanda");
+		Click(Find<PandaUIButtonOpenPrefab>("ButtonPandaGotcha"));
+
+		Click(Find<PandaUIButtonGotchaPandaStart>("ButtonGotchaPanda_gamble_type1"));
+
+		Assert.True(Wait(() => Object.FindObjectOfType<GotchaPandaDone>() != null), "the result window opens");
+		Assert.Equal(1000, player.Coin);
+		Assert.Equal(player.Coin, Me.coin);
+		string won = DiscoPandaGamePlatform.gamblePandaResult.resultPandaID.ToString();
+		Assert.True(player.Pandas[won].Level >= 1);
+		Assert.Equal(player.Pandas[won].Level, PandaChecker.GetPandainfoFromID(int.Parse(won)).level);
+	}
+
+	[Fact]
+	public void J33_CompleteCollectionSetGivesItsReward()
+	{
+		GameServer.PlayerState player = Guest(0, 10);
+		foreach (PETGAMBLEITEMINFO item in DiscoPandaGamePlatform.petGambleCollectionInfo["101"][0].itemList)
+		{
+			item.count = 1;
+			player.CollectionItems["101:" + item.itemId] = 1;
+		}
+		Open("ItemCollection");
+
+		Click(Object.FindObjectsOfType<ButtonItemCollectionReward>().First(b => b.petID == PetServerID.Chick && b.collectionNum == 0));
+
+		Assert.True(Wait(() => Object.FindObjectOfType<CollectionRewardNotice>() != null), "the reward is shown");
+		Assert.Equal(15, player.Cash);
+		Assert.Equal(player.Cash, Me.cash);
+		Assert.Equal("X5", Object.FindObjectOfType<CollectionRewardNotice>().rewardAmount.text);
+	}
+
+	[Fact]
+	public void J34_UnlockingAPetInTheShopPaysAndUnlocksIt()
+	{
+		GameServer.PlayerState player = Guest(1500, 10);
+		Open("PetStore");
+		Item chick = Object.FindObjectsOfType<Item>().First(i => i.serverID == PetServerID.Chick);
+
+		Click(chick.lockedSign);
+		Confirm<PetUnlockConfirmModal>();
+
+		Assert.True(Wait(() => player.Pets.ContainsKey("101")), "the server unlocks the pet");
+		Assert.True(Wait(() => Object.FindObjectOfType<PetUnlockModal>() != null), "the unlock is shown");
+		Assert.Equal(500, player.Coin);
+		Assert.Equal(500, Me.coin);
+		Assert.True(DiscoPandaGamePlatform.petList.First(p => p.id == "101").isUnlocked);
+		Assert.False(chick.lockedSign.gameObject.activeSelf, "the lock sign is gone");
+	}
+
+	[Fact]
+	public void UnlockingAPetWithoutEnoughCoinsUnlocksNothing()
+	{
+		GameServer.PlayerState player = Guest(999, 10);
+		Open("PetStore");
+
+		Click(Object.FindObjectsOfType<Item>().First(i => i.serverID == PetServerID.Chick).lockedSign);
+		Confirm<PetUnlockConfirmModal>();
+
+		Assert.True(Wait(() => Sent("/game/item/unlock/") == 1 && Object.FindObjectOfType<PetUnlockModal>() == null && !GameManager.loadingScreen.actived), "the answer came");
+		Host.RunFrames(10);
+		Assert.False(player.Pets.ContainsKey("101"));
+		Assert.False(DiscoPandaGamePlatform.petList.First(p => p.id == "101").isUnlocked);
+		Assert.Equal(999, player.Coin);
+		Assert.Null(Object.FindObjectOfType<PetUnlockModal>());
+	}
+
+	[Fact]
+	public void FeedingAPetPaysItsLevelCostAndGivesExp()
+	{
+		GameServer.PlayerState player = Guest(1000, 10);
+		OwnPet(player, "101", 1);
+		GameManager.SelectedPets.Clear();
+		GameManager.SelectedPets.Add("101");
+		Open("PetStore");
+
+		Click(Object.FindObjectOfType<PandaUIButtonFeedPet>());
+		Confirm<ConfirmModal>();
+
+		Assert.True(Wait(() => player.Pets["101"].Exp == 25), "the pet gets its level's exp");
+		Assert.True(Wait(() => Me.coin == 900), "the level's cost is paid");
+		Assert.Equal(900, player.Coin);
+		Assert.Equal(25, DiscoPandaGamePlatform.petList.First(p => p.id == "101").exp);
+	}
+
+	[Fact]
+	public void HiddenLevelOpensForAMaxLevelPetWithItsCollectionDone()
+	{
+		GameServer.PlayerState player = Guest(0, 10);
+		OwnPet(player, "101", 10);
+		foreach (string set in new[] { "Aset", "Bset", "Cset" })
+			player.CollectionRewards["101|" + set] = 1;
+		Open("PetStore");
+
+		Click(Object.FindObjectsOfType<PandaUIButtonHiddenLevelUp>().First(b => b.petID == PetServerID.Chick));
+
+		Assert.True(Game.RunUntilScene("PetLevelUp"), "the pet level-up scene follows");
+		Assert.True(player.Pets["101"].HiddenLevelUnlocked);
+		Assert.True(DiscoPandaGamePlatform.petList.First(p => p.id == "101").isUnlockHiddenLevel);
+	}
+
+	[Fact]
+	public void J35_SelectingAnOwnedPandaMakesItTheActiveOne()
+	{
+		GameServer.PlayerState player = Guest(0, 10);
+		OwnPanda(player, "1101", 1);
+		OwnPanda(player, "1102", 1);
+		IXNEBEX.PandaManager.SelectPanda("1101");
+		Open("BuffPanda");
+
+		Click(Object.FindObjectsOfType<PandaBoxSmall>().First(b => DiscoPandaGamePlatform.PandaList[b.pandaNum].id == "1102"));
+		Click(Object.FindObjectOfType<PandaUIButtonSelectPanda>());
+
+		Assert.True(Wait(() => PandaChecker.GetActivePandaID() == 1102), "the panda is the active one");
+		Assert.Equal("1102", PlayerPrefs.GetString("CurrentPanda"));
+		Game.LoadScene("RankingList");
+		Assert.True(Wait(() => player.ActivePandaId == "1102"), "the server learns it at the lobby's sync");
+	}
+
+	[Fact]
+	public void J36_FastUnlockingAPandaForCashUnlocksIt()
+	{
+		GameServer.PlayerState player = Guest(0, 30);
+		Open("BuffPanda");
+
+		Click(Object.FindObjectsOfType<PandaBoxSmall>().First(b => DiscoPandaGamePlatform.PandaList[b.pandaNum].id == "1102"));
+		Click(Object.FindObjectOfType<PandaUIButtonBuyPanda>());
+		Confirm<ErrorNotice>();
+
+		Assert.True(Wait(() => player.Pandas.ContainsKey("1102")), "the server unlocks the panda");
+		Assert.True(Wait(() => PandaChecker.GetPandainfoFromID(1102).level == 1), "the user data has it");
+		Assert.True(player.Cash < 30);
+		Assert.Equal(player.Cash, Me.cash);
+	}
+
+	[Fact]
+	public void PandaNotForSaleShowsItsNoticeInsteadOfAPrice()
+	{
+		Guest(0, 100);
+		Open("BuffPanda");
+
+		Click(Object.FindObjectsOfType<PandaBoxSmall>().First(b => DiscoPandaGamePlatform.PandaList[b.pandaNum].id == "1101"));
+
+		Assert.Null(Object.FindObjectOfType<PandaUIButtonBuyPanda>());
+		Click(Object.FindObjectOfType<PandaUIButtonPandaNotSale>());
+		string name = PandaChecker.GetPandainfoFromID(1101).name;
+		Assert.Contains(Object.FindObjectsOfType<ConfirmModal>(), m => m.textBody.text == string.Format(PandaUITextMesh.GetText(2228), name));
+		Assert.Equal(0, Sent("/panda/unlock/"));
+	}
+
+	[Fact]
+	public void J36_MoneyPurchaseTheStoreDidNotConfirmUnlocksNothing()
+	{
+		GameServer.PlayerState player = Guest(0, 10);
+		PANDAINFO panda = PandaChecker.GetPandainfoFromID(1103);
+		panda.fastUnlockCostType = COSTTYPE.MONEY;
+		panda.cashItemID = "1";
+		Open("BuffPanda");
+
+		Click(Object.FindObjectsOfType<PandaBoxSmall>().First(b => DiscoPandaGamePlatform.PandaList[b.pandaNum].id == "1103"));
+		Click(Object.FindObjectOfType<PandaUIButtonBuyPandaMoney>());
+		Click(Object.FindObjectOfType<PandaUIButtonCredit>());
+
+		Assert.True(Wait(() => Object.FindObjectsOfType<ConfirmModal>().Any(m => m.textTitle.text == PandaUITextMesh.GetText(2042))), "the purchase is said to have failed");
+		Assert.False(player.Pandas.ContainsKey("1103"));
+		Assert.Equal(0, PandaChecker.GetPandainfoFromID(1103).level);
+		Assert.Equal(10, player.Cash);
+		Assert.Equal(0, Sent("/panda/unlock/"));
+	}
+
+	[Fact]
+	public void J37_LevellingUpAPandaPaysItsLevelCost()
+	{
+		GameServer.PlayerState player = Guest(1500, 10);
+		OwnPanda(player, "1101", 1);
+		IXNEBEX.PandaManager.SelectPanda("1101");
+		Open("BuffPanda");
+
+		Click(Object.FindObjectOfType<PandaUIButtonLevelUpPanda>());
+		Confirm<ConfirmModal_PandaLevelUp>();
+
+		Assert.True(Wait(() => player.Pandas["1101"].Level == 2), "the server levels the panda up");
+		Assert.True(Wait(() => PandaChecker.GetPandainfoFromID(1101).level == 2), "the user data has the new level");
+		Assert.Equal(500, player.Coin);
+		Assert.Equal(500, Me.coin);
+	}
+
+	[Fact]
+	public void LevelUpTicketIsUsedInsteadOfCoins()
+	{
+		GameServer.PlayerState player = Guest(0, 10);
+		OwnPanda(player, "1101", 1);
+		IXNEBEX.PandaManager.SelectPanda("1101");
+		player.LevelUpTickets = Me.levelUpTicket = 1;
+		Open("BuffPanda");
+
+		Click(Object.FindObjectOfType<PandaUIButtonLevelUpPanda>());
+		Click(Object.FindObjectOfType<ConfirmModal_PandaLevelUp>().buttonLevelUpTicket);
+
+		Assert.True(Wait(() => PandaChecker.GetPandainfoFromID(1101).level == 2), "the ticket levels the panda up");
+		Assert.Equal(2, player.Pandas["1101"].Level);
+		Assert.Equal(0, player.LevelUpTickets);
+		Assert.Equal(0, player.Coin);
+	}
+
+	[Fact]
+	public void PandaAtMaxLevelCannotBeLevelledUp()
+	{
+		GameServer.PlayerState player = Guest(100000, 10);
+		OwnPanda(player, "1101", 3);
+		IXNEBEX.PandaManager.SelectPanda("1101");
+		Open("BuffPanda");
+		PandaUIButtonLevelUpPanda button = Object.FindObjectOfType<PandaUIButtonLevelUpPanda>();
+		Assert.False(button.collider.enabled, "the level-up button is off at the last level");
+
+		button.ExecButtonClicked();
 		Host.RunFrames(60);
-		int n = Host.Logs.Count;
-		var me = LCSocialPlatform.myUserInfo;
-		Console.WriteLine("ME level=" + me.level + " coin=" + me.coin + " cash=" + me.cash + " id=" + me.userId);
-		foreach (PETINFO p in DiscoPandaGamePlatform.petList) Console.WriteLine("PET " + p.id + " lv" + p.level + " unl=" + p.isUnlocked + " uc=" + p.unlockCoin + "/" + p.unlockCash);
-		foreach (PANDAINFO p in DiscoPandaGamePlatform.PandaList) Console.WriteLine("PANDA " + p.id + " lv" + p.level + " act=" + p.activated);
-		Console.WriteLine("GAMBLE " + DiscoPandaGamePlatform.PetGambleInfo.cost + " " + DiscoPandaGamePlatform.PetGambleInfo2.cost + " " + DiscoPandaGamePlatform.PetGambleInfo2.costType);
-		Game.LoadScene("PetStore");
-		var st = UnityEngine.Object.FindObjectOfType<ItemStore>();
-		Console.WriteLine("LOG DBG store=" + (st!=null) + " item0=" + (st.items[0]!=null) + " pet=" + (st.items[0].petObject!=null) + " mat=" + (st.items[0].petObject!=null && st.items[0].petObject.petMaterial!=null) + " nm=" + (st.NameMesh!=null));
-		Host.RunFrames(30);
-		Game.LoadScene("BuffPanda");
-		Host.RunFrames(30);
-		Game.LoadScene("PetLevelUp");
-		Host.RunFrames(30);
-		foreach (string line in Host.Logs.Skip(n).Where(l => l.StartsWith("Exception") || l.StartsWith("Error") || l.StartsWith("Warning")))
-			Console.WriteLine("LOG " + line.Substring(0, Math.Min(line.Length, 1500)).Replace("\n", " | "));
+
+		Assert.Null(Object.FindObjectOfType<ConfirmModal_PandaLevelUp>());
+		Assert.Equal(0, Sent("/panda/levelup/"));
+		Assert.Equal(3, PandaChecker.GetPandainfoFromID(1101).level);
+		Assert.Equal(100000, player.Coin);
 	}
 }

@@ -31,6 +31,7 @@ public class PuzzleRulesTests
 			? basic + (int)DiscoPandaGamePlatform.NomalMode_PerfectScoreBonus
 			: basic * (int)DiscoPandaGamePlatform.NomalMode_PerfectScoreBonus;
 		Assert.Equal(perfectScore, ScoreBar.score);
+		Assert.True(ScoreBar.score > basic, "the perfect bonus adds score");
 		Assert.Equal(1, SinglePlay.Tiles.perfectSign.perfectCounter);
 		Assert.Equal(fever + 3 * DiscoPandaGamePlatform.NomalMode_PerfectGageIncreaseAmount, FeverGage.GetInstance().fevers, 0);
 		SinglePlay.Settle();
@@ -50,15 +51,7 @@ public class PuzzleRulesTests
 	public void FeverFillsRunsDownAndEndsWithThePopAfterItEmpties()
 	{
 		SinglePlay.StartGameScene();
-		SinglePlay.Paint("11111", "11111", "11111", "11111", "11111");
-		List<int> snake = new List<int>();
-		for (int y = 0; y < 5; y++)
-			for (int i = 0; i < 5; i++)
-			{
-				snake.Add(y % 2 == 0 ? i : 4 - i);
-				snake.Add(y);
-			}
-		SinglePlay.Chain(snake.ToArray());
+		SinglePlay.WholeBoardChain();
 		FeverGage gage = FeverGage.GetInstance();
 		Assert.True(gage.IsInFeverMode(), "fever mode on");
 		Renderer board = GameObject.Find("BlockBoard").renderer;
@@ -75,6 +68,27 @@ public class PuzzleRulesTests
 		SinglePlay.Chain(SinglePlay.SameColourPair());
 		Assert.False(gage.IsInFeverMode(), "fever mode off");
 		Assert.Equal("BlockBoard0", board.sharedMaterial.name);
+	}
+
+	// A chain that meets an in-game condition of the base data turns a tile into the condition's special block:
+	// more than four tiles make a pattern block, four do not (neither chain is perfect).
+	[Fact]
+	public void AChainMeetingAnInGameConditionMakesItsSpecialBlock()
+	{
+		SinglePlay.StartGameScene();
+		SinglePlay.Paint(
+			"11112",
+			"34251",
+			"23423",
+			"11111",
+			"45145");
+		SinglePlay.Chain(0, 4, 1, 4, 2, 4, 3, 4);
+		SinglePlay.Settle();
+		Assert.Equal(0, SinglePlay.Tiles.HowManySpecialBlocksAreActive());
+		SinglePlay.Chain(0, 1, 1, 1, 2, 1, 3, 1, 4, 1);
+		SinglePlay.Settle();
+		Assert.Equal(1, SinglePlay.Tiles.HowManySpecialBlocksAreActive(SpecialType.Pattern));
+		Assert.Equal(1, SinglePlay.Tiles.HowManySpecialBlocksAreActive());
 	}
 
 	// Colour bombs pop alone with a tap: the second and third most common colours turn into the most common
@@ -100,7 +114,7 @@ public class PuzzleRulesTests
 	}
 
 	// A pattern block popped in a chain repaints the board in two colours, one of them in a pattern; the half
-	// pattern block (a tap) paints only the pattern.
+	// pattern block (a tap) paints only its pattern (which may be the whole square) in one colour, the rest keeps its colours.
 	[Fact]
 	public void PatternBlocksRepaintTheBoardInAPattern()
 	{
@@ -118,7 +132,10 @@ public class PuzzleRulesTests
 		SinglePlay.Tap(SinglePlay.At(2, 2).gameObject);
 		SinglePlay.Settle();
 		Assert.True(SinglePlay.Count(Tile.Type.Normal1) > 0, "the pattern painted");
-		Assert.True(SinglePlay.Count(Tile.Type.Normal4) + SinglePlay.Count(Tile.Type.Normal5) > 0, "the rest kept");
+		for (int y = 0; y < 5; y++)
+			for (int x = 0; x < 5; x++)
+				if (x != 2)	// the tapped tile's column falls
+					Assert.True(SinglePlay.At(x, y).type == Tile.Type.Normal1 || SinglePlay.At(x, y).type == (Tile.Type)(board[4 - y][x] - '1'), "the rest kept");
 	}
 
 	// Stars in a chain multiply its score: x2 and x4.
@@ -279,6 +296,20 @@ static class SinglePlay
 		for (int r = 0; r < rows.Length; r++)
 			for (int x = 0; x < rows[r].Length; x++)
 				At(x, rows.Length - 1 - r).SetType((Tile.Type)(rows[r][x] - '1'), SpecialType.None, true);
+	}
+
+	// Paints the whole board in one colour and drags one chain through all of it, row by row (a perfect chain).
+	public static void WholeBoardChain()
+	{
+		Paint("11111", "11111", "11111", "11111", "11111");
+		List<int> snake = new List<int>();
+		for (int y = 0; y < 5; y++)
+			for (int i = 0; i < 5; i++)
+			{
+				snake.Add(y % 2 == 0 ? i : 4 - i);
+				snake.Add(y);
+			}
+		Chain(snake.ToArray());
 	}
 
 	// Drags a chain through the tiles at (x0, y0, x1, y1, ...): the pointer goes down on the first (the

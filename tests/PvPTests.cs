@@ -3,43 +3,344 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class PvPTests
+// PvP (J20-J25): the ready room and matchmaking, ready and start, the battle, the result, leaving, and the PvP server
+// (the game's PvPMgrCreator, on the host's uLink server) with its damage and game-over rules.
+public class PvPTests : IDisposable
 {
-	static void Dump(int from, string tag)
+	// The mode the player chose stays for the app's life: a fresh app for the next test starts in single mode.
+	public void Dispose()
 	{
-		foreach (string line in Host.Logs.Skip(from).Where(l => l.StartsWith("Error") || l.StartsWith("Exception") || l.Contains("Session") || l.Contains("Loaded level") || l.Contains("Warning")))
-			Console.WriteLine(tag + " " + (line.Length > 1500 ? line.Substring(0, 1500) : line));
+		PandaUIButtonSkipShopStart.multiMode = false;
+		PandaUIButtonSkipShopStart.mulitModeSelectedByUser = false;
+	}
+
+	// --- J20 lobby and matchmaking ---
+
+	[Fact]
+	public void PvPModeAndPlayLeadToTheReadyRoomWhereTheAIOpponentIsFound()
+	{
+		InLobbyAtLevel(5);
+		ClickModeButton(true);
+		Assert.True(Game.Click("PandaUIButtonSkipShopStart"));
+		Assert.True(Game.RunUntilScene("MultiItemStore"));
+		Assert.True(Host.RunUntil(OpponentShown, 600), "the opponent (the server's AI) is shown");
+		Assert.Equal(5, MultiItemStore.Inst.multiItems.Count(i => i.itemInfo != null && i.itemInfo.buyable));
+		Assert.Equal("2000", GameObject.Find("CoinText").GetComponent<TextMesh>().text);
 	}
 
 	[Fact]
-	public void Explore()
+	public void ServerTextsClosePvPAndKeepLowLevelsInSingleMode()
 	{
-		Host.EchoLogs = false;
-		Assert.True(StartFlow.GuestToLobby(), "lobby");
-		LCSocialPlatform.myUserInfo.level = 5;
-		LCSocialPlatform.myUserInfo.coin = 2000;
-		GameManager.multiItemStoreRefreshNeeded = true;
-		int n = Host.Logs.Count;
-		Game.LoadScene("MultiItemStore");
-		bool found = Host.RunUntil(() => UnityEngine.Object.FindObjectOfType(typeof(PandaUIButtonStartGameMulti)) is PandaUIButtonStartGameMulti b && b.collider.enabled, 600);
-		Console.WriteLine("LOG found " + found + " items " + DiscoPandaGamePlatform.multiItemList.Count);
-		Dump(n, "A");
-		n = Host.Logs.Count;
-		Game.Click("MultiItem1");
-		Console.WriteLine("LOG click start " + Game.Click("PandaUIButtonStartGameMulti"));
-		bool inGame = Game.RunUntilScene("GameScenePvPTest", 600);
-		Console.WriteLine("LOG ingame " + inGame);
-		Host.RunFrames(300);
-		Dump(n, "B");
-		n = Host.Logs.Count;
-		for (int i = 0; i < 20 && Application.loadedLevelName == "GameScenePvPTest"; i++)
+		InLobbyAtLevel(5);
+		using (ServerText(90000, "T"))
+		{
+			ReloadLobby();
+			Assert.Null(GameObject.Find("ButtonModePvP"));
+			Assert.Equal(PandaUITextMesh.GetServerText(90001), GameObject.Find("ClosureDescription").GetComponent<TextMesh>().text);
+		}
+
+		ReloadLobby();
+		Assert.Null(GameObject.Find("PvPTemporaryClosure"));
+		ClickModeButton(true);
+		LCSocialPlatform.myUserInfo.level = 4;
+		ReloadLobby();
+		Assert.True(Game.Click("PandaUIButtonSkipShopStart"));
+		Assert.True(Game.RunUntilScene("ItemStore"), "below the PvP level (text 90006) Play starts a single game");
+	}
+
+	// --- J21 ready and start ---
+
+	[Fact]
+	public void BothReadyStartTheMatchAndPayItsEnergyAndItems()
+	{
+		InReadyRoom();
+		string pid = LCSocialPlatform.myUserInfo.userId;
+		int energy = Game.Server.Player(pid).Energy, coin = LCSocialPlatform.myUserInfo.coin;
+		Host.Click(MultiItemStore.Inst.multiItems[1].gameObject);
+		Host.RunFrames(3);
+		Assert.True(Game.Click("PandaUIButtonStartGameMulti"));
+		Assert.True(Game.RunUntilScene("GameScenePvPTest"));
+		Assert.Equal(energy - 1, Game.Server.Player(pid).Energy);
+		Assert.Equal(coin - MultiItemStore.Inst.multiItems[1].costPrice, Game.Server.Player(pid).Coin);
+		Assert.True(PvPServerHost.Inst.Data.Started);
+	}
+
+	// --- J22 the battle ---
+
+	[Fact]
+	public void AttacksAreArbitratedByTheServerUntilHPZeroEndsTheMatch()
+	{
+		InMatch();
+		Assert.Equal(100f, PvPMgrProxy.HP.Value);
+		PvPMgrOwner.Inst.StartAttackAnim(5f);
+		Host.RunFrames(5);
+		Assert.Equal(90f, PvPMgrProxy.HP.Value);
+		PvPServerHost.Inst.Send("StartAttackAnim", "5");
+		Host.RunFrames(5);
+		Assert.Equal(90f, PvPMgrOwner.HP.Value);
+		for (int i = 0; i < 9; i++)
 		{
 			PvPMgrOwner.Inst.StartAttackAnim(5f);
-			Host.RunFrames(30);
+			Host.RunFrames(5);
 		}
-		bool result = Game.RunUntilScene("GameResultMulti", 600);
-		Console.WriteLine("LOG result " + result + " " + GameResultMulti.WinLose);
-		Host.RunFrames(300);
-		Dump(n, "C");
+		Assert.Equal("Win", GameResultMulti.WinLose);
+		Assert.True(Game.RunUntilScene("GameResultMulti"));
+	}
+
+	[Fact]
+	public void ItemsTakeEffectOnBothSides()
+	{
+		InMatch(item: 0);
+		PvPItemIcon icon = (PvPItemIcon)UnityEngine.Object.FindObjectOfType(typeof(PvPItemIcon));
+		Assert.Equal(EITEM_TYPE.HPUp, icon.eType);
+		PvPServerHost.Inst.Send("StartAttackAnim", "5");
+		Host.RunFrames(5);
+		Assert.Equal(90f, PvPMgrOwner.HP.Value);
+		Host.Click(icon.transform.Find("_icon").gameObject);
+		Host.RunFrames(5);
+		float healed = 90f + 100f * PVPCONST.ITEM_HP_UP;
+		Assert.Equal(Mathf.Min(100f, healed), PvPMgrOwner.HP.Value);
+		Assert.Equal(healed, PvPServerHost.Inst.Data.HP[OpponentId()]);
+		Assert.Contains((int)EITEM_TYPE.HPUp, PvPServerHost.Inst.Data.ConsumedItems[LCSocialPlatform.myUserInfo.userId]);
+	}
+
+	// --- J23 result ---
+
+	[Fact]
+	public void AWinIsReportedToTheGameServerAndShownWithItsRewards()
+	{
+		InMatch();
+		WinMatch();
+		Assert.True(Game.RunUntilScene("GameResultMulti"));
+		GameServer.PlayerState me = Game.Server.Player(LCSocialPlatform.myUserInfo.userId);
+		Assert.Equal(1, me.PvpWin);
+		Assert.Equal(1, me.PvpWinningStreak);
+		Assert.Equal(1, LCSocialPlatform.myUserInfo.pvpWinningStreak);
+		Assert.True(GameObject.Find("textIWin").renderer.enabled);
+		Host.Click(GameObject.Find("ViewButton"));
+		Host.RunFrames(180);
+		Assert.Equal("100", GameObject.Find("rewardCookieText").GetComponent<TextMesh>().text);
+	}
+
+	[Fact]
+	public void ALossToTheAIEndsTheStreakAndShowsLose()
+	{
+		InLobbyAtLevel(5);
+		Game.Server.Player(LCSocialPlatform.myUserInfo.userId).PvpWinningStreak = 3;
+		StartMatch(aiAttackEvery: 0.25f);
+		Assert.True(Game.RunUntilScene("GameResultMulti", 1200));
+		Assert.Equal("Lose", GameResultMulti.WinLose);
+		GameServer.PlayerState me = Game.Server.Player(LCSocialPlatform.myUserInfo.userId);
+		Assert.Equal(1, me.PvpLose);
+		Assert.Equal(0, me.PvpWinningStreak);
+		Assert.True(GameObject.Find("textILose").renderer.enabled);
+	}
+
+	// --- J24 leaving ---
+
+	[Fact]
+	public void ExitAndStoreButtonsDisconnectAndLeave()
+	{
+		InReadyRoom();
+		Assert.True(Game.Click("PvPEXITButton"));
+		Assert.True(Game.RunUntilScene("RankingList"));
+		Assert.Empty(uLink.Network.connections);
+
+		Game.LoadScene("MultiItemStore");
+		Assert.True(Host.RunUntil(OpponentShown, 600));
+		Assert.True(Game.Click("PandaUIButtonCallStoreInPvP"));
+		Assert.True(Game.Click("PandaUIButtonOKModal"));
+		Assert.True(Game.RunUntilScene("CoinStore"));
+		Assert.Empty(uLink.Network.connections);
+	}
+
+	// --- J25 the PvP server ---
+
+	[Fact]
+	public void TwoPlayersSessionIsArbitratedAndReportedForBoth()
+	{
+		InLobbyAtLevel(5);
+		GameServer.PlayerState rival = Game.Server.CreatePlayer("D_PVPRIVAL");
+		Game.LoadScene("MultiItemStore");
+		PvPServerHost.Inst.SecondPlayerId = rival.Id;
+		PvPServerHost.Inst.AiAttackEvery = 0f;
+		Assert.True(Host.RunUntil(() => MultiItemStore.Inst.enemyUserInfo.profileText.text == rival.Nickname && PvPMgrProxy.User != null && PvPMgrProxy.User.Id == rival.Id, 600));
+		Assert.Equal(EUSER_TYPE.User, PvPMgrProxy.EUserType);
+		int results = Game.Server.Requests.Count(r => r == "/pvp/game/complete/");
+		Assert.True(Game.Click("PandaUIButtonStartGameMulti"));
+		Host.RunFrames(10);
+		Assert.False(PvPServerHost.Inst.Data.Started, "waits for the second player");
+		PvPServerHost.Inst.Send("PlayerReady");
+		Assert.True(Game.RunUntilScene("GameScenePvPTest"));
+		Host.RunFrames(240);
+		PvPServerHost.Inst.Send("FeverAttack", "1");
+		Host.RunFrames(5);
+		Assert.Equal(100f - 20f, PvPMgrOwner.HP.Value);
+		for (int i = 0; i < 8; i++)
+		{
+			PvPServerHost.Inst.Send("StartAttackAnim", "5");
+			Host.RunFrames(5);
+		}
+		Assert.Equal("Lose", GameResultMulti.WinLose);
+		Assert.True(Game.RunUntilScene("GameResultMulti"));
+		Assert.Equal(1, rival.PvpWin);
+		Assert.Equal(1, Game.Server.Player(LCSocialPlatform.myUserInfo.userId).PvpLose);
+		Assert.Equal(results + 1, Game.Server.Requests.Count(r => r == "/pvp/game/complete/"));
+	}
+
+	[Fact]
+	public void DamageFollowsAttackTimeAndCriticalHits()
+	{
+		InLobbyAtLevel(5);
+		using (ServerText(21009, "0"))
+		{
+			StartMatch();
+			foreach (float time in new[] { 0.5f, 1.5f, 5f })
+			{
+				PvPMgrOwner.Inst.StartAttackAnim(time);
+				Host.RunFrames(5);
+			}
+			Assert.Equal(100f - 30f - 20f - 10f, PvPMgrProxy.HP.Value);
+		}
+		InLobbyAtLevel(5);
+		using (ServerText(21009, "100"))
+		{
+			StartMatch();
+			PvPMgrOwner.Inst.StartAttackAnim(5f);
+			Host.RunFrames(5);
+			Assert.Equal(100f - 15f, PvPMgrProxy.HP.Value);
+		}
+	}
+
+	[Fact]
+	public void BothStartAtTheirOpponentsFullHealthWhoeverReadiesFirst()
+	{
+		InMatch();
+		string me = LCSocialPlatform.myUserInfo.userId;
+		Assert.Equal(100f, PvPServerHost.Inst.Data.HP[me]);
+		Assert.Equal(100f, PvPServerHost.Inst.Data.HP[OpponentId()]);
+		PvPServerHost.Inst.Send("StartAttackAnim", "5");
+		Host.RunFrames(5);
+		Assert.False(PvPServerHost.Inst.Data.Finished);
+		Assert.Equal(90f, PvPMgrOwner.HP.Value);
+	}
+
+	[Fact]
+	public void GameOverEndsTheMatchOnceWithOneResult()
+	{
+		InMatch();
+		int results = Game.Server.Requests.Count(r => r == "/pvp/game/complete/");
+		for (int i = 0; i < 11; i++)
+			PvPMgrOwner.Inst.StartAttackAnim(5f);
+		PvPServerHost.Inst.Send("StartAttackAnim", "5");
+		Host.RunFrames(5);
+		Assert.True(PvPServerHost.Inst.Data.Finished);
+		Assert.Equal(0f, PvPServerHost.Inst.Data.HP[LCSocialPlatform.myUserInfo.userId]);
+		Assert.Equal(100f, PvPServerHost.Inst.Data.HP[OpponentId()]);
+		Assert.True(Game.RunUntilScene("GameResultMulti"));
+		Assert.Equal(results + 1, Game.Server.Requests.Count(r => r == "/pvp/game/complete/"));
+		Assert.Equal(1, Game.Server.Player(LCSocialPlatform.myUserInfo.userId).PvpWin);
+	}
+
+	// --- Helpers ---
+
+	// A fresh guest in the lobby at the level given, with 2000 coins (synced by the lobby), the lobby's PvP buttons and
+	// the PvP item list to be fetched (as after a game).
+	static void InLobbyAtLevel(int level)
+	{
+		Host.EchoLogs = false;
+		Assert.True(StartFlow.GuestToLobby(), "a fresh guest reaches the lobby");
+		LCSocialPlatform.myUserInfo.level = level;
+		LCSocialPlatform.myUserInfo.coin = 2000;
+		string pid = LCSocialPlatform.myUserInfo.userId;
+		Assert.True(Host.RunUntil(() => Game.Server.Player(pid) != null && Game.Server.Player(pid).Coin == 2000, 600), "the lobby syncs the player");
+		GameManager.multiItemStoreRefreshNeeded = true;
+		if (UnityEngine.Object.FindObjectOfType(typeof(PandaUIButtonModeSelectSingle)) == null)
+			Scenes.PvPLobbyObjects();
+		Host.RunFrames(2);
+	}
+
+	static void ClickModeButton(bool multi)
+	{
+		Host.Click(GameObject.Find(multi ? "ButtonModePvP" : "ButtonModeSingle"));
+		Host.RunFrames(3);
+	}
+
+	// The AI opponent and the PvP items are shown.
+	static bool OpponentShown()
+	{
+		return MultiItemStore.Inst != null && MultiItemStore.Inst.enemyUserInfo.profileText.text == "AI" && MultiItemStore.Inst.multiItems[0].itemInfo != null;
+	}
+
+	static void ReloadLobby()
+	{
+		Game.LoadScene("RankingList");
+		Host.RunFrames(60);
+		if (UnityEngine.Object.FindObjectOfType(typeof(PandaUIButtonModeSelectSingle)) == null)
+			Scenes.PvPLobbyObjects();
+		Host.RunFrames(2);
+	}
+
+	static void InReadyRoom(float aiAttackEvery = 0f)
+	{
+		InLobbyAtLevel(5);
+		EnterReadyRoom(aiAttackEvery);
+	}
+
+	static void EnterReadyRoom(float aiAttackEvery = 0f)
+	{
+		Game.LoadScene("MultiItemStore");
+		PvPServerHost.Inst.AiAttackEvery = aiAttackEvery;
+		Assert.True(Host.RunUntil(OpponentShown, 600), "the opponent is found");
+	}
+
+	// In the match, past its Ready-Go; with a PvP item bought when one is given (its index in the store).
+	static void InMatch(int item = -1, float aiAttackEvery = 0f)
+	{
+		InLobbyAtLevel(5);
+		StartMatch(item, aiAttackEvery);
+	}
+
+	static void StartMatch(int item = -1, float aiAttackEvery = 0f)
+	{
+		EnterReadyRoom(aiAttackEvery);
+		if (item >= 0)
+		{
+			Host.Click(MultiItemStore.Inst.multiItems[item].gameObject);
+			Host.RunFrames(3);
+		}
+		Assert.True(Game.Click("PandaUIButtonStartGameMulti"));
+		Assert.True(Game.RunUntilScene("GameScenePvPTest"));
+		Host.RunFrames(240);
+	}
+
+	static void WinMatch()
+	{
+		for (int i = 0; i < 10; i++)
+		{
+			PvPMgrOwner.Inst.StartAttackAnim(5f);
+			Host.RunFrames(5);
+		}
+		Assert.Equal("Win", GameResultMulti.WinLose);
+	}
+
+	static string OpponentId()
+	{
+		return PvPMgrProxy.User.Id;
+	}
+
+	// A server text (the game's server settings) set for the block, as the server's settings sheet would.
+	static IDisposable ServerText(int id, string value)
+	{
+		string old = IXNEBEX.LocaleTextManager.GetServerText(id);
+		IXNEBEX.LocaleTextManager.SetServerText(id, value);
+		return new Restore(() => IXNEBEX.LocaleTextManager.SetServerText(id, old));
+	}
+
+	sealed class Restore : IDisposable
+	{
+		private readonly Action m_Undo;
+		public Restore(Action undo) { m_Undo = undo; }
+		public void Dispose() { m_Undo(); }
 	}
 }

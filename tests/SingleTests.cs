@@ -69,6 +69,35 @@ public class SingleTests
 		Assert.True(Game.RunUntilScene("RankingList", 300));
 	}
 
+	// J17: a panda challenge started and left before its first move (the challenge's start keeps the panda and the
+	// chance in PlayerPrefs) is offered again in the panda list; taking it plays the mini-game in fever; perfects
+	// up to the panda's mission end it, the server unlocks the panda and the result makes it the active one.
+	[Fact]
+	public void AWonPandaChallengeUnlocksThePanda()
+	{
+		SingleFlow.LobbyWithExp(1000);
+		Game.LoadScene("RankingList");	// the lobby again, seen with the exp: past the first-play tutorial
+		Host.RunFrames(60);
+		PANDAINFO panda = DiscoPandaGamePlatform.PandaList.Find(p => p.missionType == "minigame_perfect");
+		PlayerPrefs.SetString("MiniGameChancePandaID", panda.id);
+		PlayerPrefs.SetInt("MiniGameChanceCache", 1);
+		Game.LoadScene("BuffPanda");
+		Host.RunFrames(10);
+		SingleFlow.ClickObject(UnityEngine.Object.FindObjectsOfType<ConfirmModal>()[^1].GetComponentInChildren<PandaUIButtonOKModal>().gameObject);
+		Assert.True(Game.RunUntilScene("GameSceneMinigame", 300));
+		Assert.True(Host.RunUntil(() => SinglePlay.Status == StageStatus.Idle && !SinglePlay.Tiles.falling && FeverGage.GetInstance().IsInFeverMode(), 600), "the mini-game starts in fever");
+		for (int i = 0; i < panda.missionCount; i++)
+		{
+			SinglePlay.WholeBoardChain();
+			if (i < panda.missionCount - 1)
+				SinglePlay.Settle();
+		}
+		Assert.True(Game.RunUntilScene("MiniGameResult", 600));
+		GameServer.PlayerState player = Game.Server.Player(LCSocialPlatform.myUserInfo.userId);
+		Assert.True(player.Pandas.ContainsKey(panda.id), "the server unlocked the panda");
+		Assert.True(Host.RunUntil(() => player.ActivePandaId == panda.id, 300), "the won panda is the active one");
+	}
+
 	// J18: a new player's first Start goes to the guided game; each step's chain (the finger's tiles) moves it on,
 	// the fourth starts the fever; the last panels lead to the "done" window, whose OK shows the tutorial's result,
 	// which tells the server the tutorial is finished.

@@ -105,7 +105,7 @@ namespace IXNEBEX
 				 LCStringParser.ParseToString(ref secondText, tableData[key.text2]); 
 				 LCStringParser.ParseToString(ref thirdText, tableData[key.text3]); 
 				
-				int idx = 0;
+				int idx = 1;
 				LocaleTextManager.SetPushMessage(id, idx++, firstText);
 				LocaleTextManager.SetPushMessage(id, idx++, secondText);
 				LocaleTextManager.SetPushMessage(id, idx++, thirdText);
