@@ -6,28 +6,34 @@ using Xunit;
 // Messages, social, settings and account (J45-J52), from a fresh guest in the lobby.
 public class MailTests
 {
-	// The game's scenes in build order (the order jobs.md lists them in: the title scenes first, so that the back key
-	// asks to quit there), for LoadLevel(Application.loadedLevel) and the back key's scene index.
+	// The game's scenes in build order (the title, lobby and store scenes first: the back key asks to quit in the
+	// first ten), for LoadLevel(Application.loadedLevel) and the back key's scene index; the table's others after.
 	static readonly string[] BuildScenes = {
 		"AssetBundleLoad", "AppStart", "FirstLogin", "GameStartSceneSelector", "RankingList", "LastWeekRank", "LastWeekContributeRank",
 		"ItemStore", "PetStore", "MultiItemStore", "BuffPanda", "GameScene", "GameSceneTutorial", "GameSceneMinigame", "GameScenePvPTest",
 		"GameResult", "GameResultMulti", "MiniGameResult", "Tutorial", "Tutorial_GameResult", "EmptyLoading", "CashStore", "CashStoreDiscount",
 		"CoinStore", "CoinStoreDiscount", "EnergyStore", "MessageBox", "Setting", "PetLevelUp", "LevelUp", "NewBadge", "RankUp", "PandaView" };
 
-	// A fresh guest in the lobby, with the lobby's message and option buttons; the player's id.
+	// A fresh guest in the lobby (the social lists as a new process has them), with the lobby's message and option buttons; the player's id.
 	static string Guest()
 	{
 		FB.StandInReset();
 		PlayGameServices.StandInReset();
+		LCSocialPlatform.AllSocialInfoClear();
 		Assert.True(StartFlow.GuestToLobby(), "the guest reaches the lobby");
-		if (Scenes.BuildOrder.Length < BuildScenes.Length)
-			Host.SetBuildScenes(BuildScenes);
-		if (Object.FindObjectOfType<PandaUIButtonMessage>() == null)
-			Scenes.MailLobbyButtons(null);
+		Host.SetBuildScenes(BuildScenes.Concat(Scenes.BuildOrder.Except(BuildScenes)).ToArray());
+		LobbyButtons();
 		string pid = LCSocialPlatform.myUserInfo.userId;
 		Assert.True(Host.RunUntil(() => Game.Server.Player(pid) != null, 300), "the server knows the guest");
 		Host.RunFrames(60);
 		return pid;
+	}
+
+	// The lobby's message and option buttons (until the lobby scene holds them).
+	static void LobbyButtons()
+	{
+		if (Object.FindObjectOfType<PandaUIButtonMessage>() == null)
+			Scenes.MailLobbyButtons(null);
 	}
 
 	static MessageFrame[] Rows()
@@ -93,17 +99,29 @@ public class MailTests
 		Host.RunFrames(3);
 	}
 
+	// The lobby with a friend: the friend's id goes with each lobby's home call (as the Facebook friends do), and the
+	// rows are made from the last home's ranking, so the lobby is entered twice; the friend's gift button.
+	static PandaUIButtonSendEnergy LobbyWithFriend(PlayerState friend)
+	{
+		PandaUIButtonSendEnergy gift = null;
+		for (int visit = 0; visit < 2; visit++)
+		{
+			LCSocialPlatform.friendList.Add(new SocialUserInfo { userId = friend.Id, userName = "Friend" });
+			Game.LoadScene("RankingList");
+			Assert.True(Host.RunUntil(() => LCSocialPlatform.friendList.Count == 0, 300), "the home call is answered");
+		}
+		Assert.True(Host.RunUntil(() => (gift = GiftButton(friend.Id)) != null, 300), "the friend's row has a gift button");
+		if (gift.confirmModalPrefab == null)
+			gift.confirmModalPrefab = Scenes.MailObnenixModal();
+		return gift;
+	}
+
 	[Fact]
 	public void J46_EnergyGiftReachesTheFriendsMailbox()
 	{
 		string pid = Guest();
 		PlayerState friend = Game.Server.CreatePlayer("D_FRIEND46");
-		LCSocialPlatform.friendList.Add(new SocialUserInfo { userId = friend.Id, userName = "Friend" });
-		Game.LoadScene("RankingList");
-		PandaUIButtonSendEnergy gift = null;
-		Assert.True(Host.RunUntil(() => (gift = GiftButton(friend.Id)) != null, 600), "the friend's row has a gift button");
-		if (gift.confirmModalPrefab == null)
-			gift.confirmModalPrefab = Scenes.MailObnenixModal();
+		PandaUIButtonSendEnergy gift = LobbyWithFriend(friend);
 
 		Host.Click(gift.gameObject);
 		Confirm<ObnenixConfirmModal>();
@@ -112,5 +130,412 @@ public class MailTests
 		PlayerState.Message sent = friend.Messages.Single(m => m.FriendId == pid);
 		Assert.Equal("energy", sent.GiftType);
 		Assert.NotEqual(string.Empty, sent.Text);
+	}
+
+	[Fact]
+	public void GiftButtonWaitsAfterAGiftAlsoOnTheNextLobbyVisit()
+	{
+		Guest();
+		PlayerState friend = Game.Server.CreatePlayer("D_FRIEND46B");
+		PandaUIButtonSendEnergy gift = LobbyWithFriend(friend);
+		Host.Click(gift.gameObject);
+		Confirm<ObnenixConfirmModal>();
+		Assert.True(Host.RunUntil(() => gift.subImage.renderer.sharedMaterial == gift.cantGiftSub, 300), "the button shows the wait");
+
+		int sent = Game.Server.Requests.Count(r => r == "/energygift/send/");
+		Host.Click(gift.gameObject);
+		Host.RunFrames(3);
+		Assert.Null(Object.FindObjectOfType<ObnenixConfirmModal>());
+		Assert.True(gift.waitMSG.renderer.enabled, "the wait message shows");
+		Assert.Equal(sent, Game.Server.Requests.Count(r => r == "/energygift/send/"));
+		Assert.Single(friend.Messages, m => m.GiftType == "energy");
+
+		gift = LobbyWithFriend(friend);
+		Assert.Same(gift.cantGiftSub, gift.subImage.renderer.sharedMaterial);
+	}
+
+	[Fact]
+	public void J48_LevelUpPostGoesToTheFacebookFeedWithTheGamesText()
+	{
+		Guest();
+		FB.StandInLogIn("100000000000048", "Poster Panda");
+		Game.LoadScene("LevelUp");
+		if (Object.FindObjectOfType<FBPost>() == null)
+			Scenes.MailPostButton(null);
+		Host.RunFrames(3);
+
+		Assert.True(Game.Click("FBPost"));
+		object[] feed = FB.Feeds.Last();
+		Assert.Equal(PandaUITextMesh.GetText(13021), feed[2]);
+		Assert.Equal(string.Format(PandaUITextMesh.GetText(13022), LCSocialPlatform.myUserInfo.level), feed[3]);
+		Assert.Equal("http://discopandacdn.fenvora.com/FB_App_Icon.png", feed[5]);
+		Assert.StartsWith("https://", (string)feed[1]);
+	}
+
+	// The invite / nudge page's objects (until the energy store scene holds them).
+	static void InvitePage()
+	{
+		if (Object.FindObjectOfType<InviteScroll>() == null)
+			Scenes.MailInviteObjects(null);
+	}
+
+	[Fact]
+	public void J47_InviteAndNudgeGoAsFacebookRequestsAndTheServerCountsThem()
+	{
+		string pid = Guest();
+		FB.StandInLogIn("100000000000047", "Inviting Panda");
+		PlayerState friend = Game.Server.CreatePlayer("D_FRIEND47");
+		LCSocialPlatform.friendList.Add(new SocialUserInfo { userId = friend.Id, userName = "Friend", canNudge = true });
+		LCSocialPlatform.noAppFriendList.Add(new SocialUserInfo { userId = "F_200000000000047", userName = "Not Yet", canInvite = true });
+		Game.LoadScene("RankingList");
+		Assert.True(Host.RunUntil(() => LCSocialPlatform.RankingList.Count == 2, 300), "the friend is ranked");
+
+		InviteScroll.showingInviteTab = true;
+		Game.LoadScene("EnergyStore");
+		InvitePage();
+		PandaUIButtonInviteUser invite = null;
+		Assert.True(Host.RunUntil(() => (invite = Object.FindObjectOfType<PandaUIButtonInviteUser>()) != null, 300), "the friend to invite is listed");
+		Host.Click(invite.gameObject);
+		Confirm<ObnenixConfirmModal>();
+		Assert.True(Host.RunUntil(() => Game.Server.Player(pid).InvitedFriends.Contains("F_200000000000047"), 300), "the server counts the invitation");
+		Assert.Single(FB.AppRequests);
+		Assert.DoesNotContain("$", (string)FB.AppRequests[0][0]);
+		Assert.DoesNotContain("[SenderName]", (string)FB.AppRequests[0][0]);
+		Assert.True(Host.RunUntil(() => Object.FindObjectOfType<Notice>() != null, 60), "the done notice shows");
+
+		Host.Click(GameObject.Find("NudgeTab"));
+		Host.RunFrames(3);
+		Assert.False(InviteScroll.showingInviteTab);
+		InvitePage();
+		PandaUIButtonInviteUser nudge = null;
+		Assert.True(Host.RunUntil(() => (nudge = Object.FindObjectOfType<PandaUIButtonInviteUser>()) != null, 300), "the friend to nudge is listed");
+		Assert.False(nudge.inviteOrNudge);
+		Host.Click(nudge.gameObject);
+		Confirm<ObnenixConfirmModal>();
+		Assert.True(Host.RunUntil(() => Game.Server.Player(pid).NumNudge == 1, 300), "the server counts the nudge");
+		Assert.Equal(2, FB.AppRequests.Count);
+	}
+
+	[Fact]
+	public void InvitationFacebookDidNotSendIsNotCountedAndSaysSo()
+	{
+		string pid = Guest();
+		LCSocialPlatform.noAppFriendList.Add(new SocialUserInfo { userId = "F_200000000000048", userName = "Not Yet", canInvite = true });
+		InviteScroll.showingInviteTab = true;
+		Game.LoadScene("EnergyStore");
+		InvitePage();
+		PandaUIButtonInviteUser invite = null;
+		Assert.True(Host.RunUntil(() => (invite = Object.FindObjectOfType<PandaUIButtonInviteUser>()) != null, 300));
+		int sent = Game.Server.Requests.Count(r => r == "/energyrequest/send/");
+
+		Host.Click(invite.gameObject);
+		Confirm<ObnenixConfirmModal>();
+		Notice notice = null;
+		Assert.True(Host.RunUntil(() => (notice = Object.FindObjectOfType<Notice>()) != null, 60), "a notice shows");
+		Assert.Equal(PandaUITextMesh.GetText(5006), notice.textBody.text);
+		Assert.Equal(sent, Game.Server.Requests.Count(r => r == "/energyrequest/send/"));
+		Assert.Empty(Game.Server.Player(pid).InvitedFriends);
+		Assert.True(invite.m_IsCan, "the friend can still be invited");
+	}
+
+	[Fact]
+	public void GiftWindowsMessageTapCyclesThroughTheSheetsThreeTexts()
+	{
+		Guest();
+		PandaUIButtonSendEnergy gift = LobbyWithFriend(Game.Server.CreatePlayer("D_FRIEND46C"));
+		Host.Click(gift.gameObject);
+		Host.RunFrames(3);
+		PandaUIButtonTextRefrash message = Object.FindObjectOfType<PandaUIButtonTextRefrash>();
+
+		System.Collections.Generic.HashSet<string> texts = new System.Collections.Generic.HashSet<string>();
+		for (int i = 0; i < 3; i++)
+		{
+			Host.Click(message.gameObject);
+			Host.RunFrames(3);
+			Assert.DoesNotContain("$", message.messageText.text);
+			texts.Add(message.messageText.text);
+		}
+		Assert.Equal(3, texts.Count);
+	}
+
+	[Fact]
+	public void BragToAFriendBelowGoesAsAFacebookRequestAndTheServerCountsIt()
+	{
+		string pid = Guest();
+		FB.StandInLogIn("100000000000049", "Bragging Panda");
+		PlayerState friend = Game.Server.CreatePlayer("D_FRIEND49");
+		LobbyWithFriend(friend);
+		Game.LoadScene("EnergyStore");
+		Scenes.MailRankShareObjects(null);
+		PandaUIButtonRankShare brag = null;
+		Assert.True(Host.RunUntil(() => (brag = Object.FindObjectOfType<PandaUIButtonRankShare>()) != null, 300), "the friend below is listed");
+		int bragged = Game.Server.Requests.Count(r => r == "/game/showoff/");
+
+		Host.Click(brag.gameObject);
+		Confirm<ObnenixConfirmModal>();
+		Assert.True(Host.RunUntil(() => !brag.m_CanShare, 300), "the brag button is used up");
+		Assert.Equal(bragged + 1, Game.Server.Requests.Count(r => r == "/game/showoff/"));
+		Assert.Single(FB.AppRequests);
+	}
+
+	// From the lobby: the option button unfolds the menu, whose settings button opens the settings page.
+	static void OpenSettings()
+	{
+		LobbyButtons();
+		Assert.True(Game.Click("PandaUIButtonOption"));
+		Host.RunFrames(40);
+		Host.Click(Object.FindObjectsOfType<PandaUIButtonLoadScene>().Single(b => b.sceneName == "Setting").gameObject);
+		Assert.True(Game.RunUntilScene("Setting"));
+		Host.RunFrames(3);
+	}
+
+	[Fact]
+	public void J49_PushAndMessageTogglesAreSavedAndSent()
+	{
+		string pid = Guest();
+		OpenSettings();
+
+		Assert.True(Game.Click("PandaUIButtonTogglePushNotice"));
+		Assert.Equal(0, PlayerPrefs.GetInt("GameOptionPushNotice", 1));
+		Assert.Equal(0, PlayerPrefs.GetInt(LCNotification.KEY_GCM_PUSH, 1));
+
+		Assert.True(Game.Click("PandaUIButtonToggleObnenixMSG"));
+		PandaUIButtonToggleObnenixMSG messages = Object.FindObjectOfType<PandaUIButtonToggleObnenixMSG>();
+		Assert.True(Host.RunUntil(() => !messages.isOn, 300), "the toggle shows off once the server has it");
+		Assert.False(Game.Server.Player(pid).SettingPush);
+	}
+
+	[Fact]
+	public void MusicToggleStopsAndRestartsTheBackgroundMusicAndIsKept()
+	{
+		Guest();
+		OpenSettings();
+		AudioPlayer audio = AudioPlayer.GetInstance();
+		// The menu music, as the sound asset gives it (the stand-in has no sound files).
+		AudioClip[] clips = (AudioClip[])typeof(AudioPlayer).GetField("audios", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(audio);
+		clips[(int)Soundlist.BGM_Menu] = new AudioClip("BGM_Menu", 60f);
+		AudioSource music = audio.GetComponent<AudioSource>();
+		music.loop = true;
+		audio.PlayBGM(Soundlist.BGM_Menu);
+		Assert.True(music.isPlaying);
+
+		Assert.True(Game.Click("PandaUIButtonToggleBGMusic"));
+		Assert.False(music.isPlaying);
+		Assert.Equal(0, PlayerPrefs.GetInt("GameOptionBGMPlay", 1));
+		Game.LoadScene("RankingList");
+		Assert.False(music.isPlaying, "a new scene does not start it while off");
+
+		Game.LoadScene("Setting");
+		Assert.True(Game.Click("PandaUIButtonToggleBGMusic"));
+		Assert.True(music.isPlaying);
+		Assert.Equal(1, PlayerPrefs.GetInt("GameOptionBGMPlay", 0));
+	}
+
+	static bool UserFileExists()
+	{
+		return System.IO.Directory.GetFiles(Game.DataPath, "DPGUser.dpgd", System.IO.SearchOption.AllDirectories).Length > 0;
+	}
+
+	[Fact]
+	public void J50_DeleteAccountRemovesThePlayerAndStartsAfresh()
+	{
+		string pid = Guest();
+		Assert.True(UserFileExists());
+		OpenSettings();
+
+		Assert.True(Game.Click("PandaUIButtonGameUnregister"));
+		Confirm<ConfirmModal>();
+		Assert.True(Game.RunUntilScene("FirstLogin"), "the game starts again as a new install");
+
+		Assert.Null(Game.Server.Player(pid));
+		Assert.False(UserFileExists());
+	}
+
+	[Fact]
+	public void FacebookConnectMovesTheGuestToItsAccountAndDisconnectForgetsIt()
+	{
+		string pid = Guest();
+		OpenSettings();
+
+		Assert.True(Game.Click("PandaUIButtonFBLogin"));
+		Confirm<ErrorNotice>();
+		Assert.True(Game.RunUntilScene("RankingList"), "the game restarts into the Facebook account");
+		Assert.True(FB.IsLoggedIn);
+		Assert.Equal("F_" + FB.UserId, LCSocialPlatform.myUserInfo.userId);
+		Assert.NotNull(Game.Server.Player("F_" + FB.UserId));
+
+		// Disconnecting logs out of Facebook, forgets the account on the device and starts afresh.
+		OpenSettings();
+		Assert.True(Game.Click("PandaUIButtonFBLogin"));
+		Confirm<ConfirmModal>();
+		Assert.True(Game.RunUntilScene("FirstLogin"));
+		Assert.False(FB.IsLoggedIn);
+		Assert.False(UserFileExists());
+	}
+
+	[Fact]
+	public void SupportThemeAndUserIdButtonsOpenTheirLinksOnlyOnceConfirmed()
+	{
+		string pid = Guest();
+		OpenSettings();
+
+		Assert.True(Game.Click("PandaUIButtonCustomerInquiry"));
+		Host.Click(Object.FindObjectOfType<ConfirmModal>().GetComponentInChildren<PandaUIButtonDeleteModal>().gameObject);
+		Host.RunFrames(3);
+		Assert.Empty(Host.OpenedUrls);
+		Assert.True(Game.Click("PandaUIButtonCustomerInquiry"));
+		Confirm<ConfirmModal>();
+		Assert.True(Game.Click("PandaUIButtonGetObneNixTheme"));
+		Confirm<ConfirmModal>();
+		Assert.Equal(new[] { "mailto:support@northwind.example", "https://game-server.example/game/kakaotheme" }, Host.OpenedUrls);
+
+		Assert.True(Game.Click("SetUserID"));
+		Assert.Contains(Host.JavaCalls, c => c.Contains("CopyToClipBoard") && c.Contains(pid));
+		Assert.Contains(pid, Object.FindObjectOfType<PandaUIShotNotice>().m_Text.text);
+	}
+
+	[Fact]
+	public void J51_GooglePlayMenuShowsAchievementsAndGameCenterStaysHidden()
+	{
+		Guest();
+		OpenSettings();
+		WELROFEN.LCGooglePlayGames.SignOut();
+		Assert.Null(Object.FindObjectOfType<PandaUIButtonGameCenterLeaderboard>());
+		Assert.Null(Object.FindObjectOfType<PandaUIButtonGamecenterAchievement>());
+
+		// Signed out, the button signs in; signed in, it opens the menu.
+		Assert.True(Game.Click("PandaUIButtonGooglePlayGames"));
+		Assert.True(PlayGameServices.isSignedIn());
+		Assert.Null(Object.FindObjectOfType<PandaUIButtonAchievement>());
+		Assert.True(Game.Click("PandaUIButtonGooglePlayGames"));
+		Assert.True(Game.Click("PandaUIButtonAchievement"), "the menu is open");
+		Assert.Contains("showAchievements()", PlayGameServices.Calls);
+
+		// Signing out closes the menu; the Google button signs in again.
+		Assert.True(Game.Click("PandaUIButtonGooglePlusLogin"));
+		Assert.False(PlayGameServices.isSignedIn());
+		Assert.Null(Object.FindObjectOfType<PandaUIButtonAchievement>());
+		Assert.True(Game.Click("PandaUIButtonGooglePlusLogin"));
+		Assert.True(PlayGameServices.isSignedIn());
+	}
+
+	// Taps the developer's hidden buttons in this order.
+	static void SecretTaps(string code)
+	{
+		foreach (char tap in code)
+		{
+			Host.Click(GameObject.Find("LCSecretButton" + tap));
+			Host.RunFrames(3);
+		}
+	}
+
+	[Fact]
+	public void J52_SecretTapCodeSwitchesToTheLiveServerAndRestarts()
+	{
+		try
+		{
+			Guest();
+			OpenSettings();
+			Assert.True(DiscoPandaGamePlatform.developMode);
+
+			SecretTaps("01244442");
+			Assert.True(Game.RunUntilScene("AssetBundleLoad"), "the game restarts from the boot");
+			Assert.True(Game.RunUntilScene("AppStart"), "and goes on to the title");
+			Assert.False(DiscoPandaGamePlatform.developMode);
+			Assert.Equal(SERVERTYPE.PRODUCT, DiscoPandaGamePlatform.serverType);
+		}
+		finally
+		{
+			DiscoPandaGamePlatform.developMode = true;
+			DiscoPandaGamePlatform.serverType = SERVERTYPE.BETA;
+		}
+	}
+
+	[Fact]
+	public void SecretCodeCountsOnlyTapsWithoutAFiveSecondPause()
+	{
+		try
+		{
+			Guest();
+			OpenSettings();
+			SecretTaps("01244443");
+			SecretTaps("01244442");
+			Host.RunFrames(10);
+			Assert.Equal("Setting", Application.loadedLevelName);
+			Assert.True(DiscoPandaGamePlatform.developMode, "a wrong tap spoils the code until a pause");
+
+			Host.RunFrames(5 * 60);
+			SecretTaps("01244442");
+			Assert.True(Game.RunUntilScene("AssetBundleLoad"));
+			Assert.True(Game.RunUntilScene("AppStart"));
+			Assert.False(DiscoPandaGamePlatform.developMode);
+		}
+		finally
+		{
+			DiscoPandaGamePlatform.developMode = true;
+			DiscoPandaGamePlatform.serverType = SERVERTYPE.BETA;
+		}
+	}
+
+	[Fact]
+	public void DeveloperServerButtonIsKeptAcrossTheRestartAndPandaViewGoesBack()
+	{
+		try
+		{
+			Guest();
+			OpenSettings();
+			Host.PressGUIButton("PandaView");
+			Assert.True(Game.RunUntilScene("PandaView"));
+			Host.PressGUIButton("Back");
+			Assert.True(Game.RunUntilScene("Setting"));
+
+			Host.PressGUIButton("PRODUCT\nTEST");
+			Assert.True(Game.RunUntilScene("RankingList"), "the game restarts into the lobby");
+			Assert.Equal(SERVERTYPE.PRODUCT_TEST, DiscoPandaGamePlatform.serverType);
+		}
+		finally
+		{
+			DiscoPandaGamePlatform.serverType = SERVERTYPE.BETA;
+		}
+	}
+
+	[Fact]
+	public void BackKeyClosesTheTopWindowThenGoesBackThenAsksToQuitInTheLobby()
+	{
+		Guest();
+		Assert.True(Game.Click("PandaUIButtonMessage"));
+		Assert.True(Game.RunUntilScene("MessageBox"));
+		Host.RunFrames(30);
+		GameManager.loadingScreen.Error(STATUS.Fail);
+		Host.RunFrames(2);
+
+		Host.PressKey(KeyCode.Escape);
+		Host.RunFrames(3);
+		Assert.Null(Object.FindObjectOfType<ErrorNotice>());
+		Assert.Equal("MessageBox", Application.loadedLevelName);
+
+		Host.PressKey(KeyCode.Escape);
+		Assert.True(Game.RunUntilScene("RankingList"));
+		Host.RunFrames(30);
+		Host.PressKey(KeyCode.Escape);
+		Host.RunFrames(3);
+		Assert.Contains(Host.JavaCalls, c => c.Contains("alertQuit"));
+		Assert.Equal("RankingList", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void BackKeyInSettingsClosesTheCreditsFirst()
+	{
+		Guest();
+		OpenSettings();
+		Host.Click(GameObject.Find("ButtonCredit"));
+		Assert.True(Host.RunUntil(() => Object.FindObjectOfType<CreditModal>() != null, 10), "the credits show");
+		Host.RunFrames(60);
+
+		Host.PressKey(KeyCode.Escape);
+		Assert.True(Host.RunUntil(() => Object.FindObjectOfType<CreditModal>() == null, 120), "the credits close");
+		Host.RunFrames(3);
+		Assert.Equal("Setting", Application.loadedLevelName);
+		Assert.False(GameManager.isPopedUp);
 	}
 }

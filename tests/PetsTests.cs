@@ -332,6 +332,40 @@ public class PetsTests
 	}
 
 	[Fact]
+	public void J36_PaidMoneyPurchaseUnlocksThePandaOnce()
+	{
+		GameServer.PlayerState player = Guest(0, 10);
+		GameServer.BaseData.Panda def = Game.Server.Data.FindPanda("1103");
+		PANDAINFO panda = PandaChecker.GetPandainfoFromID(1103);
+		string type = def.FastUnlockType, item = def.CashItemId;
+		def.FastUnlockType = "money";
+		def.CashItemId = panda.cashItemID = "1";
+		panda.fastUnlockCostType = COSTTYPE.MONEY;
+		try
+		{
+			Open("BuffPanda");
+			Click(Object.FindObjectsOfType<PandaBoxSmall>().First(b => DiscoPandaGamePlatform.PandaList[b.pandaNum].id == "1103"));
+			GoogleIAB.StandInPayNextPurchase("order.panda.1");
+			Game.Server.MarkPurchasePaid("order.panda.1");
+			Click(Object.FindObjectOfType<PandaUIButtonBuyPandaMoney>());
+			Click(Object.FindObjectOfType<PandaUIButtonCredit>());
+
+			Assert.True(Wait(() => Object.FindObjectsOfType<ConfirmModal>().Any(m => m.textTitle.text == PandaUITextMesh.GetText(2040))), "the purchase is said to be done");
+			Confirm<ConfirmModal>();
+			Assert.True(Wait(() => PandaChecker.GetPandainfoFromID(1103).level == 1), "the user data has the panda");
+			Assert.Equal(1, player.Pandas["1103"].Level);
+			Assert.Equal(10, player.Cash);
+			Assert.Empty(player.PaidPandaItems);
+			Assert.Equal(1, Sent("/panda/unlock/"));
+		}
+		finally
+		{
+			def.FastUnlockType = type;
+			def.CashItemId = item;
+		}
+	}
+
+	[Fact]
 	public void J37_LevellingUpAPandaPaysItsLevelCost()
 	{
 		GameServer.PlayerState player = Guest(1500, 10);

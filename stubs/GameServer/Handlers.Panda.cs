@@ -113,7 +113,7 @@ namespace GameServer
 			return J("status", "success_panda_levelup", "panda", PandaJson(p, def, panda.Level), "player", PlayerJson(p, c.Now));
 		}
 
-		// fast=1 pays the fast price (the sale price with marketing_sale); otherwise the panda's mission must be met and its price paid.
+		// fast=1 pays the fast price (the sale price with marketing_sale; for money, a paid purchase of the panda's cash item); otherwise the panda's mission must be met and its price paid.
 		private object UnlockPanda(Call c)
 		{
 			PlayerState p = c.Player;
@@ -133,7 +133,7 @@ namespace GameServer
 				return Status("failed_level");
 			else if (def.MissionType == "score" && p.AllBestPoint < def.MissionCount)
 				return Status("failed_panda_locked");
-			if (type == "money")
+			if (type == "money" && !p.PaidPandaItems.Remove(def.CashItemId))
 				return Status("failed_panda_locked");
 			string shortOf = Short(p, type, price);
 			if (shortOf != null)

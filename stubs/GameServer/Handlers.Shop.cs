@@ -44,6 +44,7 @@ namespace GameServer
 		}
 
 		// Real-money cash: credited only when a test marked one of the purchase's keys paid, and only once; unpaid purchases fail.
+		// A panda's cash item is credited as that panda's unlock (spent by /panda/unlock/ with fast=1), not as cash.
 		private object Purchase(Call c, string status, string[] keys)
 		{
 			BaseData.ShopItem item = Data.CashItems.FirstOrDefault(i => i.Id == c.Get("csid"));
@@ -55,7 +56,10 @@ namespace GameServer
 			if (m_CreditedPurchases.Add(paid))
 			{
 				PlayerState p = c.Player;
-				p.Cash += item.Amount + item.Bonus;
+				if (Data.Pandas.Any(d => d.FastUnlockType == "money" && d.CashItemId == item.Id))
+					p.PaidPandaItems.Add(item.Id);
+				else
+					p.Cash += item.Amount + item.Bonus;
 				if (p.NumPurchased == 0)
 					p.LevelFirstPurchased = p.Level;
 				p.NumPurchased++;

@@ -47,6 +47,8 @@ namespace GameServer
 		public string ActivePandaId = string.Empty, BestPandaLog = string.Empty;
 		public readonly Dictionary<string, Panda> Pandas = new Dictionary<string, Panda>();
 		public readonly Dictionary<string, Pet> Pets = new Dictionary<string, Pet>();
+		// Paid real-money cash items of pandas sold for money, each waiting for its panda's unlock.
+		public readonly List<string> PaidPandaItems = new List<string>();
 
 		// Pet gamble items held: "petId:itemId" -> count; "petId|setType" -> times the set's reward was taken.
 		public readonly Dictionary<string, int> CollectionItems = new Dictionary<string, int>();
