@@ -62,6 +62,7 @@ public static partial class Scenes
 		PetLevelUp levelUp = root.AddComponent<PetLevelUp>();
 		levelUp.buttonClose = PetsPart<PandaUIButtonLoadScene>(root.transform, "ButtonClose");
 		levelUp.buttonClose.sceneName = "RankingList";
+		Set(levelUp, "buttonPost", MailPostButton(root.transform));
 		PetsPlace(root);
 	}
 
@@ -122,6 +123,10 @@ public static partial class Scenes
 		box.tv = PetsPart<TVIconForPanda>(box.transform, "TV");
 		box.tv.buffPanda = list;
 		box.tv.confirmModalPrefab = PetsModal<ConfirmModal>("TVModal");
+		box.buttonBuyPandaChallenge = PetsPart<PandaUIButtonBuyPandaChallenge>(box.transform, "ButtonChallenge");
+		ConfirmModal_Challenge challenge = PetsModal<ConfirmModal_Challenge>("ConfirmModal_Challenge");
+		challenge.challangePriceText = PetsPart<TextMesh>(challenge.transform, "Price");
+		box.buttonBuyPandaChallenge.confirmModalPrefab = challenge;
 
 		list.pandaBoxPrefab = PetsPrefab<PandaBoxSmall>("PandaBoxSmall");
 		list.pandaBoxChallengePrefab = PetsPrefab<PandaBoxChallenge>("PandaBoxChallenge");
@@ -131,6 +136,25 @@ public static partial class Scenes
 		gotcha.prefab = PetsPandaGotchaModal();
 		Set(list, "buttonPandaGotcha", gotcha.gameObject);
 		PetsPlace(root);
+	}
+
+	// The lobby's pet shop button (locked below level 4, the pet tutorial on the first visit from level 4), with its
+	// lock, its sign and its two windows. Part of the lobby scene (RankingList).
+	static void PetsLobbyObjects()
+	{
+		GameObject button = Host.CreatePrefab("ButtonPetShop");
+		PetsShown(button);
+		button.AddComponent<PandaUIButtonPetShop>().sceneName = "PetStore";
+		PetsPlace(button);
+	}
+
+	// A notice window prefab (title, body, OK button), as the lobby's tutorials show.
+	static Notice PetsNotice(string name)
+	{
+		Notice notice = PetsPrefab<Notice>(name);
+		PetsMade.Remove(notice.gameObject);
+		PetsWire(notice);
+		return notice;
 	}
 
 	// The pet gacha window: the free (daily) button, the coin and cash buttons with their prices, the balls, and the

@@ -130,6 +130,9 @@ public static partial class Scenes
 		SetEnergy energy = Prefab<SetEnergy>("Energy");
 		energy.tmesh = ShopText("Text", energy);
 		UnityEngine.Object.Instantiate(energy).name = "Energy";
+		// The friends page: the invite / nudge list and the brag list.
+		MailInviteObjects(null);
+		MailRankShareObjects(null);
 	}
 
 	// What every store has on top: cash and coins on screen, the purchase tracker and the back button.

@@ -298,22 +298,30 @@ public static partial class Scenes
 		result.m_Exp.renderer.sharedMaterial = new Material(Shader.Find("Diffuse"));
 		PetsPart<ContributeClanPointCheck>(root.transform, "ContributeClanPointCheck");
 		PetsPart<ReviewCheck>(root.transform, "ReviewCheck");
+		result.facebookpostButton = MailPostButton(root.transform).gameObject;
+		result.facebookpostButton.SetActive(false);
 		SinglePlace(root);
 	}
 
 	static void LevelUp()
 	{
-		SinglePlace(Host.CreatePrefab("LevelUp").AddComponent<LevelUp>().gameObject);
+		LevelUp levelUp = Host.CreatePrefab("LevelUp").AddComponent<LevelUp>();
+		levelUp.buttonShare = MailPostButton(levelUp.transform).gameObject;
+		SinglePlace(levelUp.gameObject);
 	}
 
 	static void NewBadge()
 	{
-		SinglePlace(Host.CreatePrefab("NewBadge").AddComponent<NewBadge>().gameObject);
+		NewBadge badge = Host.CreatePrefab("NewBadge").AddComponent<NewBadge>();
+		badge.buttonShare = MailPostButton(badge.transform).gameObject;
+		SinglePlace(badge.gameObject);
 	}
 
 	static void RankUp()
 	{
-		SinglePlace(Host.CreatePrefab("RankUp").AddComponent<RankUpScroll>().gameObject);
+		RankUpScroll rankUp = Host.CreatePrefab("RankUp").AddComponent<RankUpScroll>();
+		rankUp.facebookpostButton = MailPostButton(rankUp.transform).gameObject;
+		SinglePlace(rankUp.gameObject);
 	}
 
 	// --- The board and the gauges every puzzle scene holds ---

@@ -23,10 +23,14 @@ public static partial class Scenes
 			panda["Dance" + i].wrapMode = WrapMode.Once;
 		Set(progress, "pandaAnimation", panda.gameObject);
 
-		AssetBundleLoader loader = Add<AssetBundleLoader>("AssetBundleLoader");
+		// Made asleep: its Awake reads the dev log text (hidden once developer mode is off).
+		GameObject loaderObject = new GameObject("AssetBundleLoader");
+		loaderObject.SetActive(false);
+		AssetBundleLoader loader = loaderObject.AddComponent<AssetBundleLoader>();
 		Set(loader, "progress", progress);
 		Set(loader, "devLogText", StartText("devLogText", loader));
 		Set(loader, "errorWindow", StartModal<ErrorNotice>("ErrorNotice"));
+		loaderObject.SetActive(true);
 	}
 
 	// Title: GameStart and the objects kept from here on (loading screen, RestAPI, sound, platform, social, Google

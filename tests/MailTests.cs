@@ -6,34 +6,17 @@ using Xunit;
 // Messages, social, settings and account (J45-J52), from a fresh guest in the lobby.
 public class MailTests
 {
-	// The game's scenes in build order (the title, lobby and store scenes first: the back key asks to quit in the
-	// first ten), for LoadLevel(Application.loadedLevel) and the back key's scene index; the table's others after.
-	static readonly string[] BuildScenes = {
-		"AssetBundleLoad", "AppStart", "FirstLogin", "GameStartSceneSelector", "RankingList", "LastWeekRank", "LastWeekContributeRank",
-		"ItemStore", "PetStore", "MultiItemStore", "BuffPanda", "GameScene", "GameSceneTutorial", "GameSceneMinigame", "GameScenePvPTest",
-		"GameResult", "GameResultMulti", "MiniGameResult", "Tutorial", "Tutorial_GameResult", "EmptyLoading", "CashStore", "CashStoreDiscount",
-		"CoinStore", "CoinStoreDiscount", "EnergyStore", "MessageBox", "Setting", "PetLevelUp", "LevelUp", "NewBadge", "RankUp", "PandaView" };
-
-	// A fresh guest in the lobby (the social lists as a new process has them), with the lobby's message and option buttons; the player's id.
+	// A fresh guest in the lobby (the social lists as a new process has them); the player's id.
 	static string Guest()
 	{
 		FB.StandInReset();
 		PlayGameServices.StandInReset();
 		LCSocialPlatform.AllSocialInfoClear();
 		Assert.True(StartFlow.GuestToLobby(), "the guest reaches the lobby");
-		Host.SetBuildScenes(BuildScenes.Concat(Scenes.BuildOrder.Except(BuildScenes)).ToArray());
-		LobbyButtons();
 		string pid = LCSocialPlatform.myUserInfo.userId;
 		Assert.True(Host.RunUntil(() => Game.Server.Player(pid) != null, 300), "the server knows the guest");
 		Host.RunFrames(60);
 		return pid;
-	}
-
-	// The lobby's message and option buttons (until the lobby scene holds them).
-	static void LobbyButtons()
-	{
-		if (Object.FindObjectOfType<PandaUIButtonMessage>() == null)
-			Scenes.MailLobbyButtons(null);
 	}
 
 	static MessageFrame[] Rows()
@@ -111,8 +94,6 @@ public class MailTests
 			Assert.True(Host.RunUntil(() => LCSocialPlatform.friendList.Count == 0, 300), "the home call is answered");
 		}
 		Assert.True(Host.RunUntil(() => (gift = GiftButton(friend.Id)) != null, 300), "the friend's row has a gift button");
-		if (gift.confirmModalPrefab == null)
-			gift.confirmModalPrefab = Scenes.MailObnenixModal();
 		return gift;
 	}
 
@@ -160,8 +141,6 @@ public class MailTests
 		Guest();
 		FB.StandInLogIn("100000000000048", "Poster Panda");
 		Game.LoadScene("LevelUp");
-		if (Object.FindObjectOfType<FBPost>() == null)
-			Scenes.MailPostButton(null);
 		Host.RunFrames(3);
 
 		Assert.True(Game.Click("FBPost"));
@@ -170,13 +149,6 @@ public class MailTests
 		Assert.Equal(string.Format(PandaUITextMesh.GetText(13022), LCSocialPlatform.myUserInfo.level), feed[3]);
 		Assert.Equal("http://discopandacdn.fenvora.com/FB_App_Icon.png", feed[5]);
 		Assert.StartsWith("https://", (string)feed[1]);
-	}
-
-	// The invite / nudge page's objects (until the energy store scene holds them).
-	static void InvitePage()
-	{
-		if (Object.FindObjectOfType<InviteScroll>() == null)
-			Scenes.MailInviteObjects(null);
 	}
 
 	[Fact]
@@ -192,7 +164,6 @@ public class MailTests
 
 		InviteScroll.showingInviteTab = true;
 		Game.LoadScene("EnergyStore");
-		InvitePage();
 		PandaUIButtonInviteUser invite = null;
 		Assert.True(Host.RunUntil(() => (invite = Object.FindObjectOfType<PandaUIButtonInviteUser>()) != null, 300), "the friend to invite is listed");
 		Host.Click(invite.gameObject);
@@ -206,7 +177,6 @@ public class MailTests
 		Host.Click(GameObject.Find("NudgeTab"));
 		Host.RunFrames(3);
 		Assert.False(InviteScroll.showingInviteTab);
-		InvitePage();
 		PandaUIButtonInviteUser nudge = null;
 		Assert.True(Host.RunUntil(() => (nudge = Object.FindObjectOfType<PandaUIButtonInviteUser>()) != null, 300), "the friend to nudge is listed");
 		Assert.False(nudge.inviteOrNudge);
@@ -223,7 +193,6 @@ public class MailTests
 		LCSocialPlatform.noAppFriendList.Add(new SocialUserInfo { userId = "F_200000000000048", userName = "Not Yet", canInvite = true });
 		InviteScroll.showingInviteTab = true;
 		Game.LoadScene("EnergyStore");
-		InvitePage();
 		PandaUIButtonInviteUser invite = null;
 		Assert.True(Host.RunUntil(() => (invite = Object.FindObjectOfType<PandaUIButtonInviteUser>()) != null, 300));
 		int sent = Game.Server.Requests.Count(r => r == "/energyrequest/send/");
@@ -266,7 +235,6 @@ public class MailTests
 		PlayerState friend = Game.Server.CreatePlayer("D_FRIEND49");
 		LobbyWithFriend(friend);
 		Game.LoadScene("EnergyStore");
-		Scenes.MailRankShareObjects(null);
 		PandaUIButtonRankShare brag = null;
 		Assert.True(Host.RunUntil(() => (brag = Object.FindObjectOfType<PandaUIButtonRankShare>()) != null, 300), "the friend below is listed");
 		int bragged = Game.Server.Requests.Count(r => r == "/game/showoff/");
@@ -281,7 +249,6 @@ public class MailTests
 	// From the lobby: the option button unfolds the menu, whose settings button opens the settings page.
 	static void OpenSettings()
 	{
-		LobbyButtons();
 		Assert.True(Game.Click("PandaUIButtonOption"));
 		Host.RunFrames(40);
 		Host.Click(Object.FindObjectsOfType<PandaUIButtonLoadScene>().Single(b => b.sceneName == "Setting").gameObject);

@@ -194,6 +194,59 @@ public class PetsTests
 	}
 
 	[Fact]
+	public void OneItemCollectionSetIsCompleteWithItsOneItem()
+	{
+		GameServer.PlayerState player = Guest(0, 10);
+		PETGAMBLEITEMINFO item = DiscoPandaGamePlatform.petGambleCollectionInfo["101"][2].itemList[0];
+		item.count = 1;
+		player.CollectionItems["101:" + item.itemId] = 1;
+		Open("ItemCollection");
+
+		Click(Object.FindObjectsOfType<ButtonItemCollectionReward>().First(b => b.petID == PetServerID.Chick && b.collectionNum == 2));
+
+		Assert.True(Wait(() => Object.FindObjectOfType<CollectionRewardNotice>() != null), "the reward is shown");
+		Assert.Equal(20, player.Cash);
+		Assert.Equal(0, player.CollectionItems["101:" + item.itemId]);
+	}
+
+	// The lobby's button for a player of that level who has seen neither the character nor the pet tutorial (set
+	// before the lobby the guest reached starts).
+	static T LobbyButtonAtLevel<T>(int level) where T : Component
+	{
+		Guest(0, 10).Level = Me.level = level;
+		Me.isPetTutorialDone = Me.isCharacterTutorialDone = false;
+		Host.RunFrames(5);
+		return Object.FindObjectOfType<T>();
+	}
+
+	[Fact]
+	public void J34_FirstVisitFromLevel4ShowsThePetTutorialThenTheShopOpens()
+	{
+		PandaUIButtonPetShop button = LobbyButtonAtLevel<PandaUIButtonPetShop>(4);
+		Assert.True(Shown("petTutorialPrefab"), "the pet tutorial is shown");
+		Assert.True(Me.isPetTutorialDone);
+
+		Click(Find<Notice>("petTutorialPrefab(Clone)").ConfirmButton);
+		Click(button);
+
+		Assert.True(Game.RunUntilScene("PetStore"), "the pet shop opens");
+	}
+
+	[Fact]
+	public void PetShopIsLockedBelowLevel4()
+	{
+		PandaUIButtonPetShop button = LobbyButtonAtLevel<PandaUIButtonPetShop>(3);
+		Assert.False(Shown("petTutorialPrefab"));
+
+		Click(button);
+		Host.RunFrames(30);
+
+		Assert.Contains(Object.FindObjectsOfType<ErrorNotice>(), n => n.textTitle.text == PandaUITextMesh.GetText(10114));
+		Assert.Equal("RankingList", Application.loadedLevelName);
+		Assert.False(Me.isPetTutorialDone);
+	}
+
+	[Fact]
 	public void J34_UnlockingAPetInTheShopPaysAndUnlocksIt()
 	{
 		GameServer.PlayerState player = Guest(1500, 10);
@@ -281,18 +334,33 @@ public class PetsTests
 	}
 
 	[Fact]
+	public void J35_PandaListOpensFromTheLobbyAfterTheCharacterTutorial()
+	{
+		PandaUIButtonPandaList button = LobbyButtonAtLevel<PandaUIButtonPandaList>(2);
+		Assert.False(button.collider.enabled, "the panda list is locked until the tutorial is seen");
+
+		Click(Find<Notice>("CharacterTutorial(Clone)").ConfirmButton);
+		Assert.True(Wait(() => button.collider.enabled), "the panda list unlocks");
+		Click(button);
+
+		Assert.True(Game.RunUntilScene("BuffPanda"), "the panda list opens");
+		Assert.True(Me.isCharacterTutorialDone);
+	}
+
+	[Fact]
 	public void J36_FastUnlockingAPandaForCashUnlocksIt()
 	{
 		GameServer.PlayerState player = Guest(0, 30);
 		Open("BuffPanda");
 
 		Click(Object.FindObjectsOfType<PandaBoxSmall>().First(b => DiscoPandaGamePlatform.PandaList[b.pandaNum].id == "1102"));
+		int shownPrice = int.Parse(Object.FindObjectOfType<PandaBox>().textPrice.text);
 		Click(Object.FindObjectOfType<PandaUIButtonBuyPanda>());
 		Confirm<ErrorNotice>();
 
 		Assert.True(Wait(() => player.Pandas.ContainsKey("1102")), "the server unlocks the panda");
 		Assert.True(Wait(() => PandaChecker.GetPandainfoFromID(1102).level == 1), "the user data has it");
-		Assert.True(player.Cash < 30);
+		Assert.Equal(30 - shownPrice, player.Cash);
 		Assert.Equal(player.Cash, Me.cash);
 	}
 

@@ -244,8 +244,8 @@ public class PvPTests : IDisposable
 
 	// --- Helpers ---
 
-	// A fresh guest in the lobby at the level given, with 2000 coins (synced by the lobby), the lobby's PvP buttons and
-	// the PvP item list to be fetched (as after a game).
+	// A fresh guest in the lobby at the level given, with 2000 coins (synced by the lobby) and the PvP item list to be
+	// fetched (as after a game).
 	static void InLobbyAtLevel(int level)
 	{
 		Host.EchoLogs = false;
@@ -255,8 +255,6 @@ public class PvPTests : IDisposable
 		string pid = LCSocialPlatform.myUserInfo.userId;
 		Assert.True(Host.RunUntil(() => Game.Server.Player(pid) != null && Game.Server.Player(pid).Coin == 2000, 600), "the lobby syncs the player");
 		GameManager.multiItemStoreRefreshNeeded = true;
-		if (UnityEngine.Object.FindObjectOfType(typeof(PandaUIButtonModeSelectSingle)) == null)
-			Scenes.PvPLobbyObjects();
 		Host.RunFrames(2);
 	}
 
@@ -276,8 +274,6 @@ public class PvPTests : IDisposable
 	{
 		Game.LoadScene("RankingList");
 		Host.RunFrames(60);
-		if (UnityEngine.Object.FindObjectOfType(typeof(PandaUIButtonModeSelectSingle)) == null)
-			Scenes.PvPLobbyObjects();
 		Host.RunFrames(2);
 	}
 

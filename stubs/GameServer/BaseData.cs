@@ -94,7 +94,7 @@ namespace GameServer
 		public sealed class CollectionSet
 		{
 			public string PetId, SetName, SetType, RewardType, AgainRewardType;
-			public int[] ItemIds = new int[3];
+			public int[] ItemIds = new int[3]; // the set's items (a set may have fewer than three; empty cells are left out)
 			public int RewardAmount, AgainRewardAmount;
 		}
 
@@ -166,7 +166,7 @@ namespace GameServer
 			foreach (string[] r in Rows("PetGambleItem"))
 				GambleItems.Add(new GambleItem { Id = Int(r, 0), PetId = Int(r, 1), SetType = r[2], ItemId = Int(r, 3), Limit = Int(r, 4), Amount = Int(r, 5), ItemName = r[6], ItemDesc = r[7], AssetName = r[8], ItemType = r[9] });
 			foreach (string[] r in Rows("PetGambleCollection"))
-				CollectionSets.Add(new CollectionSet { PetId = r[1], SetName = r[2], SetType = r[3], ItemIds = new[] { Int(r, 4), Int(r, 5), Int(r, 6) }, RewardType = r[7], RewardAmount = Int(r, 8), AgainRewardType = r[9], AgainRewardAmount = Int(r, 10) });
+				CollectionSets.Add(new CollectionSet { PetId = r[1], SetName = r[2], SetType = r[3], ItemIds = new[] { Int(r, 4), Int(r, 5), Int(r, 6) }.Where(id => id > 0).ToArray(), RewardType = r[7], RewardAmount = Int(r, 8), AgainRewardType = r[9], AgainRewardAmount = Int(r, 10) });
 			foreach (string[] r in Rows("Promotion"))
 				Promotions.Add(new Promotion { PandaId = r[1], SkinId = r[2], Link = r[3], OrderNumber = Int(r, 4), Delay = Int(r, 5), Buyable = r[6] == "T", StartDate = r[7], EndDate = r[8] });
 			foreach (string[] r in Rows("RechargeSetting"))

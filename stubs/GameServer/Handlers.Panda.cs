@@ -113,7 +113,7 @@ namespace GameServer
 			return J("status", "success_panda_levelup", "panda", PandaJson(p, def, panda.Level), "player", PlayerJson(p, c.Now));
 		}
 
-		// fast=1 pays the fast price (the sale price with marketing_sale; for money, a paid purchase of the panda's cash item); otherwise the panda's mission must be met and its price paid.
+		// fast=1 pays the fast price (its sale price unless -1, the event price with marketing_sale; for money, a paid purchase of the panda's cash item); otherwise the panda's mission must be met and its price paid.
 		private object UnlockPanda(Call c)
 		{
 			PlayerState p = c.Player;
@@ -127,7 +127,7 @@ namespace GameServer
 			if (c.Flag("fast"))
 			{
 				type = def.FastUnlockType;
-				price = c.Flag("marketing_sale") && def.FastUnlockSale > 0 ? def.FastUnlockSale : def.FastUnlockValue;
+				price = c.Flag("marketing_sale") && def.MarketingSale > 0 ? def.MarketingSale : def.FastUnlockSale != -1 ? def.FastUnlockSale : def.FastUnlockValue;
 			}
 			else if (def.MissionType == "userlevel" && p.Level < def.MissionCount)
 				return Status("failed_level");
