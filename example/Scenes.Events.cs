@@ -14,14 +14,14 @@ public static partial class Scenes
 		UserInfoModal profile = LobbyProfileModal();
 		RankingUserInfo row = LobbyRow("LWRankingUserInfo", profile);
 		GameObject roulette = EventsRoulette("WeeklyGamble", typeof(PandaUIButtonRouletteStart), typeof(RouletteChanceNumber), typeof(PandaUIButtonRewardModal));
-		GameObject share = EventsPart("ButtonShare", null);
-		PandaUIButtonCloseWeekRank close = EventsAdd<PandaUIButtonCloseWeekRank>("PandaUIButtonCloseWeekRank", null, true, b =>
+		GameObject share = ShownPart("ButtonShare", null);
+		PandaUIButtonCloseWeekRank close = AddWithFields<PandaUIButtonCloseWeekRank>("PandaUIButtonCloseWeekRank", null, true, b =>
 		{
 			b.sceneName = "RankingList";
 			Set(b, "WeeklyRewardModal", roulette);
 		});
 		LWCelebration celebration = EventsCelebration(close.gameObject, share);
-		EventsAdd<LWRankingScroll>("LWRankingScroll", null, false, s =>
+		AddWithFields<LWRankingScroll>("LWRankingScroll", null, false, s =>
 		{
 			s.userInfoPrefab = row;
 			s.myInfo = UnityEngine.Object.Instantiate(row) as RankingUserInfo;
@@ -29,9 +29,9 @@ public static partial class Scenes
 			s.buttonClose = close.gameObject;
 			s.buttonShare = share;
 			s.celebration = celebration;
-			s.msg = EventsText("Msg", s.transform);
-			s.rankingPicture = EventsPart("RankingPicture", s.transform);
-			s.rankMats = EventsMats("Rank", 3);
+			s.msg = ShownText("Msg", s.transform);
+			s.rankingPicture = ShownPart("RankingPicture", s.transform);
+			s.rankMats = NamedMaterials("Rank", 3);
 		});
 	}
 
@@ -40,28 +40,28 @@ public static partial class Scenes
 	static void LastWeekContributeRank()
 	{
 		GameObject roulette = EventsRoulette("WeeklyGambleClan", typeof(PandaUIButtonRouletteStart_ClanRank), typeof(RouletteChanceNumber_ClanRank), typeof(PandaUIButtonRewardModal_ClanRank));
-		GameObject share = EventsPart("ButtonShare", null);
-		PandaUIButtonChanceWeekClanRank chance = EventsAdd<PandaUIButtonChanceWeekClanRank>("PandaUIButtonChanceWeekClanRank", null, true, b =>
+		GameObject share = ShownPart("ButtonShare", null);
+		PandaUIButtonChanceWeekClanRank chance = AddWithFields<PandaUIButtonChanceWeekClanRank>("PandaUIButtonChanceWeekClanRank", null, true, b =>
 		{
 			b.sceneName = "RankingList";
 			Set(b, "weekGambleModal", roulette);
 		});
-		PandaUIButtonLoadScene ok = EventsAdd<PandaUIButtonLoadScene>("ButtonOK", null, true, b => b.sceneName = "RankingList");
+		PandaUIButtonLoadScene ok = AddWithFields<PandaUIButtonLoadScene>("ButtonOK", null, true, b => b.sceneName = "RankingList");
 		LWCelebration celebration = EventsCelebration(chance.gameObject, share);
 		LWRankingUserInfo row = EventsContributeRow(Prefab<LWRankingUserInfo>("LWRankingUserInfo"));
-		EventsAdd<LWContributeRankingScroll>("LWContributeRankingScroll", null, false, s =>
+		AddWithFields<LWContributeRankingScroll>("LWContributeRankingScroll", null, false, s =>
 		{
 			s.userInfoPrefab = row;
-			s.myInfo = EventsContributeRow(EventsAdd<LWRankingUserInfo>("MyInfo", null, false, null));
+			s.myInfo = EventsContributeRow(AddWithFields<LWRankingUserInfo>("MyInfo", null, false, null));
 			s.scrollMaterials = new Material[0];
 			s.m_MyRankingBG = new Texture2D(2, 2) { name = "MyRankingBG" };
 			s.chanceButton = chance;
 			s.okButton = ok;
 			s.celebration = celebration;
-			s.msg = EventsText("Msg", s.transform);
+			s.msg = ShownText("Msg", s.transform);
 			s.msg.text = "{0}";
-			s.rankingPicture = EventsPart("RankingPicture", s.transform);
-			s.rankMats = EventsMats("Rank", 3);
+			s.rankingPicture = ShownPart("RankingPicture", s.transform);
+			s.rankMats = NamedMaterials("Rank", 3);
 		});
 	}
 
@@ -73,29 +73,29 @@ public static partial class Scenes
 		lotto.lottoBlocks = new LottoBlock[5];
 		for (int i = 0; i < lotto.lottoBlocks.Length; i++)
 		{
-			LottoBlock block = EventsAdd<LottoBlock>("LottoBlock" + i, lotto.transform, false, null);
-			block.selectButton = EventsPart("SelectButton", block.transform);
+			LottoBlock block = AddWithFields<LottoBlock>("LottoBlock" + i, lotto.transform, false, null);
+			block.selectButton = ShownPart("SelectButton", block.transform);
 			block.selectButton.AddComponent<BoxCollider>();
 			PandaUIButtonLottoOpen open = block.selectButton.AddComponent<PandaUIButtonLottoOpen>();
 			open.lottoMan = lotto;
 			open.lottoBlock = block;
-			block.selectedBG = EventsPart("SelectedBG", block.transform);
+			block.selectedBG = ShownPart("SelectedBG", block.transform);
 			string[] assets = { "UI_Coin_Small", "UI_Cash_Small", "UI_Energy_On" };
 			block.items = new GameObject[assets.Length];
 			for (int j = 0; j < assets.Length; j++)
 			{
-				block.items[j] = EventsPart("Item" + j, block.transform);
+				block.items[j] = ShownPart("Item" + j, block.transform);
 				block.items[j].renderer.material = new Material(Shader.Find("Diffuse")) { name = assets[j], mainTexture = new Texture2D(2, 2) { name = assets[j] } };
 			}
 			block.petImage = LobbyPet("PetImage", block.transform);
-			block.RewardTextLong = EventsText("RewardTextLong", block.transform);
-			block.RewardTextShort = EventsText("RewardTextShort", block.transform);
+			block.RewardTextLong = ShownText("RewardTextLong", block.transform);
+			block.RewardTextShort = ShownText("RewardTextShort", block.transform);
 			block.scaleAC = new AnimationCurve();
-			block.selectedBGGrayMat = EventsMat("SelectedBGGray");
-			block.rewardTextShortGrayMat = EventsMat("RewardTextShortGray");
+			block.selectedBGGrayMat = NamedMaterial("SelectedBGGray");
+			block.rewardTextShortGrayMat = NamedMaterial("RewardTextShortGray");
 			lotto.lottoBlocks[i] = block;
 		}
-		lotto.confirmButton = EventsPart("ButtonConfirm", lotto.transform);
+		lotto.confirmButton = ShownPart("ButtonConfirm", lotto.transform);
 		lotto.confirmButton.AddComponent<BoxCollider>();
 		PandaUIButtonConfirmAttendanceLotto confirm = lotto.confirmButton.AddComponent<PandaUIButtonConfirmAttendanceLotto>();
 		confirm.modalWindow = lotto;
@@ -108,21 +108,21 @@ public static partial class Scenes
 	public static EventRewardWindow EventsRewardWindow()
 	{
 		EventRewardWindow window = Prefab<EventRewardWindow>("EventRewardWindow");
-		window.textTitle = EventsText("Title", window.transform);
-		window.textBody = EventsText("Body", window.transform);
-		window.Cash = EventsPart("Cash", window.transform);
-		window.Coin = EventsPart("Coin", window.transform);
-		window.Exp = EventsPart("Exp", window.transform);
-		window.Energy = EventsPart("Energy", window.transform);
+		window.textTitle = ShownText("Title", window.transform);
+		window.textBody = ShownText("Body", window.transform);
+		window.Cash = ShownPart("Cash", window.transform);
+		window.Coin = ShownPart("Coin", window.transform);
+		window.Exp = ShownPart("Exp", window.transform);
+		window.Energy = ShownPart("Energy", window.transform);
 		window.petPrefab = new PetLevelClothes[6];
 		for (int i = 0; i < window.petPrefab.Length; i++)
 		{
 			window.petPrefab[i] = Prefab<PetLevelClothes>("EventPet" + i);
 			window.petPrefab[i].gameObject.AddComponent<Animation>();
-			window.petPrefab[i].petMaterial = EventsMat("EventPet" + i);
+			window.petPrefab[i].petMaterial = NamedMaterial("EventPet" + i);
 			window.petPrefab[i].clothes = new GameObject[0];
 		}
-		EventsAdd<PandaUIButtonDeleteModal>("Close", window.transform, true, b => b.modalWindow = window.gameObject);
+		AddWithFields<PandaUIButtonDeleteModal>("Close", window.transform, true, b => b.modalWindow = window.gameObject);
 		return window;
 	}
 
@@ -132,62 +132,62 @@ public static partial class Scenes
 	{
 		GameObject baking = Host.CreatePrefab("CookieBakingModal");
 		SetCookieBakingTimer timer = baking.AddComponent<SetCookieBakingTimer>();
-		timer.tmesh = EventsText("Time", baking.transform);
-		EventsAdd<PandaUIButtonDeleteModal>("Close", baking.transform, true, b => b.modalWindow = baking);
+		timer.tmesh = ShownText("Time", baking.transform);
+		AddWithFields<PandaUIButtonDeleteModal>("Close", baking.transform, true, b => b.modalWindow = baking);
 		GameObject done = Host.CreatePrefab("CookieDoneModal");
 		GetCookieBaked baked = done.AddComponent<GetCookieBaked>();
-		baked.tmesh = EventsText("Reward", done.transform);
-		baked.tmesh2 = EventsText("Body", done.transform);
-		EventsAdd<PandaUIButtonDeleteModal>("Close", done.transform, true, b => b.modalWindow = done);
-		EventsAdd<PandaUIButtonCookieOven>("PandaUIButtonCookieOven", null, true, b =>
+		baked.tmesh = ShownText("Reward", done.transform);
+		baked.tmesh2 = ShownText("Body", done.transform);
+		AddWithFields<PandaUIButtonDeleteModal>("Close", done.transform, true, b => b.modalWindow = done);
+		AddWithFields<PandaUIButtonCookieOven>("PandaUIButtonCookieOven", null, true, b =>
 		{
-			b.ovenReady = EventsMat("OvenReady");
-			b.ovenCooking = EventsMat("OvenCooking");
-			b.ovenDone = EventsMat("OvenDone");
-			b.timeText = EventsText("TimeText", b.transform);
+			b.ovenReady = NamedMaterial("OvenReady");
+			b.ovenCooking = NamedMaterial("OvenCooking");
+			b.ovenDone = NamedMaterial("OvenDone");
+			b.timeText = ShownText("TimeText", b.transform);
 			b.cookieBakingModal = baking;
 			b.cookieDoneModal = done;
 			b.rotateAC = new AnimationCurve();
 		});
 
-		EventsAdd<SetClanImage>("ClanImage", null, false, c => c.image = EventsPart("Image", c.transform).AddComponent<zneGifAnimation>());
-		EventsAdd<SetClanName>("ClanName", null, false, c => c.tmesh = EventsText("Text", c.transform));
-		EventsAdd<RankingClanWeeklyGoal>("RankingClanWeeklyGoal", null, false, g =>
+		AddWithFields<SetClanImage>("ClanImage", null, false, c => c.image = ShownPart("Image", c.transform).AddComponent<zneGifAnimation>());
+		AddWithFields<SetClanName>("ClanName", null, false, c => c.tmesh = ShownText("Text", c.transform));
+		AddWithFields<RankingClanWeeklyGoal>("RankingClanWeeklyGoal", null, false, g =>
 		{
 			Set(g, "weeklyGoalPointPrinter", EventsNumberPrinter("WeeklyGoal", g.transform));
-			g.pictureClan = EventsPart("PictureClan", g.transform).AddComponent<zneGifAnimation>();
-			g.clanName = EventsText("ClanName", g.transform);
+			g.pictureClan = ShownPart("PictureClan", g.transform).AddComponent<zneGifAnimation>();
+			g.clanName = ShownText("ClanName", g.transform);
 		});
 		ConfirmModal confirm = EventsModal<ConfirmModal>("ConfirmModal");
-		EventsAdd<PandaUIButtonOpenBJHome>("PandaUIButtonOpenBJHome", null, true, b => EventsClanPage(b, confirm, 2210, 2211));
-		EventsAdd<PandaUIButtonOpenTopClanHome>("PandaUIButtonOpenTopClanHome", null, true, b => EventsClanPage(b, confirm, 2210, 2211));
-		EventsAdd<PandaUIButtonOpenPandaHome>("PandaUIButtonOpenPandaHome", null, true, b =>
+		AddWithFields<PandaUIButtonOpenBJHome>("PandaUIButtonOpenBJHome", null, true, b => EventsClanPage(b, confirm, 2210, 2211));
+		AddWithFields<PandaUIButtonOpenTopClanHome>("PandaUIButtonOpenTopClanHome", null, true, b => EventsClanPage(b, confirm, 2210, 2211));
+		AddWithFields<PandaUIButtonOpenPandaHome>("PandaUIButtonOpenPandaHome", null, true, b =>
 		{
 			EventsClanPage(b, confirm, 2210, 2211);
-			b.NewBadge = EventsPart("NewBadge", b.transform);
+			b.NewBadge = ShownPart("NewBadge", b.transform);
 		});
-		EventsAdd<PandaUIButtonSendGroupEnergy>("PandaUIButtonSendGroupEnergy", null, true, b =>
+		AddWithFields<PandaUIButtonSendGroupEnergy>("PandaUIButtonSendGroupEnergy", null, true, b =>
 		{
 			b.confirmModalPrefab = MailObnenixModal();
-			b.subImage = EventsPart("SubImage", b.transform);
-			b.canGiftSub = EventsMat("CanGift");
-			b.cantGiftSub = EventsMat("CantGift");
-			b.waitMSG = EventsPart("WaitMSG", b.transform);
+			b.subImage = ShownPart("SubImage", b.transform);
+			b.canGiftSub = NamedMaterial("CanGift");
+			b.cantGiftSub = NamedMaterial("CantGift");
+			b.waitMSG = ShownPart("WaitMSG", b.transform);
 			b.friendNumber = -1;
 			b.m_Notice = EventsNotice("Notice");
 		});
-		EventsAdd<PandaUIButtonSelecctClan>("PandaUIButtonSelecctClan", null, true, null);
+		AddWithFields<PandaUIButtonSelecctClan>("PandaUIButtonSelecctClan", null, true, null);
 
-		EventsAdd<LoadFrescaCam>("LoadFrescaCam", null, false, cam =>
+		AddWithFields<LoadFrescaCam>("LoadFrescaCam", null, false, cam =>
 		{
 			cam.gameObject.AddComponent<Camera>();
 			cam.frescaWindow = new GameObject("FrescaWindow");
 			cam.frescaWindow.transform.parent = cam.transform;
-			cam.frescaImage = EventsPart("FrescaImage", cam.frescaWindow.transform).renderer;
+			cam.frescaImage = ShownPart("FrescaImage", cam.frescaWindow.transform).renderer;
 			cam.frescaImage.gameObject.AddComponent<BoxCollider>();
 			cam.buttonScheme = cam.frescaImage.gameObject.AddComponent<LoadFrescaButtonScheme>();
 			cam.buttonScheme.frescaCam = cam.camera;
-			GameObject close = EventsPart("FrescaClose", cam.frescaWindow.transform);
+			GameObject close = ShownPart("FrescaClose", cam.frescaWindow.transform);
 			close.AddComponent<BoxCollider>();
 			close.AddComponent<LoadFrescaDeleteWindow>().frescaCam = cam;
 		});
@@ -201,12 +201,12 @@ public static partial class Scenes
 	{
 		GameObject root = Host.CreatePrefab(name);
 		WeeklyRewardModal reward = Prefab<WeeklyRewardModal>("WeeklyRewardModal");
-		reward.textTitle = EventsText("Title", reward.transform);
-		reward.textBody = EventsText("Body", reward.transform);
-		reward.rewardCountText = EventsText("RewardCount", reward.transform);
-		reward.rewardImage = EventsPart("RewardImage", reward.transform);
-		reward.rewardMaterials = new[] { EventsMat("UI_Cash_Small"), EventsMat("UI_Coin_Small"), EventsMat("UI_Energy_On") };
-		GameObject rewardButton = EventsPart("ButtonReward", reward.transform);
+		reward.textTitle = ShownText("Title", reward.transform);
+		reward.textBody = ShownText("Body", reward.transform);
+		reward.rewardCountText = ShownText("RewardCount", reward.transform);
+		reward.rewardImage = ShownPart("RewardImage", reward.transform);
+		reward.rewardMaterials = new[] { NamedMaterial("UI_Cash_Small"), NamedMaterial("UI_Coin_Small"), NamedMaterial("UI_Energy_On") };
+		GameObject rewardButton = ShownPart("ButtonReward", reward.transform);
 		rewardButton.AddComponent<BoxCollider>();
 		Component rb = rewardButton.AddComponent(rewardButtonType);
 		Set(rb, "modalWindow", reward.gameObject);
@@ -219,10 +219,10 @@ public static partial class Scenes
 			t.parent = root.transform;
 			RouletteSlotMove[] moves = new RouletteSlotMove[3];
 			for (int i = 0; i < moves.Length; i++)
-				moves[i] = EventsAdd<RouletteSlotMove>("SlotMove" + i, t, false, null);
+				moves[i] = AddWithFields<RouletteSlotMove>("SlotMove" + i, t, false, null);
 			RouletteTwinkle[] twinkles = new RouletteTwinkle[2];
 			for (int i = 0; i < twinkles.Length; i++)
-				twinkles[i] = EventsPart("Twinkle" + i, t).AddComponent<RouletteTwinkle>();
+				twinkles[i] = ShownPart("Twinkle" + i, t).AddComponent<RouletteTwinkle>();
 			RouletteSlotItem[] slots = new RouletteSlotItem[2];
 			for (int i = 0; i < slots.Length; i++)
 				slots[i] = EventsSlot("Slot" + i, t);
@@ -230,12 +230,12 @@ public static partial class Scenes
 			for (int i = 0; i < numbers.Length; i++)
 				numbers[i] = EventsRouletteNumber("Number" + i, t);
 
-			GameObject button = EventsPart("ButtonStart", t);
+			GameObject button = ShownPart("ButtonStart", t);
 			button.AddComponent<BoxCollider>();
 			Component start = button.AddComponent(startType);
 			EventsEnum(start, "gambleType", k);
-			Set(start, "buttonEnableMaterial", EventsMat("StartEnable"));
-			Set(start, "buttonDisableMaterial", EventsMat("StartDisable"));
+			Set(start, "buttonEnableMaterial", NamedMaterial("StartEnable"));
+			Set(start, "buttonDisableMaterial", NamedMaterial("StartDisable"));
 			Set(start, "rouletteTwinkles", twinkles);
 			Set(start, "rouletteSlotMoves", moves);
 			Set(start, "rouletteRandSlots", slots);
@@ -243,13 +243,13 @@ public static partial class Scenes
 			Set(start, "rouletteRandNumbers", numbers);
 			Set(start, "rouletteRealNumber", EventsRouletteNumber("RealNumber", t));
 			Set(start, "weeklyRewardModal", reward);
-			Set(start, "infoText", EventsText("InfoText", t));
+			Set(start, "infoText", ShownText("InfoText", t));
 			starts[k] = start;
 
-			Component chance = EventsPart("ChanceNumber", t).AddComponent(chanceType);
+			Component chance = ShownPart("ChanceNumber", t).AddComponent(chanceType);
 			EventsEnum(chance, "gambleType", k);
-			Set(chance, "chanceNotify", EventsPart("ChanceNotify", chance.transform));
-			Set(chance, "chanceNumber", EventsText("ChanceCount", chance.transform));
+			Set(chance, "chanceNotify", ShownPart("ChanceNotify", chance.transform));
+			Set(chance, "chanceNumber", ShownText("ChanceCount", chance.transform));
 		}
 		Set(starts[0], "otherButton", starts[1]);
 		Set(starts[1], "otherButton", starts[0]);
@@ -258,10 +258,10 @@ public static partial class Scenes
 
 	static RouletteSlotItem EventsSlot(string name, Transform parent)
 	{
-		RouletteSlotItem slot = EventsPart(name, parent).AddComponent<RouletteSlotItem>();
-		Set(slot, "itemSprite", EventsPart("ItemSprite", slot.transform));
-		Set(slot, "itemMaterials", new[] { EventsMat("UI_Cash_Small"), EventsMat("UI_Coin_Small"), EventsMat("UI_Energy_On") });
-		Set(slot, "wantedItemMaterials", new[] { EventsMat("UI_Cash_Small") });
+		RouletteSlotItem slot = ShownPart(name, parent).AddComponent<RouletteSlotItem>();
+		Set(slot, "itemSprite", ShownPart("ItemSprite", slot.transform));
+		Set(slot, "itemMaterials", new[] { NamedMaterial("UI_Cash_Small"), NamedMaterial("UI_Coin_Small"), NamedMaterial("UI_Energy_On") });
+		Set(slot, "wantedItemMaterials", new[] { NamedMaterial("UI_Cash_Small") });
 		return slot;
 	}
 
@@ -282,11 +282,11 @@ public static partial class Scenes
 		UINumberPrinter printer = go.AddComponent<UINumberPrinter>();
 		GameObject[] digits = new GameObject[8];
 		for (int i = 0; i < digits.Length; i++)
-			digits[i] = EventsPart("Digit" + i, go.transform);
+			digits[i] = ShownPart("Digit" + i, go.transform);
 		Set(printer, "numbers", digits);
-		Set(printer, "numMats", EventsMats("Num", 10));
-		Set(printer, "commas", new[] { EventsPart("Comma0", go.transform), EventsPart("Comma1", go.transform) });
-		Set(printer, "percent", EventsPart("Percent", go.transform));
+		Set(printer, "numMats", NamedMaterials("Num", 10));
+		Set(printer, "commas", new[] { ShownPart("Comma0", go.transform), ShownPart("Comma1", go.transform) });
+		Set(printer, "percent", ShownPart("Percent", go.transform));
 		go.SetActive(true);
 		return printer;
 	}
@@ -294,19 +294,19 @@ public static partial class Scenes
 	// The celebration of a top-three place: the reward, the rank, the dancing panda and the lights.
 	static LWCelebration EventsCelebration(GameObject close, GameObject share)
 	{
-		return EventsAdd<LWCelebration>("LWCelebration", null, false, c =>
+		return AddWithFields<LWCelebration>("LWCelebration", null, false, c =>
 		{
-			c.rewardCashImage = EventsPart("RewardCash", c.transform);
-			c.rewardCoinImage = EventsPart("RewardCoin", c.transform);
-			c.rewardEnergyImage = EventsPart("RewardEnergy", c.transform);
-			c.rewardNumber = EventsText("RewardNumber", c.transform);
-			c.rankingText = EventsText("RankingText", c.transform);
+			c.rewardCashImage = ShownPart("RewardCash", c.transform);
+			c.rewardCoinImage = ShownPart("RewardCoin", c.transform);
+			c.rewardEnergyImage = ShownPart("RewardEnergy", c.transform);
+			c.rewardNumber = ShownText("RewardNumber", c.transform);
+			c.rankingText = ShownText("RankingText", c.transform);
 			c.buttonClose = close;
 			c.buttonShare = share;
-			c.m_CongratPanda = EventsPart("CongratPanda", c.transform).GetComponent<MeshRenderer>();
-			c.m_LightingTransform = EventsPart("Lighting", c.transform).transform;
-			c.m_LightingTransform2 = EventsPart("Lighting2", c.transform).transform;
-			c.m_PandaMaterial = EventsMats("CongratPanda", 3);
+			c.m_CongratPanda = ShownPart("CongratPanda", c.transform).GetComponent<MeshRenderer>();
+			c.m_LightingTransform = ShownPart("Lighting", c.transform).transform;
+			c.m_LightingTransform2 = ShownPart("Lighting2", c.transform).transform;
+			c.m_PandaMaterial = NamedMaterials("CongratPanda", 3);
 		});
 	}
 
@@ -314,24 +314,24 @@ public static partial class Scenes
 	static LWRankingUserInfo EventsContributeRow(LWRankingUserInfo row)
 	{
 		Transform t = row.transform;
-		row.username = EventsText("UserName", t);
-		row.score = EventsText("Score", t);
-		row.ranking = EventsText("Ranking", t);
-		row.rankingBG = EventsPart("RankingBG", t);
-		row.rankingPicture = EventsPart("RankingPicture", t);
-		row.rank1 = EventsMat("Rank1");
-		row.rank2 = EventsMat("Rank2");
-		row.rank3 = EventsMat("Rank3");
-		GameObject picture = EventsPart("Picture", t);
+		row.username = ShownText("UserName", t);
+		row.score = ShownText("Score", t);
+		row.ranking = ShownText("Ranking", t);
+		row.rankingBG = ShownPart("RankingBG", t);
+		row.rankingPicture = ShownPart("RankingPicture", t);
+		row.rank1 = NamedMaterial("Rank1");
+		row.rank2 = NamedMaterial("Rank2");
+		row.rank3 = NamedMaterial("Rank3");
+		GameObject picture = ShownPart("Picture", t);
 		row.picture = picture.AddComponent<PandaUIButtonOpenUserInfoModal>();
 		row.pictureGIF = picture.AddComponent<zneGifAnimation>();
-		row.m_RenderLine = EventsPart("Line", t).GetComponent<MeshRenderer>();
+		row.m_RenderLine = ShownPart("Line", t).GetComponent<MeshRenderer>();
 		row.petImage1 = LobbyPet("Pet1", t);
 		row.petImage2 = LobbyPet("Pet2", t);
-		row.pandaImage = EventsPart("Panda", t).AddComponent<RankingPandaSelector>();
-		Set(row, "contributeBalloonText", EventsText("BalloonText", t));
-		Set(row, "contributeBalloonX", EventsPart("BalloonX", t));
-		Set(row, "contributeBalloonImage", EventsPart("BalloonImage", t));
+		row.pandaImage = ShownPart("Panda", t).AddComponent<RankingPandaSelector>();
+		Set(row, "contributeBalloonText", ShownText("BalloonText", t));
+		Set(row, "contributeBalloonX", ShownPart("BalloonX", t));
+		Set(row, "contributeBalloonImage", ShownPart("BalloonImage", t));
 		return row;
 	}
 
@@ -349,73 +349,26 @@ public static partial class Scenes
 	static T EventsModal<T>(string name) where T : ConfirmModal
 	{
 		T modal = Prefab<T>(name);
-		modal.textTitle = EventsText("Title", modal.transform);
-		modal.textBody = EventsText("Body", modal.transform);
-		modal.backButton = EventsAdd<PandaUIButtonDeleteModal>("Cancel", modal.transform, true, null);
-		EventsAdd<PandaUIButtonOKModal>("OK", modal.transform, true, null);
+		modal.textTitle = ShownText("Title", modal.transform);
+		modal.textBody = ShownText("Body", modal.transform);
+		modal.backButton = AddWithFields<PandaUIButtonDeleteModal>("Cancel", modal.transform, true, null);
+		AddWithFields<PandaUIButtonOKModal>("OK", modal.transform, true, null);
 		if (modal is ErrorNotice)
-			Set(modal, "errorCodeText", EventsText("ErrorCode", modal.transform));
+			Set(modal, "errorCodeText", ShownText("ErrorCode", modal.transform));
 		return modal;
 	}
 
 	static Notice EventsNotice(string name)
 	{
 		Notice notice = Prefab<Notice>(name);
-		notice.textTitle = EventsText("Title", notice.transform);
-		notice.textBody = EventsText("Body", notice.transform);
-		notice.Image = EventsPart("Image", notice.transform);
-		notice.ConfirmButton = EventsAdd<PandaUIButtonDeleteModal>("Close", notice.transform, true, b => b.modalWindow = notice.gameObject);
+		notice.textTitle = ShownText("Title", notice.transform);
+		notice.textBody = ShownText("Body", notice.transform);
+		notice.Image = ShownPart("Image", notice.transform);
+		notice.ConfirmButton = AddWithFields<PandaUIButtonDeleteModal>("Close", notice.transform, true, b => b.modalWindow = notice.gameObject);
 		return notice;
 	}
 
 	// --- Helpers ---
-
-	// An object carrying the component (under parent when given), its fields set before it wakes; with a collider
-	// and a renderer when it is a button.
-	static T EventsAdd<T>(string name, Transform parent, bool button, Action<T> fields) where T : Component
-	{
-		GameObject go = new GameObject(name);
-		go.SetActive(false);
-		if (parent != null)
-			go.transform.parent = parent;
-		if (button)
-		{
-			go.AddComponent<MeshRenderer>();
-			go.AddComponent<BoxCollider>();
-		}
-		T component = go.AddComponent<T>();
-		if (fields != null)
-			fields(component);
-		go.SetActive(true);
-		return component;
-	}
-
-	static GameObject EventsPart(string name, Transform parent)
-	{
-		GameObject go = new GameObject(name);
-		if (parent != null)
-			go.transform.parent = parent;
-		go.AddComponent<MeshRenderer>();
-		return go;
-	}
-
-	static TextMesh EventsText(string name, Transform parent)
-	{
-		return EventsPart(name, parent).AddComponent<TextMesh>();
-	}
-
-	static Material EventsMat(string name)
-	{
-		return new Material(Shader.Find("Diffuse")) { name = name };
-	}
-
-	static Material[] EventsMats(string name, int count)
-	{
-		Material[] mats = new Material[count];
-		for (int i = 0; i < count; i++)
-			mats[i] = EventsMat(name + i);
-		return mats;
-	}
 
 	// Sets an enum inspector field by its value's number (each class has its own GambleTypeEnum).
 	static void EventsEnum(object target, string field, int value)

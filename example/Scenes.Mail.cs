@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 // Messages, social and settings: the mailbox (MessageBox), the settings page (Setting) with its account buttons and
@@ -13,20 +12,20 @@ public static partial class Scenes
 	static void MessageBox()
 	{
 		MessageFrame row = Prefab<MessageFrame>("MessageFrame");
-		row.tmesh = StartText("Message", row);
-		row.username = StartText("UserName", row);
-		row.numOfRewardText = StartText("NumOfReward", row);
-		row.picture = StartChild<zneGifAnimation>(row, "Picture");
+		row.tmesh = ShownText("Message", row);
+		row.username = ShownText("UserName", row);
+		row.numOfRewardText = ShownText("NumOfReward", row);
+		row.picture = AddChild<zneGifAnimation>("Picture", row);
 		foreach (string sign in new[] { "signCash", "signManyCash", "signCoin", "signManyCoin", "signEnergy", "signManyEnergy", "signExp", "signManyExp", "signTwinkle" })
-			Set(row, sign, StartChild<MeshRenderer>(row, sign).gameObject);
+			Set(row, sign, ShownPart(sign, row));
 
 		PandaUIButtonAcceptAll acceptAll = Add<PandaUIButtonAcceptAll>("PandaUIButtonAcceptAll");
 		acceptAll.confirmModalPrefab = StartModal<ErrorNotice>("ErrorNotice");
 
 		MessageBox box = Add<MessageBox>("MessageBox");
 		box.mFramePrefab = row;
-		box.m_TextEmpty = StartText("TextEmpty", box);
-		box.m_imgEmpty = StartChild<MeshRenderer>(box, "ImgEmpty").gameObject;
+		box.m_TextEmpty = ShownText("TextEmpty", box);
+		box.m_imgEmpty = ShownPart("ImgEmpty", box);
 		box.m_BtnAcceptAll = acceptAll;
 
 		Add<PandaUIButtonPopWindow>("PandaUIButtonPopWindow");
@@ -47,29 +46,29 @@ public static partial class Scenes
 		MailToggle<PandaUIButtonToggleObnenixMSG>("PandaUIButtonToggleObnenixMSG");
 
 		// Facebook connect / disconnect: the window saying the game restarts, the yes/no window, the login process.
-		PandaUIButtonFBLogin facebook = MailButton<PandaUIButtonFBLogin>("PandaUIButtonFBLogin", null);
+		PandaUIButtonFBLogin facebook = AddWithFields<PandaUIButtonFBLogin>("PandaUIButtonFBLogin", null, true, null);
 		facebook.confirmModalPrefab = StartModal<ErrorNotice>("ErrorNotice");
 		facebook.confirmModalPrefabYesOrNo = StartModal<ConfirmModal>("ConfirmModal");
-		facebook.FBLogInMat = MailMat("FBLogIn");
-		facebook.FBLogOutMat = MailMat("FBLogOut");
-		facebook.FBLoginReward = StartChild<MeshRenderer>(facebook, "FBLoginReward").gameObject;
+		facebook.FBLogInMat = NamedMaterial("FBLogIn");
+		facebook.FBLogOutMat = NamedMaterial("FBLogOut");
+		facebook.FBLoginReward = ShownPart("FBLoginReward", facebook);
 		Set(facebook, "loginProcess", facebook.gameObject.AddComponent<FacebookLoginProcess>());
 
-		PandaUIButtonGooglePlusLogin google = MailButton<PandaUIButtonGooglePlusLogin>("PandaUIButtonGooglePlusLogin", null);
-		google.mats = new[] { MailMat("GoogleSignIn"), MailMat("GoogleSignOut") };
+		PandaUIButtonGooglePlusLogin google = AddWithFields<PandaUIButtonGooglePlusLogin>("PandaUIButtonGooglePlusLogin", null, true, null);
+		google.mats = new[] { NamedMaterial("GoogleSignIn"), NamedMaterial("GoogleSignOut") };
 
 		// Google Play Games: the button and the menu it opens (achievements).
 		GameObject googleMenu = new GameObject("GoogleMenuPopup");
-		MailButton<PandaUIButtonAchievement>("PandaUIButtonAchievement", googleMenu.transform);
+		AddWithFields<PandaUIButtonAchievement>("PandaUIButtonAchievement", googleMenu.transform, true, null);
 		googleMenu.SetActive(false);
-		PandaUIButtonGooglePlayGames games = MailButton<PandaUIButtonGooglePlayGames>("PandaUIButtonGooglePlayGames", null);
+		PandaUIButtonGooglePlayGames games = AddWithFields<PandaUIButtonGooglePlayGames>("PandaUIButtonGooglePlayGames", null, true, null);
 		games.googleMenuPopup = googleMenu;
 		games.signInErrorPopup = StartModal<ErrorNotice>("ErrorNotice");
 
 		// Game Center (iOS): hidden by their own Start.
-		MailButton<PandaUIButtonGameCenterLogin>("PandaUIButtonGameCenterLogin", null);
-		MailButton<PandaUIButtonGameCenterLeaderboard>("PandaUIButtonGameCenterLeaderboard", null);
-		MailButton<PandaUIButtonGamecenterAchievement>("PandaUIButtonGamecenterAchievement", null);
+		AddWithFields<PandaUIButtonGameCenterLogin>("PandaUIButtonGameCenterLogin", null, true, null);
+		AddWithFields<PandaUIButtonGameCenterLeaderboard>("PandaUIButtonGameCenterLeaderboard", null, true, null);
+		AddWithFields<PandaUIButtonGamecenterAchievement>("PandaUIButtonGamecenterAchievement", null, true, null);
 
 		MailOpenModal<PandaUIButtonLogOut>("PandaUIButtonLogOut", 2033, 2034);
 		MailOpenModal<PandaUIButtonGameUnregister>("PandaUIButtonGameUnregister", 2033, 2034);
@@ -80,36 +79,36 @@ public static partial class Scenes
 		web.webViewURL = "http://www.studio.example/";
 
 		// Support mail: its Awake sets up the web view, so the fields are set while it sleeps.
-		MailButton<PandaUIButtonCustomerInquiry>("PandaUIButtonCustomerInquiry", null, b =>
+		AddWithFields<PandaUIButtonCustomerInquiry>("PandaUIButtonCustomerInquiry", null, true, b =>
 		{
 			b.webView = Add<WebViewObject>("InquiryWebView");
 			MailModalFields(b, 2033, 2034);
 		});
 
-		SetUserID userId = MailButton<SetUserID>("SetUserID", null);
-		userId.tmesh = StartText("UserID", userId);
+		SetUserID userId = AddWithFields<SetUserID>("SetUserID", null, true, null);
+		userId.tmesh = ShownText("UserID", userId);
 		userId.copyConfirmModal = Prefab<PandaUIShotNotice>("PandaUIShotNotice");
-		userId.copyConfirmModal.m_Text = StartText("Text", userId.copyConfirmModal);
+		userId.copyConfirmModal.m_Text = ShownText("Text", userId.copyConfirmModal);
 
 		// Credits: a window that scrolls up, closed by its exit button.
 		CreditModal credit = Prefab<CreditModal>("CreditModal");
-		credit.title = StartChild<MeshRenderer>(credit, "Title").gameObject;
-		exit close = StartChild<exit>(credit, "exit");
+		credit.title = ShownPart("Title", credit);
+		exit close = AddChild<exit>("exit", credit);
 		close.modalWindow = credit.gameObject;
 		close.credit = credit.gameObject;
 		credit.exit = close.gameObject;
-		MailButton<PandaUIButtonOpenPrefab>("ButtonCredit", null).prefab = credit.gameObject;
+		AddWithFields<PandaUIButtonOpenPrefab>("ButtonCredit", null, true, null).prefab = credit.gameObject;
 
 		// The developer's secret: five hidden taps; the right code of taps switches the server type and restarts.
 		LCSecretMode secret = Add<LCSecretMode>("LCSecretMode");
 		for (int i = 0; i < 5; i++)
 		{
-			LCSecretButton tap = MailButton<LCSecretButton>("LCSecretButton" + i, secret.transform);
+			LCSecretButton tap = AddWithFields<LCSecretButton>("LCSecretButton" + i, secret.transform, true, null);
 			Set(tap, "_owner", secret);
 			Set(tap, "_index", i);
 		}
 
-		MailButton<PandaUIButtonPopWindow>("PandaUIButtonPopWindow", null);
+		AddWithFields<PandaUIButtonPopWindow>("PandaUIButtonPopWindow", null, true, null);
 	}
 
 	// --- PandaView ---
@@ -117,7 +116,7 @@ public static partial class Scenes
 	// The dance viewer (developer mode): the chosen panda and its skins dancing; a tap changes the dance.
 	static void PandaView()
 	{
-		MailButton<PandaView>("PandaView", null, v => Set(v, "animationNameText", StartText("AnimationName", v)));
+		AddWithFields<PandaView>("PandaView", null, true, v => Set(v, "animationNameText", ShownText("AnimationName", v)));
 	}
 
 	// --- Parts of other scenes ---
@@ -126,16 +125,16 @@ public static partial class Scenes
 	// invite and settings buttons.
 	public static void MailLobbyButtons(Transform parent)
 	{
-		PandaUIButtonMessage message = MailButton<PandaUIButtonMessage>("PandaUIButtonMessage", parent);
-		message.newSign = StartChild<MeshRenderer>(message, "NewSign").gameObject;
+		PandaUIButtonMessage message = AddWithFields<PandaUIButtonMessage>("PandaUIButtonMessage", parent, true, null);
+		message.newSign = ShownPart("NewSign", message);
 
-		MailButton<PandaUIButtonOption>("PandaUIButtonOption", parent, option =>
+		AddWithFields<PandaUIButtonOption>("PandaUIButtonOption", parent, true, option =>
 		{
-			option.Image = StartChild<MeshRenderer>(option, "Image").transform;
-			option.ImageConnecting = StartChild<MeshRenderer>(option, "ImageConnecting").transform;
-			option.ButtonMessege = MailButton<PandaUIButtonMessage>("ButtonMessage", parent).transform;
-			option.ButtonInvite = MailButton<PandaUIButtonLoadScene>("ButtonInvite", parent, b => b.sceneName = "EnergyStore").transform;
-			option.ButtonSetting = MailButton<PandaUIButtonLoadScene>("ButtonSetting", parent, b => b.sceneName = "Setting").transform;
+			option.Image = ShownPart("Image", option).transform;
+			option.ImageConnecting = ShownPart("ImageConnecting", option).transform;
+			option.ButtonMessege = AddWithFields<PandaUIButtonMessage>("ButtonMessage", parent, true, null).transform;
+			option.ButtonInvite = AddWithFields<PandaUIButtonLoadScene>("ButtonInvite", parent, true, b => b.sceneName = "EnergyStore").transform;
+			option.ButtonSetting = AddWithFields<PandaUIButtonLoadScene>("ButtonSetting", parent, true, b => b.sceneName = "Setting").transform;
 		});
 	}
 
@@ -143,7 +142,7 @@ public static partial class Scenes
 	// results, game result): it posts what the scene shows.
 	public static FBPost MailPostButton(Transform parent)
 	{
-		return MailButton<FBPost>("FBPost", parent);
+		return AddWithFields<FBPost>("FBPost", parent, true, null);
 	}
 
 	// The window that asks to send a gift, an invitation, a nudge or a brag: the friend's name, the sender, the
@@ -151,9 +150,9 @@ public static partial class Scenes
 	public static ObnenixConfirmModal MailObnenixModal()
 	{
 		ObnenixConfirmModal modal = StartModal<ObnenixConfirmModal>("ObnenixConfirmModal");
-		modal.picture = StartChild<zneGifAnimation>(modal, "Picture");
-		modal.m_PandaTextRefrash = StartChild<PandaUIButtonTextRefrash>(modal, "PandaUIButtonTextRefrash");
-		modal.m_PandaTextRefrash.messageText = StartText("MessageText", modal);
+		modal.picture = AddChild<zneGifAnimation>("Picture", modal);
+		modal.m_PandaTextRefrash = AddChild<PandaUIButtonTextRefrash>("PandaUIButtonTextRefrash", modal);
+		modal.m_PandaTextRefrash.messageText = ShownText("MessageText", modal);
 		return modal;
 	}
 
@@ -164,31 +163,31 @@ public static partial class Scenes
 		Notice notice = MailNotice();
 
 		InviteUserInfo row = Prefab<InviteUserInfo>("InviteUserInfo");
-		row.username = StartText("UserName", row);
-		row.whattodo = StartText("WhatToDo", row);
-		row.picture = StartChild<zneGifAnimation>(row, "Picture");
-		row.button = StartChild<PandaUIButtonInviteUser>(row, "PandaUIButtonInviteUser");
+		row.username = ShownText("UserName", row);
+		row.whattodo = ShownText("WhatToDo", row);
+		row.picture = AddChild<zneGifAnimation>("Picture", row);
+		row.button = AddChild<PandaUIButtonInviteUser>("PandaUIButtonInviteUser", row);
 		row.button.gameObject.AddComponent<MeshRenderer>();
 		row.button.confirmModalPrefab = MailObnenixModal();
 		row.button.m_NoticePrefab = notice;
 		row.button.m_EventRewardWindowPrefab = EventsRewardWindow();
 		foreach (string mat in new[] { "m_Can", "m_Cant", "m_NudgeCan", "m_NudgeCant" })
-			Set(row.button, mat, MailMat(mat));
+			Set(row.button, mat, NamedMaterial(mat));
 
 		InviteNudgeTab inviteTab = null, nudgeTab = null;
-		inviteTab = MailButton<InviteNudgeTab>("InviteTab", parent, t => { t.inviteTab = true; t.mats = new[] { MailMat("TabOn"), MailMat("TabOff") }; });
-		nudgeTab = MailButton<InviteNudgeTab>("NudgeTab", parent, t => { t.friendTab = inviteTab; t.mats = inviteTab.mats; });
+		inviteTab = AddWithFields<InviteNudgeTab>("InviteTab", parent, true, t => { t.inviteTab = true; t.mats = new[] { NamedMaterial("TabOn"), NamedMaterial("TabOff") }; });
+		nudgeTab = AddWithFields<InviteNudgeTab>("NudgeTab", parent, true, t => { t.friendTab = inviteTab; t.mats = inviteTab.mats; });
 		inviteTab.friendTab = nudgeTab;
 
-		return MailAwake<InviteScroll>("InviteScroll", parent, scroll =>
+		return AddWithFields<InviteScroll>("InviteScroll", parent, false, scroll =>
 		{
 			scroll.userInfoPrefab = row;
-			scroll.description = StartText("Description", scroll);
-			scroll.m_limitText = StartText("LimitText", scroll);
+			scroll.description = ShownText("Description", scroll);
+			scroll.m_limitText = ShownText("LimitText", scroll);
 			scroll.m_limitText.text = "{0}";
-			scroll.m_InviteEventInfo = StartChild<MeshRenderer>(scroll, "InviteEventInfo").gameObject;
-			scroll.m_InviteEventCount = StartText("InviteEventCount", scroll);
-			scroll.m_BtnAddFriendList = MailButton<PandaUIButtonAddFriendList>("PandaUIButtonAddFriendList", parent, b => b.m_Scroll = scroll);
+			scroll.m_InviteEventInfo = ShownPart("InviteEventInfo", scroll);
+			scroll.m_InviteEventCount = ShownText("InviteEventCount", scroll);
+			scroll.m_BtnAddFriendList = AddWithFields<PandaUIButtonAddFriendList>("PandaUIButtonAddFriendList", parent, true, b => b.m_Scroll = scroll);
 		});
 	}
 
@@ -197,26 +196,26 @@ public static partial class Scenes
 	public static RankShareScroll MailRankShareObjects(Transform parent)
 	{
 		RankShareInfo row = Prefab<RankShareInfo>("RankShareInfo");
-		row.username = StartText("UserName", row);
-		row.score = StartText("Score", row);
-		row.ranking = StartText("Ranking", row);
-		row.rankingPicture = StartChild<MeshRenderer>(row, "RankingPicture").gameObject;
-		row.rank1 = MailMat("Rank1");
-		row.rank2 = MailMat("Rank2");
-		row.rank3 = MailMat("Rank3");
-		row.picture = StartChild<zneGifAnimation>(row, "Picture");
-		row.button = StartChild<PandaUIButtonRankShare>(row, "PandaUIButtonRankShare");
+		row.username = ShownText("UserName", row);
+		row.score = ShownText("Score", row);
+		row.ranking = ShownText("Ranking", row);
+		row.rankingPicture = ShownPart("RankingPicture", row);
+		row.rank1 = NamedMaterial("Rank1");
+		row.rank2 = NamedMaterial("Rank2");
+		row.rank3 = NamedMaterial("Rank3");
+		row.picture = AddChild<zneGifAnimation>("Picture", row);
+		row.button = AddChild<PandaUIButtonRankShare>("PandaUIButtonRankShare", row);
 		row.button.gameObject.AddComponent<MeshRenderer>();
 		row.button.confirmModalPrefab = MailObnenixModal();
 		row.button.m_SuccessNotice = MailNotice();
-		row.button.m_CanRankShare = MailMat("CanRankShare");
-		row.button.m_CantRankShare = MailMat("CantRankShare");
+		row.button.m_CanRankShare = NamedMaterial("CanRankShare");
+		row.button.m_CantRankShare = NamedMaterial("CantRankShare");
 
-		return MailAwake<RankShareScroll>("RankShareScroll", parent, scroll =>
+		return AddWithFields<RankShareScroll>("RankShareScroll", parent, false, scroll =>
 		{
 			scroll.userInfoPrefab = row;
 			scroll.m_FontArita = new Font { name = "Arita" };
-			scroll.m_FontAritaMaterial = MailMat("Arita");
+			scroll.m_FontAritaMaterial = NamedMaterial("Arita");
 		});
 	}
 
@@ -226,52 +225,26 @@ public static partial class Scenes
 	static Notice MailNotice()
 	{
 		Notice notice = Prefab<Notice>("Notice");
-		notice.textTitle = StartText("Title", notice);
-		notice.textBody = StartText("Body", notice);
-		notice.ConfirmButton = StartChild<PandaUIButtonDeleteModal>(notice, "Close");
+		notice.textTitle = ShownText("Title", notice);
+		notice.textBody = ShownText("Body", notice);
+		notice.ConfirmButton = AddChild<PandaUIButtonDeleteModal>("Close", notice);
 		notice.ConfirmButton.modalWindow = notice.gameObject;
 		return notice;
 	}
 
-	// A root object (or a child) carrying the component, its fields set before it wakes.
-	static T MailAwake<T>(string name, Transform parent, Action<T> fields) where T : Component
-	{
-		GameObject go = new GameObject(name);
-		go.SetActive(false);
-		if (parent != null)
-			go.transform.parent = parent;
-		T component = go.AddComponent<T>();
-		if (fields != null)
-			fields(component);
-		go.SetActive(true);
-		return component;
-	}
-
-	// A button: the component on an object with a renderer and a collider.
-	static T MailButton<T>(string name, Transform parent, Action<T> fields = null) where T : Component
-	{
-		return MailAwake<T>(name, parent, b =>
-		{
-			b.gameObject.AddComponent<MeshRenderer>();
-			b.gameObject.AddComponent<BoxCollider>();
-			if (fields != null)
-				fields(b);
-		});
-	}
-
 	static T MailToggle<T>(string name) where T : PandaUIButtonToggle
 	{
-		return MailButton<T>(name, null, t =>
+		return AddWithFields<T>(name, null, true, t =>
 		{
-			t.onMaterial = MailMat(name + "On");
-			t.offMaterial = MailMat(name + "Off");
+			t.onMaterial = NamedMaterial(name + "On");
+			t.offMaterial = NamedMaterial(name + "Off");
 		});
 	}
 
 	// A button that asks first: the confirm window and its texts (from the text table).
 	static T MailOpenModal<T>(string name, int title, int body) where T : PandaUIButtonOpenModal
 	{
-		return MailButton<T>(name, null, b => MailModalFields(b, title, body));
+		return AddWithFields<T>(name, null, true, b => MailModalFields(b, title, body));
 	}
 
 	static void MailModalFields(PandaUIButtonOpenModal button, int title, int body)
@@ -280,10 +253,5 @@ public static partial class Scenes
 		button.usingTextTable = true;
 		button.textTitleNum = title;
 		button.textBodyNum = body;
-	}
-
-	static Material MailMat(string name)
-	{
-		return new Material(Shader.Find("Diffuse")) { name = name };
 	}
 }

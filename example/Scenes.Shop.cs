@@ -9,21 +9,21 @@ public static partial class Scenes
 	// Cash for real money: six packs, the coupon (carrier) button, the close button used when shown over a game.
 	static void CashStore()
 	{
-		ErrorNotice notice = ShopModal<ErrorNotice>("BuyCashNotice");
+		ErrorNotice notice = StartModal<ErrorNotice>("BuyCashNotice");
 		CashStore store = Prefab<CashStore>("CashStore");
 		store.cashBuys = new CashBuy[6];
 		for (int i = 0; i < store.cashBuys.Length; i++)
 		{
-			CashBuy slot = ShopChild<CashBuy>(store, "CashBuy" + i);
-			slot.price = ShopText("Price", slot);
-			slot.cashs = ShopText("Cashs", slot);
-			slot.chocoBonus = ShopText("ChocoBonus", slot);
-			slot.bonusRate = ShopText("BonusRate", slot);
-			slot.bonusRateBG = ShopChild<MeshRenderer>(slot, "BonusRateBG").gameObject;
+			CashBuy slot = AddChild<CashBuy>("CashBuy" + i, store);
+			slot.price = ShownText("Price", slot);
+			slot.cashs = ShownText("Cashs", slot);
+			slot.chocoBonus = ShownText("ChocoBonus", slot);
+			slot.bonusRate = ShownText("BonusRate", slot);
+			slot.bonusRateBG = ShownPart("BonusRateBG", slot);
 			slot.button = ShopCashButton(slot, notice);
 			store.cashBuys[i] = slot;
 		}
-		store.buttonClose = ShopChild<PandaUIButtonDeleteModal>(store, "Close");
+		store.buttonClose = AddChild<PandaUIButtonDeleteModal>("Close", store);
 		store.buttonClose.modalWindow = store.gameObject;
 		UnityEngine.Object.Instantiate(store).name = "CashStore";
 
@@ -31,9 +31,9 @@ public static partial class Scenes
 		coupon.m_CallBackConfirmModal = notice;
 		coupon.failModalPrefab = notice;
 		CouponRewardModal reward = Prefab<CouponRewardModal>("CouponRewardModal");
-		reward.textTitle = ShopText("Title", reward);
-		reward.textBody = ShopText("Body", reward);
-		reward.rewardCountText = ShopText("RewardCount", reward);
+		reward.textTitle = ShownText("Title", reward);
+		reward.textBody = ShownText("Body", reward);
+		reward.rewardCountText = ShownText("RewardCount", reward);
 		coupon.successModalPrefab = reward;
 
 		ShopTop();
@@ -42,18 +42,18 @@ public static partial class Scenes
 	// The cash store's sale version: the sale packs beside their usual amounts.
 	static void CashStoreDiscount()
 	{
-		ErrorNotice notice = ShopModal<ErrorNotice>("BuyCashNotice");
+		ErrorNotice notice = StartModal<ErrorNotice>("BuyCashNotice");
 		CashStoreDiscount store = Prefab<CashStoreDiscount>("CashStoreDiscount");
 		store.cashBuys = new CashDiscount[6];
 		for (int i = 0; i < store.cashBuys.Length; i++)
 		{
-			CashDiscount slot = ShopChild<CashDiscount>(store, "CashDiscount" + i);
-			slot.price = ShopText("Price", slot);
-			slot.cashs = ShopText("Cashs", slot);
-			slot.originalCashs = ShopText("OriginalCashs", slot);
-			slot.chocoBonus = ShopText("ChocoBonus", slot);
-			slot.bonusRate = ShopText("BonusRate", slot);
-			slot.bonusRateBG = ShopChild<MeshRenderer>(slot, "BonusRateBG").gameObject;
+			CashDiscount slot = AddChild<CashDiscount>("CashDiscount" + i, store);
+			slot.price = ShownText("Price", slot);
+			slot.cashs = ShownText("Cashs", slot);
+			slot.originalCashs = ShownText("OriginalCashs", slot);
+			slot.chocoBonus = ShownText("ChocoBonus", slot);
+			slot.bonusRate = ShownText("BonusRate", slot);
+			slot.bonusRateBG = ShownPart("BonusRateBG", slot);
 			slot.button = ShopCashButton(slot, notice);
 			store.cashBuys[i] = slot;
 		}
@@ -70,11 +70,11 @@ public static partial class Scenes
 		store.coinBuys = new CoinBuy[5];
 		for (int i = 0; i < store.coinBuys.Length; i++)
 		{
-			CoinBuy slot = ShopChild<CoinBuy>(store, "CoinBuy" + i);
-			slot.price = ShopText("Price", slot);
-			slot.coins = ShopText("Coins", slot);
-			slot.bonusRate = ShopText("BonusRate", slot);
-			slot.bonusRateBG = ShopChild<MeshRenderer>(slot, "BonusRateBG").gameObject;
+			CoinBuy slot = AddChild<CoinBuy>("CoinBuy" + i, store);
+			slot.price = ShownText("Price", slot);
+			slot.coins = ShownText("Coins", slot);
+			slot.bonusRate = ShownText("BonusRate", slot);
+			slot.bonusRateBG = ShownPart("BonusRateBG", slot);
 			slot.button = ShopCoinButton(slot);
 			store.coinBuys[i] = slot;
 		}
@@ -89,12 +89,12 @@ public static partial class Scenes
 		store.coinBuys = new CoinDiscount[5];
 		for (int i = 0; i < store.coinBuys.Length; i++)
 		{
-			CoinDiscount slot = ShopChild<CoinDiscount>(store, "CoinDiscount" + i);
-			slot.price = ShopText("Price", slot);
-			slot.originalPrice = ShopText("OriginalPrice", slot);
-			slot.coins = ShopText("Coins", slot);
-			slot.bonusRate = ShopText("BonusRate", slot);
-			slot.bonusRateBG = ShopChild<MeshRenderer>(slot, "BonusRateBG").gameObject;
+			CoinDiscount slot = AddChild<CoinDiscount>("CoinDiscount" + i, store);
+			slot.price = ShownText("Price", slot);
+			slot.originalPrice = ShownText("OriginalPrice", slot);
+			slot.coins = ShownText("Coins", slot);
+			slot.bonusRate = ShownText("BonusRate", slot);
+			slot.bonusRateBG = ShownPart("BonusRateBG", slot);
 			slot.button = ShopCoinButton(slot);
 			store.coinBuys[i] = slot;
 		}
@@ -106,16 +106,16 @@ public static partial class Scenes
 	// Energy for cash: three packs, each asking to confirm, then saying what was bought.
 	static void EnergyStore()
 	{
-		ConfirmModal_BuyEnergy confirm = ShopModal<ConfirmModal_BuyEnergy>("ConfirmModal_BuyEnergy");
-		ConfirmModal_BuyEnergy confirmed = ShopModal<ConfirmModal_BuyEnergy>("ConfirmedModal_BuyEnergy");
+		ConfirmModal_BuyEnergy confirm = StartModal<ConfirmModal_BuyEnergy>("ConfirmModal_BuyEnergy");
+		ConfirmModal_BuyEnergy confirmed = StartModal<ConfirmModal_BuyEnergy>("ConfirmedModal_BuyEnergy");
 		EnergyStore store = Prefab<EnergyStore>("EnergyStore");
 		store.energyBuys = new EnergyBuy[3];
 		for (int i = 0; i < store.energyBuys.Length; i++)
 		{
-			EnergyBuy slot = ShopChild<EnergyBuy>(store, "EnergyBuy" + i);
-			slot.price = ShopText("Price", slot);
-			slot.energies = ShopText("Energies", slot);
-			PandaUIButtonBuyEnergy button = ShopChild<PandaUIButtonBuyEnergy>(slot, "PandaUIButtonBuyEnergy");
+			EnergyBuy slot = AddChild<EnergyBuy>("EnergyBuy" + i, store);
+			slot.price = ShownText("Price", slot);
+			slot.energies = ShownText("Energies", slot);
+			PandaUIButtonBuyEnergy button = AddChild<PandaUIButtonBuyEnergy>("PandaUIButtonBuyEnergy", slot);
 			button.confirmModalPrefab = confirm;
 			button.textTitle = "Energy";
 			button.textBody = "Buy {0} energy for {1} cash?";
@@ -128,7 +128,7 @@ public static partial class Scenes
 		UnityEngine.Object.Instantiate(store).name = "EnergyStore";
 		ShopTop();
 		SetEnergy energy = Prefab<SetEnergy>("Energy");
-		energy.tmesh = ShopText("Text", energy);
+		energy.tmesh = ShownText("Text", energy);
 		UnityEngine.Object.Instantiate(energy).name = "Energy";
 		// The friends page: the invite / nudge list and the brag list.
 		MailInviteObjects(null);
@@ -139,9 +139,9 @@ public static partial class Scenes
 	static void ShopTop()
 	{
 		SetCash cash = Add<SetCash>("Cash");
-		cash.tmesh = ShopText("Text", cash);
+		cash.tmesh = ShownText("Text", cash);
 		SetCoin coin = Add<SetCoin>("Coin");
-		coin.tmesh = ShopText("Text", coin);
+		coin.tmesh = ShownText("Text", coin);
 		Add<StoreTimeTracker>("StoreTimeTracker");
 		Add<PandaUIButtonPopWindow>("Back");
 	}
@@ -151,7 +151,7 @@ public static partial class Scenes
 	{
 		MoveToRankTimer timer = Add<MoveToRankTimer>("MoveToRankTimer");
 		timer.timerType = type;
-		timer.tmesh = ShopText("Text", timer);
+		timer.tmesh = ShownText("Text", timer);
 	}
 
 	// The "not enough cash / coins / energy" window (the enoughCash, enoughCoin, enoughEnergy prefab fields of the
@@ -160,16 +160,16 @@ public static partial class Scenes
 	static GameObject ShopNotEnough(string storeScene)
 	{
 		GameObject window = Host.CreatePrefab("Enough" + storeScene);
-		ShopText("Title", window.transform);
-		ShopText("Body", window.transform);
-		ShopChild<PandaUIButtonEnoughCash>(window.transform, "PandaUIButtonEnoughCash").sceneName = storeScene;
-		ShopChild<PandaUIButtonDeleteModal>(window.transform, "Close").modalWindow = window;
+		ShownText("Title", window.transform);
+		ShownText("Body", window.transform);
+		AddChild<PandaUIButtonEnoughCash>("PandaUIButtonEnoughCash", window.transform).sceneName = storeScene;
+		AddChild<PandaUIButtonDeleteModal>("Close", window.transform).modalWindow = window;
 		return window;
 	}
 
 	static PandaUIButtonBuyCash ShopCashButton(Component slot, ErrorNotice notice)
 	{
-		PandaUIButtonBuyCash button = ShopChild<PandaUIButtonBuyCash>(slot, "PandaUIButtonBuyCash");
+		PandaUIButtonBuyCash button = AddChild<PandaUIButtonBuyCash>("PandaUIButtonBuyCash", slot);
 		button.m_CallBackConfirmModal = notice;
 		button.buycashnoticeprefab = notice;
 		return button;
@@ -177,50 +177,13 @@ public static partial class Scenes
 
 	static PandaUIButtonBuyCoin ShopCoinButton(Component slot)
 	{
-		PandaUIButtonBuyCoin button = ShopChild<PandaUIButtonBuyCoin>(slot, "PandaUIButtonBuyCoin");
-		button.confirmModalPrefab = ShopModal<ConfirmModal_BuyCoin>("ConfirmModal_BuyCoin");
+		PandaUIButtonBuyCoin button = AddChild<PandaUIButtonBuyCoin>("PandaUIButtonBuyCoin", slot);
+		button.confirmModalPrefab = StartModal<ConfirmModal_BuyCoin>("ConfirmModal_BuyCoin");
 		button.textTitle = "Coins";
 		button.textBody = "Buy {0} coins for {1} cash?";
-		button.confirmedModalPrefab = ShopModal<ConfirmModal_BuyCoin>("ConfirmedModal_BuyCoin");
+		button.confirmedModalPrefab = StartModal<ConfirmModal_BuyCoin>("ConfirmedModal_BuyCoin");
 		button.confirmedTextTitle = "Coins";
 		button.confirmedTextBody = "You got {0} coins.";
 		return button;
-	}
-
-	// A modal window prefab: title, body, a cancel (back) button and an OK button that confirms it.
-	static T ShopModal<T>(string name) where T : ConfirmModal
-	{
-		T modal = Prefab<T>(name);
-		modal.textTitle = ShopText("Title", modal);
-		modal.textBody = ShopText("Body", modal);
-		modal.backButton = ShopChild<PandaUIButtonDeleteModal>(modal, "Cancel");
-		ShopChild<PandaUIButtonOKModal>(modal, "OK");
-		if (modal is ErrorNotice)
-			Set(modal, "errorCodeText", ShopText("ErrorCode", modal));
-		return modal;
-	}
-
-	// A child object carrying the component (added after parenting, so a prefab's child gets no messages).
-	static T ShopChild<T>(Component parent, string name) where T : Component
-	{
-		return ShopChild<T>(parent.transform, name);
-	}
-
-	static T ShopChild<T>(Transform parent, string name) where T : Component
-	{
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent;
-		return go.AddComponent<T>();
-	}
-
-	// A text with its renderer, as a TextMesh is in a scene.
-	static TextMesh ShopText(string name, Component parent)
-	{
-		return ShopText(name, parent.transform);
-	}
-
-	static TextMesh ShopText(string name, Transform parent)
-	{
-		return ShopChild<MeshRenderer>(parent, name).gameObject.AddComponent<TextMesh>();
 	}
 }

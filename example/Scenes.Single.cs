@@ -25,7 +25,7 @@ public static partial class Scenes
 		Set(stage, "seScreen", puzzle.SEScreen);
 		Set(stage, "feverBG", SinglePrefabSprite("FeverBG"));
 		Set(stage, "blockBoard", SingleSprite("BlockBoard", null));
-		Set(stage, "blockBoardMats", SingleMats("BlockBoard", 2));
+		Set(stage, "blockBoardMats", NamedMaterials("BlockBoard", 2));
 		Set(stage, "IngameTop", SingleSprite("IngameTop", null));
 
 		// The pause button: a pause window while it is open; closing it resumes.
@@ -73,7 +73,7 @@ public static partial class Scenes
 			GameObject go = SingleChild(sign, root, true);
 			Set(result, sign, go);
 		}
-		Set(result, "numbs", SingleMats("Number", 10));
+		Set(result, "numbs", NamedMaterials("Number", 10));
 		PetsPart<MiniGameButtonSuccess>(root.transform, "ButtonSuccess");
 		SingleDancingPanda(GameManager.targetPandaIDInFeverMode);
 		SinglePlace(root);
@@ -129,7 +129,7 @@ public static partial class Scenes
 		TutorialRetryPanel retry = SingleNew<TutorialRetryPanel>("TutorialRetryPanel");
 		SingleRenderer(retry.gameObject);
 		Set(stage, "tutorialRetry", retry);
-		Set(stage, "tutorialMSGMats", SingleMats("TutorialMSG", 8));
+		Set(stage, "tutorialMSGMats", NamedMaterials("TutorialMSG", 8));
 		Set(stage, "tutorialGage", SingleSprite("TutorialGage", null));
 		Set(stage, "tutorialGageNum", Text("TutorialGageNum"));
 		Set(SingleNew<TutorialFactory>("TutorialFactory"), "tilePrefab", ((GameObject)typeof(TileFactory).GetField("tilePrefab", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(puzzle.TileFac)).GetComponent<Tile>());
@@ -172,7 +172,7 @@ public static partial class Scenes
 		GameResult();
 		GameObject root = Host.CreatePrefab("PandaUITutorial");
 		PandaUITutorial pages = root.AddComponent<PandaUITutorial>();
-		pages.m_ListHelpMaterial = SingleMats("TutorialHelp", 3);
+		pages.m_ListHelpMaterial = NamedMaterials("TutorialHelp", 3);
 		pages.m_RenderHelp = PetsPart<MeshRenderer>(root.transform, "Help");
 		pages.m_TxtPageInfo = Text("PageInfo", pages);
 		pages.textTitle = Text("Title", pages);
@@ -240,7 +240,7 @@ public static partial class Scenes
 	{
 		PandaUIHelpWindow help = Prefab<PandaUIHelpWindow>("HelpWindow" + type);
 		help.tutorialType = type;
-		help.m_ListHelpMaterial = SingleMats("Help" + type, pages);
+		help.m_ListHelpMaterial = NamedMaterials("Help" + type, pages);
 		help.m_RenderHelp = SingleChild("Picture", help, true).GetComponent<MeshRenderer>();
 		help.m_TxtPageInfo = Text("PageInfo", help);
 		help.titleText = Text("TitleText", help);
@@ -373,19 +373,19 @@ public static partial class Scenes
 		tile.specialObjectAxis = SingleChild("SpecialAxis", tile, false);
 		tile.lightingObject = SingleChild("Lighting", tile, true);
 		PandaOnTile pandaOnTile = SingleChild("Panda", tile, true).AddComponent<PandaOnTile>();
-		Set(pandaOnTile, "pandaMats", SingleMats("Panda", 4));
+		Set(pandaOnTile, "pandaMats", NamedMaterials("Panda", 4));
 		pandaOnTile.acX = SingleCurve();
 		pandaOnTile.acY = SingleCurve();
 		Set(tile, "pandaObject", pandaOnTile);
 		Set(tile, "selectedPulse", SingleCurve());
 		Set(tile, "selectedPulse2", SingleCurve());
-		tile.blockMats = SingleMats("Block", 6);
-		tile.blockMatsSelected = SingleMats("BlockSelected", 6);
-		tile.blockMatsDark = SingleMats("BlockDark", 6);
-		tile.specialMats = SingleMats("BlockSpecial", 6);
-		tile.specialMatsOver = SingleMats("BlockSpecialOver", 6);
-		tile.fillMats = SingleMats("BlockFill", 6);
-		tile.spMats = SingleMats("SpecialMark", 9);
+		tile.blockMats = NamedMaterials("Block", 6);
+		tile.blockMatsSelected = NamedMaterials("BlockSelected", 6);
+		tile.blockMatsDark = NamedMaterials("BlockDark", 6);
+		tile.specialMats = NamedMaterials("BlockSpecial", 6);
+		tile.specialMatsOver = NamedMaterials("BlockSpecialOver", 6);
+		tile.fillMats = NamedMaterials("BlockFill", 6);
+		tile.spMats = NamedMaterials("SpecialMark", 9);
 		tile.specialObjAnimCurve = SingleCurve();
 
 		p.TileFac = SingleNew<TFactory>(factoryName);
@@ -411,10 +411,10 @@ public static partial class Scenes
 
 		// Pets' item pictures that slide in when a pet's item works.
 		PetImageShower petShower = SingleSprite("PetImageShower", null).AddComponent<PetImageShower>();
-		petShower.petMats = SingleMats("Pet", 7);
+		petShower.petMats = NamedMaterials("Pet", 7);
 		petShower.showingAnim = SingleCurve();
 		PetImageIncoming petIncoming = SingleSprite("PetImageIncoming", null).AddComponent<PetImageIncoming>();
-		petIncoming.petMats = SingleMats("PetIncoming", 7);
+		petIncoming.petMats = NamedMaterials("PetIncoming", 7);
 		petIncoming.showingAnim = SingleCurve();
 		petIncoming.BGAnim = SingleCurve();
 		petIncoming.BG = SingleChild("BG", petIncoming, true);
@@ -424,16 +424,16 @@ public static partial class Scenes
 		p.ArtChanger.BG = SingleChild("BG", p.ArtChanger, true);
 		p.ArtChanger.Ground = SingleChild("Ground", p.ArtChanger, true);
 		p.ArtChanger.bgBox = SingleChild("BGBox", p.ArtChanger, true);
-		p.ArtChanger.matBGNormal = SingleMats("BGNormal", 1)[0];
-		p.ArtChanger.matBGFever = SingleMats("BGFever", 1)[0];
-		p.ArtChanger.matGroundNormal = SingleMats("GroundNormal", 1)[0];
-		p.ArtChanger.matGroundFever = SingleMats("GroundFever", 1)[0];
+		p.ArtChanger.matBGNormal = NamedMaterials("BGNormal", 1)[0];
+		p.ArtChanger.matBGFever = NamedMaterials("BGFever", 1)[0];
+		p.ArtChanger.matGroundNormal = NamedMaterials("GroundNormal", 1)[0];
+		p.ArtChanger.matGroundFever = NamedMaterials("GroundFever", 1)[0];
 		p.ArtChanger.feverObjects = new GameObject[0];
 		p.ArtChanger.feverEffectMusicNotesPrefab = SinglePrefabSprite("FeverMusicNotes");
 		PulseBox feverBox = SingleChild("FeverBox", p.ArtChanger, true).AddComponent<PulseBox>();
 		feverBox.scaleCurve = SingleCurve();
 		feverBox.alphaCurve = SingleCurve();
-		feverBox.mats = SingleMats("FeverBox", 2);
+		feverBox.mats = NamedMaterials("FeverBox", 2);
 		p.ArtChanger.feverBox = feverBox;
 
 		p.FeverGage = SingleNew<TFever>("FeverGage");
@@ -450,8 +450,8 @@ public static partial class Scenes
 		p.ScoreBar = SingleNew<TScore>("ScoreBar");
 		Set(p.ScoreBar, "scorePrinter", SingleNew<UINumberPrinter>("ScorePrinter"));
 		Set(p.ScoreBar, "poppingNumberPrefab", SinglePrefabSprite("PoppingNumber"));
-		Set(p.ScoreBar, "numPoppingMats", SingleMats("PoppingNumber", 10));
-		Set(p.ScoreBar, "numPoppingMatsBig", SingleMats("PoppingNumberBig", 10));
+		Set(p.ScoreBar, "numPoppingMats", NamedMaterials("PoppingNumber", 10));
+		Set(p.ScoreBar, "numPoppingMatsBig", NamedMaterials("PoppingNumberBig", 10));
 		X24816Sign[] marks = new X24816Sign[6];
 		for (int i = 0; i < marks.Length; i++)
 			marks[i] = SingleChild("X" + (2 << i), p.ScoreBar, true).AddComponent<X24816Sign>();
@@ -475,12 +475,12 @@ public static partial class Scenes
 		Set(p.SEScreen, "LastDanceFBX", SinglePrefabSprite("LastDanceFBX"));
 		Set(p.SEScreen, "LastDanceNumber10Sign", SingleChild("LastDanceNumber10", p.SEScreen, true));
 		Set(p.SEScreen, "LastDanceNumber1Sign", SingleChild("LastDanceNumber1", p.SEScreen, true));
-		Set(p.SEScreen, "LastDanceNumberMats", SingleMats("LastDanceNumber", 10));
+		Set(p.SEScreen, "LastDanceNumberMats", NamedMaterials("LastDanceNumber", 10));
 		GameObject secMore = SingleChild("SecMoreSign", p.SEScreen, true);
 		Set(p.SEScreen, "SecMoreSign", secMore);
 		Set(p.SEScreen, "SecMoreSecSign", SingleChild("SecMoreSec", secMore, true));
 		Set(p.SEScreen, "SecMoreSec10Sign", SingleChild("SecMoreSec10", secMore, true));
-		Set(p.SEScreen, "SecMats", SingleMats("Sec", 10));
+		Set(p.SEScreen, "SecMats", NamedMaterials("Sec", 10));
 		TextMesh secMoreText = Text("SecMoreText", secMore.transform);
 		SingleRenderer(secMoreText.gameObject);
 		Set(p.SEScreen, "secMoreText", secMoreText);
@@ -493,13 +493,13 @@ public static partial class Scenes
 		p.TimerGage.seScreen = p.SEScreen;
 		p.TimerGage.artChanger = p.ArtChanger;
 		Sec3ResumeScreen resume = SinglePrefabSprite("Sec3ResumeScreen").AddComponent<Sec3ResumeScreen>();
-		resume.numMats = SingleMats("Sec3", 4);
+		resume.numMats = NamedMaterials("Sec3", 4);
 		resume.sec = SingleChild("Sec", resume, true);
 		p.TimerGage.sec3ResumePrefab = resume;
 
 		p.PandaFac = SingleNew<PandaScoreFactory>("PandaScoreFactory");
 		PandaOnTile scoredPanda = SinglePrefabSprite("PandaScored").AddComponent<PandaOnTile>();
-		Set(scoredPanda, "pandaMats", SingleMats("PandaScored", 4));
+		Set(scoredPanda, "pandaMats", NamedMaterials("PandaScored", 4));
 		scoredPanda.acX = SingleCurve();
 		scoredPanda.acY = SingleCurve();
 		Set(p.PandaFac, "pandaPrefab", scoredPanda);
@@ -581,20 +581,7 @@ public static partial class Scenes
 
 	static void SingleRenderer(GameObject go)
 	{
-		MeshRenderer r = go.AddComponent<MeshRenderer>();
-		r.sharedMaterial = new Material(Shader.Find("Diffuse"));
-		r.sharedMaterial.name = go.name;
-	}
-
-	static Material[] SingleMats(string name, int count)
-	{
-		Material[] mats = new Material[count];
-		for (int i = 0; i < count; i++)
-		{
-			mats[i] = new Material(Shader.Find("Diffuse"));
-			mats[i].name = name + i;
-		}
-		return mats;
+		go.AddComponent<MeshRenderer>().sharedMaterial = NamedMaterial(go.name);
 	}
 
 	// A curve at 1 for the first second (scales and alphas that stay as they are).

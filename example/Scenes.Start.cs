@@ -13,12 +13,12 @@ public static partial class Scenes
 
 		AssetBundleLoadProgress progress = Add<AssetBundleLoadProgress>("AssetBundleLoadProgress");
 		foreach (string state in new[] { "stateCheckUpdate", "stateDownloading", "stateLoadMemory", "progressBarBack", "progressBarFront" })
-			Set(progress, state, StartChild<MeshRenderer>(progress, state).gameObject);
+			Set(progress, state, ShownPart(state, progress));
 		foreach (string text in new[] { "progressAnimationText", "progressCountText", "progressRatioText" })
-			Set(progress, text, StartText(text, progress));
-		progress.loadingText = StartText("loadingText", progress);
-		progress.tipText = StartText("tipText", progress);
-		Animation panda = StartChild<Animation>(progress, "pandaAnimation");
+			Set(progress, text, ShownText(text, progress));
+		progress.loadingText = ShownText("loadingText", progress);
+		progress.tipText = ShownText("tipText", progress);
+		Animation panda = AddChild<Animation>("pandaAnimation", progress);
 		for (int i = 0; i < 9; i++)
 			panda["Dance" + i].wrapMode = WrapMode.Once;
 		Set(progress, "pandaAnimation", panda.gameObject);
@@ -28,7 +28,7 @@ public static partial class Scenes
 		loaderObject.SetActive(false);
 		AssetBundleLoader loader = loaderObject.AddComponent<AssetBundleLoader>();
 		Set(loader, "progress", progress);
-		Set(loader, "devLogText", StartText("devLogText", loader));
+		Set(loader, "devLogText", ShownText("devLogText", loader));
 		Set(loader, "errorWindow", StartModal<ErrorNotice>("ErrorNotice"));
 		loaderObject.SetActive(true);
 	}
@@ -51,8 +51,8 @@ public static partial class Scenes
 		start.m_PopupCheckUpdatePrefab = StartModal<ConfirmModal>("PopupCheckUpdate");
 
 		LoginObject login = Prefab<LoginObject>("LoginObject");
-		login.m_TxtObnenixLoading = StartText("TxtObnenixLoading", login);
-		login.m_ShotLoading = StartChild<MeshRenderer>(login, "ShotLoading");
+		login.m_TxtObnenixLoading = ShownText("TxtObnenixLoading", login);
+		login.m_ShotLoading = AddChild<MeshRenderer>("ShotLoading", login);
 		login.m_TransfromShotLoading = login.m_ShotLoading.transform;
 		login.m_PopupCheckUpdatePrefab = start.m_PopupCheckUpdatePrefab;
 		login.eventNoticeImagePrefab = StartEventNotice("EventNoticeImage");
@@ -79,8 +79,8 @@ public static partial class Scenes
 
 		// The popup that asks to confirm the guest start: its OK button is the guest login itself.
 		GameObject popup = Host.CreatePrefab("GuestLoginPopup");
-		StartChild<PandaUIButtonGuestLogin>(popup.transform, "PandaUIButtonGuestLogin");
-		StartChild<PandaUIButtonDeleteModal>(popup.transform, "Cancel");
+		AddChild<PandaUIButtonGuestLogin>("PandaUIButtonGuestLogin", popup.transform);
+		AddChild<PandaUIButtonDeleteModal>("Cancel", popup.transform);
 		Add<PandaUIButtonGuestLoginPopup>("PandaUIButtonGuestLoginPopup").popup = popup;
 
 		Add<PandaUIButtonGooglePlusStart>("PandaUIButtonGooglePlusStart");
@@ -102,7 +102,7 @@ public static partial class Scenes
 		GameObject go = new GameObject("RankingScroll");
 		go.SetActive(false);
 		RankingScroll scroll = go.AddComponent<RankingScroll>();
-		scroll.m_EventBadge = StartChild<MeshRenderer>(scroll, "EventBadge").gameObject;
+		scroll.m_EventBadge = ShownPart("EventBadge", scroll);
 		scroll.confirmModal = StartModal<ConfirmModal>("ConfirmModal");
 		scroll.alreadyFBLoginNoticePrefab = StartModal<ErrorNotice>("AlreadyFBLoginNotice");
 		// The selected and the other tab's text (an empty array is already there, so it is set here).
@@ -133,12 +133,12 @@ public static partial class Scenes
 		if (GameManager.loadingScreen != null)
 			return;
 		LoadingScreen screen = Prefab<LoadingScreen>("LoadingScreen");
-		screen.m_BG = StartChild<MeshRenderer>(screen, "BG");
-		screen.m_Loading = StartChild<MeshRenderer>(screen, "Loading");
-		screen.m_LoadingText = StartChild<MeshRenderer>(screen, "LoadingText");
-		screen.m_TipSign = StartChild<MeshRenderer>(screen, "TipSign");
-		screen.m_TextBox = StartChild<MeshRenderer>(screen, "TextBox");
-		screen.m_TextTip = StartText("TextTip", screen);
+		screen.m_BG = AddChild<MeshRenderer>("BG", screen);
+		screen.m_Loading = AddChild<MeshRenderer>("Loading", screen);
+		screen.m_LoadingText = AddChild<MeshRenderer>("LoadingText", screen);
+		screen.m_TipSign = AddChild<MeshRenderer>("TipSign", screen);
+		screen.m_TextBox = AddChild<MeshRenderer>("TextBox", screen);
+		screen.m_TextTip = ShownText("TextTip", screen);
 		screen.m_BGCollider = screen.gameObject.AddComponent<BoxCollider>();
 		screen.m_TransfromShotLoading = screen.m_Loading.transform;
 		screen.m_ErrorNotice = StartModal<ErrorNotice>("ErrorNotice");
@@ -171,61 +171,34 @@ public static partial class Scenes
 	static T StartModal<T>(string name) where T : ConfirmModal
 	{
 		T modal = Prefab<T>(name);
-		modal.textTitle = StartText("Title", modal);
-		modal.textBody = StartText("Body", modal);
-		modal.backButton = StartChild<PandaUIButtonDeleteModal>(modal, "Cancel");
-		StartChild<PandaUIButtonOKModal>(modal, "OK");
+		modal.textTitle = ShownText("Title", modal);
+		modal.textBody = ShownText("Body", modal);
+		modal.backButton = AddChild<PandaUIButtonDeleteModal>("Cancel", modal);
+		AddChild<PandaUIButtonOKModal>("OK", modal);
 		if (modal is ErrorNotice)
-			Set(modal, "errorCodeText", StartText("ErrorCode", modal));
+			Set(modal, "errorCodeText", ShownText("ErrorCode", modal));
 		return modal;
 	}
 
 	static EventNotice StartEventNotice(string name)
 	{
 		EventNotice notice = Prefab<EventNotice>(name);
-		notice.textTitle = StartText("Title", notice);
-		notice.textBody = StartText("Body", notice);
-		notice.ImageBox = StartChild<MeshRenderer>(notice, "ImageBox").gameObject;
-		notice.URLButton = StartChild<PandaUIButtonOpenEventURL>(notice, "URLButton");
-		StartChild<PandaUIButtonDeleteModal>(notice, "Close").modalWindow = notice.gameObject;
+		notice.textTitle = ShownText("Title", notice);
+		notice.textBody = ShownText("Body", notice);
+		notice.ImageBox = ShownPart("ImageBox", notice);
+		notice.URLButton = AddChild<PandaUIButtonOpenEventURL>("URLButton", notice);
+		AddChild<PandaUIButtonDeleteModal>("Close", notice).modalWindow = notice.gameObject;
 		return notice;
 	}
 
 	static Notice StartNotice(string name)
 	{
 		Notice notice = Prefab<Notice>(name);
-		notice.textTitle = StartText("Title", notice);
-		notice.textBody = StartText("Body", notice);
-		notice.Image = StartChild<MeshRenderer>(notice, "Image").gameObject;
-		notice.ConfirmButton = StartChild<PandaUIButtonDeleteModal>(notice, "Close");
+		notice.textTitle = ShownText("Title", notice);
+		notice.textBody = ShownText("Body", notice);
+		notice.Image = ShownPart("Image", notice);
+		notice.ConfirmButton = AddChild<PandaUIButtonDeleteModal>("Close", notice);
 		notice.ConfirmButton.modalWindow = notice.gameObject;
 		return notice;
-	}
-
-	// A child object carrying the component (added after parenting, so a prefab's child gets no messages).
-	static T StartChild<T>(Component parent, string name) where T : Component
-	{
-		return StartChild<T>(parent.transform, name);
-	}
-
-	static T StartChild<T>(Transform parent, string name) where T : Component
-	{
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent;
-		return go.AddComponent<T>();
-	}
-
-	// A text with its renderer, as a TextMesh is in a scene.
-	static TextMesh StartText(string name, Component parent)
-	{
-		return StartText(name, parent.transform);
-	}
-
-	static TextMesh StartText(string name, Transform parent)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent;
-		go.AddComponent<MeshRenderer>();
-		return go.AddComponent<TextMesh>();
 	}
 }
