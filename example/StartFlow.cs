@@ -8,7 +8,6 @@ public static class StartFlow
 	// login, clicks guest login and runs until the lobby (RankingList). False if a step did not come.
 	public static bool GuestToLobby()
 	{
-		FB.StandInReset();
 		Game.Boot();
 		Game.LoadScene("AppStart");
 		return Game.RunUntilScene("FirstLogin") && Game.Click("PandaUIButtonGuestLogin") && Game.RunUntilScene("RankingList");

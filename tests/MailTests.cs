@@ -9,8 +9,6 @@ public class MailTests
 	// A fresh guest in the lobby (the social lists as a new process has them); the player's id.
 	static string Guest()
 	{
-		FB.StandInReset();
-		PlayGameServices.StandInReset();
 		LCSocialPlatform.AllSocialInfoClear();
 		Assert.True(StartFlow.GuestToLobby(), "the guest reaches the lobby");
 		string pid = LCSocialPlatform.myUserInfo.userId;

@@ -12,7 +12,6 @@ public class PetsTests
 	// (the server stand-in gives a new player its first ones, a fresh guest's data has none).
 	static GameServer.PlayerState Guest(int coin, int cash)
 	{
-		GoogleIAB.StandInReset();
 		Assert.True(StartFlow.GuestToLobby(), "a fresh guest reaches the lobby");
 		GameServer.PlayerState player = Game.Server.CreatePlayer(Me.userId);
 		Me.coin = player.Coin = coin;

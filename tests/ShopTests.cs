@@ -9,7 +9,6 @@ public class ShopTests
 	// A fresh guest in the lobby, the billing store with nothing owned or paid; returns the server's player.
 	static GameServer.PlayerState Guest()
 	{
-		GoogleIAB.StandInReset();
 		Assert.True(StartFlow.GuestToLobby(), "a fresh guest reaches the lobby");
 		Host.RunFrames(2);
 		Assert.True(Wait(() => !GameManager.loadingScreen.actived), "the lobby's sync with the server is done");

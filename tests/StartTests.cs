@@ -24,7 +24,6 @@ public class StartTests
 	// A fresh install (Facebook not logged in) at the title, run until the first-login screen is loaded.
 	static void FreshFirstLogin()
 	{
-		FB.StandInReset();
 		Game.Boot();
 		Game.LoadScene("AppStart");
 		Assert.True(Game.RunUntilScene("FirstLogin"));
