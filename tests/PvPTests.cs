@@ -245,11 +245,14 @@ public class PvPTests : IDisposable
 	// --- Helpers ---
 
 	// A fresh guest in the lobby at the level given, with 2000 coins (synced by the lobby) and the PvP item list to be
-	// fetched (as after a game).
+	// fetched (as after a game). The server rolls a critical hit on each attack (text 21009, in percent; the install's
+	// settings give 0.1, which the roll of 0..99 meets one time in a hundred): off here, so that each hit does its
+	// known damage; a test that checks critical hits turns them on.
 	static void InLobbyAtLevel(int level)
 	{
 		Host.EchoLogs = false;
 		Assert.True(StartFlow.GuestToLobby(), "a fresh guest reaches the lobby");
+		IXNEBEX.LocaleTextManager.SetServerText(21009, "0");
 		LCSocialPlatform.myUserInfo.level = level;
 		LCSocialPlatform.myUserInfo.coin = 2000;
 		string pid = LCSocialPlatform.myUserInfo.userId;
