@@ -23,22 +23,15 @@ public static partial class Scenes
 		store.cashBar = PetsPart<SetCash>(items.transform, "CashBar");
 		store.feedPetButton = PetsPart<PandaUIButtonFeedPet>(items.transform, "ButtonFeed");
 		store.feedPetButton.confirmModalPrefab = PetsModal<ConfirmModal>("FeedConfirmModal");
-		store.items = new Item[PetsIDs.Length];
+		store.items = ItemStoreObjects(store);
 		for (int i = 0; i < PetsIDs.Length; i++)
 		{
-			Item item = PetsPart<Item>(items.transform, "Item" + PetsIDs[i]);
-			item.serverID = PetsIDs[i];
-			item.nameStringID = 2058 + i;
-			item.functionStringID = 2064 + i;
-			item.itemStore = store;
-			item.lockedSign = PetsPart<PandaUIButtonUnlockPet>(item.transform, "LockedSign");
-			item.lockedSign.petIndex = i;
+			Item item = store.items[i];
 			item.lockedSign.confirmModalPrefab = PetsModal<PetUnlockConfirmModal>("PetUnlockConfirmModal");
 			item.lockedSign.confirmedModalPrefab = PetsModal<PetUnlockModal>("PetUnlockModal");
 			PandaUIButtonHiddenLevelUp hiddenLevelUp = PetsPart<PandaUIButtonHiddenLevelUp>(item.transform, "HiddenLock");
 			hiddenLevelUp.petID = PetsIDs[i];
 			item.hiddenLock = hiddenLevelUp.gameObject;
-			store.items[i] = item;
 		}
 		PetsPlace(items);
 
@@ -47,6 +40,25 @@ public static partial class Scenes
 		PetsPlace(gotcha);
 
 		PetsCollection();
+	}
+
+	// The store's items (as the pet shop and the ready page hold them): one Item per pet, with its lock sign, under
+	// the store. Each scene adds what only it has.
+	static Item[] ItemStoreObjects(ItemStore store)
+	{
+		Item[] items = new Item[PetsIDs.Length];
+		for (int i = 0; i < PetsIDs.Length; i++)
+		{
+			Item item = PetsPart<Item>(store.transform, "Item" + PetsIDs[i]);
+			item.serverID = PetsIDs[i];
+			item.nameStringID = 2058 + i;
+			item.functionStringID = 2064 + i;
+			item.itemStore = store;
+			item.lockedSign = PetsPart<PandaUIButtonUnlockPet>(item.transform, "LockedSign");
+			item.lockedSign.petIndex = i;
+			items[i] = item;
+		}
+		return items;
 	}
 
 	// The collection boards on their own (PandaUIButtonLoadCollection's scene).

@@ -25,12 +25,12 @@ public static partial class Scenes
 	static PandaUIButtonModeSelectSingle PvPModeButton(string name, bool multi, Vector3 position)
 	{
 		PandaUIButtonModeSelectSingle button = PvPNew<PandaUIButtonModeSelectSingle>(name);
-		PvPRenderer(button.gameObject);
+		SingleRenderer(button.gameObject);
 		button.gameObject.AddComponent<BoxCollider>();
 		button.transform.position = position;
 		Set(button, "multi", multi);
-		Set(button, "buttonMats", PvPMats(name, 2, false));
-		Set(button, "commentSub", PvPChild("Comment", button, true));
+		Set(button, "buttonMats", NamedMaterials(name, 2));
+		Set(button, "commentSub", SingleChild("Comment", button, true));
 		return button;
 	}
 
@@ -50,8 +50,8 @@ public static partial class Scenes
 
 		MultiItemStore store = PvPNew<MultiItemStore>("MultiItemStore");
 		MultiItemHint hint = PvPNew<MultiItemHint>("MultiItemHint");
-		hint.defaultPanda = PvPChild("DefaultPanda", hint, true);
-		hint.itemImage = PvPChild("ItemImage", hint, true);
+		hint.defaultPanda = SingleChild("DefaultPanda", hint, true);
+		hint.itemImage = SingleChild("ItemImage", hint, true);
 		hint.itemTitle = PvPText("ItemTitle", hint);
 		hint.itemDescription = PvPText("ItemDescription", hint);
 		PandaUIShotNotice notice = PvPPrefab<PandaUIShotNotice>("ShotNotice");
@@ -61,16 +61,16 @@ public static partial class Scenes
 			MultiItem item = PvPNew<MultiItem>("MultiItem" + (i + 1));
 			item.gameObject.AddComponent<BoxCollider>();
 			item.transform.position = new Vector3(-4f + 2f * i, -2f, 0f);
-			item.FG = PvPChild("FG", item, true);
-			item.selectedBG = PvPChild("SelectedBG", item, true);
-			item.noCoin = PvPChild("NoCoin", item, true);
-			item.noCoinBG = PvPChild("NoCoinBG", item, true);
-			item.coinIcon = PvPChild("CoinIcon", item, true);
-			item.cashIcon = PvPChild("CashIcon", item, true);
+			item.FG = SingleChild("FG", item, true);
+			item.selectedBG = SingleChild("SelectedBG", item, true);
+			item.noCoin = SingleChild("NoCoin", item, true);
+			item.noCoinBG = SingleChild("NoCoinBG", item, true);
+			item.coinIcon = SingleChild("CoinIcon", item, true);
+			item.cashIcon = SingleChild("CashIcon", item, true);
 			item.priceMesh = PvPText("Price", item);
-			item.itemImage = PvPChild("ItemImage", item, true);
-			item.preOwned = PvPChild("PreOwned", item, true);
-			item.itemImageMats = PvPMats("PVPItem", 5, true);
+			item.itemImage = SingleChild("ItemImage", item, true);
+			item.preOwned = SingleChild("PreOwned", item, true);
+			item.itemImageMats = PvPTexturedMats("PVPItem", 5);
 			item.hint = hint;
 			Set(item, "shotNoticePref", notice);
 			store.multiItems[i] = item;
@@ -80,20 +80,20 @@ public static partial class Scenes
 		store.counter = PvPNew<StartCounter>("StartCounter");
 		store.counter.multiItemStore = store;
 		store.counter.counterText = PvPText("CounterText", store.counter);
-		store.waitingTomas = PvPChild("WaitingTomas", store, true);
+		store.waitingTomas = SingleChild("WaitingTomas", store, true);
 		store.streakNumber = PvPStreak("StreakNumber");
 		store.myStreakNumber = PvPStreak("MyStreakNumber");
-		store.grayBack1 = PvPChild("GrayBack1", store, true);
-		store.grayBack2 = PvPChild("GrayBack2", store, true);
-		store.counterDone = PvPChild("CounterDone", store, true);
+		store.grayBack1 = SingleChild("GrayBack1", store, true);
+		store.grayBack2 = SingleChild("GrayBack2", store, true);
+		store.counterDone = SingleChild("CounterDone", store, true);
 
 		PandaUIButtonStartGameMulti start = PvPNew<PandaUIButtonStartGameMulti>("PandaUIButtonStartGameMulti");
-		PvPRenderer(start.gameObject);
+		SingleRenderer(start.gameObject);
 		start.gameObject.AddComponent<BoxCollider>();
 		start.transform.position = new Vector3(3f, -4f, 0f);
 		start.multiItemStore = store;
-		start.buttonOn = PvPMats("StartOn", 1, false)[0];
-		start.buttonOff = PvPMats("StartOff", 1, false)[0];
+		start.buttonOn = NamedMaterials("StartOn", 1)[0];
+		start.buttonOff = NamedMaterials("StartOff", 1)[0];
 		store.startGameMulti = start;
 
 		// The pet picker: a button that opens it, one item per pet, and its confirm button.
@@ -101,10 +101,10 @@ public static partial class Scenes
 		List<MultiPetItem> petItems = new List<MultiPetItem>();
 		foreach (PetServerID pet in new[] { PetServerID.Chick, PetServerID.Chipmunk, PetServerID.Rabbit, PetServerID.Cat, PetServerID.Turtle, PetServerID.Pig })
 		{
-			MultiPetItem item = PvPChild("MultiPetItem" + (int)pet, petWindow, true).AddComponent<MultiPetItem>();
+			MultiPetItem item = SingleChild("MultiPetItem" + (int)pet, petWindow, true).AddComponent<MultiPetItem>();
 			Set(item, "initPetID", pet);
 			Set(item, "button", PvPButton("Button", item));
-			PetLevelClothes fbx = PvPChild("PetFBX", item, true).AddComponent<PetLevelClothes>();
+			PetLevelClothes fbx = SingleChild("PetFBX", item, true).AddComponent<PetLevelClothes>();
 			fbx.gameObject.AddComponent<Animation>();
 			Set(item, "petFBX", fbx);
 			PvPFill(item);
@@ -113,13 +113,13 @@ public static partial class Scenes
 		Set(petWindow, "petItemList", petItems);
 		Set(petWindow, "buttonOpenPopup", PvPButton("ButtonOpenPetPopup", petWindow));
 		Set(petWindow, "buttonConfirm", PvPButton("ButtonConfirmPet", petWindow));
-		Set(petWindow, "buttonConfirmMaterialList", new List<Material>(PvPMats("ButtonConfirm", 2, false)));
+		Set(petWindow, "buttonConfirmMaterialList", new List<Material>(NamedMaterials("ButtonConfirm", 2)));
 		MultiProxyPet myPet = PvPNew<MultiProxyPet>("MyPet");
-		Set(myPet, "target", PvPChild("Target", myPet, false));
+		Set(myPet, "target", SingleChild("Target", myPet, false));
 		Set(myPet, "petFBXPrefList", PvPPets());
 		Set(petWindow, "myPet", myPet);
-		MultiProxyPet buttonPet = PvPChild("ButtonPetFBX", petWindow, false).AddComponent<MultiProxyPet>();
-		Set(buttonPet, "target", PvPChild("Target", buttonPet, false));
+		MultiProxyPet buttonPet = SingleChild("ButtonPetFBX", petWindow, false).AddComponent<MultiProxyPet>();
+		Set(buttonPet, "target", SingleChild("Target", buttonPet, false));
 		Set(buttonPet, "petFBXPrefList", PvPPets());
 		Set(petWindow, "buttonPetFBX", buttonPet);
 		PvPFill(petWindow);
@@ -127,7 +127,7 @@ public static partial class Scenes
 		// The opponent's pet, shown when the opponent picks one.
 		MultiProxyPet proxyPet = PvPNew<MultiProxyPet>("MultiProxyPet");
 		Set(proxyPet, "isInst", true);
-		Set(proxyPet, "target", PvPChild("Target", proxyPet, false));
+		Set(proxyPet, "target", SingleChild("Target", proxyPet, false));
 		Set(proxyPet, "petFBXPrefList", PvPPets());
 
 		PvPExit("PvPEXITButton", "RankingList", new Vector3(-4f, 5f, 0f));
@@ -140,7 +140,7 @@ public static partial class Scenes
 
 	static PandaUIButtonCallback PvPButton(string name, Component parent)
 	{
-		PandaUIButtonCallback button = PvPChild(name, parent, true).AddComponent<PandaUIButtonCallback>();
+		PandaUIButtonCallback button = SingleChild(name, parent, true).AddComponent<PandaUIButtonCallback>();
 		button.gameObject.AddComponent<BoxCollider>();
 		return button;
 	}
@@ -148,23 +148,23 @@ public static partial class Scenes
 	static MultiUserInfo PvPUserInfo(string name)
 	{
 		MultiUserInfo info = PvPNew<MultiUserInfo>(name);
-		info.profileImage = PvPChild("ProfileImage", info, true).AddComponent<zneGifAnimation>();
+		info.profileImage = SingleChild("ProfileImage", info, true).AddComponent<zneGifAnimation>();
 		info.lvText = PvPText("LvText", info);
 		info.profileText = PvPText("ProfileText", info);
-		info.ReadyIcon = PvPChild("ReadyIcon", info, true);
-		info.readyMat = PvPMats("Ready", 1, false)[0];
-		info.readyDoneMat = PvPMats("ReadyDone", 1, false)[0];
+		info.ReadyIcon = SingleChild("ReadyIcon", info, true);
+		info.readyMat = NamedMaterials("Ready", 1)[0];
+		info.readyDoneMat = NamedMaterials("ReadyDone", 1)[0];
 		return info;
 	}
 
 	static StreakNumberPrinter PvPStreak(string name)
 	{
 		StreakNumberPrinter streak = PvPNew<StreakNumberPrinter>(name);
-		PvPRenderer(streak.gameObject);
-		streak.number = PvPChild("Number", streak, true);
-		streak.number01 = PvPChild("Number01", streak, true);
-		streak.number10 = PvPChild("Number10", streak, true);
-		streak.numberMats = PvPMats("StreakNumber", 10, false);
+		SingleRenderer(streak.gameObject);
+		streak.number = SingleChild("Number", streak, true);
+		streak.number01 = SingleChild("Number01", streak, true);
+		streak.number10 = SingleChild("Number10", streak, true);
+		streak.numberMats = NamedMaterials("StreakNumber", 10);
 		return streak;
 	}
 
@@ -176,7 +176,7 @@ public static partial class Scenes
 		{
 			PetLevelClothes clothes = PvPPrefab<PetLevelClothes>("PvPPet_" + pet);
 			clothes.gameObject.AddComponent<Animation>();
-			clothes.petMaterial = PvPMats("Pet_" + pet, 1, false)[0];
+			clothes.petMaterial = NamedMaterials("Pet_" + pet, 1)[0];
 			pets.Add(clothes);
 		}
 		return pets;
@@ -224,14 +224,14 @@ public static partial class Scenes
 
 		// Gauges: fever, the timer the tiles ask (the match has no time limit of its own), the scores.
 		PvPFeverGage feverGage = PvPNew<PvPFeverGage>("PvPFeverGage");
-		PvPRenderer(feverGage.gameObject);
+		SingleRenderer(feverGage.gameObject);
 		Set(feverGage, "_feverPanda", new PvPFeverPanda[5]);
 		PvPTimerGage timer = PvPNew<PvPTimerGage>("PvPTimerGage");
-		PvPRenderer(timer.gameObject);
+		SingleRenderer(timer.gameObject);
 		ScoreBar scoreBar = PvPNew<ScoreBar>("ScoreBar");
 		PvPNew<PvPScoreBar>("PvPScoreBar");
 		PvPStartEndScreen seScreen = PvPNew<PvPStartEndScreen>("PvPStartEndScreen");
-		PvPRenderer(seScreen.gameObject);
+		SingleRenderer(seScreen.gameObject);
 
 		PvPStageManager stage = PvPNew<PvPStageManager>("PvPStageManager");
 		Set(stage, "tileFac", tileFac);
@@ -247,13 +247,13 @@ public static partial class Scenes
 
 		// Both players' gauges and effects, handed to the PvP managers by the linker; the item buttons.
 		PvPUILinker linker = PvPNew<PvPUILinker>("PvPUILinker");
-		PvPItemSetter itemSetter = PvPChild("PvPItemSetter", linker, false).AddComponent<PvPItemSetter>();
+		PvPItemSetter itemSetter = SingleChild("PvPItemSetter", linker, false).AddComponent<PvPItemSetter>();
 		PvPItemIcon[] icons = new PvPItemIcon[3];
 		for (int i = 0; i < icons.Length; i++)
 		{
-			icons[i] = PvPChild("PvPItemIcon" + (i + 1), itemSetter, true).AddComponent<PvPItemIcon>();
+			icons[i] = SingleChild("PvPItemIcon" + (i + 1), itemSetter, true).AddComponent<PvPItemIcon>();
 			icons[i].gameObject.AddComponent<BoxCollider>();
-			GameObject icon = PvPChild("_icon", icons[i], true);
+			GameObject icon = SingleChild("_icon", icons[i], true);
 			icon.AddComponent<BoxCollider>();
 			Set(icons[i], "_icon", icon.transform);
 			PvPFill(icons[i]);
@@ -275,7 +275,7 @@ public static partial class Scenes
 	{
 		PvPCamera();
 		SetCoin coin = PvPNew<SetCoin>("SetCoin");
-		PvPRenderer(coin.gameObject);
+		SingleRenderer(coin.gameObject);
 		coin.IsResult = true;
 		PvPNew<SetCash>("SetCash").IsResult = true;
 		PvPPandaAssets(PvPMgrOwner.User, PvPMgrProxy.User);
@@ -304,7 +304,7 @@ public static partial class Scenes
 	static MultiProxyPet PvPProxyPet(string name)
 	{
 		MultiProxyPet pet = PvPNew<MultiProxyPet>(name);
-		Set(pet, "target", PvPChild("Target", pet, false));
+		Set(pet, "target", SingleChild("Target", pet, false));
 		Set(pet, "petFBXPrefList", PvPPets());
 		return pet;
 	}
@@ -331,7 +331,7 @@ public static partial class Scenes
 			data.pandaID = pandaId;
 			data.dancingPandaNormal = Host.CreatePrefab("DancingPanda" + id);
 			data.dancingPandaNormal.AddComponent<Animation>();
-			PvPRenderer(data.dancingPandaNormal);
+			SingleRenderer(data.dancingPandaNormal);
 			data.dancingPandaNormalMaterial = data.dancingPandaNormal.renderer.sharedMaterial;
 			checker.assetDataList.Add(data);
 		}
@@ -358,7 +358,7 @@ public static partial class Scenes
 				{
 					System.Array array = value as System.Array;
 					if (ft.GetElementType() == typeof(Material) && (array == null || array.Length == 0))
-						array = PvPMats(f.Name, 10, true);
+						array = PvPTexturedMats(f.Name, 10);
 					if (array == null)
 						continue;
 					for (int i = 0; i < array.Length; i++)
@@ -387,7 +387,7 @@ public static partial class Scenes
 	static object PvPMake(System.Type type, string name, Component parent, bool prefab, int depth)
 	{
 		if (type == typeof(Material))
-			return PvPMats(name, 1, true)[0];
+			return PvPTexturedMats(name, 1)[0];
 		if (depth > 3 || type.IsAbstract || !(type == typeof(GameObject) || type == typeof(Transform) || typeof(Component).IsAssignableFrom(type)) || type == parent.GetType())
 			return null;
 		GameObject go = prefab ? Host.CreatePrefab(name) : new GameObject(name);
@@ -395,11 +395,11 @@ public static partial class Scenes
 			go.transform.parent = parent.transform;
 		if (type == typeof(TextMesh))
 		{
-			PvPRenderer(go);
+			SingleRenderer(go);
 			return go.AddComponent<TextMesh>();
 		}
 		if (type != typeof(MeshRenderer) && type != typeof(Renderer))
-			PvPRenderer(go);
+			SingleRenderer(go);
 		if (type == typeof(GameObject))
 		{
 			go.AddComponent<BoxCollider>();
@@ -442,7 +442,7 @@ public static partial class Scenes
 	static T PvPPrefab<T>(string name) where T : Component
 	{
 		GameObject go = Host.CreatePrefab(name);
-		PvPRenderer(go);
+		SingleRenderer(go);
 		return go.AddComponent<T>();
 	}
 
@@ -454,43 +454,23 @@ public static partial class Scenes
 		cam.AddComponent<Camera>();
 	}
 
-	static GameObject PvPChild(string name, Component parent, bool renderer)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent.transform;
-		if (renderer)
-			PvPRenderer(go);
-		return go;
-	}
-
+	// A text with a renderer whose material is named after it.
 	static TextMesh PvPText(string name, Component parent)
 	{
 		TextMesh text = Text(name, parent);
-		PvPRenderer(text.gameObject);
+		SingleRenderer(text.gameObject);
 		return text;
 	}
 
-	static void PvPRenderer(GameObject go)
+	// Materials named name0.., each with a texture of the same name (pictures chosen by their texture's name).
+	static Material[] PvPTexturedMats(string name, int count)
 	{
-		MeshRenderer r = go.AddComponent<MeshRenderer>();
-		r.sharedMaterial = new Material(Shader.Find("Diffuse"));
-		r.sharedMaterial.name = go.name;
-	}
-
-	// Materials named name0..; with a texture of the same name when asked (pictures chosen by their texture's name).
-	static Material[] PvPMats(string name, int count, bool textured)
-	{
-		Material[] mats = new Material[count];
-		for (int i = 0; i < count; i++)
+		Material[] mats = NamedMaterials(name, count);
+		foreach (Material mat in mats)
 		{
-			mats[i] = new Material(Shader.Find("Diffuse"));
-			mats[i].name = name + i;
-			if (textured)
-			{
-				Texture2D texture = new Texture2D(1, 1);
-				texture.name = name + i;
-				mats[i].mainTexture = texture;
-			}
+			Texture2D texture = new Texture2D(1, 1);
+			texture.name = mat.name;
+			mat.mainTexture = texture;
 		}
 		return mats;
 	}

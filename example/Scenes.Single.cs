@@ -202,19 +202,11 @@ public static partial class Scenes
 		store.coinBar = PetsPart<SetCoin>(root.transform, "CoinBar");
 		store.coinBar.IsItemStore = true;
 		store.cashBar = PetsPart<SetCash>(root.transform, "CashBar");
-		store.items = new Item[PetsIDs.Length];
-		for (int i = 0; i < PetsIDs.Length; i++)
+		store.items = ItemStoreObjects(store);
+		foreach (Item item in store.items)
 		{
-			Item item = PetsPart<Item>(root.transform, "Item" + PetsIDs[i]);
-			item.serverID = PetsIDs[i];
-			item.nameStringID = 2058 + i;
-			item.functionStringID = 2064 + i;
-			item.itemStore = store;
-			item.lockedSign = PetsPart<PandaUIButtonUnlockPet>(item.transform, "LockedSign");
-			item.lockedSign.petIndex = i;
 			item.petObject = PetsPart<PetLevelClothes>(item.transform, "Pet");
 			item.petObject.petMaterial = new Material(Shader.Find("Diffuse"));
-			store.items[i] = item;
 		}
 		PandaUIButtonStartGame start = PetsPart<PandaUIButtonStartGame>(root.transform, "ButtonStart");
 		start.itemStore = store;
