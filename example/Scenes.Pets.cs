@@ -15,7 +15,7 @@ public static partial class Scenes
 	// bars, the feed button, the pet gacha button with its window, and the collection boards.
 	static void PetStore()
 	{
-		PetsCamera();
+		MainCamera();
 		GameObject items = Host.CreatePrefab("Items");
 		ItemStore store = items.AddComponent<ItemStore>();
 		store.coinBar = PetsPart<SetCoin>(items.transform, "CoinBar");
@@ -64,7 +64,7 @@ public static partial class Scenes
 	// The collection boards on their own (PandaUIButtonLoadCollection's scene).
 	static void ItemCollection()
 	{
-		PetsCamera();
+		MainCamera();
 		PetsCollection();
 	}
 
@@ -104,7 +104,7 @@ public static partial class Scenes
 		if (UnityEngine.Object.FindObjectOfType<PandaExpireTimeChecker>() == null)
 			Add<PandaExpireTimeChecker>("PandaExpireTimeChecker");
 
-		PetsCamera();
+		MainCamera();
 		GameObject root = Host.CreatePrefab("BuffPanda");
 		BuffPanda list = root.AddComponent<BuffPanda>();
 		PandaBox box = PetsPart<PandaBox>(root.transform, "PandaBoxBig");
@@ -235,14 +235,6 @@ public static partial class Scenes
 			button.enoughCash = PetsModal<ErrorNotice>("EnoughCash").gameObject;
 		}
 		return modal.gameObject;
-	}
-
-	// The scene's camera (the scrolling lists read the pointer through it).
-	static void PetsCamera()
-	{
-		Camera camera = Add<Camera>("Main Camera");
-		camera.tag = "MainCamera";
-		camera.transform.position = new Vector3(0f, 0f, -10f);
 	}
 
 	// The collection boards: one ItemBoard per pet with its three set-reward buttons and its seven pieces.

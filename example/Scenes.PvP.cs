@@ -41,7 +41,7 @@ public static partial class Scenes
 		// The PvP server of this machine (texts 30000/30001 name it), if the host has not started it yet.
 		PvPServerHost.Ensure();
 
-		PvPCamera();
+		MainCamera();
 		SetCoin coin = PvPNew<SetCoin>("SetCoin");
 		coin.tmesh = PvPText("CoinText", coin);
 		coin.IsItemStore = true;
@@ -206,7 +206,7 @@ public static partial class Scenes
 
 	static void GameScenePvPTest()
 	{
-		PvPCamera();
+		MainCamera();
 		TileBoundary boundary = PvPNew<TileBoundary>("TileBoundary");
 		boundary.transform.position = new Vector3(0f, -1f, 0f);
 		boundary.transform.localScale = new Vector3(6f, 6f, 1f);
@@ -273,7 +273,7 @@ public static partial class Scenes
 
 	static void GameResultMulti()
 	{
-		PvPCamera();
+		MainCamera();
 		SetCoin coin = PvPNew<SetCoin>("SetCoin");
 		SingleRenderer(coin.gameObject);
 		coin.IsResult = true;
@@ -444,14 +444,6 @@ public static partial class Scenes
 		GameObject go = Host.CreatePrefab(name);
 		SingleRenderer(go);
 		return go.AddComponent<T>();
-	}
-
-	static void PvPCamera()
-	{
-		GameObject cam = new GameObject("Main Camera");
-		cam.tag = "MainCamera";
-		cam.transform.position = new Vector3(0f, 0f, -10f);
-		cam.AddComponent<Camera>();
 	}
 
 	// A text with a renderer whose material is named after it.

@@ -346,10 +346,7 @@ public static partial class Scenes
 		SinglePuzzle<TStage> p = new SinglePuzzle<TStage>();
 
 		// The camera the board is seen (and touched) through.
-		GameObject cam = new GameObject("Main Camera");
-		cam.tag = "MainCamera";
-		cam.transform.position = new Vector3(0f, 0f, -10f);
-		cam.AddComponent<Camera>();
+		MainCamera();
 
 		TileBoundary boundary = SingleNew<TileBoundary>("TileBoundary");
 		boundary.transform.position = new Vector3(0f, -1f, 0f);
