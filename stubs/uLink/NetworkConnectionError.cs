@@ -6,6 +6,7 @@ namespace uLink
 		NoError,
 		AlreadyConnectedToServer,
 		ConnectionFailed,
-		TooManyConnectedPlayers
+		TooManyConnectedPlayers,
+		CreateSocketOrThreadFailure
 	}
 }

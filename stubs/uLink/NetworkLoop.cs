@@ -1,4 +1,4 @@
-// Stand-in for the uLink networking library: the delivery of network traffic on the frame loop (a kept object whose Update performs what was queued before the frame).
+// Stand-in for the uLink networking library: the delivery of network traffic on the frame loop (a kept object whose Update performs what was queued before the frame, then hears the wire).
 using System;
 using System.Collections.Generic;
 
@@ -30,8 +30,6 @@ namespace uLink
 
 		private void Update()
 		{
-			if (s_Pending.Count == 0)
-				return;
 			Action[] due = s_Pending.ToArray();
 			s_Pending.Clear();
 			foreach (Action delivery in due)
@@ -45,6 +43,7 @@ namespace uLink
 					UnityEngine.Debug.LogException(e);
 				}
 			}
+			Network.Receive();
 		}
 	}
 }

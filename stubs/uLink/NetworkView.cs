@@ -5,32 +5,19 @@ namespace uLink
 	{
 		public void RPC(string rpcName, RPCMode mode, params object[] args)
 		{
-			if (!CanSend(rpcName))
-				return;
-			foreach (NetworkViewBase copy in m_Copies.ToArray())
-			{
-				bool target = mode == RPCMode.All
-					|| (mode == RPCMode.Server && copy.m_Peer == NetworkPlayer.server)
-					|| (mode == RPCMode.Others && copy != this);
-				if (target)
-					Network.QueueRPC(copy, rpcName, args, m_Peer);
-			}
+			if (CanSend(rpcName))
+				Network.SendRPC(this, rpcName, mode, -1, args);
 		}
 
 		public void RPC(string rpcName, NetworkPlayer target, params object[] args)
 		{
-			if (!CanSend(rpcName))
-				return;
-			foreach (NetworkViewBase copy in m_Copies.ToArray())
-			{
-				if (copy.m_Peer == target)
-					Network.QueueRPC(copy, rpcName, args, m_Peer);
-			}
+			if (CanSend(rpcName))
+				Network.SendRPC(this, rpcName, RPCMode.Server, target.id, args);
 		}
 
 		private bool CanSend(string rpcName)
 		{
-			if (m_Copies == null)
+			if (m_ViewId == 0)
 			{
 				UnityEngine.Debug.LogError("RPC '" + rpcName + "' from " + name + ": the object was not network-instantiated");
 				return false;

@@ -1,12 +1,10 @@
-// Stand-in for the uLink networking library: NetworkViewBase, the part of a network object's copy that knows its peer and its initial data.
-using System.Collections.Generic;
-
+// Stand-in for the uLink networking library: NetworkViewBase, the part of a network object's copy that knows its object, its peer and its initial data.
 namespace uLink
 {
 	public abstract class NetworkViewBase : UnityEngine.MonoBehaviour
 	{
-		// The object's copies (server's and clients'), shared by all of them; null until network-instantiated.
-		internal List<NetworkViewBase> m_Copies;
+		// The network object (the same number on the server and on each client); 0 until network-instantiated.
+		internal int m_ViewId;
 		internal NetworkPlayer m_Owner;
 		// The peer holding this copy.
 		internal NetworkPlayer m_Peer;
