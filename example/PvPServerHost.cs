@@ -3,23 +3,25 @@ using UnityEngine;
 
 // The host's PvP server (the game holds the server's objects but nothing that starts them): it opens the uLink server
 // on the PvP port and, for each player who connects, makes a session of the game's own objects (PvPMgrCreator on the
-// server, PvPMgrOwner and PvPMgrProxy on the clients): the player against the server's AI, or against a second player.
-// The AI, and a second player (one game client runs in a process), act through their server objects' RPC entry, as
-// a client's PvPMgrBaseClient does.
+// server, PvPMgrOwner and PvPMgrProxy on the clients): the player against the server's AI, or against the next player
+// to connect. The AI acts through its server object's RPC entry, as a client's PvPMgrBaseClient does.
 public class PvPServerHost : MonoBehaviour
 {
 	public const int Port = 5000;
 
 	public static PvPServerHost Inst { get; private set; }
 
-	// The id of the player the next connecting player meets; null: the server's AI.
-	public string SecondPlayerId { get; set; }
+	// False in a second client's copy of the host: it holds the PvP prefabs, and the server is the first copy's.
+	public static bool RunsServer { get; set; } = true;
+
+	// Players who connect meet each other (the first waits for the second) instead of the server's AI.
+	public bool PairPlayers { get; set; }
 
 	// Seconds between the AI's attacks once the match runs (0: it does not attack).
 	public float AiAttackEvery { get; set; }
 
-	// The session of the last player who connected: its id (unique in the process, as the sessions' data is kept) and
-	// the opponent's server object.
+	// The last session made: its id (unique in the process, as the sessions' data is kept), and the server object of
+	// the AI its player meets.
 	public static int SessionId { get; private set; }
 	public PvPMgrCreator Opponent { get; private set; }
 
@@ -34,13 +36,15 @@ public class PvPServerHost : MonoBehaviour
 	private readonly Dictionary<int, GameObject> m_Opponents = new Dictionary<int, GameObject>();
 	private float m_AiTimer;
 	private bool m_OpponentIsAI;
+	private uLink.NetworkPlayer? m_Waiting;
 
 	// Starts the server once (after an engine reset, again).
 	public static PvPServerHost Ensure()
 	{
 		if (Inst)
 			return Inst;
-		uLink.Network.InitializeServer(16, Port);
+		if (RunsServer)
+			uLink.Network.InitializeServer(16, Port);
 		GameObject go = new GameObject("PvPServer");
 		Object.DontDestroyOnLoad(go);
 		PvPServerHost host = go.AddComponent<PvPServerHost>();
@@ -55,16 +59,22 @@ public class PvPServerHost : MonoBehaviour
 		return host;
 	}
 
-	// A player (its login data is its user id) starts a session with the opponent.
+	// A player (its login data is its user id) starts a session with the opponent (or waits for one).
 	private void uLink_OnPlayerConnected(uLink.NetworkPlayer player)
 	{
-		string userId = System.Convert.ToString(player.localData);
+		if (PairPlayers && m_Waiting == null)
+		{
+			m_Waiting = player;
+			return;
+		}
 		SessionId++;
-		m_OpponentIsAI = SecondPlayerId == null;
+		m_OpponentIsAI = !PairPlayers;
+		uLink.NetworkPlayer other = m_Waiting ?? uLink.NetworkPlayer.server;
+		m_Waiting = null;
 		EMATCH_TYPE match = m_OpponentIsAI ? EMATCH_TYPE.WithAI : EMATCH_TYPE.WithUser;
 
-		PvPUserInfo user = UserInfo(userId, player);
-		PvPUserInfo rival = UserInfo(m_OpponentIsAI ? userId : SecondPlayerId, uLink.NetworkPlayer.server);
+		PvPUserInfo user = UserInfo(UserId(player), player);
+		PvPUserInfo rival = UserInfo(UserId(m_OpponentIsAI ? player : other), other);
 		if (m_OpponentIsAI)
 		{
 			rival.Id = PVPCONST.AI_KEYWORD + "_AI";
@@ -72,17 +82,25 @@ public class PvPServerHost : MonoBehaviour
 		}
 		uLink.Network.Instantiate(player, m_ProxyPrefab, m_OwnerPrefab, m_CreatorPrefab, Vector3.zero, Quaternion.identity, 0,
 			user, SessionId, EUSER_TYPE.User, match);
-		GameObject opponent = uLink.Network.Instantiate(uLink.NetworkPlayer.server, m_ProxyPrefab, m_OwnerPrefab, m_CreatorPrefab, Vector3.zero, Quaternion.identity, 0,
+		GameObject opponent = uLink.Network.Instantiate(other, m_ProxyPrefab, m_OwnerPrefab, m_CreatorPrefab, Vector3.zero, Quaternion.identity, 0,
 			rival, SessionId, m_OpponentIsAI ? EUSER_TYPE.AI : EUSER_TYPE.User, match);
+		if (!m_OpponentIsAI)
+			return;
 		m_Opponents[player.id] = opponent;
 		Opponent = opponent.GetComponent<PvPMgrCreator>();
 		m_AiTimer = 0f;
-		if (m_OpponentIsAI)
-			Send("PlayerReady");
+		Send("PlayerReady");
+	}
+
+	private static string UserId(uLink.NetworkPlayer player)
+	{
+		return System.Convert.ToString(player.localData);
 	}
 
 	private void uLink_OnPlayerDisconnected(uLink.NetworkPlayer player)
 	{
+		if (m_Waiting == player)
+			m_Waiting = null;
 		uLink.Network.DestroyPlayerObjects(player);
 		GameObject opponent;
 		if (m_Opponents.TryGetValue(player.id, out opponent))

@@ -156,35 +156,43 @@ public class PvPTests : IDisposable
 
 	// --- J25 the PvP server ---
 
+	// A second phone: a second copy of the game in this process (SecondClient), meeting this one on the PvP server.
 	[Fact]
-	public void TwoPlayersSessionIsArbitratedAndReportedForBoth()
+	public void TwoClientsPlayOneMatchThatTheServerArbitratesAndReportsForBoth()
 	{
 		InLobbyAtLevel(5);
-		GameServer.PlayerState rival = Game.Server.CreatePlayer("D_PVPRIVAL");
+		string me = LCSocialPlatform.myUserInfo.userId;
+		SecondClient second = new SecondClient();
+		Assert.True(second.Call("StartFlow", "GuestToLobby"));
+		second.Get("LCSocialPlatform", "myUserInfo").level = 5;
+		string rival = second.Get("LCSocialPlatform", "myUserInfo").userId;
+		PvPServerHost.Ensure().PairPlayers = true;
 		Game.LoadScene("MultiItemStore");
-		PvPServerHost.Inst.SecondPlayerId = rival.Id;
-		PvPServerHost.Inst.AiAttackEvery = 0f;
-		Assert.True(Host.RunUntil(() => MultiItemStore.Inst.enemyUserInfo.profileText.text == rival.Nickname && PvPMgrProxy.User != null && PvPMgrProxy.User.Id == rival.Id, 600));
+		second.Call("Game", "LoadScene", "MultiItemStore");
+		Assert.True(second.RunUntil(() => PvPMgrProxy.User != null && PvPMgrProxy.User.Id == rival && second.Get("PvPMgrProxy", "User") != null, 600), "each meets the other");
+		Assert.Equal(me, second.Get("PvPMgrProxy", "User").Id);
 		Assert.Equal(EUSER_TYPE.User, PvPMgrProxy.EUserType);
 		int results = Game.Server.Requests.Count(r => r == "/pvp/game/complete/");
 		Assert.True(Game.Click("PandaUIButtonStartGameMulti"));
-		Host.RunFrames(10);
+		second.RunFrames(10);
 		Assert.False(PvPServerHost.Inst.Data.Started, "waits for the second player");
-		PvPServerHost.Inst.Send("PlayerReady");
-		Assert.True(Game.RunUntilScene("GameScenePvPTest"));
-		Host.RunFrames(240);
-		PvPServerHost.Inst.Send("FeverAttack", "1");
-		Host.RunFrames(5);
-		Assert.Equal(100f - 20f, PvPMgrOwner.HP.Value);
-		for (int i = 0; i < 8; i++)
+		Assert.True(second.Call("Game", "Click", "PandaUIButtonStartGameMulti"));
+		Assert.True(second.RunUntil(() => Application.loadedLevelName == "GameScenePvPTest" && second.LoadedLevel == "GameScenePvPTest", 3000));
+		second.RunFrames(240);
+		second.Get("PvPMgrOwner", "Inst").StartAttackAnim(5f, true);
+		second.RunFrames(5);
+		Assert.Equal(90f, PvPMgrOwner.HP.Value);
+		Assert.Equal(90f, second.Get("PvPMgrProxy", "HP").Value);
+		for (int i = 0; i < 10; i++)
 		{
-			PvPServerHost.Inst.Send("StartAttackAnim", "5");
-			Host.RunFrames(5);
+			PvPMgrOwner.Inst.StartAttackAnim(5f);
+			second.RunFrames(5);
 		}
-		Assert.Equal("Lose", GameResultMulti.WinLose);
-		Assert.True(Game.RunUntilScene("GameResultMulti"));
-		Assert.Equal(1, rival.PvpWin);
-		Assert.Equal(1, Game.Server.Player(LCSocialPlatform.myUserInfo.userId).PvpLose);
+		Assert.Equal("Win", GameResultMulti.WinLose);
+		Assert.True(second.RunUntil(() => Application.loadedLevelName == "GameResultMulti" && second.LoadedLevel == "GameResultMulti", 3000));
+		Assert.Equal("Lose", second.Get("GameResultMulti", "WinLose"));
+		Assert.Equal(1, Game.Server.Player(me).PvpWin);
+		Assert.Equal(1, Game.Server.Player(rival).PvpLose);
 		Assert.Equal(results + 1, Game.Server.Requests.Count(r => r == "/pvp/game/complete/"));
 	}
 
