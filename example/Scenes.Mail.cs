@@ -187,8 +187,21 @@ public static partial class Scenes
 			scroll.m_limitText.text = "{0}";
 			scroll.m_InviteEventInfo = ShownPart("InviteEventInfo", scroll);
 			scroll.m_InviteEventCount = ShownText("InviteEventCount", scroll);
+			scroll.m_InviteEventNoticePrefab = MailInviteEventNotice();
 			scroll.m_BtnAddFriendList = AddWithFields<PandaUIButtonAddFriendList>("PandaUIButtonAddFriendList", parent, true, b => b.m_Scroll = scroll);
 		});
+	}
+
+	// The invite event's notice (InviteScroll.m_InviteEventNoticePrefab): the player's invite count and a mark on
+	// each of the three goals once rewarded.
+	static InviteEventNotice MailInviteEventNotice()
+	{
+		InviteEventNotice notice = Prefab<InviteEventNotice>("InviteEventNotice");
+		notice.m_TextInviteCount = ShownText("InviteCount", notice);
+		notice.m_Complete_x10 = ShownPart("Complete_x10", notice);
+		notice.m_Complete_x30 = ShownPart("Complete_x30", notice);
+		notice.m_Complete_x60 = ShownPart("Complete_x60", notice);
+		return notice;
 	}
 
 	// The brag list: the friends ranked below the player, each with a brag button (asks with the confirm window, then

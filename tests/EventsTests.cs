@@ -191,6 +191,48 @@ public class EventsTests : IDisposable
 		Assert.Equal(0, LCSocialPlatform.myUserInfo.gambleCount);
 	}
 
+	// J41: the login's chain reads the server's invite event (its Home turns it on); on the invite screen the invite
+	// that brings the count to the first goal asks the server for its reward, which is given and shown.
+	[Fact]
+	public void InviteReachingTheEventsGoalGivesItsReward()
+	{
+		Game.StartServer().Events.Add(new Server.GameEvent { Id = "e41", Title = "Invite", QuestType = EventSpecificVariables.EventType_Invite, Goals = new[] { 1 }, RewardTypes = new[] { "coin" }, RewardAmounts = new[] { 500 } });
+		try
+		{
+			Guest();
+			Game.Boot(Game.DataPath);
+			Game.LoadScene("AppStart");
+			LoginObject login = null;
+			Assert.True(Host.RunUntil(() => (login = Find<LoginObject>()) != null, 600), "the title logs in the saved user");
+			// The login result handed to LoginObject, as the caller the game lacks would (LoginCallback is not handed on).
+			((SocialPlaformCallback)Delegate.CreateDelegate(typeof(SocialPlaformCallback), login, "LoginCallback"))(SOCIALPROTOCOL.LOGIN, true);
+			Assert.True(Host.RunUntil(() => EventSpecificVariables.EventInviteOn, 600), "Home turns the invite event on");
+			Assert.True(Game.RunUntilScene("RankingList"));
+
+			FB.StandInLogIn("100000000000041", "Event Panda");
+			LCSocialPlatform.noAppFriendList.Add(new SocialUserInfo { userId = "F_200000000000041", userName = "Not Yet", canInvite = true });
+			InviteScroll.showingInviteTab = true;
+			Game.LoadScene("EnergyStore");
+			PandaUIButtonInviteUser invite = null;
+			Assert.True(Host.RunUntil(() => (invite = Find<PandaUIButtonInviteUser>()) != null, 300), "the friend to invite is listed");
+			Assert.NotNull(Find<InviteEventNotice>());
+			int coin = Me().Coin;
+			Host.Click(invite.gameObject);
+			Host.RunFrames(3);
+			Assert.True(Game.Click("PandaUIButtonOKModal"));
+			EventRewardWindow window = null;
+			Assert.True(Host.RunUntil(() => (window = Find<EventRewardWindow>()) != null, 600), "the reward window shows");
+			Assert.Equal(string.Format(PandaUITextMesh.GetText(2118), PandaUITextMesh.GetText(3001), 500), window.textBody.text);
+			Assert.Equal(coin + 500, Me().Coin);
+		}
+		finally
+		{
+			Game.Server.Events.Clear();
+			LCPlatform.eventList.Clear();
+			EventSpecificVariables.EventInviteOn = false;
+		}
+	}
+
 	// J43: the oven starts baking (timer kept, local notification set) and shows the time left while baking; once
 	// the time has passed a tap hands out the cookies' coins through the server and clears the timer.
 	[Fact]

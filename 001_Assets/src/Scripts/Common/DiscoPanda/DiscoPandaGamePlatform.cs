@@ -307,7 +307,7 @@ public class DiscoPandaGamePlatform : LCPlatform {
 
             BinaryReader br = new BinaryReader(memoryStream);
 
-            int byteCount = br.Read();
+            int byteCount = memoryStream.ReadByte(); // the first byte: br.Read() decodes a char, and .NET throws where a byte starts a multi-byte one
 
             if (byteCount != 0)
             {
