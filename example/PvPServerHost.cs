@@ -35,7 +35,6 @@ public class PvPServerHost : MonoBehaviour
 	private GameObject m_ProxyPrefab;
 	private readonly Dictionary<int, GameObject> m_Opponents = new Dictionary<int, GameObject>();
 	private float m_AiTimer;
-	private bool m_OpponentIsAI;
 	private uLink.NetworkPlayer? m_Waiting;
 
 	// Starts the server once (after an engine reset, again).
@@ -68,14 +67,14 @@ public class PvPServerHost : MonoBehaviour
 			return;
 		}
 		SessionId++;
-		m_OpponentIsAI = !PairPlayers;
+		bool withAI = !PairPlayers;
 		uLink.NetworkPlayer other = m_Waiting ?? uLink.NetworkPlayer.server;
 		m_Waiting = null;
-		EMATCH_TYPE match = m_OpponentIsAI ? EMATCH_TYPE.WithAI : EMATCH_TYPE.WithUser;
+		EMATCH_TYPE match = withAI ? EMATCH_TYPE.WithAI : EMATCH_TYPE.WithUser;
 
 		PvPUserInfo user = UserInfo(UserId(player), player);
-		PvPUserInfo rival = UserInfo(UserId(m_OpponentIsAI ? player : other), other);
-		if (m_OpponentIsAI)
+		PvPUserInfo rival = UserInfo(UserId(withAI ? player : other), other);
+		if (withAI)
 		{
 			rival.Id = PVPCONST.AI_KEYWORD + "_AI";
 			rival.NickName = "AI";
@@ -83,11 +82,11 @@ public class PvPServerHost : MonoBehaviour
 		uLink.Network.Instantiate(player, m_ProxyPrefab, m_OwnerPrefab, m_CreatorPrefab, Vector3.zero, Quaternion.identity, 0,
 			user, SessionId, EUSER_TYPE.User, match);
 		GameObject opponent = uLink.Network.Instantiate(other, m_ProxyPrefab, m_OwnerPrefab, m_CreatorPrefab, Vector3.zero, Quaternion.identity, 0,
-			rival, SessionId, m_OpponentIsAI ? EUSER_TYPE.AI : EUSER_TYPE.User, match);
-		if (!m_OpponentIsAI)
+			rival, SessionId, withAI ? EUSER_TYPE.AI : EUSER_TYPE.User, match);
+		Opponent = withAI ? opponent.GetComponent<PvPMgrCreator>() : null;
+		if (!withAI)
 			return;
 		m_Opponents[player.id] = opponent;
-		Opponent = opponent.GetComponent<PvPMgrCreator>();
 		m_AiTimer = 0f;
 		Send("PlayerReady");
 	}
@@ -125,7 +124,7 @@ public class PvPServerHost : MonoBehaviour
 	// The AI attacks at its pace while the match runs, and waits while a fever attack is being shown.
 	private void Update()
 	{
-		if (!m_OpponentIsAI || !Opponent || AiAttackEvery <= 0f)
+		if (!Opponent || AiAttackEvery <= 0f)
 			return;
 		PvPServerData data = Data;
 		if (!data.Started || data.Finished || data.Status == EAI_STATUS.Busy)

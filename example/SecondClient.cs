@@ -21,6 +21,8 @@ public sealed class SecondClient
 		}
 	}
 
+	private const BindingFlags Statics = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+
 	private readonly Assembly[] m_Assemblies;
 
 	public SecondClient()
@@ -36,18 +38,18 @@ public sealed class SecondClient
 	public dynamic Get(string typeName, string member)
 	{
 		Type type = Find(typeName);
-		PropertyInfo property = type.GetProperty(member, BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
-		return property != null ? property.GetValue(null) : type.GetField(member, BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).GetValue(null);
+		PropertyInfo property = type.GetProperty(member, Statics);
+		return property != null ? property.GetValue(null) : type.GetField(member, Statics).GetValue(null);
 	}
 
 	public void Set(string typeName, string member, object value)
 	{
 		Type type = Find(typeName);
-		PropertyInfo property = type.GetProperty(member, BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
+		PropertyInfo property = type.GetProperty(member, Statics);
 		if (property != null)
 			property.SetValue(null, value);
 		else
-			type.GetField(member, BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).SetValue(null, value);
+			type.GetField(member, Statics).SetValue(null, value);
 	}
 
 	// Calls the copy's static method of the type named.

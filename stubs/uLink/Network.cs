@@ -89,7 +89,7 @@ namespace uLink
 			ServerObject made = new ServerObject();
 			made.Owner = owner;
 			s_ServerObjects[viewId] = made;
-			GameObject go = Spawn(viewId, owner, NetworkPlayer.server, creatorPrefab, position, rotation, values);
+			GameObject go = Spawn(viewId, NetworkPlayer.server, creatorPrefab, position, rotation, values);
 			if (go != null)
 			{
 				Object.DontDestroyOnLoad(go);
@@ -101,7 +101,7 @@ namespace uLink
 				if (prefab == null)
 					continue;
 				made.Peers.Add(client);
-				Wire.Send(client.Address, "spawn", viewId, owner.id, prefab.name, position.x, position.y, position.z, rotation.x, rotation.y, rotation.z, rotation.w, values);
+				Wire.Send(client.Address, "spawn", viewId, prefab.name, position.x, position.y, position.z, rotation.x, rotation.y, rotation.z, rotation.w, values);
 			}
 			return go;
 		}
@@ -339,9 +339,9 @@ namespace uLink
 				Broadcast(false, "uLink_OnFailedToConnect", (NetworkConnectionError)(int)m[1]);
 				break;
 			case "spawn":
-				Vector3 position = new Vector3((float)m[4], (float)m[5], (float)m[6]);
-				Quaternion rotation = new Quaternion((float)m[7], (float)m[8], (float)m[9], (float)m[10]);
-				GameObject go = Spawn((int)m[1], new NetworkPlayer((int)m[2]), new NetworkPlayer(s_Client), FindPrefab((string)m[3]), position, rotation, (object[])m[11]);
+				Vector3 position = new Vector3((float)m[3], (float)m[4], (float)m[5]);
+				Quaternion rotation = new Quaternion((float)m[6], (float)m[7], (float)m[8], (float)m[9]);
+				GameObject go = Spawn((int)m[1], new NetworkPlayer(s_Client), FindPrefab((string)m[2]), position, rotation, (object[])m[10]);
 				if (go != null)
 					s_ClientCopies[(int)m[1]] = go.GetComponent<NetworkViewBase>();
 				break;
@@ -458,14 +458,13 @@ namespace uLink
 			return LoadPrefab(name);
 		}
 
-		private static GameObject Spawn(int viewId, NetworkPlayer owner, NetworkPlayer peer, GameObject prefab, Vector3 position, Quaternion rotation, object[] values)
+		private static GameObject Spawn(int viewId, NetworkPlayer peer, GameObject prefab, Vector3 position, Quaternion rotation, object[] values)
 		{
 			if (prefab == null)
 				return null;
 			GameObject go = (GameObject)Object.Instantiate(prefab, position, rotation);
 			NetworkView view = go.GetComponent<NetworkView>() ?? go.AddComponent<NetworkView>();
 			view.m_ViewId = viewId;
-			view.m_Owner = owner;
 			view.m_Peer = peer;
 			view.initialData = values != null ? new BitStream(values) : null;
 			Engine.SendMessage(go, "uLink_OnNetworkInstantiate", new NetworkMessageInfo(view, NetworkPlayer.server), true, false);

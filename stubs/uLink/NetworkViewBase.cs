@@ -5,7 +5,6 @@ namespace uLink
 	{
 		// The network object (the same number on the server and on each client); 0 until network-instantiated.
 		internal int m_ViewId;
-		internal NetworkPlayer m_Owner;
 		// The peer holding this copy.
 		internal NetworkPlayer m_Peer;
 
