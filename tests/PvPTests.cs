@@ -7,11 +7,13 @@ using Xunit;
 // (the game's PvPMgrCreator, on the host's uLink server) with its damage and game-over rules.
 public class PvPTests : IDisposable
 {
-	// The mode the player chose stays for the app's life: a fresh app for the next test starts in single mode.
+	// The mode the player chose, and the lobby's PvP ranking that a PvP result turns on, stay for the app's life: a
+	// fresh app for the next test starts in single mode with the single ranking.
 	public void Dispose()
 	{
 		PandaUIButtonSkipShopStart.multiMode = false;
 		PandaUIButtonSkipShopStart.mulitModeSelectedByUser = false;
+		PandaUIButtonToggleRank.SortBySingle = true;
 	}
 
 	// --- J20 lobby and matchmaking ---
