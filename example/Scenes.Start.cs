@@ -187,6 +187,8 @@ public static partial class Scenes
 		notice.textBody = ShownText("Body", notice);
 		notice.ImageBox = ShownPart("ImageBox", notice);
 		notice.URLButton = AddChild<PandaUIButtonOpenEventURL>("URLButton", notice);
+		notice.checkBoxToday = AddChild<PandaUIButtonCheckBox>("CheckBoxToday", notice);
+		notice.checkBoxNever = AddChild<PandaUIButtonCheckBox>("CheckBoxNever", notice);
 		AddChild<PandaUIButtonDeleteModal>("Close", notice).modalWindow = notice.gameObject;
 		return notice;
 	}
@@ -197,6 +199,8 @@ public static partial class Scenes
 		notice.textTitle = ShownText("Title", notice);
 		notice.textBody = ShownText("Body", notice);
 		notice.Image = ShownPart("Image", notice);
+		notice.checkBoxToday = AddChild<PandaUIButtonCheckBox>("CheckBoxToday", notice);
+		notice.checkBoxNever = AddChild<PandaUIButtonCheckBox>("CheckBoxNever", notice);
 		notice.ConfirmButton = AddChild<PandaUIButtonDeleteModal>("Close", notice);
 		notice.ConfirmButton.modalWindow = notice.gameObject;
 		return notice;

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 // The start as a player takes it, for the tests of every area: a fresh install, the title, the first login as a
-// guest, and the lobby.
+// guest, and the lobby; and the next start of the same install.
 public static class StartFlow
 {
 	// Boots a fresh install (new data folder, Facebook not logged in) at the title (AppStart), goes on to the first
@@ -11,5 +11,15 @@ public static class StartFlow
 		Game.Boot();
 		Game.LoadScene("AppStart");
 		return Game.RunUntilScene("FirstLogin") && Game.Click("PandaUIButtonGuestLogin") && Game.RunUntilScene("RankingList");
+	}
+
+	// The next start of the same install (a new run of the app: nothing kept but the data folder) at the title,
+	// where the saved user logs in through the login's server chain; runs until the scene named.
+	public static bool Returning(string until = "RankingList")
+	{
+		LCSocialPlatform.AllSocialInfoClear();
+		Game.Boot(Game.DataPath);
+		Game.LoadScene("AppStart");
+		return Game.RunUntilScene(until);
 	}
 }

@@ -44,25 +44,6 @@ public class EventsTests : IDisposable
 		return asset == "UI_Coin_Small" ? "coin" : asset == "UI_Cash_Small" ? "cash" : "energy";
 	}
 
-	// RestAPI.Init, which the title's login chain would call (LoginObject.LoginCallback, not handed on by the game):
-	// the server's events, promotion pictures, cookie oven prizes, review reward and clock.
-	static void Init()
-	{
-		bool answered = false;
-		RestAPI.singleton.Init(r => answered = true);
-		Assert.True(Host.RunUntil(() => answered, 600), "init answered");
-	}
-
-	// The login chain's Home (LoginObject.RestAPICallback2): its answer kept for the scene selector, which comes next.
-	static void HomeThenSelector()
-	{
-		bool answered = false;
-		RestAPI.singleton.Home(r => { GameManager.homeReturnData = r; answered = true; });
-		Assert.True(Host.RunUntil(() => answered, 600), "home answered");
-		Game.LoadScene("GameStartSceneSelector");
-		Host.RunFrames(2);
-	}
-
 	// The start button of the roulette of one kind of chance (1 or 2) in the open roulette window.
 	static PandaUIButtonRouletteStart Roulette(int type)
 	{
@@ -147,7 +128,7 @@ public class EventsTests : IDisposable
 		Assert.True(Game.RunUntilScene("RankingList"));
 	}
 
-	// J40: on the second day in a row the scene selector shows the attendance lotto; the opened card shows the
+	// J40: on the second day in a row the returning start's scene selector shows the attendance lotto; the opened card shows the
 	// reward the server dealt first (and credited); confirming shows the rest and, the notice closed, the lobby comes.
 	[Fact]
 	public void AttendanceLottoOpensTheServersCardThenGoesToTheLobby()
@@ -156,7 +137,8 @@ public class EventsTests : IDisposable
 		PlayerState me = Me();
 		int[] before = { me.Coin, me.Cash, me.Energy };
 		Later(TimeSpan.FromDays(1));
-		HomeThenSelector();
+		Assert.True(StartFlow.Returning("GameStartSceneSelector"));
+		Host.RunFrames(2);
 		AttendanceLotto lotto = Find<AttendanceLotto>();
 		Assert.NotNull(lotto);
 		Host.RunFrames(2);
@@ -185,13 +167,12 @@ public class EventsTests : IDisposable
 	{
 		Guest();
 		Later(TimeSpan.FromDays(2));
-		HomeThenSelector();
-		Assert.True(Game.RunUntilScene("RankingList"));
+		Assert.True(StartFlow.Returning());
 		Assert.Equal(1, Me().LoginStreak);
 		Assert.Equal(0, LCSocialPlatform.myUserInfo.gambleCount);
 	}
 
-	// J41: the login's chain reads the server's invite event (its Home turns it on); on the invite screen the invite
+	// J41: the returning start's login chain reads the server's invite event (its Home turns it on); on the invite screen the invite
 	// that brings the count to the first goal asks the server for its reward, which is given and shown.
 	[Fact]
 	public void InviteReachingTheEventsGoalGivesItsReward()
@@ -200,13 +181,8 @@ public class EventsTests : IDisposable
 		try
 		{
 			Guest();
-			Game.Boot(Game.DataPath);
-			Game.LoadScene("AppStart");
-			LoginObject login = null;
-			Assert.True(Host.RunUntil(() => (login = Find<LoginObject>()) != null, 600), "the title logs in the saved user");
-			// The login result handed to LoginObject, as the caller the game lacks would (LoginCallback is not handed on).
-			((SocialPlaformCallback)Delegate.CreateDelegate(typeof(SocialPlaformCallback), login, "LoginCallback"))(SOCIALPROTOCOL.LOGIN, true);
-			Assert.True(Host.RunUntil(() => EventSpecificVariables.EventInviteOn, 600), "Home turns the invite event on");
+			Assert.True(StartFlow.Returning("GameStartSceneSelector"));
+			Assert.True(EventSpecificVariables.EventInviteOn, "Home turns the invite event on");
 			Assert.True(Game.RunUntilScene("RankingList"));
 
 			FB.StandInLogIn("100000000000041", "Event Panda");
@@ -233,32 +209,46 @@ public class EventsTests : IDisposable
 		}
 	}
 
-	// J43: the oven starts baking (timer kept, local notification set) and shows the time left while baking; once
-	// the time has passed a tap hands out the cookies' coins through the server and clears the timer.
+	// J43: the oven starts baking (timer kept, local notification set) and shows the time left while baking; the next
+	// start goes on with the same timer, by the server's clock that the login chain sets; once the time has passed a
+	// tap hands out the cookies' coins through the server and clears the timer. The bake time is the server's setting
+	// 40000, made a minute here.
 	[Fact]
 	public void CookieOvenBakesThenGivesItsCoins()
 	{
 		Guest();
-		Init();
-		Assert.True(Game.Click("PandaUIButtonCookieOven"));
-		Assert.True(PlayerPrefs.HasKey("cookieDoneDateYear"));
-		Assert.True(PlayerPrefs.HasKey(LCNotification.KEY_LOCAL_TIME + LOCALPUSHTYPE.FinishCookieOven));
-		Assert.True(Game.Click("PandaUIButtonCookieOven"));
-		Host.RunFrames(2);
-		Assert.Matches("^(1:00:00|0:59:5[0-9])$", Find<SetCookieBakingTimer>().tmesh.text);
+		Assert.True(StartFlow.Returning());
+		string bakeTime = IXNEBEX.LocaleTextManager.GetServerText(40000);
+		IXNEBEX.LocaleTextManager.SetServerText(40000, "60");
+		try
+		{
+			Assert.True(Game.Click("PandaUIButtonCookieOven"));
+			Assert.True(PlayerPrefs.HasKey("cookieDoneDateYear"));
+			Assert.True(PlayerPrefs.HasKey(LCNotification.KEY_LOCAL_TIME + LOCALPUSHTYPE.FinishCookieOven));
 
-		PlayerState me = Me();
-		int coin = me.Coin;
-		Later(TimeSpan.FromHours(2));
-		Init();
-		Assert.True(Game.Click("PandaUIButtonCookieOven"));
-		GetCookieBaked baked = Find<GetCookieBaked>();
-		Assert.NotNull(baked);
-		int reward = int.Parse(baked.tmesh.text.TrimStart('+'));
-		Assert.Contains(reward, DiscoPandaGamePlatform.cookieOvenInfoList.Select(c => c.rewardAmount));
-		Assert.True(Host.RunUntil(() => me.Coin == coin + reward, 300), "the server gives the coins");
-		Assert.False(PlayerPrefs.HasKey("cookieDoneDateYear"));
-		Assert.False(PlayerPrefs.HasKey(LCNotification.KEY_LOCAL_TIME + LOCALPUSHTYPE.FinishCookieOven));
+			Later(TimeSpan.FromSeconds(30));
+			Assert.True(StartFlow.Returning());
+			Assert.True(Game.Click("PandaUIButtonCookieOven"));
+			Host.RunFrames(2);
+			Assert.Matches("^0:00:(2[7-9]|30)$", Find<SetCookieBakingTimer>().tmesh.text);
+			Host.Click(Find<SetCookieBakingTimer>().GetComponentInChildren<PandaUIButtonDeleteModal>().gameObject);
+
+			Host.RunFrames(31 * 60);
+			PlayerState me = Me();
+			int coin = me.Coin;
+			Assert.True(Game.Click("PandaUIButtonCookieOven"));
+			GetCookieBaked baked = Find<GetCookieBaked>();
+			Assert.NotNull(baked);
+			int reward = int.Parse(baked.tmesh.text.TrimStart('+'));
+			Assert.Contains(reward, DiscoPandaGamePlatform.cookieOvenInfoList.Select(c => c.rewardAmount));
+			Assert.True(Host.RunUntil(() => me.Coin == coin + reward, 300), "the server gives the coins");
+			Assert.False(PlayerPrefs.HasKey("cookieDoneDateYear"));
+			Assert.False(PlayerPrefs.HasKey(LCNotification.KEY_LOCAL_TIME + LOCALPUSHTYPE.FinishCookieOven));
+		}
+		finally
+		{
+			IXNEBEX.LocaleTextManager.SetServerText(40000, bakeTime);
+		}
 	}
 
 	// J39: a clan page button asks first; OK opens the clan's AfreecaTV page, cancel opens nothing.
@@ -284,8 +274,7 @@ public class EventsTests : IDisposable
 		try
 		{
 			Guest();
-			Init();
-			Game.LoadScene("RankingList");
+			Assert.True(StartFlow.Returning());
 			LoadFrescaCam cam = null;
 			Assert.True(Host.RunUntil(() => (cam = Find<LoadFrescaCam>()) != null && cam.frescaWindow.activeSelf, 600), "the picture is shown");
 			int coin = Me().Coin;
@@ -319,8 +308,11 @@ public class EventsTests : IDisposable
 	public void ReviewPromptAfterTheFifthPlayOpensTheStore()
 	{
 		SingleFlow.LobbyWithExp(1000);
-		Init();
-		Host.RunFrames(120);
+		IXNEBEX.DataIOManager.SaveUserAll();
+		Assert.True(Host.RunUntil(() => Me() != null, 300), "the server knows the guest");
+		Me().Level = LCSocialPlatform.myUserInfo.level;
+		Me().Exp = 1000;
+		Assert.True(StartFlow.Returning());
 		// Four games played before this one.
 		LCSocialPlatform.myUserInfo.EventCount_GamePlayCount = LCSocialPlatform.myUserInfo.gameCompleteCount = 4;
 		IXNEBEX.DataIOManager.SaveUserAll();

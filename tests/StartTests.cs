@@ -88,46 +88,42 @@ public class StartTests
 	}
 
 	// J2 (and the rule that the guest's id is saved and loaded again): a second run over the same data folder loads
-	// the saved user through LoginObject and goes by the scene selector to the lobby, without the first login.
+	// the saved user through LoginObject, runs the login's server chain (init, the data versions, Home) and goes by
+	// the scene selector to the lobby, without the first login.
 	[Fact]
 	public void ReturningPlayerIsLoadedFromSaveAndGoesToLobby()
 	{
 		Assert.True(StartFlow.GuestToLobby());
 		Host.RunFrames(30);
 		string saved = LCSocialPlatform.myUserInfo.userId;
-		LCSocialPlatform.AllSocialInfoClear();
+		int before = Game.Server.Requests.Count;
 
-		Game.Boot(Game.DataPath);
-		Game.LoadScene("AppStart");
-		Assert.True(Game.RunUntilScene("RankingList"));
+		Assert.True(StartFlow.Returning());
 		Assert.Equal(new[] { "AppStart", "GameStartSceneSelector", "RankingList" }, ScenesLoaded());
 		Assert.Contains(Host.Logs, l => l.Contains("GameStart.DoCheckSocialLogin : Let's Play Again"));
+		List<string> chain = RequestsSince(before).Where(r => r == "/init/" || r.StartsWith("/gamedata/") || r == "/home/").ToList();
+		Assert.Equal(new[] { "/init/", "/gamedata/pushkakaomessage/", "/gamedata/chainscore/", "/gamedata/perfectbonus/", "/gamedata/feverpatternperfectscore/", "/home/" }, chain.Take(6));
 		Assert.Equal(DeviceAccount(), saved);
 		Assert.Equal(saved, LCSocialPlatform.myUserInfo.userId);
 	}
 
-	// J3: a server client version above the client's (as RestAPI.Init reads it) makes the title ask for the update;
-	// its OK opens the store and quits. Nothing in the game calls RestAPI.Init (LoginObject.LoginCallback is not
-	// handed on), so the test makes that one call itself.
+	// J3: a server client version above the client's, read by the returning start's login chain, makes the title ask
+	// for the update; its OK opens the store and quits.
 	[Fact]
 	public void ServerClientVersionAboveClientsSendsToStoreAndQuits()
 	{
-		Game.Server.ClientVersion = "2.0";
 		try
 		{
 			Assert.True(StartFlow.GuestToLobby());
-			bool answered = false;
-			RestAPI.singleton.Init(returnData => answered = true);
-			Assert.True(Host.RunUntil(() => answered, 600));
-
-			Game.Boot();
-			Game.LoadScene("AppStart");
-			Host.RunFrames(5);
-			ConfirmModal popup = UnityEngine.Object.FindObjectOfType<ConfirmModal>();
+			Game.Server.ClientVersion = "2.0";
+			Assert.True(StartFlow.Returning("AppStart"));
+			ConfirmModal popup = null;
+			Assert.True(Host.RunUntil(() => (popup = UnityEngine.Object.FindObjectOfType<ConfirmModal>()) != null, 600), "the update is asked for");
 			Assert.Equal(PandaUITextMesh.GetText(2109), popup.textTitle.text);
 			Assert.True(Game.Click("PandaUIButtonOKModal"));
 			Assert.Contains(StoreUrl, Host.OpenedUrls);
 			Assert.True(Host.QuitRequested);
+			Assert.Equal("AppStart", Application.loadedLevelName);
 		}
 		finally
 		{
@@ -200,21 +196,33 @@ public class StartTests
 		Assert.Contains("GameStartSceneSelector", ScenesLoaded());
 	}
 
-	// J7: the server's notices and events reach the client through RestAPI.Init (called by the test: nothing in
-	// the game calls it), the lists LoginObject shows its windows from.
+	// J7: the returning start's login chain brings the server's notices and events; the title shows a window for
+	// each and goes on only once all are closed. A notice ticked "never" is not shown at the next start.
 	[Fact]
-	public void InitReadsServerNoticesAndEvents()
+	public void LoginNoticesAndEventsShowUntilClosedAndNeverIsKept()
 	{
-		Game.Server.Notices.Add(new GameServer.Server.Notice { Id = "n1", Title = "Maintenance", Description = "Tonight" });
+		Game.StartServer().Notices.Add(new GameServer.Server.Notice { Id = "n1", Title = "Maintenance", Description = "Tonight", HasCheckbox = true });
 		Game.Server.Events.Add(new GameServer.Server.GameEvent { Id = "e1", Title = "Invite", Description = "Invite friends" });
 		try
 		{
 			Assert.True(StartFlow.GuestToLobby());
-			bool answered = false;
-			RestAPI.singleton.Init(returnData => answered = true);
-			Assert.True(Host.RunUntil(() => answered, 600));
-			Assert.Contains(LCPlatform.noticeList, n => n.id == "n1" && n.description == "Tonight");
-			Assert.Contains(LCPlatform.eventList, e => e.id == "e1" && e.description == "Invite friends");
+			Assert.True(StartFlow.Returning("AppStart"));
+			Notice notice = null;
+			EventNotice eventNotice = null;
+			Assert.True(Host.RunUntil(() => (notice = UnityEngine.Object.FindObjectOfType<Notice>()) != null && (eventNotice = UnityEngine.Object.FindObjectOfType<EventNotice>()) != null, 600), "the windows show");
+			Assert.Equal("Tonight", notice.textBody.text);
+			Assert.Equal("Invite friends", eventNotice.textBody.text);
+			Host.RunFrames(60);
+			Assert.Equal("AppStart", Application.loadedLevelName);
+
+			Host.Click(notice.checkBoxNever.gameObject);
+			Host.Click(notice.ConfirmButton.gameObject);
+			Host.Click(eventNotice.GetComponentInChildren<PandaUIButtonDeleteModal>().gameObject);
+			Assert.True(Game.RunUntilScene("RankingList"));
+
+			Assert.True(StartFlow.Returning("AppStart"));
+			Assert.True(Host.RunUntil(() => UnityEngine.Object.FindObjectOfType<EventNotice>() != null, 600), "the event shows again");
+			Assert.Null(UnityEngine.Object.FindObjectOfType<Notice>());
 		}
 		finally
 		{
@@ -225,26 +233,20 @@ public class StartTests
 		}
 	}
 
-	// J8: a returning player whose last visit was before this week's ranking began gets the week-changed popup
-	// in the selector, which waits for it to be closed before the lobby.
+	// J8: a returning player whose last visit was before this week's ranking began: the login chain's Home brings
+	// last week's ranking, so the selector takes its online way to the lobby and asks nothing (the "week changed"
+	// popup is its way when no Home answer came).
 	[Fact]
-	public void NewRankingWeekSinceLastVisitShowsPopupBeforeLobby()
+	public void NewRankingWeekSinceLastVisitGoesOnlineToLobby()
 	{
 		Assert.True(StartFlow.GuestToLobby());
 		Host.RunFrames(30);
-		LCSocialPlatform.AllSocialInfoClear();
 		Game.Server.AdvanceTime(TimeSpan.FromDays(7));
 		try
 		{
-			Game.Boot(Game.DataPath);
-			Game.LoadScene("AssetBundleLoad");
-			Assert.True(Game.RunUntilScene("GameStartSceneSelector"));
-			Host.RunFrames(60);
-			Assert.Equal("GameStartSceneSelector", Application.loadedLevelName);
-			ConfirmModal popup = UnityEngine.Object.FindObjectOfType<ConfirmModal>();
-			Assert.Equal(PandaUITextMesh.GetText(10091), popup.textTitle.text);
-			Assert.True(Game.Click("PandaUIButtonOKModal"));
+			Assert.True(StartFlow.Returning("GameStartSceneSelector"));
 			Assert.True(Game.RunUntilScene("RankingList"));
+			Assert.Contains(LCSocialPlatform.lastWeekRankingList, u => u.userId == LCSocialPlatform.myUserInfo.userId);
 		}
 		finally
 		{

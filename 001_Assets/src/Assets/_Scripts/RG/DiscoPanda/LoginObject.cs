@@ -46,10 +46,7 @@ public class LoginObject : MonoBehaviour {
                     IXNEBEX.UserManager.ArrangeUserFromLevel();
                     IXNEBEX.PandaManager.ArrangeAllPandaFromLevel(LCSocialPlatform.myUserInfo.level);
                     IXNEBEX.PetManager.ArrangeAllPetFromLevel();
-                    isInitDone = true;
-                    LoginObject.IsDone = true;
-                    StopCoroutine("Co_ShotLoadingAnim");                    
-                    sceneLoaded = true;
+                    LoginCallback(SOCIALPROTOCOL.LOGIN, true);
                 });
             }
             else {
@@ -434,7 +431,7 @@ public class LoginObject : MonoBehaviour {
             isInitDone = false;
         }
 
-        if (!sceneLoaded) {
+        if (!sceneLoaded || !GameManager.companylogoPassed) {
             return;
         }
         foreach (GameObject g in windows) {
