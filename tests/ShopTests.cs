@@ -37,6 +37,13 @@ public class ShopTests
 		Host.RunFrames(3);
 	}
 
+	// The newest error window says which currency is short, and its OK is clicked (the way to that currency's store).
+	static void ConfirmNotEnough(string title)
+	{
+		Assert.Equal(title, Object.FindObjectsOfType<ErrorNotice>().Last().textTitle.text);
+		Confirm<ErrorNotice>();
+	}
+
 	static bool Wait(System.Func<bool> condition)
 	{
 		return Host.RunUntil(condition, 600);
@@ -154,7 +161,7 @@ public class ShopTests
 		Assert.True(Wait(() => Object.FindObjectOfType<ErrorNotice>() != null), "the not-enough-cash window");
 		Assert.Equal(cash, player.Cash);
 		Assert.Equal(coin, player.Coin);
-		Confirm<ErrorNotice>();
+		ConfirmNotEnough("Not Enough Rubies");
 		Assert.True(Game.RunUntilScene("CashStore", 60));
 		Assert.True(Game.Click("PandaUIButtonPopWindow"));
 		Assert.True(Game.RunUntilScene("CoinStore", 60));
@@ -172,8 +179,8 @@ public class ShopTests
 			("RankingList", "CashStore", () => { GameManager.loadingScreen.EnoughCash(); ClickSlot<PandaUIButtonEnoughCash>(); }),
 			("RankingList", "CoinStore", () => { GameManager.loadingScreen.EnoughCoin(); ClickSlot<PandaUIButtonEnoughCash>(); }),
 			("RankingList", "EnergyStore", () => { GameManager.loadingScreen.EnoughEnergy(); ClickSlot<PandaUIButtonEnoughCash>(); }),
-			("RankingList", "CoinStore", () => { GameManager.loadingScreen.Error(STATUS.NotEnoughCoin); Confirm<ErrorNotice>(); }),
-			("RankingList", "EnergyStore", () => { GameManager.loadingScreen.Error(STATUS.NotEnoughEnergy); Confirm<ErrorNotice>(); }),
+			("RankingList", "CoinStore", () => { GameManager.loadingScreen.Error(STATUS.NotEnoughCoin); ConfirmNotEnough("Not Enough Coins"); }),
+			("RankingList", "EnergyStore", () => { GameManager.loadingScreen.Error(STATUS.NotEnoughEnergy); ConfirmNotEnough("Not Enough Dumplings"); }),
 			("ItemStore", "CoinStore", () => Object.FindObjectOfType<ItemStore>().GoToCoinStore()),
 			("ItemStore", "CashStore", () => Object.FindObjectOfType<ItemStore>().GoToCashStore()),
 		};
