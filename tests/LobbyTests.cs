@@ -168,7 +168,7 @@ public class LobbyTests
 	}
 
 	// J12: energy spent on two games comes back one point per regen interval while the app is away, up to the
-	// maximum and no further; going to the background schedules the "energy full" push for when it is full.
+	// maximum and no further; going to the background schedules the "energy full" push, with its text, for when it is full.
 	[Fact]
 	public void EnergyRefillsToItsMaxWithTimeAndTheFullPushIsScheduled()
 	{
@@ -185,6 +185,7 @@ public class LobbyTests
 		Host.SetApplicationPaused(true);
 		double due = double.Parse(PlayerPrefs.GetString(LCNotification.KEY_LOCAL_TIME + LOCALPUSHTYPE.EnergyFull), CultureInfo.InvariantCulture);
 		Assert.InRange(due - LCTimeHelper.currentTimestamp, 2 * me.EnergyRegenInterval - 5, 2 * me.EnergyRegenInterval);
+		Assert.Equal("Your dumplings are full! Come back and dance.", PlayerPrefs.GetString(LCNotification.KEY_LOCAL_MESSAGE + LOCALPUSHTYPE.EnergyFull));
 
 		TimeSpan away = TimeSpan.FromHours(1);
 		Game.Server.AdvanceTime(away);

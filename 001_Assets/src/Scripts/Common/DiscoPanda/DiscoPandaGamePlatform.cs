@@ -202,7 +202,7 @@ public class DiscoPandaGamePlatform : LCPlatform {
 
 		int idx = 100 + (int)type;
 
-		return IXNEBEX.LocaleTextManager.GetPushMessage (idx, 0);
+		return IXNEBEX.LocaleTextManager.GetPushMessage (idx, 1);
 	}
 	
     public static void SaveDLC(DLCTYPE type)
