@@ -133,8 +133,9 @@ public class MailTests
 		Assert.Same(gift.cantGiftSub, gift.subImage.renderer.sharedMaterial);
 	}
 
+	// The level-up post and the new badge's post (it names the badge the player holds) go to the feed.
 	[Fact]
-	public void J48_LevelUpPostGoesToTheFacebookFeedWithTheGamesText()
+	public void J48_LevelUpAndNewBadgePostsGoToTheFacebookFeedWithTheGamesText()
 	{
 		Guest();
 		FB.StandInLogIn("100000000000048", "Poster Panda");
@@ -143,10 +144,16 @@ public class MailTests
 
 		Assert.True(Game.Click("FBPost"));
 		object[] feed = FB.Feeds.Last();
-		Assert.Equal(PandaUITextMesh.GetText(13021), feed[2]);
-		Assert.Equal(string.Format(PandaUITextMesh.GetText(13022), LCSocialPlatform.myUserInfo.level), feed[3]);
+		Assert.Equal("Level Up!", feed[2]);
+		Assert.Equal("I reached level " + LCSocialPlatform.myUserInfo.level + " in Disco Panda!", feed[3]);
 		Assert.Equal("http://discopandacdn.fenvora.com/FB_App_Icon.png", feed[5]);
 		Assert.StartsWith("https://", (string)feed[1]);
+
+		Game.LoadScene("NewBadge");
+		Host.RunFrames(3);
+		Assert.Equal("You earned the Bronze Dancer badge!", Object.FindObjectOfType<NewBadge>().m_TxtName.text);
+		Assert.True(Game.Click("FBPost"));
+		Assert.Equal("I earned the Bronze Dancer badge in Disco Panda!", FB.Feeds.Last()[3]);
 	}
 
 	[Fact]

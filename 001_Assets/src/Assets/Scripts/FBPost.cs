@@ -22,7 +22,7 @@ public class FBPost : PandaUIButton {
 		{ // 메시지 제목
 			WELROFEN.LCFacebook.Post(null, null, null, PandaUITextMesh.GetText(13000),
 		 //메시지 본문	 // 포스팅에 사용될 텍스트 다꾸기  >>  'badge + rank' >> 'ex: badge3'
-		(string.Format(PandaUITextMesh.GetText(13001), PandaUITextMesh.GetText(int.Parse(LCSocialPlatform.myUserInfo.badgeName)))), 
+		(string.Format(PandaUITextMesh.GetText(13001), LCSocialPlatform.myUserInfo.badgeName)), 
 		 // 피드제목
 		PandaUITextMesh.GetText(13002), // 배지 타이틀
           "http://discopandacdn.fenvora.com/FB_App_Icon.png", null);

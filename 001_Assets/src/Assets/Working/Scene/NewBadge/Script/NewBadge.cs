@@ -163,7 +163,7 @@ public class NewBadge : MonoBehaviour {
             m_TxtCashBonus.renderer.enabled = false;
         }
 
-        m_TxtTitle.text = PandaUITextMesh.GetText(int.Parse(LCSocialPlatform.myUserInfo.badgeName));
+        m_TxtTitle.text = LCSocialPlatform.myUserInfo.badgeName;
         m_TxtName.text = string.Format(PandaUITextMesh.GetText(2225), m_TxtTitle.text);
     }
 
