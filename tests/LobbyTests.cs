@@ -10,15 +10,13 @@ using Xunit;
 // regeneration and the local notifications.
 public class LobbyTests
 {
-	// A fresh guest in the lobby, entered again (its in-clan tab tapped) so that the list is built from the first
-	// visit's Home answer.
+	// A fresh guest in the lobby, its list built.
 	static string LobbyGuest()
 	{
-		// The sort the lobby remembers in memory (a PvP result sets it) starts as in a fresh app.
+		// The sort and the lists the lobby remembers in memory (a PvP result sets the sort) start as in a fresh app.
 		PandaUIButtonToggleRank.SortBySingle = true;
+		LCSocialPlatform.AllSocialInfoClear();
 		Assert.True(StartFlow.GuestToLobby(), "a fresh guest reaches the lobby");
-		LobbyWait();
-		Click<ClanRankTap>(t => t.m_ClanRankTab == ERANK_TYPE.RankInClan);
 		LobbyWait();
 		return LCSocialPlatform.myUserInfo.userId;
 	}
@@ -59,15 +57,13 @@ public class LobbyTests
 	}
 
 	// J9: the first lobby of a fresh guest syncs the local data to the server, shows the server's new-message count
-	// on the badge, the player's own bar, and the first-login curtain (level 1).
+	// on the badge, the player's own bar and row from the Home answer, and the first-login curtain (level 1).
 	[Fact]
 	public void LobbySyncsTheGuestAndShowsMessageBadgeAndFirstLoginCurtain()
 	{
-		PandaUIButtonToggleRank.SortBySingle = true;
-		Assert.True(StartFlow.GuestToLobby(), "a fresh guest reaches the lobby");
-		LobbyWait();
-		string pid = LCSocialPlatform.myUserInfo.userId;
+		string pid = LobbyGuest();
 		GameServer.PlayerState player = Game.Server.Player(pid);
+		Assert.Equal(pid, Assert.Single(Rows()).id);
 
 		Assert.NotNull(player);
 		Assert.Equal(LCSocialPlatform.myUserInfo.userName, player.Nickname);

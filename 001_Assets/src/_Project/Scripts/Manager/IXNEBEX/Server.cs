@@ -160,12 +160,19 @@ namespace IXNEBEX
 		#region Sync
 
 		/// <summary>
-		/// Sends the local user data (User.Sync) unless it was already sent in this scene visit and nothing changed since.
-		/// alreadySyncedCallback is called when nothing had to be sent; callback gets the Sync answer otherwise.
+		/// Sends the local user data: with User.Home (the rankings too) while no Home was synced in this run, else with
+		/// User.Sync unless it was already sent in this scene visit and nothing changed since.
+		/// alreadySyncedCallback is called when nothing had to be sent; callback gets the Home or Sync answer otherwise.
 		/// </summary>
 		public static void CheckSyncedAndSend(LCCallbackVoidFromVoid alreadySyncedCallback, LCRestAPIResultCallback callback)
 		{
 			UserSyncInfo syncInfo = UserManager.lastSyncInfo;
+			if (syncInfo != null && syncInfo.isSyncedHomeInThis == false)
+			{
+				syncInfo.isSyncedHomeInThis = true;
+				Request.User.Home(callback);
+				return;
+			}
 			if (syncInfo != null && syncInfo.isSyncedSyncInThis == true && syncInfo.isChangedTutorialStatus == false &&
 				syncInfo.gameCompleteCountDelta <= 0 && string.IsNullOrEmpty(syncInfo.pandaNewSelected))
 			{
