@@ -144,8 +144,8 @@ public class LobbyTests
 		Assert.Single(Rows());
 	}
 
-	// J11: tapping a ranking row's picture opens that player's profile: name, level, best score and the badge of
-	// the title the server gives for that score.
+	// J11: tapping a ranking row's picture opens that player's profile: name (a guest's as the rows name it), level,
+	// best score and the badge of the title the server gives for that score.
 	[Fact]
 	public void TappingARankingRowOpensThatPlayersProfile()
 	{
@@ -156,7 +156,7 @@ public class LobbyTests
 		Host.RunFrames(3);
 		UserInfoModal modal = UnityEngine.Object.FindObjectOfType<UserInfoModal>();
 		Assert.NotNull(modal);
-		Assert.Equal(LCSocialPlatform.myUserInfo.userName, modal.username.text);
+		Assert.Equal("GUEST" + pid.Substring(1), modal.username.text);
 		Assert.Equal(Game.Server.Player(pid).Level.ToString(), modal.level.text);
 		Assert.Equal("0", modal.highscore.text);
 		Assert.True(modal.badge.renderer.enabled);

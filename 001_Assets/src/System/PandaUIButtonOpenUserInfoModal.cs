@@ -29,7 +29,8 @@ public class PandaUIButtonOpenUserInfoModal : PandaUIButton
 		
 		UserInfoModal modal = Instantiate(userInfoModalPrefab) as UserInfoModal;
 		
-		modal.username.text = info.userName;
+		// A guest (D_...) is named as the ranking rows name it.
+		modal.username.text = info.userName.Contains("D_") ? "GUEST" + info.userName.Remove(0, 1) : info.userName;
 		modal.score.text = PandaUITextMesh.ScoreWithComma(info.score);
 		modal.highscore.text = PandaUITextMesh.ScoreWithComma(info.allBestScore);
 		modal.level.text = info.level.ToString();
