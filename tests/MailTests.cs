@@ -316,6 +316,43 @@ public class MailTests
 		Assert.False(UserFileExists());
 	}
 
+	// J50: log out in the settings logs out of Facebook and forgets the account on the device: the game starts again
+	// at the first login, so does a second start, and the next login (a guest's) is a new account.
+	[Fact]
+	public void LogOutEndsOnTheFirstLoginAndTheNextLoginIsANewAccount()
+	{
+		LCSocialPlatform.AllSocialInfoClear();
+		Game.Boot();
+		Game.LoadScene("AppStart");
+		try
+		{
+			Assert.True(Game.RunUntilScene("FirstLogin"));
+			Assert.True(Game.Click("PandaUIButtonLogin"));
+			Assert.True(Game.RunUntilScene("RankingList"));
+			Assert.Equal("F_" + FB.UserId, LCSocialPlatform.myUserInfo.userId);
+			Host.RunFrames(60);
+			OpenSettings();
+
+			Assert.True(Game.Click("PandaUIButtonLogOut"));
+			Confirm<ConfirmModal>();
+			Assert.True(Game.RunUntilScene("FirstLogin"), "the game starts again at the first login");
+			Assert.False(FB.IsLoggedIn);
+			Assert.False(UserFileExists());
+
+			Game.Boot(Game.DataPath);
+			Game.LoadScene("AppStart");
+			Assert.True(Game.RunUntilScene("FirstLogin"), "a second start comes to the first login too");
+			Assert.True(Game.Click("PandaUIButtonGuestLogin"));
+			Assert.True(Game.RunUntilScene("RankingList"));
+			Assert.StartsWith("D_", LCSocialPlatform.myUserInfo.userId);
+		}
+		finally
+		{
+			FB.StandInReset();
+			FirstLogin.windowShowed = false;
+		}
+	}
+
 	[Fact]
 	public void FacebookConnectMovesTheGuestToItsAccountAndDisconnectForgetsIt()
 	{

@@ -61,10 +61,13 @@ public class LCSocialPlatform : MonoBehaviour
 		return WELROFEN.LCFacebook.isLogin;
 	}
 
+	// Logs out of Facebook and forgets the player saved on the device (as the Facebook log out in the settings does),
+	// so that the next start is a first login.
 	public static void Logout(SocialPlaformCallback callback)
 	{
 		WELROFEN.LCFacebook.Logout((bool isSuccess) =>
 		{
+			IXNEBEX.DataIOManager.RemoveUserAll();
 			if (callback != null)
 				callback(SOCIALPROTOCOL.LOGOUT, isSuccess);
 		});
