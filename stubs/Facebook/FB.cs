@@ -18,6 +18,7 @@ public sealed class FB
 	{
 		public string id;
 		public string name;
+		public bool installed = true;
 	}
 
 	const string DefaultUserId = "100000000000001";
@@ -170,10 +171,10 @@ public sealed class FB
 		SetLoggedIn();
 	}
 
-	// Test-only: add a friend (who has the game installed) to the /me/friends answer.
-	public static void StandInAddFriend(string id, string name)
+	// Test-only: add a friend to the /me/friends answer, who has the game installed or not.
+	public static void StandInAddFriend(string id, string name, bool installed = true)
 	{
-		friends.Add(new StandInUser { id = id, name = name });
+		friends.Add(new StandInUser { id = id, name = name, installed = installed });
 	}
 
 	// Test-only: back to the first state (not initialized, not logged in, no friends, nothing recorded).
@@ -221,19 +222,19 @@ public sealed class FB
 		string[] fields = string.IsNullOrEmpty(fieldsText) ? new[] { "id", "name" } : fieldsText.Split(',');
 
 		if (method == HttpMethod.GET && path == "me")
-			return new FBResult(JSON.JsonEncode(UserObject(me, fields, true)));
+			return new FBResult(JSON.JsonEncode(UserObject(me, fields)));
 
 		if (method == HttpMethod.GET && path == "me/friends")
 		{
 			Hashtable answer = new Hashtable();
-			answer["data"] = new ArrayList(friends.Select(friend => UserObject(friend, fields, true)).ToList());
+			answer["data"] = new ArrayList(friends.Select(friend => UserObject(friend, fields)).ToList());
 			return new FBResult(JSON.JsonEncode(answer));
 		}
 
 		return new FBResult(string.Empty, "Unsupported request: " + method + " " + query);
 	}
 
-	static Hashtable UserObject(StandInUser user, string[] fields, bool installed)
+	static Hashtable UserObject(StandInUser user, string[] fields)
 	{
 		Hashtable userObject = new Hashtable();
 		string name = user.name ?? string.Empty;
@@ -247,7 +248,7 @@ public sealed class FB
 				case "name": userObject[field] = name; break;
 				case "first_name": userObject[field] = space >= 0 ? name.Substring(0, space) : name; break;
 				case "last_name": userObject[field] = space >= 0 ? name.Substring(space + 1) : string.Empty; break;
-				case "installed": userObject[field] = installed; break;
+				case "installed": userObject[field] = user.installed; break;
 				case "link": userObject[field] = "https://www.facebook.com/" + user.id; break;
 				case "picture":
 					Hashtable pictureData = new Hashtable();
