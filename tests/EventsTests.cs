@@ -209,8 +209,11 @@ public class EventsTests : IDisposable
 			Assert.True(Host.RunUntil(() => EventSpecificVariables.EventInviteOn, 600), "Home turns the invite event on");
 			Assert.True(Game.RunUntilScene("RankingList"));
 
+			// Facebook logged in, with a friend who does not play: the lobby's next Home asks Facebook for the friends.
 			FB.StandInLogIn("100000000000041", "Event Panda");
-			LCSocialPlatform.noAppFriendList.Add(new SocialUserInfo { userId = "F_200000000000041", userName = "Not Yet", canInvite = true });
+			FB.StandInAddFriend("200000000000041", "Not Yet", false);
+			Game.LoadScene("RankingList");
+			Assert.True(Host.RunUntil(() => LCSocialPlatform.noAppFriendList.Count == 1, 300), "the friend to invite is known");
 			InviteScroll.showingInviteTab = true;
 			Game.LoadScene("EnergyStore");
 			PandaUIButtonInviteUser invite = null;

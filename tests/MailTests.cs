@@ -3,9 +3,15 @@ using GameServer;
 using UnityEngine;
 using Xunit;
 
-// Messages, social, settings and account (J45-J52), from a fresh guest in the lobby.
-public class MailTests
+// Messages, social, settings and account (J45-J52), from a fresh guest or Facebook player in the lobby.
+public class MailTests : System.IDisposable
 {
+	// The first login's "logged out" window is asked for by the Facebook login button, for the app's life.
+	public void Dispose()
+	{
+		FirstLogin.windowShowed = false;
+	}
+
 	// A fresh guest in the lobby (the social lists as a new process has them); the player's id.
 	static string Guest()
 	{
@@ -80,29 +86,59 @@ public class MailTests
 		Host.RunFrames(3);
 	}
 
-	// The lobby with a friend: the friend's id goes with each lobby's home call (as the Facebook friends do), and the
-	// rows are made from the last home's ranking, so the lobby is entered twice; the friend's gift button.
-	static PandaUIButtonSendEnergy LobbyWithFriend(PlayerState friend)
+	// A fresh install that logs in with Facebook through the first login's button, in the lobby once its list is
+	// built. On Facebook the player has two friends who play (players of the server, "F_" + id + "1" and "2", with best
+	// scores) and two who do not (id + "3" and "4"); the friends who play.
+	static PlayerState[] FacebookLobby(string id)
 	{
-		PandaUIButtonSendEnergy gift = null;
-		for (int visit = 0; visit < 2; visit++)
-		{
-			LCSocialPlatform.friendList.Add(new SocialUserInfo { userId = friend.Id, userName = "Friend" });
-			Game.LoadScene("RankingList");
-			Assert.True(Host.RunUntil(() => LCSocialPlatform.friendList.Count == 0, 300), "the home call is answered");
-		}
-		Assert.True(Host.RunUntil(() => (gift = GiftButton(friend.Id)) != null, 300), "the friend's row has a gift button");
-		return gift;
+		LCSocialPlatform.AllSocialInfoClear();
+		Game.Boot();
+		PlayerState[] playing = { Game.Server.CreatePlayer("F_" + id + "1"), Game.Server.CreatePlayer("F_" + id + "2") };
+		playing[0].AllBestPoint = 1200;
+		playing[1].AllBestPoint = 3400;
+		FB.StandInAddFriend(id + "1", "Ann Lee");
+		FB.StandInAddFriend(id + "2", "Bob Kim");
+		FB.StandInAddFriend(id + "3", "Cid Roe", false);
+		FB.StandInAddFriend(id + "4", "Dee Fox", false);
+		Game.LoadScene("AppStart");
+		Assert.True(Game.RunUntilScene("FirstLogin"));
+		Assert.True(Game.Click("PandaUIButtonLogin"));
+		Assert.True(Game.RunUntilScene("RankingList"), "the Facebook login reaches the lobby");
+		Assert.Equal("F_" + FB.UserId, LCSocialPlatform.myUserInfo.userId);
+		Assert.True(Host.RunUntil(() => playing.All(f => GiftButton(f.Id) != null), 600), "the friends who play have rows with gift buttons");
+		Host.RunFrames(60);
+		return playing;
+	}
+
+	// J9-J11 with Facebook friends: the friends who play are ranked in the lobby, on its first arrival and on the
+	// next, and a friend's profile shows the server's best score; the friends who do not play are not ranked.
+	[Fact]
+	public void FacebookFriendsWhoPlayAreRankedAndShowTheServersBestScore()
+	{
+		PlayerState[] playing = FacebookLobby("20000000000009");
+		System.Func<string[]> ranked = () => Object.FindObjectsOfType<RankingUserInfo>().Where(r => r.name.StartsWith("RankingUserInfo")).Select(r => r.id).OrderBy(i => i).ToArray();
+		string[] expected = new[] { LCSocialPlatform.myUserInfo.userId, playing[0].Id, playing[1].Id }.OrderBy(i => i).ToArray();
+		Assert.Equal(expected, ranked());
+
+		RankingUserInfo row = Object.FindObjectsOfType<RankingUserInfo>().Single(r => r.id == playing[1].Id);
+		Assert.Equal("Bob Kim", row.username.text);
+		Host.Click(row.picture.gameObject);
+		Host.RunFrames(3);
+		UserInfoModal profile = Object.FindObjectOfType<UserInfoModal>();
+		Assert.Equal("Bob Kim", profile.username.text);
+		Assert.Equal("3,400", profile.highscore.text);
+
+		Game.LoadScene("RankingList");
+		Assert.True(Host.RunUntil(() => ranked().SequenceEqual(expected), 600), "the next visit ranks the friends again");
 	}
 
 	[Fact]
 	public void J46_EnergyGiftReachesTheFriendsMailbox()
 	{
-		string pid = Guest();
-		PlayerState friend = Game.Server.CreatePlayer("D_FRIEND46");
-		PandaUIButtonSendEnergy gift = LobbyWithFriend(friend);
+		PlayerState friend = FacebookLobby("20000000000046")[0];
+		string pid = LCSocialPlatform.myUserInfo.userId;
 
-		Host.Click(gift.gameObject);
+		Host.Click(GiftButton(friend.Id).gameObject);
 		Confirm<ObnenixConfirmModal>();
 		Assert.True(Host.RunUntil(() => friend.Messages.Any(m => m.FriendId == pid), 300), "the gift is in the friend's mailbox");
 
@@ -114,9 +150,8 @@ public class MailTests
 	[Fact]
 	public void GiftButtonWaitsAfterAGiftAlsoOnTheNextLobbyVisit()
 	{
-		Guest();
-		PlayerState friend = Game.Server.CreatePlayer("D_FRIEND46B");
-		PandaUIButtonSendEnergy gift = LobbyWithFriend(friend);
+		PlayerState friend = FacebookLobby("20000000000056")[0];
+		PandaUIButtonSendEnergy gift = GiftButton(friend.Id);
 		Host.Click(gift.gameObject);
 		Confirm<ObnenixConfirmModal>();
 		Assert.True(Host.RunUntil(() => gift.subImage.renderer.sharedMaterial == gift.cantGiftSub, 300), "the button shows the wait");
@@ -129,7 +164,8 @@ public class MailTests
 		Assert.Equal(sent, Game.Server.Requests.Count(r => r == "/energygift/send/"));
 		Assert.Single(friend.Messages, m => m.GiftType == "energy");
 
-		gift = LobbyWithFriend(friend);
+		Game.LoadScene("RankingList");
+		Assert.True(Host.RunUntil(() => (gift = GiftButton(friend.Id)) != null, 600), "the friend's row comes again");
 		Assert.Same(gift.cantGiftSub, gift.subImage.renderer.sharedMaterial);
 	}
 
@@ -149,24 +185,29 @@ public class MailTests
 		Assert.StartsWith("https://", (string)feed[1]);
 	}
 
+	// The invite screen (the energy store's invite or nudge tab), once it lists the friends: their buttons.
+	static PandaUIButtonInviteUser[] InviteScreen(bool inviteTab, int count)
+	{
+		PandaUIButtonInviteUser[] buttons = null;
+		InviteScroll.showingInviteTab = inviteTab;
+		Game.LoadScene("EnergyStore");
+		Assert.True(Host.RunUntil(() => (buttons = Object.FindObjectsOfType<PandaUIButtonInviteUser>()).Length == count, 300), "the friends are listed");
+		return buttons;
+	}
+
 	[Fact]
 	public void J47_InviteAndNudgeGoAsFacebookRequestsAndTheServerCountsThem()
 	{
-		string pid = Guest();
-		FB.StandInLogIn("100000000000047", "Inviting Panda");
-		PlayerState friend = Game.Server.CreatePlayer("D_FRIEND47");
-		LCSocialPlatform.friendList.Add(new SocialUserInfo { userId = friend.Id, userName = "Friend", canNudge = true });
-		LCSocialPlatform.noAppFriendList.Add(new SocialUserInfo { userId = "F_200000000000047", userName = "Not Yet", canInvite = true });
-		Game.LoadScene("RankingList");
-		Assert.True(Host.RunUntil(() => LCSocialPlatform.RankingList.Count == 2, 300), "the friend is ranked");
+		FacebookLobby("20000000000047");
+		PlayerState me = Game.Server.Player(LCSocialPlatform.myUserInfo.userId);
+		int nudges = me.NumNudge;
+		string[] notPlaying = { "F_200000000000473", "F_200000000000474" };
 
-		InviteScroll.showingInviteTab = true;
-		Game.LoadScene("EnergyStore");
-		PandaUIButtonInviteUser invite = null;
-		Assert.True(Host.RunUntil(() => (invite = Object.FindObjectOfType<PandaUIButtonInviteUser>()) != null, 300), "the friend to invite is listed");
-		Host.Click(invite.gameObject);
+		PandaUIButtonInviteUser[] invites = InviteScreen(true, 2);
+		Assert.All(invites, b => Assert.True(b.inviteOrNudge));
+		Host.Click(invites[0].gameObject);
 		Confirm<ObnenixConfirmModal>();
-		Assert.True(Host.RunUntil(() => Game.Server.Player(pid).InvitedFriends.Contains("F_200000000000047"), 300), "the server counts the invitation");
+		Assert.True(Host.RunUntil(() => me.InvitedFriends.Intersect(notPlaying).Count() == 1, 300), "the server counts the invitation");
 		Assert.Single(FB.AppRequests);
 		Assert.DoesNotContain("$", (string)FB.AppRequests[0][0]);
 		Assert.DoesNotContain("[SenderName]", (string)FB.AppRequests[0][0]);
@@ -175,42 +216,40 @@ public class MailTests
 		Host.Click(GameObject.Find("NudgeTab"));
 		Host.RunFrames(3);
 		Assert.False(InviteScroll.showingInviteTab);
-		PandaUIButtonInviteUser nudge = null;
-		Assert.True(Host.RunUntil(() => (nudge = Object.FindObjectOfType<PandaUIButtonInviteUser>()) != null, 300), "the friend to nudge is listed");
-		Assert.False(nudge.inviteOrNudge);
-		Host.Click(nudge.gameObject);
+		PandaUIButtonInviteUser[] nudge = null;
+		Assert.True(Host.RunUntil(() => (nudge = Object.FindObjectsOfType<PandaUIButtonInviteUser>()).Length == 2, 300), "the friends who play are listed to nudge");
+		Assert.All(nudge, b => Assert.False(b.inviteOrNudge));
+		Host.Click(nudge[0].gameObject);
 		Confirm<ObnenixConfirmModal>();
-		Assert.True(Host.RunUntil(() => Game.Server.Player(pid).NumNudge == 1, 300), "the server counts the nudge");
+		Assert.True(Host.RunUntil(() => me.NumNudge == nudges + 1, 300), "the server counts the nudge");
 		Assert.Equal(2, FB.AppRequests.Count);
 	}
 
 	[Fact]
 	public void InvitationFacebookDidNotSendIsNotCountedAndSaysSo()
 	{
-		string pid = Guest();
-		LCSocialPlatform.noAppFriendList.Add(new SocialUserInfo { userId = "F_200000000000048", userName = "Not Yet", canInvite = true });
-		InviteScroll.showingInviteTab = true;
-		Game.LoadScene("EnergyStore");
-		PandaUIButtonInviteUser invite = null;
-		Assert.True(Host.RunUntil(() => (invite = Object.FindObjectOfType<PandaUIButtonInviteUser>()) != null, 300));
+		FacebookLobby("20000000000048");
+		PlayerState me = Game.Server.Player(LCSocialPlatform.myUserInfo.userId);
+		PandaUIButtonInviteUser invite = InviteScreen(true, 2)[0];
 		int sent = Game.Server.Requests.Count(r => r == "/energyrequest/send/");
 
+		// Facebook's session ends before the invitation (the player logged out in the Facebook app).
+		FB.Logout();
 		Host.Click(invite.gameObject);
 		Confirm<ObnenixConfirmModal>();
 		Notice notice = null;
 		Assert.True(Host.RunUntil(() => (notice = Object.FindObjectOfType<Notice>()) != null, 60), "a notice shows");
 		Assert.Equal(PandaUITextMesh.GetText(5006), notice.textBody.text);
 		Assert.Equal(sent, Game.Server.Requests.Count(r => r == "/energyrequest/send/"));
-		Assert.Empty(Game.Server.Player(pid).InvitedFriends);
+		Assert.DoesNotContain(me.InvitedFriends, f => f.StartsWith("F_20000000000048"));
 		Assert.True(invite.m_IsCan, "the friend can still be invited");
 	}
 
 	[Fact]
 	public void GiftWindowsMessageTapCyclesThroughTheSheetsThreeTexts()
 	{
-		Guest();
-		PandaUIButtonSendEnergy gift = LobbyWithFriend(Game.Server.CreatePlayer("D_FRIEND46C"));
-		Host.Click(gift.gameObject);
+		PlayerState friend = FacebookLobby("20000000000066")[0];
+		Host.Click(GiftButton(friend.Id).gameObject);
 		Host.RunFrames(3);
 		PandaUIButtonTextRefrash message = Object.FindObjectOfType<PandaUIButtonTextRefrash>();
 
@@ -228,10 +267,7 @@ public class MailTests
 	[Fact]
 	public void BragToAFriendBelowGoesAsAFacebookRequestAndTheServerCountsIt()
 	{
-		string pid = Guest();
-		FB.StandInLogIn("100000000000049", "Bragging Panda");
-		PlayerState friend = Game.Server.CreatePlayer("D_FRIEND49");
-		LobbyWithFriend(friend);
+		FacebookLobby("20000000000049");
 		Game.LoadScene("EnergyStore");
 		PandaUIButtonRankShare brag = null;
 		Assert.True(Host.RunUntil(() => (brag = Object.FindObjectOfType<PandaUIButtonRankShare>()) != null, 300), "the friend below is listed");
@@ -321,36 +357,21 @@ public class MailTests
 	[Fact]
 	public void LogOutEndsOnTheFirstLoginAndTheNextLoginIsANewAccount()
 	{
-		LCSocialPlatform.AllSocialInfoClear();
-		Game.Boot();
+		FacebookLobby("20000000000050");
+		OpenSettings();
+
+		Assert.True(Game.Click("PandaUIButtonLogOut"));
+		Confirm<ConfirmModal>();
+		Assert.True(Game.RunUntilScene("FirstLogin"), "the game starts again at the first login");
+		Assert.False(FB.IsLoggedIn);
+		Assert.False(UserFileExists());
+
+		Game.Boot(Game.DataPath);
 		Game.LoadScene("AppStart");
-		try
-		{
-			Assert.True(Game.RunUntilScene("FirstLogin"));
-			Assert.True(Game.Click("PandaUIButtonLogin"));
-			Assert.True(Game.RunUntilScene("RankingList"));
-			Assert.Equal("F_" + FB.UserId, LCSocialPlatform.myUserInfo.userId);
-			Host.RunFrames(60);
-			OpenSettings();
-
-			Assert.True(Game.Click("PandaUIButtonLogOut"));
-			Confirm<ConfirmModal>();
-			Assert.True(Game.RunUntilScene("FirstLogin"), "the game starts again at the first login");
-			Assert.False(FB.IsLoggedIn);
-			Assert.False(UserFileExists());
-
-			Game.Boot(Game.DataPath);
-			Game.LoadScene("AppStart");
-			Assert.True(Game.RunUntilScene("FirstLogin"), "a second start comes to the first login too");
-			Assert.True(Game.Click("PandaUIButtonGuestLogin"));
-			Assert.True(Game.RunUntilScene("RankingList"));
-			Assert.StartsWith("D_", LCSocialPlatform.myUserInfo.userId);
-		}
-		finally
-		{
-			FB.StandInReset();
-			FirstLogin.windowShowed = false;
-		}
+		Assert.True(Game.RunUntilScene("FirstLogin"), "a second start comes to the first login too");
+		Assert.True(Game.Click("PandaUIButtonGuestLogin"));
+		Assert.True(Game.RunUntilScene("RankingList"));
+		Assert.StartsWith("D_", LCSocialPlatform.myUserInfo.userId);
 	}
 
 	[Fact]

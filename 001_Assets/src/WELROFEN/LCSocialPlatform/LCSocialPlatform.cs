@@ -73,6 +73,33 @@ public class LCSocialPlatform : MonoBehaviour
 		});
 	}
 
+	// While Facebook is logged in, the Facebook friends: those who play go to friendList as the game's users (F_ + id),
+	// the others to noAppFriendList to be invited; then onLoaded. A guest keeps the lists as they are (empty).
+	public static void LoadFriendList(Action onLoaded)
+	{
+		if (!IsLogin())
+		{
+			onLoaded();
+			return;
+		}
+
+		WELROFEN.LCFacebook.GetAllFriendList((bool isSuccess, FBResult result, List<WELROFEN.LCFacebookUserInfo> userList) =>
+		{
+			if (isSuccess)
+			{
+				friendList.Clear();
+				noAppFriendList.Clear();
+				foreach (WELROFEN.LCFacebookUserInfo friend in userList)
+				{
+					(friend.isInstalled ? friendList : noAppFriendList).Add(new SocialUserInfo {
+						userId = "F_" + friend.id, userName = friend.name, profileUrl = friend.pictureURL,
+						canNudge = friend.isInstalled, canInvite = !friend.isInstalled });
+				}
+			}
+			onLoaded();
+		});
+	}
+
 	public static void AllSocialInfoClear()
 	{
 		myUserInfo = new UserInfo();

@@ -83,31 +83,37 @@ namespace IXNEBEX
 
 				/// <summary>
 				/// GET (POST with friends) /home/ : RestAPI.Home's parameters plus the local user data (as User.Sync sends it);
-				/// the answer is applied by RestAPI.ParsingHome.
+				/// the answer is applied by RestAPI.ParsingHome. The friends who play (fids) are the Facebook friends, asked
+				/// for first; ParsingHome ranks them and empties friendList, so each Home's answer is read with its own.
 				/// </summary>
 				public static void Home(LCRestAPIResultCallback callback)
 				{
-					UserInfo me = LCSocialPlatform.myUserInfo;
-					Hashtable getParameters = NewParameters();
-					getParameters["clanid"] = me.clanID ?? string.Empty;
-					getParameters["userscore"] = me.score;
-					getParameters["image_url"] = me.profileUrl ?? string.Empty;
-					getParameters["clan_img"] = me.clanProfileUrl ?? string.Empty;
-					getParameters["clan_name"] = me.clanName ?? string.Empty;
-					AddSyncParameters(getParameters);
+					LCSocialPlatform.LoadFriendList(delegate {
+						List<SocialUserInfo> friends = new List<SocialUserInfo>(LCSocialPlatform.friendList);
+						UserInfo me = LCSocialPlatform.myUserInfo;
+						Hashtable getParameters = NewParameters();
+						getParameters["clanid"] = me.clanID ?? string.Empty;
+						getParameters["userscore"] = me.score;
+						getParameters["image_url"] = me.profileUrl ?? string.Empty;
+						getParameters["clan_img"] = me.clanProfileUrl ?? string.Empty;
+						getParameters["clan_name"] = me.clanName ?? string.Empty;
+						AddSyncParameters(getParameters);
 
-					Hashtable postParameters = new Hashtable();
-					StringBuilder friendIDs = new StringBuilder();
-					foreach (SocialUserInfo user in LCSocialPlatform.friendList)
-					{
-						friendIDs.Append((friendIDs.Length > 0 ? "|" : string.Empty) + user.userId);
-					}
-					if (friendIDs.Length > 0) postParameters["fids"] = friendIDs.ToString();
+						Hashtable postParameters = new Hashtable();
+						StringBuilder friendIDs = new StringBuilder();
+						foreach (SocialUserInfo user in friends)
+						{
+							friendIDs.Append((friendIDs.Length > 0 ? "|" : string.Empty) + user.userId);
+						}
+						if (friendIDs.Length > 0) postParameters["fids"] = friendIDs.ToString();
 
-					Send("/home/", callback, delegate(Hashtable returnTable) {
-						parser.ParsingHome(ref returnTable);
-						SetSynced();
-					}, getParameters, postParameters);
+						Send("/home/", callback, delegate(Hashtable returnTable) {
+							LCSocialPlatform.friendList.Clear();
+							LCSocialPlatform.friendList.AddRange(friends);
+							parser.ParsingHome(ref returnTable);
+							SetSynced();
+						}, getParameters, postParameters);
+					});
 				}
 
 				/// <summary>
