@@ -61,12 +61,42 @@ public class LCSocialPlatform : MonoBehaviour
 		return WELROFEN.LCFacebook.isLogin;
 	}
 
+	// Logs out of Facebook and forgets the player saved on the device (as the Facebook log out in the settings does),
+	// so that the next start is a first login.
 	public static void Logout(SocialPlaformCallback callback)
 	{
 		WELROFEN.LCFacebook.Logout((bool isSuccess) =>
 		{
+			IXNEBEX.DataIOManager.RemoveUserAll();
 			if (callback != null)
 				callback(SOCIALPROTOCOL.LOGOUT, isSuccess);
+		});
+	}
+
+	// While Facebook is logged in, the Facebook friends: those who play go to friendList as the game's users (F_ + id),
+	// the others to noAppFriendList to be invited; then onLoaded. A guest keeps the lists as they are (empty).
+	public static void LoadFriendList(Action onLoaded)
+	{
+		if (!IsLogin())
+		{
+			onLoaded();
+			return;
+		}
+
+		WELROFEN.LCFacebook.GetAllFriendList((bool isSuccess, FBResult result, List<WELROFEN.LCFacebookUserInfo> userList) =>
+		{
+			if (isSuccess)
+			{
+				friendList.Clear();
+				noAppFriendList.Clear();
+				foreach (WELROFEN.LCFacebookUserInfo friend in userList)
+				{
+					(friend.isInstalled ? friendList : noAppFriendList).Add(new SocialUserInfo {
+						userId = "F_" + friend.id, userName = friend.name, profileUrl = friend.pictureURL,
+						canNudge = friend.isInstalled, canInvite = !friend.isInstalled });
+				}
+			}
+			onLoaded();
 		});
 	}
 
