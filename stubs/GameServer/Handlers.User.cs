@@ -30,7 +30,6 @@ namespace GameServer
 			Add("/loadfresca/reward/", c => Reward(c, "loadfresca:" + c.Get("eid"), "success_loadfresca_reward", "coin", 100, "failed_already_used"));
 			Add("/event/obnenix/reward/", ObnenixEvent);
 			Add("/temp/get/coin/", c => { c.Player.Coin += Math.Max(0, c.Int("coin")); return J("status", "success_temp_get_coin", "player", PlayerJson(c.Player, c.Now)); });
-			Add("/temp/get/cash/", c => { c.Player.Cash += Math.Max(0, c.Int("cash")); return J("status", "success_temp_get_cash", "player", PlayerJson(c.Player, c.Now)); });
 			Add("/minigame/chance/consume/", c => { c.Player.MinigameChance = false; return Status("success"); });
 			Add("/continuecount/", c => J("status", "success", "player", J("continue_count", c.Player.ContinueCount, "gamble_count", 0, "gamble_data", new List<object>())));
 		}
