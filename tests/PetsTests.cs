@@ -413,7 +413,7 @@ public class PetsTests
 			Open("BuffPanda");
 			Click(Object.FindObjectsOfType<PandaBoxSmall>().First(b => DiscoPandaGamePlatform.PandaList[b.pandaNum].id == "1103"));
 			GoogleIAB.StandInPayNextPurchase("order.panda.1");
-			Game.Server.MarkPurchasePaid("order.panda.1");
+			Game.Server.MarkPurchasePaid("order.panda.1", "com.seldetro.discopanda.cash.1");
 			Click(Object.FindObjectOfType<PandaUIButtonBuyPandaMoney>());
 			Click(Object.FindObjectOfType<PandaUIButtonCredit>());
 

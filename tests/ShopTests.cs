@@ -64,7 +64,7 @@ public class ShopTests
 		int cash = player.Cash;
 		Open("CashStore");
 		GoogleIAB.StandInPayNextPurchase("order.shop.1");
-		Game.Server.MarkPurchasePaid("order.shop.1");
+		Game.Server.MarkPurchasePaid("order.shop.1", "com.seldetro.discopanda.cash.1");
 
 		ClickSlot<PandaUIButtonBuyCash>();
 
@@ -95,6 +95,7 @@ public class ShopTests
 		Assert.False(GameManager.isPurchasing);
 	}
 
+	// The receipt is credited for its own pack only: sent for another one, it is refused.
 	[Fact]
 	public void PurchasePaidAtTheStoreButNotCreditedIsSentAgainOnTheNextVisitAndCreditedOnce()
 	{
@@ -110,7 +111,17 @@ public class ShopTests
 		Assert.Equal("true", PlayerPrefs.GetString("IsThereOwnedItem"));
 		Assert.Contains("order.shop.2", PlayerPrefs.GetString("purchaseJSONString"));
 
-		Game.Server.MarkPurchasePaid("order.shop.2");
+		Game.Server.MarkPurchasePaid("order.shop.2", "com.seldetro.discopanda.cash.2");
+		// The paid receipt sent for another pack (1500 cash), as it is or with its product changed, is refused.
+		string receipt = PlayerPrefs.GetString("purchaseJSONString");
+		foreach (string sent in new[] { receipt, receipt.Replace("cash.2", "cash.6") })
+		{
+			System.Collections.Hashtable answer = null;
+			IXNEBEX.Server.Request.Purchase.BuyCashForAndroid((type, www, text, table) => answer = table, "6", sent, PlayerPrefs.GetString("googlePurchaseResultSignature"));
+			Assert.True(Wait(() => answer != null), "the server answers");
+			Assert.Equal("failed_purchase_mismatch", answer["status"]);
+		}
+		Assert.Equal(cash, player.Cash);
 		Open("CashStore");
 
 		Assert.True(Wait(() => player.Cash == cash + 60), "the owned purchase is credited (55 + 5 bonus)");

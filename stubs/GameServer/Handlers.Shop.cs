@@ -15,7 +15,7 @@ namespace GameServer
 			Add("/cashenergyitems/", c => J("status", "success_cashenergyitems", "items", Data.EnergyItems.Select(i => (object)Listed(J("id", i.Id, "num_energy", i.Amount, "num_cash", i.Cost), i, "num_cash_discount")).ToList()));
 			Add("/cashcoinitems/buy/", c => BuyWithCash(c, Data.CoinItems, c.Get("ccid"), "coin", "success_cashcoinitems_buy"));
 			Add("/cashenergyitems/buy/", c => BuyWithCash(c, Data.EnergyItems, c.Get("ceid"), "energy", "success_cashenergyitems_buy"));
-			Add("/cashitems/buy/android/", c => Purchase(c, "success_cashitems_buy_android", AndroidPurchaseKeys(c.Get("result"))));
+			Add("/cashitems/buy/android/", c => Purchase(c, "success_cashitems_buy_android", AndroidPurchaseKeys(c.Get("result")), JsonField(c.Get("result"), "productId") ?? string.Empty));
 			Add("/cashitems/buy/android/samsung/", c => Purchase(c, "success_cashitems_buy_android_samsung", new[] { c.Get("purchaseid") }));
 			Add("/cashitems/buy/android/ttp/", c => Purchase(c, "success_cashitems_buy_android_ttp", new[] { c.Get("orderno") }));
 			Add("/cashitems/buy/ios/", c => Purchase(c, "success_cashitems_buy_ios", new[] { JsonField(c.Get("result"), "receipt-data") }));
@@ -43,16 +43,24 @@ namespace GameServer
 			return J("status", status, "player", PlayerJson(c.Player, c.Now));
 		}
 
+		// The store's product id of a cash item: this prefix and the item's id.
+		private const string CashProductPrefix = "com.seldetro.discopanda.cash.";
+
 		// Real-money cash: credited only when a test marked one of the purchase's keys paid, and only once; unpaid purchases fail.
+		// The pack credited is the one the purchase was paid for: a request naming another pack (csid), or a receipt naming
+		// another product (the Android receipt's productId), is refused.
 		// A panda's cash item is credited as that panda's unlock (spent by /panda/unlock/ with fast=1), not as cash.
-		private object Purchase(Call c, string status, string[] keys)
+		private object Purchase(Call c, string status, string[] keys, string receiptProduct = null)
 		{
 			BaseData.ShopItem item = Data.CashItems.FirstOrDefault(i => i.Id == c.Get("csid"));
 			if (item == null)
 				return Status("failed_no_item");
-			string paid = keys.FirstOrDefault(k => !string.IsNullOrEmpty(k) && m_PaidPurchases.Contains(k));
+			string paid = keys.FirstOrDefault(k => !string.IsNullOrEmpty(k) && m_PaidPurchases.ContainsKey(k));
 			if (paid == null)
 				return Status("failed_purchase_not_paid");
+			string product = m_PaidPurchases[paid];
+			if (product != CashProductPrefix + item.Id || (receiptProduct != null && receiptProduct != product))
+				return Status("failed_purchase_mismatch");
 			if (m_CreditedPurchases.Add(paid))
 			{
 				PlayerState p = c.Player;

@@ -26,7 +26,7 @@ namespace GameServer
 		private readonly Dictionary<string, Route> m_Routes = new Dictionary<string, Route>(StringComparer.Ordinal);
 		private readonly Dictionary<string, PlayerState> m_Players = new Dictionary<string, PlayerState>(StringComparer.Ordinal);
 		private readonly List<string> m_Requests = new List<string>();
-		private readonly HashSet<string> m_PaidPurchases = new HashSet<string>(StringComparer.Ordinal);
+		private readonly Dictionary<string, string> m_PaidPurchases = new Dictionary<string, string>(StringComparer.Ordinal);
 		private readonly HashSet<string> m_CreditedPurchases = new HashSet<string>(StringComparer.Ordinal);
 		private readonly object m_Lock = new object();
 		private readonly Random m_Random;
@@ -142,11 +142,11 @@ namespace GameServer
 				return GetOrCreate(pid, NowUnix());
 		}
 
-		// Marks a real-money purchase (the store's orderId, purchase token, Samsung purchase id, TTP order number or iOS receipt) as paid; it is credited once when the game sends it.
-		public void MarkPurchasePaid(string orderIdOrToken)
+		// Marks a real-money purchase (the store's orderId, purchase token, Samsung purchase id, TTP order number or iOS receipt) as paid for that product (the store's product id); it is credited once when the game sends it for that product.
+		public void MarkPurchasePaid(string orderIdOrToken, string productId)
 		{
 			lock (m_Lock)
-				m_PaidPurchases.Add(orderIdOrToken);
+				m_PaidPurchases[orderIdOrToken] = productId;
 		}
 
 		// Moves the server's clock forward (energy regeneration, gift and free gamble waits).
