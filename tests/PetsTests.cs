@@ -8,17 +8,16 @@ public class PetsTests
 {
 	static UserInfo Me { get { return LCSocialPlatform.myUserInfo; } }
 
-	// A fresh guest in the lobby with the given coins and cash. The server and the user data agree: no pet, no panda
-	// (the server stand-in gives a new player its first ones, a fresh guest's data has none).
+	// A fresh guest in the lobby with the given coins and cash. The server and the user data agree: no pet, no panda.
 	static GameServer.PlayerState Guest(int coin, int cash)
 	{
 		Assert.True(StartFlow.GuestToLobby(), "a fresh guest reaches the lobby");
 		GameServer.PlayerState player = Game.Server.CreatePlayer(Me.userId);
+		Assert.Equal((Me.coin, Me.cash), (player.Coin, player.Cash));
+		Assert.Empty(player.Pets);
+		Assert.Empty(player.Pandas);
 		Me.coin = player.Coin = coin;
 		Me.cash = player.Cash = cash;
-		player.Pets.Clear();
-		player.Pandas.Clear();
-		player.ActivePandaId = string.Empty;
 		// The game's static lists outlive a boot in this process; a fresh install owns none of them.
 		foreach (PANDAINFO panda in DiscoPandaGamePlatform.PandaList)
 		{

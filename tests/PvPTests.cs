@@ -168,6 +168,8 @@ public class PvPTests : IDisposable
 		Assert.True(second.Call("StartFlow", "GuestToLobby"));
 		second.Get("LCSocialPlatform", "myUserInfo").level = 5;
 		string rival = second.Get("LCSocialPlatform", "myUserInfo").userId;
+		second.Call("Game", "LoadScene", "RankingList");
+		Assert.True(second.RunUntil(() => Game.Server.Player(rival) != null && Game.Server.Player(rival).ActivePandaId == "1101", 600), "the second's lobby gives it the first panda");
 		PvPServerHost.Ensure().PairPlayers = true;
 		Game.LoadScene("MultiItemStore");
 		second.Call("Game", "LoadScene", "MultiItemStore");
@@ -257,7 +259,8 @@ public class PvPTests : IDisposable
 	// A fresh guest in the lobby at the level given, with 2000 coins (synced by the lobby) and the PvP item list to be
 	// fetched (as after a game). The server rolls a critical hit on each attack (text 21009, in percent; the install's
 	// settings give 0.1, which the roll of 0..99 meets one time in a hundred): off here, so that each hit does its
-	// known damage; a test that checks critical hits turns them on.
+	// known damage; a test that checks critical hits turns them on. The lobby, loaded again at that level (2 or more),
+	// gives the first panda (1101), whose strength the matches use.
 	static void InLobbyAtLevel(int level)
 	{
 		Host.EchoLogs = false;
@@ -265,8 +268,9 @@ public class PvPTests : IDisposable
 		IXNEBEX.LocaleTextManager.SetServerText(21009, "0");
 		LCSocialPlatform.myUserInfo.level = level;
 		LCSocialPlatform.myUserInfo.coin = 2000;
+		Game.LoadScene("RankingList");
 		string pid = LCSocialPlatform.myUserInfo.userId;
-		Assert.True(Host.RunUntil(() => Game.Server.Player(pid) != null && Game.Server.Player(pid).Coin == 2000, 600), "the lobby syncs the player");
+		Assert.True(Host.RunUntil(() => Game.Server.Player(pid) != null && Game.Server.Player(pid).Coin == 2000 && Game.Server.Player(pid).ActivePandaId == "1101", 600), "the lobby syncs the player");
 		GameManager.multiItemStoreRefreshNeeded = true;
 		Host.RunFrames(2);
 	}

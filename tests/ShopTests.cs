@@ -6,13 +6,15 @@ using Xunit;
 // but not credited), coins and energy for cash, the "not enough" windows and the way back, the coupon button.
 public class ShopTests
 {
-	// A fresh guest in the lobby, the billing store with nothing owned or paid; returns the server's player.
+	// A fresh guest in the lobby with 10 cash, the billing store with nothing owned or paid; returns the server's player.
 	static GameServer.PlayerState Guest()
 	{
 		Assert.True(StartFlow.GuestToLobby(), "a fresh guest reaches the lobby");
 		Host.RunFrames(2);
 		Assert.True(Wait(() => !GameManager.loadingScreen.actived), "the lobby's sync with the server is done");
-		return Game.Server.Player(LCSocialPlatform.myUserInfo.userId);
+		GameServer.PlayerState player = Game.Server.Player(LCSocialPlatform.myUserInfo.userId);
+		player.Cash = LCSocialPlatform.myUserInfo.cash = 10;
+		return player;
 	}
 
 	static void Open(string store)

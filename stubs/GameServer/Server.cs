@@ -271,22 +271,13 @@ namespace GameServer
 			PlayerState p;
 			if (m_Players.TryGetValue(pid, out p))
 				return p;
+			// As the game's UserManager.CreateAccount makes a new player: level 1, full energy, no coins, cash, panda or pet.
 			p = new PlayerState(pid);
-			p.Coin = 1000;
-			p.Cash = 10;
 			p.EnergyMax = Data.EnergyMax;
 			p.Energy = Data.EnergyMax;
 			p.EnergyRegenSeconds = Data.EnergyRegenSeconds;
 			p.EnergyCountedAt = now;
 			p.Week = WeekOf(now);
-			if (Data.Pandas.Count > 0)
-			{
-				string first = Data.Pandas[0].Id;
-				p.Pandas[first] = new PlayerState.Panda { Id = first, Level = Math.Max(1, Data.Pandas[0].MinLevel) };
-				p.ActivePandaId = first;
-			}
-			if (Data.Pets.Count > 0)
-				p.Pets[Data.Pets[0].Id] = new PlayerState.Pet { Id = Data.Pets[0].Id, Level = 1 };
 			p.Messages.Add(NewMessage("admin", "Disco Panda", string.Empty, "Welcome to Disco Panda!", "coin", 500, now, true));
 			m_Players[pid] = p;
 			return p;
