@@ -97,6 +97,19 @@ public class PetsTests
 		Click(Object.FindObjectOfType<PandaUIButtonGotcha>());
 	}
 
+	// The status the server answers to a draw of that type, sent through the game's own request.
+	static string Draw(bool panda, string gambleType)
+	{
+		System.Collections.Hashtable answer = null;
+		WELROFEN.LCRestAPIResultCallback callback = (type, www, text, table) => answer = table ?? new System.Collections.Hashtable();
+		if (panda)
+			IXNEBEX.Server.Request.Panda.Gamble(callback, gambleType);
+		else
+			IXNEBEX.Server.Request.Pet.Gamble(callback, gambleType);
+		Assert.True(Wait(() => answer != null), "the server answers");
+		return (string)answer["status"];
+	}
+
 	static int ChickItemsHeld()
 	{
 		return DiscoPandaGamePlatform.petGambleCollectionInfo["101"].SelectMany(set => set.itemList).Sum(item => item.count);
@@ -137,22 +150,29 @@ public class PetsTests
 		Assert.Equal(0, Sent("/petgamble/buy/"));
 	}
 
+	// Only the pet gacha's free button's own type is free: another type, or the panda gacha, gives nothing for free.
 	[Fact]
 	public void FreeGachaIsFreeAndOnceADay()
 	{
 		GameServer.PlayerState player = Guest(0, 0);
 		OpenPetGacha(false);
 		PandaUIButtonGotchaStart free = Find<PandaUIButtonGotchaStart>("ButtonGotcha_gamble_free");
+		Assert.Equal("failed_no_item", Draw(true, "gamble_free"));
+		Assert.Equal("failed_no_item", Draw(false, "gamble_type3"));
+		Assert.Empty(player.Pandas);
+		Assert.Empty(player.CollectionItems);
+		Assert.Equal(0, player.Coin);
+		int sent = Sent("/petgamble/buy/");
 
 		Click(free);
 		Assert.True(Wait(() => Object.FindObjectOfType<GotchaDone>() != null), "the free draw gives its result");
-		Assert.Equal(1, Sent("/petgamble/buy/"));
+		Assert.Equal(sent + 1, Sent("/petgamble/buy/"));
 		Assert.Equal(0, player.Cash);
 
 		Host.RunFrames(2);
 		Assert.False(free.collider.enabled, "the free button is off for the rest of the day");
 		Click(free);
-		Assert.Equal(1, Sent("/petgamble/buy/"));
+		Assert.Equal(sent + 1, Sent("/petgamble/buy/"));
 	}
 
 	[Fact]

@@ -169,7 +169,7 @@ namespace GameServer
 			if (Data.Pandas.Count == 0)
 				return Status("failed_no_panda");
 			int kind;
-			string failed = PayGamble(p, c.Get("gamble_type"), Data.PandaGamble, c.Now, out kind);
+			string failed = PayGamble(p, c.Get("gamble_type"), Data.PandaGamble, c.Now, null, out kind);
 			if (failed != null)
 				return Status(failed);
 			BaseData.Panda def = Data.Pandas[m_Random.Next(Data.Pandas.Count)];

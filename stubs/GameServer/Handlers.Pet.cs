@@ -130,12 +130,15 @@ namespace GameServer
 			return answer;
 		}
 
-		// gamble_type "..1" and "..2" pay the sheet's first and second price; any other type is the free gamble, once a day.
-		private string PayGamble(PlayerState p, string gambleType, BaseData.GambleCost[] costs, long now, out int kind)
+		// gamble_type1 and gamble_type2 pay the sheet's first and second price; freeType (the pet gacha's free button's
+		// type; the panda gacha has none) is the free gamble, once a day; any other type is refused.
+		private string PayGamble(PlayerState p, string gambleType, BaseData.GambleCost[] costs, long now, string freeType, out int kind)
 		{
-			kind = gambleType.EndsWith("1") ? 1 : gambleType.EndsWith("2") ? 2 : 0;
+			kind = gambleType == "gamble_type1" ? 1 : gambleType == "gamble_type2" ? 2 : 0;
 			if (kind == 0)
 			{
+				if (freeType == null || gambleType != freeType)
+					return "failed_no_item";
 				if (p.LastFreeGamble > 0 && p.LastFreeGamble / 86400 == now / 86400)
 					return "failed_time_limit";
 				p.LastFreeGamble = now;
@@ -155,7 +158,7 @@ namespace GameServer
 			if (Data.GambleItems.Count == 0)
 				return Status("failed_no_item");
 			int kind;
-			string failed = PayGamble(p, c.Get("gamble_type"), Data.PetGamble, c.Now, out kind);
+			string failed = PayGamble(p, c.Get("gamble_type"), Data.PetGamble, c.Now, "gamble_free", out kind);
 			if (failed != null)
 				return Status(failed);
 			if (kind == 1) p.NumGamble1++;
