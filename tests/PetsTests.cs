@@ -133,6 +133,48 @@ public class PetsTests
 		Assert.Equal(player.CollectionItems.Where(i => i.Key.StartsWith("101:")).Sum(i => i.Value), ChickItemsHeld() - held);
 	}
 
+	// A pet prize (the only prize here): the pet the player does not have is unlocked and shown as new; drawn again, it
+	// goes up a level and the result window's button opens the pet level-up scene.
+	[Fact]
+	public void J31_PetPrizeUnlocksANewPetThenLevelsItUp()
+	{
+		GameServer.PlayerState player = Guest(10000, 10);
+		System.Collections.Generic.List<GameServer.BaseData.GambleItem> prizes = Game.Server.Data.GambleItems;
+		int[] weights = prizes.Select(g => g.Weight).ToArray();
+		prizes.ForEach(g => g.Weight = g.ItemType == "pet" && g.PetId == 101 ? 1 : 0);
+		try
+		{
+			OpenPetGacha(true);
+			Click(Find<PandaUIButtonGotchaStart>("ButtonGotcha_gamble_type1"));
+			Assert.True(Wait(() => Object.FindObjectOfType<GotchaDone>() != null), "the result window opens");
+			Host.RunFrames(2);
+			GotchaDone done = Object.FindObjectOfType<GotchaDone>();
+			Assert.True(done.newPetSign.renderer.enabled, "the new pet is shown");
+			Assert.Equal(1, player.Pets["101"].Level);
+			PETINFO chick = DiscoPandaGamePlatform.petList.First(p => p.id == "101");
+			Assert.True(chick.isUnlocked);
+			Assert.Equal(1, chick.level);
+
+			Click(done.ButtonClose.GetComponent<PandaUIButtonDeleteModal>());
+			Assert.True(Wait(() => Object.FindObjectOfType<GotchaDone>() == null), "the result window closes");
+			Click(Find<PandaUIButtonGotchaStart>("ButtonGotcha_gamble_type1"));
+			Assert.True(Wait(() => Object.FindObjectOfType<GotchaDone>() != null), "the second result window opens");
+			Host.RunFrames(2);
+			Assert.Equal(2, player.Pets["101"].Level);
+			Click(Object.FindObjectOfType<GotchaDone>().ButtonNewPet);
+
+			Assert.True(Game.RunUntilScene("PetLevelUp"), "the pet level-up scene follows");
+			Assert.Equal("Chick", Object.FindObjectOfType<PetLevelUp>().petName.text);
+			Assert.Equal(2, DiscoPandaGamePlatform.petList.First(p => p.id == "101").level);
+			Assert.Equal(10000 - 2 * 2000, player.Coin);
+		}
+		finally
+		{
+			for (int i = 0; i < prizes.Count; i++)
+				prizes[i].Weight = weights[i];
+		}
+	}
+
 	[Fact]
 	public void PetGachaChecksItsPriceInItsOwnCurrencyBeforeSending()
 	{

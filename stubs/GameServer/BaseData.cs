@@ -87,7 +87,7 @@ namespace GameServer
 
 		public sealed class GambleItem
 		{
-			public int Id, PetId, ItemId, Limit, Amount;
+			public int Id, PetId, ItemId, Limit, Amount, Weight;
 			public string SetType, ItemName, ItemDesc, AssetName, ItemType;
 		}
 
@@ -164,7 +164,7 @@ namespace GameServer
 			ReadGamble("NSPetGamble", PetGamble);
 			ReadGamble("NSPandaGamble", PandaGamble);
 			foreach (string[] r in Rows("PetGambleItem"))
-				GambleItems.Add(new GambleItem { Id = Int(r, 0), PetId = Int(r, 1), SetType = r[2], ItemId = Int(r, 3), Limit = Int(r, 4), Amount = Int(r, 5), ItemName = r[6], ItemDesc = r[7], AssetName = r[8], ItemType = r[9] });
+				GambleItems.Add(new GambleItem { Id = Int(r, 0), PetId = Int(r, 1), SetType = r[2], ItemId = Int(r, 3), Limit = Int(r, 4), Amount = Int(r, 5), ItemName = r[6], ItemDesc = r[7], AssetName = r[8], ItemType = r[9], Weight = Int(r, 10) });
 			foreach (string[] r in Rows("PetGambleCollection"))
 				CollectionSets.Add(new CollectionSet { PetId = r[1], SetName = r[2], SetType = r[3], ItemIds = new[] { Int(r, 4), Int(r, 5), Int(r, 6) }.Where(id => id > 0).ToArray(), RewardType = r[7], RewardAmount = Int(r, 8), AgainRewardType = r[9], AgainRewardAmount = Int(r, 10) });
 			foreach (string[] r in Rows("Promotion"))
@@ -255,7 +255,7 @@ namespace GameServer
 			{ "EnergyItem", "id\tcash\tsale price\tenergy\tsale\n1\t3\t2\t5\tF\n2\t10\t8\t20\tF" },
 			{ "NSPetGamble", "Gamble01_CostType\tGamble01_Cost\tGamble01_IsDiscount\tGamble01_DiscountCost\tGamble02_CostType\tGamble02_Cost\tGamble02_IsDiscount\tGamble02_DiscountCost\ncoin\t2000\tF\t1500\tcash\t5\tF\t4" },
 			{ "NSPandaGamble", "Gamble01_CostType\tGamble01_Cost\tGamble01_IsDiscount\tGamble01_DiscountCost\tGamble02_CostType\tGamble02_Cost\tGamble02_IsDiscount\tGamble02_DiscountCost\ncoin\t5000\tF\t4000\tcash\t10\tF\t8" },
-			{ "PetGambleItem", "ID\tPetID\tType\tItemID\tlimit\tAmount\tItemName\tItemDesc\tAssetName\tItemType\n1\t101\tAset\t1\t0\t1\t20201\t20204\titem_chick_1\tcollection\n2\t101\tAset\t2\t0\t1\t20202\t20204\titem_chick_2\tcollection\n3\t101\tAset\t3\t0\t1\t20203\t20204\titem_chick_3\tcollection\n4\t0\tcoin\t0\t0\t500\t3001\t3001\titem_coin\tcoin" },
+			{ "PetGambleItem", "ID\tPetID\tType\tItemID\tlimit\tAmount\tItemName\tItemDesc\tAssetName\tItemType\tWeight\n1\t101\tAset\t1\t0\t1\t20201\t20204\titem_chick_1\tcollection\t10\n2\t101\tAset\t2\t0\t1\t20202\t20204\titem_chick_2\tcollection\t10\n3\t101\tAset\t3\t0\t1\t20203\t20204\titem_chick_3\tcollection\t10\n4\t0\tcoin\t0\t0\t500\t3001\t3001\titem_coin\tcoin\t60\n44\t101\tpet\t0\t0\t1\t2058\t2064\tpet\tpet\t3" },
 			{ "PetGambleCollection", "Key\tPetID\tSetName\tset_type\t1stItem\t2ndItem\t3rdItem\tRewardType\tValue\t2ndRewardType\t2ndValue\n1\t101\t20205\tAset\t1\t2\t3\tcash\t5\tcoin\t500" },
 			{ "RechargeSetting", "ID\tType\tCoolTime\tRewardType\tRewardAmount\tLimit\n1\tenergy\t8\tenergy\t1\t5" },
 		};

@@ -152,10 +152,13 @@ namespace GameServer
 			return null;
 		}
 
+		// Draws one of the prize sheet's rows by its weight. A pet prize unlocks a pet the player does not have (at the row's
+		// level) or raises one it has by a level, answered as new_item; a pet at its cap is not drawn.
 		private object PetGamble(Call c)
 		{
 			PlayerState p = c.Player;
-			if (Data.GambleItems.Count == 0)
+			List<BaseData.GambleItem> prizes = Data.GambleItems.Where(g => g.Weight > 0 && (g.ItemType != "pet" || CanGivePet(p, g.PetId.ToString()))).ToList();
+			if (prizes.Count == 0)
 				return Status("failed_no_item");
 			int kind;
 			string failed = PayGamble(p, c.Get("gamble_type"), Data.PetGamble, c.Now, "gamble_free", out kind);
@@ -163,15 +166,42 @@ namespace GameServer
 				return Status(failed);
 			if (kind == 1) p.NumGamble1++;
 			if (kind == 2) p.NumGamble2++;
-			BaseData.GambleItem item = Data.GambleItems[m_Random.Next(Data.GambleItems.Count)];
-			if (item.ItemType == "collection" || item.ItemType == "exp")
+			int roll = m_Random.Next(prizes.Sum(g => g.Weight));
+			BaseData.GambleItem item = prizes.First(g => (roll -= g.Weight) < 0);
+			int amount = item.Amount;
+			Dictionary<string, object> newItem = null;
+			if (item.ItemType == "pet")
+			{
+				BaseData.Pet def = Data.FindPet(item.PetId.ToString());
+				bool owned = p.Pets.ContainsKey(def.Id);
+				PlayerState.Pet pet = GetPet(p, def.Id);
+				int preLevel = owned ? pet.Level : 0;
+				pet.Level = owned ? pet.Level + 1 : Math.Max(1, item.Amount);
+				pet.Exp = def.At(pet.Level).ExpMin;
+				amount = pet.Level;
+				newItem = PetJson(p, def);
+				newItem["levelup"] = owned;
+				newItem["prelevel"] = preLevel;
+			}
+			else if (item.ItemType == "collection" || item.ItemType == "exp")
 				p.CollectionItems[ItemKey(item.PetId.ToString(), item.ItemId)] = p.CollectionItems.GetValueOrDefault(ItemKey(item.PetId.ToString(), item.ItemId)) + 1;
 			else
 				p.AddCurrency(item.ItemType, item.Amount);
 			Dictionary<string, object> result = J(
 				"reward_id", item.Id.ToString(), "id", item.ItemId, "pet_id", item.PetId, "type", item.SetType, "limit", item.Limit,
-				"amount", item.Amount, "name", item.ItemName, "description", item.ItemDesc, "asset_name", item.AssetName, "luckpoint", 0);
-			return J("status", "success_petgamble_buy", "result", result, "player", PlayerJson(p, c.Now));
+				"amount", amount, "name", item.ItemName, "description", item.ItemDesc, "asset_name", item.AssetName, "luckpoint", 0);
+			Dictionary<string, object> answer = J("status", "success_petgamble_buy", "result", result, "player", PlayerJson(p, c.Now));
+			if (newItem != null)
+				answer["new_item"] = newItem;
+			return answer;
+		}
+
+		// A pet of the base data that the player does not have, or has below its cap.
+		private bool CanGivePet(PlayerState p, string id)
+		{
+			BaseData.Pet def = Data.FindPet(id);
+			PlayerState.Pet pet;
+			return def != null && (!p.Pets.TryGetValue(id, out pet) || pet.Level < PetCap(def, pet));
 		}
 
 		private static string ItemKey(string petId, int itemId)
