@@ -227,11 +227,15 @@ public class PetsTests
 		Click(Find<PandaUIButtonGotchaPandaStart>("ButtonGotchaPanda_gamble_type1"));
 
 		Assert.True(Wait(() => Object.FindObjectOfType<GotchaPandaDone>() != null), "the result window opens");
+		Host.RunFrames(2);
 		Assert.Equal(1000, player.Coin);
 		Assert.Equal(player.Coin, Me.coin);
 		string won = DiscoPandaGamePlatform.gamblePandaResult.resultPandaID.ToString();
 		Assert.True(player.Pandas[won].Level >= 1);
 		Assert.Equal(player.Pandas[won].Level, PandaChecker.GetPandainfoFromID(int.Parse(won)).level);
+		GotchaPandaDone done = Object.FindObjectOfType<GotchaPandaDone>();
+		Assert.Equal(PandaChecker.GetPandainfoFromID(int.Parse(won)).name, done.transform.Find("title").GetComponent<TextMesh>().text);
+		Assert.NotNull(done.GetComponentInChildren<HeroPandaNormal>());
 	}
 
 	[Fact]
