@@ -8,17 +8,16 @@ public class PetsTests
 {
 	static UserInfo Me { get { return LCSocialPlatform.myUserInfo; } }
 
-	// A fresh guest in the lobby with the given coins and cash. The server and the user data agree: no pet, no panda
-	// (the server stand-in gives a new player its first ones, a fresh guest's data has none).
+	// A fresh guest in the lobby with the given coins and cash. The server and the user data agree: no pet, no panda.
 	static GameServer.PlayerState Guest(int coin, int cash)
 	{
 		Assert.True(StartFlow.GuestToLobby(), "a fresh guest reaches the lobby");
 		GameServer.PlayerState player = Game.Server.CreatePlayer(Me.userId);
+		Assert.Equal((Me.coin, Me.cash), (player.Coin, player.Cash));
+		Assert.Empty(player.Pets);
+		Assert.Empty(player.Pandas);
 		Me.coin = player.Coin = coin;
 		Me.cash = player.Cash = cash;
-		player.Pets.Clear();
-		player.Pandas.Clear();
-		player.ActivePandaId = string.Empty;
 		// The game's static lists outlive a boot in this process; a fresh install owns none of them.
 		foreach (PANDAINFO panda in DiscoPandaGamePlatform.PandaList)
 		{
@@ -98,6 +97,19 @@ public class PetsTests
 		Click(Object.FindObjectOfType<PandaUIButtonGotcha>());
 	}
 
+	// The status the server answers to a draw of that type, sent through the game's own request.
+	static string Draw(bool panda, string gambleType)
+	{
+		System.Collections.Hashtable answer = null;
+		WELROFEN.LCRestAPIResultCallback callback = (type, www, text, table) => answer = table ?? new System.Collections.Hashtable();
+		if (panda)
+			IXNEBEX.Server.Request.Panda.Gamble(callback, gambleType);
+		else
+			IXNEBEX.Server.Request.Pet.Gamble(callback, gambleType);
+		Assert.True(Wait(() => answer != null), "the server answers");
+		return (string)answer["status"];
+	}
+
 	static int ChickItemsHeld()
 	{
 		return DiscoPandaGamePlatform.petGambleCollectionInfo["101"].SelectMany(set => set.itemList).Sum(item => item.count);
@@ -121,6 +133,48 @@ public class PetsTests
 		Assert.Equal(player.CollectionItems.Where(i => i.Key.StartsWith("101:")).Sum(i => i.Value), ChickItemsHeld() - held);
 	}
 
+	// A pet prize (the only prize here): the pet the player does not have is unlocked and shown as new; drawn again, it
+	// goes up a level and the result window's button opens the pet level-up scene.
+	[Fact]
+	public void J31_PetPrizeUnlocksANewPetThenLevelsItUp()
+	{
+		GameServer.PlayerState player = Guest(10000, 10);
+		System.Collections.Generic.List<GameServer.BaseData.GambleItem> prizes = Game.Server.Data.GambleItems;
+		int[] weights = prizes.Select(g => g.Weight).ToArray();
+		prizes.ForEach(g => g.Weight = g.ItemType == "pet" && g.PetId == 101 ? 1 : 0);
+		try
+		{
+			OpenPetGacha(true);
+			Click(Find<PandaUIButtonGotchaStart>("ButtonGotcha_gamble_type1"));
+			Assert.True(Wait(() => Object.FindObjectOfType<GotchaDone>() != null), "the result window opens");
+			Host.RunFrames(2);
+			GotchaDone done = Object.FindObjectOfType<GotchaDone>();
+			Assert.True(done.newPetSign.renderer.enabled, "the new pet is shown");
+			Assert.Equal(1, player.Pets["101"].Level);
+			PETINFO chick = DiscoPandaGamePlatform.petList.First(p => p.id == "101");
+			Assert.True(chick.isUnlocked);
+			Assert.Equal(1, chick.level);
+
+			Click(done.ButtonClose.GetComponent<PandaUIButtonDeleteModal>());
+			Assert.True(Wait(() => Object.FindObjectOfType<GotchaDone>() == null), "the result window closes");
+			Click(Find<PandaUIButtonGotchaStart>("ButtonGotcha_gamble_type1"));
+			Assert.True(Wait(() => Object.FindObjectOfType<GotchaDone>() != null), "the second result window opens");
+			Host.RunFrames(2);
+			Assert.Equal(2, player.Pets["101"].Level);
+			Click(Object.FindObjectOfType<GotchaDone>().ButtonNewPet);
+
+			Assert.True(Game.RunUntilScene("PetLevelUp"), "the pet level-up scene follows");
+			Assert.Equal("Chick", Object.FindObjectOfType<PetLevelUp>().petName.text);
+			Assert.Equal(2, DiscoPandaGamePlatform.petList.First(p => p.id == "101").level);
+			Assert.Equal(10000 - 2 * 2000, player.Coin);
+		}
+		finally
+		{
+			for (int i = 0; i < prizes.Count; i++)
+				prizes[i].Weight = weights[i];
+		}
+	}
+
 	[Fact]
 	public void PetGachaChecksItsPriceInItsOwnCurrencyBeforeSending()
 	{
@@ -138,22 +192,29 @@ public class PetsTests
 		Assert.Equal(0, Sent("/petgamble/buy/"));
 	}
 
+	// Only the pet gacha's free button's own type is free: another type, or the panda gacha, gives nothing for free.
 	[Fact]
 	public void FreeGachaIsFreeAndOnceADay()
 	{
 		GameServer.PlayerState player = Guest(0, 0);
 		OpenPetGacha(false);
 		PandaUIButtonGotchaStart free = Find<PandaUIButtonGotchaStart>("ButtonGotcha_gamble_free");
+		Assert.Equal("failed_no_item", Draw(true, "gamble_free"));
+		Assert.Equal("failed_no_item", Draw(false, "gamble_type3"));
+		Assert.Empty(player.Pandas);
+		Assert.Empty(player.CollectionItems);
+		Assert.Equal(0, player.Coin);
+		int sent = Sent("/petgamble/buy/");
 
 		Click(free);
 		Assert.True(Wait(() => Object.FindObjectOfType<GotchaDone>() != null), "the free draw gives its result");
-		Assert.Equal(1, Sent("/petgamble/buy/"));
+		Assert.Equal(sent + 1, Sent("/petgamble/buy/"));
 		Assert.Equal(0, player.Cash);
 
 		Host.RunFrames(2);
 		Assert.False(free.collider.enabled, "the free button is off for the rest of the day");
 		Click(free);
-		Assert.Equal(1, Sent("/petgamble/buy/"));
+		Assert.Equal(sent + 1, Sent("/petgamble/buy/"));
 	}
 
 	[Fact]
@@ -166,11 +227,15 @@ public class PetsTests
 		Click(Find<PandaUIButtonGotchaPandaStart>("ButtonGotchaPanda_gamble_type1"));
 
 		Assert.True(Wait(() => Object.FindObjectOfType<GotchaPandaDone>() != null), "the result window opens");
+		Host.RunFrames(2);
 		Assert.Equal(1000, player.Coin);
 		Assert.Equal(player.Coin, Me.coin);
 		string won = DiscoPandaGamePlatform.gamblePandaResult.resultPandaID.ToString();
 		Assert.True(player.Pandas[won].Level >= 1);
 		Assert.Equal(player.Pandas[won].Level, PandaChecker.GetPandainfoFromID(int.Parse(won)).level);
+		GotchaPandaDone done = Object.FindObjectOfType<GotchaPandaDone>();
+		Assert.Equal(PandaChecker.GetPandainfoFromID(int.Parse(won)).name, done.transform.Find("title").GetComponent<TextMesh>().text);
+		Assert.NotNull(done.GetComponentInChildren<HeroPandaNormal>());
 	}
 
 	[Fact]
@@ -413,7 +478,7 @@ public class PetsTests
 			Open("BuffPanda");
 			Click(Object.FindObjectsOfType<PandaBoxSmall>().First(b => DiscoPandaGamePlatform.PandaList[b.pandaNum].id == "1103"));
 			GoogleIAB.StandInPayNextPurchase("order.panda.1");
-			Game.Server.MarkPurchasePaid("order.panda.1");
+			Game.Server.MarkPurchasePaid("order.panda.1", "com.seldetro.discopanda.cash.1");
 			Click(Object.FindObjectOfType<PandaUIButtonBuyPandaMoney>());
 			Click(Object.FindObjectOfType<PandaUIButtonCredit>());
 

@@ -6,13 +6,15 @@ using Xunit;
 // but not credited), coins and energy for cash, the "not enough" windows and the way back, the coupon button.
 public class ShopTests
 {
-	// A fresh guest in the lobby, the billing store with nothing owned or paid; returns the server's player.
+	// A fresh guest in the lobby with 10 cash, the billing store with nothing owned or paid; returns the server's player.
 	static GameServer.PlayerState Guest()
 	{
 		Assert.True(StartFlow.GuestToLobby(), "a fresh guest reaches the lobby");
 		Host.RunFrames(2);
 		Assert.True(Wait(() => !GameManager.loadingScreen.actived), "the lobby's sync with the server is done");
-		return Game.Server.Player(LCSocialPlatform.myUserInfo.userId);
+		GameServer.PlayerState player = Game.Server.Player(LCSocialPlatform.myUserInfo.userId);
+		player.Cash = LCSocialPlatform.myUserInfo.cash = 10;
+		return player;
 	}
 
 	static void Open(string store)
@@ -71,7 +73,7 @@ public class ShopTests
 		int cash = player.Cash;
 		Open("CashStore");
 		GoogleIAB.StandInPayNextPurchase("order.shop.1");
-		Game.Server.MarkPurchasePaid("order.shop.1");
+		Game.Server.MarkPurchasePaid("order.shop.1", "com.seldetro.discopanda.cash.1");
 
 		ClickSlot<PandaUIButtonBuyCash>();
 
@@ -102,6 +104,7 @@ public class ShopTests
 		Assert.False(GameManager.isPurchasing);
 	}
 
+	// The receipt is credited for its own pack only: sent for another one, it is refused.
 	[Fact]
 	public void PurchasePaidAtTheStoreButNotCreditedIsSentAgainOnTheNextVisitAndCreditedOnce()
 	{
@@ -117,7 +120,17 @@ public class ShopTests
 		Assert.Equal("true", PlayerPrefs.GetString("IsThereOwnedItem"));
 		Assert.Contains("order.shop.2", PlayerPrefs.GetString("purchaseJSONString"));
 
-		Game.Server.MarkPurchasePaid("order.shop.2");
+		Game.Server.MarkPurchasePaid("order.shop.2", "com.seldetro.discopanda.cash.2");
+		// The paid receipt sent for another pack (1500 cash), as it is or with its product changed, is refused.
+		string receipt = PlayerPrefs.GetString("purchaseJSONString");
+		foreach (string sent in new[] { receipt, receipt.Replace("cash.2", "cash.6") })
+		{
+			System.Collections.Hashtable answer = null;
+			IXNEBEX.Server.Request.Purchase.BuyCashForAndroid((type, www, text, table) => answer = table, "6", sent, PlayerPrefs.GetString("googlePurchaseResultSignature"));
+			Assert.True(Wait(() => answer != null), "the server answers");
+			Assert.Equal("failed_purchase_mismatch", answer["status"]);
+		}
+		Assert.Equal(cash, player.Cash);
 		Open("CashStore");
 
 		Assert.True(Wait(() => player.Cash == cash + 60), "the owned purchase is credited (55 + 5 bonus)");

@@ -26,7 +26,7 @@ namespace GameServer
 		private readonly Dictionary<string, Route> m_Routes = new Dictionary<string, Route>(StringComparer.Ordinal);
 		private readonly Dictionary<string, PlayerState> m_Players = new Dictionary<string, PlayerState>(StringComparer.Ordinal);
 		private readonly List<string> m_Requests = new List<string>();
-		private readonly HashSet<string> m_PaidPurchases = new HashSet<string>(StringComparer.Ordinal);
+		private readonly Dictionary<string, string> m_PaidPurchases = new Dictionary<string, string>(StringComparer.Ordinal);
 		private readonly HashSet<string> m_CreditedPurchases = new HashSet<string>(StringComparer.Ordinal);
 		private readonly object m_Lock = new object();
 		private readonly Random m_Random;
@@ -142,11 +142,11 @@ namespace GameServer
 				return GetOrCreate(pid, NowUnix());
 		}
 
-		// Marks a real-money purchase (the store's orderId, purchase token, Samsung purchase id, TTP order number or iOS receipt) as paid; it is credited once when the game sends it.
-		public void MarkPurchasePaid(string orderIdOrToken)
+		// Marks a real-money purchase (the store's orderId, purchase token, Samsung purchase id, TTP order number or iOS receipt) as paid for that product (the store's product id); it is credited once when the game sends it for that product.
+		public void MarkPurchasePaid(string orderIdOrToken, string productId)
 		{
 			lock (m_Lock)
-				m_PaidPurchases.Add(orderIdOrToken);
+				m_PaidPurchases[orderIdOrToken] = productId;
 		}
 
 		// Moves the server's clock forward (energy regeneration, gift and free gamble waits).
@@ -271,22 +271,13 @@ namespace GameServer
 			PlayerState p;
 			if (m_Players.TryGetValue(pid, out p))
 				return p;
+			// As the game's UserManager.CreateAccount makes a new player: level 1, full energy, no coins, cash, panda or pet.
 			p = new PlayerState(pid);
-			p.Coin = 1000;
-			p.Cash = 10;
 			p.EnergyMax = Data.EnergyMax;
 			p.Energy = Data.EnergyMax;
 			p.EnergyRegenSeconds = Data.EnergyRegenSeconds;
 			p.EnergyCountedAt = now;
 			p.Week = WeekOf(now);
-			if (Data.Pandas.Count > 0)
-			{
-				string first = Data.Pandas[0].Id;
-				p.Pandas[first] = new PlayerState.Panda { Id = first, Level = Math.Max(1, Data.Pandas[0].MinLevel) };
-				p.ActivePandaId = first;
-			}
-			if (Data.Pets.Count > 0)
-				p.Pets[Data.Pets[0].Id] = new PlayerState.Pet { Id = Data.Pets[0].Id, Level = 1 };
 			p.Messages.Add(NewMessage("admin", "Disco Panda", string.Empty, "Welcome to Disco Panda!", "coin", 500, now, true));
 			m_Players[pid] = p;
 			return p;
