@@ -203,6 +203,8 @@ public class EventsTests : IDisposable
 			Assert.True(Host.RunUntil(() => (window = Find<EventRewardWindow>()) != null, 600), "the reward window shows");
 			Assert.Equal(string.Format(PandaUITextMesh.GetText(2118), PandaUITextMesh.GetText(3001), 500), window.textBody.text);
 			Assert.Equal(coin + 500, Me().Coin);
+			// J47: the invitation's own reward, from the recharge settings the login chain read.
+			Assert.Equal(string.Format(PandaUITextMesh.GetText(2019), PandaUITextMesh.GetText(3002), 1), Find<Notice>().textBody.text);
 		}
 		finally
 		{
