@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): Host, what the program hosting the game does in Unity's place (run frames, load scenes, click, read logs). Unity itself has no such class.
+// Stand-in for the Unity engine (UnityEngine): Host, what the program hosting the game does in Unity's place (run frames, load scenes, click and drag, read logs). Unity itself has no such class.
 using System;
 using System.Collections.Generic;
 
@@ -6,22 +6,17 @@ namespace UnityEngine
 {
 	public static class Host
 	{
-		private enum PointerPhase
-		{
-			None,
-			Up,
-			Release
-		}
-
 		internal static readonly List<string> s_OpenedUrls = new List<string>();
 		internal static readonly List<string> s_JavaCalls = new List<string>();
 		private static readonly List<string> s_Logs = new List<string>();
-		private static readonly Queue<GameObject> s_Clicks = new Queue<GameObject>();
+		// Each press: the objects the pointer goes over while held (one a frame), then it comes up.
+		private static readonly Queue<GameObject[]> s_Presses = new Queue<GameObject[]>();
 		private static readonly Queue<KeyCode> s_Keys = new Queue<KeyCode>();
-		private static PointerPhase s_Pointer;
+		private static GameObject[] s_Press;
+		private static int s_PressStep;
 		private static KeyCode? s_KeyHeld;
 
-		// The object under the pointer (from the frame after Click to the frame the button comes up).
+		// The object under the pointer (from the frame after Click or Drag to the frame the button comes up).
 		internal static GameObject PointerTarget { get; private set; }
 
 		// Every Debug.Log line as it is written ("Warning: ", "Error: ", "Exception: " before those kinds).
@@ -121,7 +116,14 @@ namespace UnityEngine
 		// Puts the pointer on the object: the next frame the button goes down there (Physics.Raycast meets it), the frame after it comes up.
 		public static void Click(GameObject go)
 		{
-			s_Clicks.Enqueue(go);
+			s_Presses.Enqueue(new[] { go });
+		}
+
+		// A drag: the button goes down on the first object, the pointer moves on to each next one a frame later while
+		// the button is held, and the frame after the last it comes up.
+		public static void Drag(params GameObject[] path)
+		{
+			s_Presses.Enqueue(path);
 		}
 
 		// The next frame the key goes down, the frame after it comes up.
@@ -139,23 +141,26 @@ namespace UnityEngine
 		private static void ApplyInput()
 		{
 			Input.ClearFrame();
-			if (s_Pointer == PointerPhase.Up)
+			if (s_Press != null && ++s_PressStep < s_Press.Length)
+			{
+				PointAt(s_Press[s_PressStep]);
+				Input.s_MouseHeld = true;
+			}
+			else if (s_Press != null)
 			{
 				Input.s_MouseUp = true;
-				s_Pointer = PointerPhase.Release;
+				s_Press = null;
 			}
 			else
 			{
 				PointerTarget = null;
-				s_Pointer = PointerPhase.None;
-				if (s_Clicks.Count > 0)
+				if (s_Presses.Count > 0)
 				{
-					GameObject target = s_Clicks.Dequeue();
-					PointerTarget = target;
-					Input.s_MousePosition = ScreenPosition(target);
+					s_Press = s_Presses.Dequeue();
+					s_PressStep = 0;
+					PointAt(s_Press[0]);
 					Input.s_MouseDown = true;
 					Input.s_MouseHeld = true;
-					s_Pointer = PointerPhase.Up;
 				}
 			}
 			if (s_KeyHeld.HasValue)
@@ -170,6 +175,12 @@ namespace UnityEngine
 				Input.s_KeysHeld.Add(key);
 				s_KeyHeld = key;
 			}
+		}
+
+		private static void PointAt(GameObject target)
+		{
+			PointerTarget = target;
+			Input.s_MousePosition = ScreenPosition(target);
 		}
 
 		// Where the object shows through the main camera (a camera is set up if the scene has none).
@@ -216,11 +227,11 @@ namespace UnityEngine
 			Application.targetFrameRate = -1;
 			Input.ClearFrame();
 			Input.s_MousePosition = Vector3.zero;
-			s_Clicks.Clear();
+			s_Presses.Clear();
 			s_Keys.Clear();
 			s_KeyHeld = null;
 			GUILayout.s_PressedButton = null;
-			s_Pointer = PointerPhase.None;
+			s_Press = null;
 			PointerTarget = null;
 			s_OpenedUrls.Clear();
 			s_JavaCalls.Clear();
