@@ -347,7 +347,7 @@ public class RankingScroll : MonoBehaviour
         GameManager.homeRefreshNeeded = RefreshStatus.NotNeeded;
         GameManager.reviewRefreshNeeded = RefreshStatus.NotNeeded;
         GameManager.cashStoreRefreshNeeded = false;
-        GameManager.multiItemStoreRefreshNeeded = false;
+        RestAPI.singleton.GetMultiItemList(RestAPICallback11);
         GameManager.coinStoreRefreshNeeded = false;
         GameManager.energyStoreRefreshNeeded = false;
         GameManager.itemStoreRefreshNeeded = false;
