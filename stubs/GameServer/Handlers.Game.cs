@@ -17,11 +17,20 @@ namespace GameServer
 			Add("/game/showoff/", c => J("status", "success_game_showoff", "player", PlayerJson(c.Player, c.Now), "reward", J("cash", 0, "coin", 0, "energy", 0)));
 		}
 
-		// One energy a game, plus each chosen pet's use cost at its level.
+		// One energy a game, plus each chosen pet's use cost at its level; a panda challenge (playmode fever) also costs
+		// the panda's fast-unlock price, its sale price when it has one (the price its challenge button shows).
 		private object PlayGame(Call c)
 		{
 			PlayerState p = c.Player;
 			int coin = 0, cash = 0;
+			if (c.Get("playmode") == "fever")
+			{
+				BaseData.Panda panda = Data.FindPanda(c.Get("target_panda_id"));
+				if (panda == null)
+					return Status("failed_no_panda");
+				int price = panda.FastUnlockSale != -1 ? panda.FastUnlockSale : panda.FastUnlockValue;
+				if (panda.FastUnlockType == "cash") cash += price; else coin += price;
+			}
 			foreach (string id in c.GetAll("iid"))
 			{
 				PlayerState.Pet pet;
