@@ -9,7 +9,8 @@ using UnityEngine;
 // placed, as Unity loads a scene object with its saved fields before its Awake.
 public static partial class Scenes
 {
-	static readonly PetServerID[] PetsIDs = { PetServerID.Chick, PetServerID.Chipmunk, PetServerID.Rabbit, PetServerID.Cat, PetServerID.Turtle, PetServerID.Pig };
+	// The pets in the order of the game's pet slots (ItemStore.items as PandaUIButtonStartGame reads them).
+	static readonly PetServerID[] PetsIDs = { PetServerID.Chick, PetServerID.Rabbit, PetServerID.Cat, PetServerID.Chipmunk, PetServerID.Pig, PetServerID.Turtle };
 
 	// Pet shop: the pets (ItemStore "Items", one Item per pet with its unlock sign and its price), the coin and cash
 	// bars, the feed button, the pet gacha button with its window, and the collection boards.
@@ -51,8 +52,8 @@ public static partial class Scenes
 		{
 			Item item = PetsPart<Item>(store.transform, "Item" + PetsIDs[i]);
 			item.serverID = PetsIDs[i];
-			item.nameStringID = 2058 + i;
-			item.functionStringID = 2064 + i;
+			item.nameStringID = 2058 + (int)PetsIDs[i] / 100 - 1;
+			item.functionStringID = 2064 + (int)PetsIDs[i] / 100 - 1;
 			item.itemStore = store;
 			item.lockedSign = PetsPart<PandaUIButtonUnlockPet>(item.transform, "LockedSign");
 			item.lockedSign.petIndex = i;
@@ -348,7 +349,7 @@ public static partial class Scenes
 
 	// Sets the saved fields the scene left empty, as the scene's objects hold them: a shown object for a GameObject, a
 	// child with the component for a component (a prefab of its own for the windows the code opens), a curve, a
-	// material, eight of each for an array, an empty list; what it makes gets its fields the same way.
+	// material, ten of each for an array (as many as the digits), an empty list; what it makes gets its fields the same way.
 	static void PetsWire(Component component, int depth = 0)
 	{
 		if (depth > 3 || Array.IndexOf(PetsUnwired, component.GetType()) >= 0)
@@ -371,7 +372,7 @@ public static partial class Scenes
 					f.SetValue(component, Activator.CreateInstance(type));
 				else if (type.IsArray && PetsMakes(type.GetElementType()))
 				{
-					Array array = Array.CreateInstance(type.GetElementType(), 8);
+					Array array = Array.CreateInstance(type.GetElementType(), 10);
 					for (int i = 0; i < array.Length; i++)
 						array.SetValue(PetsMake(type.GetElementType(), component, f.Name + i, depth), i);
 					f.SetValue(component, array);

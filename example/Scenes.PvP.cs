@@ -7,8 +7,8 @@ public static partial class Scenes
 {
 	// --- The lobby's PvP part ---
 
-	// The mode buttons (single / PvP) and the "PvP is closed" sign over the PvP button (the sign removes itself unless
-	// the server texts close PvP). Part of the lobby scene (RankingList).
+	// The mode buttons (single / PvP), the "PvP is closed" sign over the PvP button (the sign removes itself unless
+	// the server texts close PvP) and the level lock. Part of the lobby scene (RankingList).
 	public static void PvPLobbyObjects()
 	{
 		PandaUIButtonModeSelectSingle single = PvPModeButton("ButtonModeSingle", false, new Vector3(-2f, -5f, 0f));
@@ -19,6 +19,11 @@ public static partial class Scenes
 		closure.transform.position = multi.transform.position;
 		Set(closure, "closureDescription", PvPText("ClosureDescription", closure));
 		Set(closure, "disableButton", multi.gameObject);
+		// The level lock over the PvP button, with the PvP level (text 90006); it removes itself from that level on.
+		PandaMultiLock multiLock = PvPNew<PandaMultiLock>("PandaMultiLock");
+		multiLock.gameObject.AddComponent<BoxCollider>();
+		multiLock.transform.position = multi.transform.position + Vector3.back;
+		Set(multiLock, "_level", PvPText("LockLevel", multiLock));
 		PvPWake();
 	}
 
@@ -340,7 +345,7 @@ public static partial class Scenes
 	// --- Helpers ---
 
 	// Gives each inspector reference the component left empty a plain object: a child object (with a renderer), or a
-	// prefab for fields named as prefabs; a component of the field's type on it (its own references given the same
+	// prefab for fields named as prefabs and for the gauges' "+" signs (copies that remove themselves); a component of the field's type on it (its own references given the same
 	// way); materials, texts and curves. References set before are kept; arrays of objects keep their length (material
 	// lists left empty get ten).
 	static void PvPFill(Component c, int depth = 0)
@@ -353,7 +358,7 @@ public static partial class Scenes
 					continue;
 				System.Type ft = f.FieldType;
 				object value = f.GetValue(c);
-				bool prefab = f.Name.ToLowerInvariant().Contains("pref");
+				bool prefab = f.Name.ToLowerInvariant().Contains("pref") || ft == typeof(PvPPlus);
 				if (ft.IsArray)
 				{
 					System.Array array = value as System.Array;

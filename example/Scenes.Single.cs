@@ -99,12 +99,13 @@ public static partial class Scenes
 
 	// The tutorial board (TileFactory lays the tutorial tiles), its message panels (a start panel, then one text
 	// a step: 0 start, 1-3 chains, 4 fever, 5-7 x2 / pattern / colouring blocks), the retry sign and the step gauge.
-	// When the last panel is read the stage opens ConfirmModal_Tutorial from Resources, whose OK goes to the
-	// tutorial's result.
+	// When the last panel is read the stage opens ConfirmModal_Tutorial from Resources, whose OK resumes the stage.
 	static void GameSceneTutorial()
 	{
 		SinglePuzzle<StageManagerTutorial> puzzle = SingleBoard<StageManagerTutorial>("StageManagerTutorial", "TileFactory");
 		StageManagerTutorial stage = puzzle.Stage;
+		// The guided game has no start screen (Ready-Go), so its timer runs from the start.
+		puzzle.TimerGage.seScreen = null;
 		Set(stage, "pandaFac", puzzle.PandaFac);
 		Set(stage, "cableFac", puzzle.CableFac);
 		Set(stage, "chainNum", puzzle.ChainNum);
@@ -134,16 +135,18 @@ public static partial class Scenes
 		Set(stage, "tutorialGageNum", Text("TutorialGageNum"));
 		Set(SingleNew<TutorialFactory>("TutorialFactory"), "tilePrefab", ((GameObject)typeof(TileFactory).GetField("tilePrefab", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(puzzle.TileFac)).GetComponent<Tile>());
 
-		// The "tutorial done" window the stage loads from Resources: OK goes on to the tutorial's result.
+		// The "tutorial done" window the stage loads from Resources (the stage stops the time as it opens): OK closes it
+		// and lets the time run again (the game's time-play button), so the stage plays on to its own end.
 		GameObject finish = (GameObject)Resources.Load("ConfirmModal_Tutorial");
 		if (finish.GetComponent<ConfirmModal>() == null)
 		{
 			ConfirmModal modal = finish.AddComponent<ConfirmModal>();
 			modal.textTitle = Text("Title", modal);
 			modal.textBody = Text("Body", modal);
-			PandaUIButtonLoadScene ok = SingleChild("OK", finish, true).AddComponent<PandaUIButtonLoadScene>();
-			ok.gameObject.AddComponent<BoxCollider>();
-			ok.sceneName = "Tutorial_GameResult";
+			GameObject ok = SingleChild("OK", finish, true);
+			ok.AddComponent<BoxCollider>();
+			ok.AddComponent<PandaUIButtonShowTimePlay>();
+			ok.AddComponent<PandaUIButtonOKModal>();
 		}
 		SingleWake();
 	}

@@ -40,7 +40,7 @@ public class PetsTests
 		player.Pandas[id] = new GameServer.PlayerState.Panda { Id = id, Level = level };
 	}
 
-	static void OwnPet(GameServer.PlayerState player, string id, int level)
+	internal static void OwnPet(GameServer.PlayerState player, string id, int level)
 	{
 		PETINFO pet = DiscoPandaGamePlatform.petList.First(p => p.id == id);
 		pet.isUnlocked = true;

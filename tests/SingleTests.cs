@@ -6,17 +6,22 @@ using Xunit;
 // Single play from the lobby: start a game, its result and what follows, the mini-game, the tutorial, the help pages.
 public class SingleTests
 {
-	// J13: Play in the lobby opens the ready page; Start spends an energy and loads the game.
+	// J13: Play in the lobby opens the ready page; a pet picked there brings its own effect into the game (the
+	// Chipmunk's easy fever); Start spends an energy and loads the game.
 	[Fact]
 	public void PlayGoesThroughTheReadyPageToTheGameAndSpendsAnEnergy()
 	{
 		SingleFlow.LobbyWithExp(1000);
+		PetsTests.OwnPet(Game.Server.CreatePlayer(LCSocialPlatform.myUserInfo.userId), "201", 1);
 		int energy = LCSocialPlatform.myUserInfo.currentEnergy;
 		SingleFlow.ToReadyPage();
+		SingleFlow.ClickObject(GameObject.Find("ItemChipmunk"));
 		Assert.True(Game.Click("PandaUIButtonStartGame"));
 		Assert.True(Game.RunUntilScene("GameScene", 600));
 		Assert.Equal(energy - 1, LCSocialPlatform.myUserInfo.currentEnergy);
 		Assert.NotNull(UnityEngine.Object.FindObjectOfType<StageManager>());
+		Assert.True(GameManager.cashItemEasyFever > 0, "the Chipmunk's easy fever");
+		Assert.Equal(0, GameManager.cashItemSpecialBlock);
 	}
 
 	// J13 without energy: the ready page shows the way to the energy store and no game starts.
@@ -69,22 +74,28 @@ public class SingleTests
 		Assert.True(Game.RunUntilScene("RankingList", 300));
 	}
 
-	// J17: a panda challenge started and left before its first move (the challenge's start keeps the panda and the
-	// chance in PlayerPrefs) is offered again in the panda list; taking it plays the mini-game in fever; perfects
-	// up to the panda's mission end it, the server unlocks the panda and the result makes it the active one.
+	// J17: the challenge button of a locked mission panda (in the panda list) asks, and its OK pays the challenge at the
+	// server (the panda's fast-unlock price, in cash) and plays the mini-game in fever; perfects up to the panda's
+	// mission end it, the server unlocks the panda and the result makes it the active one.
 	[Fact]
 	public void AWonPandaChallengeUnlocksThePanda()
 	{
 		SingleFlow.LobbyWithExp(1000);
-		Game.LoadScene("RankingList");	// the lobby again, seen with the exp: past the first-play tutorial
+		// The lobby again, seen with the exp (past the first-play tutorial), once the first one has synced.
+		Assert.True(Host.RunUntil(() => Game.Server.Requests.Contains("/user/sync/"), 600));
+		Host.RunFrames(10);
+		Game.LoadScene("RankingList");
 		Host.RunFrames(60);
 		PANDAINFO panda = DiscoPandaGamePlatform.PandaList.Find(p => p.missionType == "minigame_perfect");
-		PlayerPrefs.SetString("MiniGameChancePandaID", panda.id);
-		PlayerPrefs.SetInt("MiniGameChanceCache", 1);
+		GameServer.PlayerState player = Game.Server.CreatePlayer(LCSocialPlatform.myUserInfo.userId);
+		player.Cash = LCSocialPlatform.myUserInfo.cash = 30;
 		Game.LoadScene("BuffPanda");
 		Host.RunFrames(10);
-		SingleFlow.ClickObject(UnityEngine.Object.FindObjectsOfType<ConfirmModal>()[^1].GetComponentInChildren<PandaUIButtonOKModal>().gameObject);
+		SingleFlow.ClickObject(Array.Find(UnityEngine.Object.FindObjectsOfType<PandaBoxChallenge>(), b => b.pandaNum == PandaChecker.GetPandaListIndex(int.Parse(panda.id))).gameObject);
+		SingleFlow.ClickObject(UnityEngine.Object.FindObjectOfType<PandaUIButtonBuyPandaChallenge>().gameObject);
+		SingleFlow.ClickObject(UnityEngine.Object.FindObjectOfType<ConfirmModal_Challenge>().GetComponentInChildren<PandaUIButtonOKModal>().gameObject);
 		Assert.True(Game.RunUntilScene("GameSceneMinigame", 300));
+		Assert.Equal(30 - panda.fastUnlockCost, player.Cash);
 		Assert.True(Host.RunUntil(() => SinglePlay.Status == StageStatus.Idle && !SinglePlay.Tiles.falling && FeverGage.GetInstance().IsInFeverMode(), 600), "the mini-game starts in fever");
 		for (int i = 0; i < panda.missionCount; i++)
 		{
@@ -93,14 +104,13 @@ public class SingleTests
 				SinglePlay.Settle();
 		}
 		Assert.True(Game.RunUntilScene("MiniGameResult", 600));
-		GameServer.PlayerState player = Game.Server.Player(LCSocialPlatform.myUserInfo.userId);
 		Assert.True(player.Pandas.ContainsKey(panda.id), "the server unlocked the panda");
 		Assert.True(Host.RunUntil(() => player.ActivePandaId == panda.id, 300), "the won panda is the active one");
 	}
 
 	// J18: a new player's first Start goes to the guided game; each step's chain (the finger's tiles) moves it on,
-	// the fourth starts the fever; the last panels lead to the "done" window, whose OK shows the tutorial's result,
-	// which tells the server the tutorial is finished.
+	// the fourth starts the fever; the last panels lead to the "done" window, whose OK lets the stage play on to its
+	// end: the game is sent (the player's first exp) and the tutorial's result tells the server the tutorial is finished.
 	[Fact]
 	public void TheFirstGameIsTheTutorialAndItsEndIsReported()
 	{
@@ -133,8 +143,11 @@ public class SingleTests
 		Host.RunFrames(60);
 		Assert.Equal(0f, Time.timeScale);
 		SingleFlow.ClickObject(GameObject.Find("OK"));
-		Assert.True(Game.RunUntilScene("Tutorial_GameResult", 300));
-		Assert.True(Host.RunUntil(() => Game.Server.Player(LCSocialPlatform.myUserInfo.userId).TutorialFinished, 300), "the server knows the tutorial is done");
+		Assert.True(Game.RunUntilScene("Tutorial_GameResult", 90 * 60));
+		GameServer.PlayerState player = Game.Server.Player(LCSocialPlatform.myUserInfo.userId);
+		Assert.True(Host.RunUntil(() => player.TutorialFinished, 300), "the server knows the tutorial is done");
+		Assert.Equal(1, player.NumGameComplete);
+		Assert.True(LCSocialPlatform.myUserInfo.exp > 0, "the first game's exp");
 	}
 
 	// J19: the help window (here the ready page's first-visit help) pages forward and back: no back arrow on the

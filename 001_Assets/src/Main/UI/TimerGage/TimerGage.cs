@@ -135,8 +135,8 @@ public class TimerGage : MonoBehaviour
 		
 		ShowTime();
 		
-		//StartTimer() 가 불릴 때까지 멈춰 있는다.
-		enabled = false;
+		//StartTimer() 가 불릴 때까지 멈춰 있는다 (스테이지가 시작 화면의 GO에서 부른다). 시작 화면이 없는 튜토리얼은 바로 간다.
+		enabled = seScreen == null;
 	}
 	
 	protected virtual void Update()
