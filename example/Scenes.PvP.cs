@@ -227,13 +227,13 @@ public static partial class Scenes
 		tileFac.tileNumY = 5;
 		Set(tileFac, "tilePrefab", tile.gameObject);
 
-		// Gauges: fever, the timer the tiles ask (the match has no time limit of its own), the scores.
+		// Gauges: fever, the timer the tiles ask (the match has no time limit of its own), the score bar (its points
+		// fill the attack gauge).
 		PvPFeverGage feverGage = PvPNew<PvPFeverGage>("PvPFeverGage");
 		SingleRenderer(feverGage.gameObject);
 		Set(feverGage, "_feverPanda", new PvPFeverPanda[5]);
 		PvPTimerGage timer = PvPNew<PvPTimerGage>("PvPTimerGage");
 		SingleRenderer(timer.gameObject);
-		ScoreBar scoreBar = PvPNew<ScoreBar>("ScoreBar");
 		PvPNew<PvPScoreBar>("PvPScoreBar");
 		PvPStartEndScreen seScreen = PvPNew<PvPStartEndScreen>("PvPStartEndScreen");
 		SingleRenderer(seScreen.gameObject);

@@ -43,11 +43,17 @@ public class PvPTests : IDisposable
 
 		ReloadLobby();
 		Assert.Null(GameObject.Find("PvPTemporaryClosure"));
+		Assert.Null(GameObject.Find("PandaMultiLock"));
 		ClickModeButton(true);
 		LCSocialPlatform.myUserInfo.level = 4;
 		ReloadLobby();
+		GameObject levelLock = GameObject.Find("PandaMultiLock");
+		Assert.Equal(GameObject.Find("ButtonModePvP").transform.position + Vector3.back, levelLock.transform.position);
+		Assert.Equal("5", levelLock.GetComponentInChildren<TextMesh>().text);
+		Host.Click(levelLock);
+		Host.RunFrames(3);
 		Assert.True(Game.Click("PandaUIButtonSkipShopStart"));
-		Assert.True(Game.RunUntilScene("ItemStore"), "below the PvP level (text 90006) Play starts a single game");
+		Assert.True(Game.RunUntilScene("ItemStore"), "below the PvP level (text 90006) the lock covers PvP and Play starts a single game");
 	}
 
 	// --- J21 ready and start ---
@@ -69,54 +75,95 @@ public class PvPTests : IDisposable
 
 	// --- J22 the battle ---
 
+	// Both start at their opponent's full health, whoever readies first (the AI does); the AI's attack shows on the
+	// player's gauge. The player's chains fill the attack gauge (points / POW_FACTOR, the server's power too) and,
+	// when it passes full, attack: the server takes the damage and both sides show it.
 	[Fact]
-	public void AttacksAreArbitratedByTheServerUntilHPZeroEndsTheMatch()
+	public void ChainsFillTheAttackGaugeAndAttackTheOpponent()
 	{
-		InMatch();
-		Assert.Equal(100f, PvPMgrProxy.HP.Value);
-		PvPMgrOwner.Inst.StartAttackAnim(5f);
-		Host.RunFrames(5);
-		Assert.Equal(90f, PvPMgrProxy.HP.Value);
-		PvPServerHost.Inst.Send("StartAttackAnim", "5");
-		Host.RunFrames(5);
-		Assert.Equal(90f, PvPMgrOwner.HP.Value);
-		for (int i = 0; i < 9; i++)
+		InLobbyAtLevel(5);
+		using (ServerText(21009, "0"))
 		{
-			PvPMgrOwner.Inst.StartAttackAnim(5f);
+			StartMatch();
+			string me = LCSocialPlatform.myUserInfo.userId;
+			PvPServerData data = PvPServerHost.Inst.Data;
+			Assert.Equal(100f, data.HP[me]);
+			Assert.Equal(100f, data.HP[OpponentId()]);
+			PvPServerHost.Inst.Send("StartAttackAnim", "5");
 			Host.RunFrames(5);
+			Assert.Equal(98.9f, PvPMgrOwner.HP.Value, 3);
+
+			Assert.True(ChainUntil(() => ScoreBar.score > 0));
+			Assert.Equal(ScoreBar.score / PVPCONST.POW_FACTOR, PvPMgrOwner.Power.Value, 3);
+			Assert.Equal(PvPMgrOwner.Power.Value, data.Power[me], 3);
+			Assert.Equal(1.1f, NextAttack(), 3);
+			Assert.Equal(98.9f, PvPMgrProxy.HP.Value, 3);
+			Assert.Equal(ScoreBar.score / PVPCONST.POW_FACTOR % PVPCONST.MAX_POWER, data.Power[me], 3);
+			Assert.False(data.Finished);
 		}
-		Assert.Equal("Win", GameResultMulti.WinLose);
-		Assert.True(Game.RunUntilScene("GameResultMulti"));
 	}
 
 	[Fact]
 	public void ItemsTakeEffectOnBothSides()
 	{
-		InMatch(item: 0);
-		PvPItemIcon icon = (PvPItemIcon)UnityEngine.Object.FindObjectOfType(typeof(PvPItemIcon));
-		Assert.Equal(EITEM_TYPE.HPUp, icon.eType);
-		PvPServerHost.Inst.Send("StartAttackAnim", "5");
-		Host.RunFrames(5);
-		Assert.Equal(90f, PvPMgrOwner.HP.Value);
-		Host.Click(icon.transform.Find("_icon").gameObject);
-		Host.RunFrames(5);
-		float healed = 90f + 100f * PVPCONST.ITEM_HP_UP;
-		Assert.Equal(Mathf.Min(100f, healed), PvPMgrOwner.HP.Value);
-		Assert.Equal(healed, PvPServerHost.Inst.Data.HP[OpponentId()]);
-		Assert.Contains((int)EITEM_TYPE.HPUp, PvPServerHost.Inst.Data.ConsumedItems[LCSocialPlatform.myUserInfo.userId]);
+		InLobbyAtLevel(5);
+		using (ServerText(21009, "0"))
+		{
+			StartMatch(item: 0);
+			PvPItemIcon icon = (PvPItemIcon)UnityEngine.Object.FindObjectOfType(typeof(PvPItemIcon));
+			Assert.Equal(EITEM_TYPE.HPUp, icon.eType);
+			PvPServerHost.Inst.Send("StartAttackAnim", "5");
+			Host.RunFrames(5);
+			Assert.Equal(98.9f, PvPMgrOwner.HP.Value, 3);
+			Host.Click(icon.transform.Find("_icon").gameObject);
+			Host.RunFrames(5);
+			float healed = 98.9f + (int)(100f * PVPCONST.ITEM_HP_UP);
+			Assert.Equal(Mathf.Min(100f, healed), PvPMgrOwner.HP.Value, 3);
+			Assert.Equal(healed, PvPServerHost.Inst.Data.HP[OpponentId()], 3);
+			Assert.Contains((int)EITEM_TYPE.HPUp, PvPServerHost.Inst.Data.ConsumedItems[LCSocialPlatform.myUserInfo.userId]);
+		}
+	}
+
+	// The attack's time since the last one (the score bar's timer) grades it: within STD_LIMIT 1 + 2 ADV, within
+	// DELTA_LIMIT more 1 + ADV, later 1. A critical hit (text 21009, the chance in percent) multiplies by CRITICAL_BONUS.
+	[Fact]
+	public void DamageFollowsAttackTimeAndCriticalHits()
+	{
+		InLobbyAtLevel(5);
+		using (ServerText(21009, "0"))
+		{
+			StartMatch();
+			Assert.Equal(1.1f, NextAttack(), 3);
+			Assert.Equal(1.05f, NextAttack(PVPCONST.STD_LIMIT), 3);
+			Assert.Equal(1f, NextAttack(PVPCONST.STD_LIMIT + PVPCONST.DELTA_LIMIT), 3);
+		}
+		InLobbyAtLevel(5);
+		using (ServerText(21009, "100"))
+		{
+			StartMatch();
+			Assert.Equal(137.5f, NextAttack(), 3);
+			Assert.True(PvPServerHost.Inst.Data.Finished);
+		}
 	}
 
 	// --- J23 result ---
 
+	// The player's chains win against the AI: the server ends the match once (a late AI attack changes nothing), reports
+	// one result, and the game server records the win, the streak and the coins, which the result screen shows.
 	[Fact]
 	public void AWinIsReportedToTheGameServerAndShownWithItsRewards()
 	{
 		InMatch();
-		WinMatch();
-		Assert.True(Game.RunUntilScene("GameResultMulti"));
 		GameServer.PlayerState me = Game.Server.Player(LCSocialPlatform.myUserInfo.userId);
+		int results = Game.Server.Requests.Count(r => r == "/pvp/game/complete/"), coin = me.Coin;
+		WinMatch();
+		PvPServerHost.Inst.Send("StartAttackAnim", "5");
+		Assert.True(Game.RunUntilScene("GameResultMulti"));
+		Assert.Equal(100f, PvPServerHost.Inst.Data.HP[OpponentId()]);
+		Assert.Equal(results + 1, Game.Server.Requests.Count(r => r == "/pvp/game/complete/"));
 		Assert.Equal(1, me.PvpWin);
 		Assert.Equal(1, me.PvpWinningStreak);
+		Assert.Equal(coin + 100, me.Coin);
 		Assert.Equal(1, LCSocialPlatform.myUserInfo.pvpWinningStreak);
 		Assert.True(GameObject.Find("textIWin").renderer.enabled);
 		Host.Click(GameObject.Find("ViewButton"));
@@ -130,7 +177,7 @@ public class PvPTests : IDisposable
 		InLobbyAtLevel(5);
 		Game.Server.Player(LCSocialPlatform.myUserInfo.userId).PvpWinningStreak = 3;
 		StartMatch(aiAttackEvery: 0.25f);
-		Assert.True(Game.RunUntilScene("GameResultMulti", 1200));
+		Assert.True(Game.RunUntilScene("GameResultMulti", 60 * 60));
 		Assert.Equal("Lose", GameResultMulti.WinLose);
 		GameServer.PlayerState me = Game.Server.Player(LCSocialPlatform.myUserInfo.userId);
 		Assert.Equal(1, me.PvpLose);
@@ -148,6 +195,8 @@ public class PvPTests : IDisposable
 		Assert.True(Game.RunUntilScene("RankingList"));
 		Assert.Empty(uLink.Network.connections);
 
+		Host.RunFrame();
+		Assert.True(Host.RunUntil(PvPItemsFetched, 600), "the lobby fetches the PvP items again");
 		Game.LoadScene("MultiItemStore");
 		Assert.True(Host.RunUntil(OpponentShown, 600));
 		Assert.True(Game.Click("PandaUIButtonCallStoreInPvP"));
@@ -159,6 +208,8 @@ public class PvPTests : IDisposable
 	// --- J25 the PvP server ---
 
 	// A second phone: a second copy of the game in this process (SecondClient), meeting this one on the PvP server.
+	// Both players chain; each attack shows the same on both phones; the server decides the match and reports it for
+	// both: a win (streak, coins) for one and a loss for the other.
 	[Fact]
 	public void TwoClientsPlayOneMatchThatTheServerArbitratesAndReportsForBoth()
 	{
@@ -181,94 +232,57 @@ public class PvPTests : IDisposable
 		Assert.True(second.Call("Game", "Click", "PandaUIButtonStartGameMulti"));
 		Assert.True(second.RunUntil(() => Application.loadedLevelName == "GameScenePvPTest" && second.LoadedLevel == "GameScenePvPTest", 3000));
 		second.RunFrames(240);
-		second.Get("PvPMgrOwner", "Inst").StartAttackAnim(5f, true);
-		second.RunFrames(5);
-		Assert.Equal(90f, PvPMgrOwner.HP.Value);
-		Assert.Equal(90f, second.Get("PvPMgrProxy", "HP").Value);
-		for (int i = 0; i < 10; i++)
-		{
-			PvPMgrOwner.Inst.StartAttackAnim(5f);
-			second.RunFrames(5);
-		}
-		Assert.Equal("Win", GameResultMulti.WinLose);
-		Assert.True(second.RunUntil(() => Application.loadedLevelName == "GameResultMulti" && second.LoadedLevel == "GameResultMulti", 3000));
-		Assert.Equal("Lose", second.Get("GameResultMulti", "WinLose"));
-		Assert.Equal(1, Game.Server.Player(me).PvpWin);
-		Assert.Equal(1, Game.Server.Player(rival).PvpLose);
-		Assert.Equal(results + 1, Game.Server.Requests.Count(r => r == "/pvp/game/complete/"));
-	}
+		GameServer.PlayerState[] players = { Game.Server.Player(me), Game.Server.Player(rival) };
+		int[] coins = { players[0].Coin, players[1].Coin };
+		PvPServerData data = PvPServerHost.Inst.Data;
 
-	[Fact]
-	public void DamageFollowsAttackTimeAndCriticalHits()
-	{
-		InLobbyAtLevel(5);
-		using (ServerText(21009, "0"))
+		Func<Func<bool>, bool> bothChainUntil = done =>
 		{
-			StartMatch();
-			foreach (float time in new[] { 0.5f, 1.5f, 5f })
+			for (int i = 0; i < 3000 && !done(); i++)
 			{
-				PvPMgrOwner.Inst.StartAttackAnim(time);
-				Host.RunFrames(5);
+				Player.Chain();
+				second.Call("Player", "Chain");
+				second.RunFrames(15);
 			}
-			Assert.Equal(100f - 30f - 20f - 10f, PvPMgrProxy.HP.Value);
-		}
-		InLobbyAtLevel(5);
-		using (ServerText(21009, "100"))
-		{
-			StartMatch();
-			PvPMgrOwner.Inst.StartAttackAnim(5f);
-			Host.RunFrames(5);
-			Assert.Equal(100f - 15f, PvPMgrProxy.HP.Value);
-		}
-	}
+			return done();
+		};
+		Assert.True(bothChainUntil(() => data.HP[me] < 100f || data.HP[rival] < 100f), "an attack lands");
+		second.RunFrames(5);
+		Assert.Equal(PvPMgrOwner.HP.Value, second.Get("PvPMgrProxy", "HP").Value, 3);
+		Assert.Equal(PvPMgrProxy.HP.Value, second.Get("PvPMgrOwner", "HP").Value, 3);
+		Assert.True(bothChainUntil(() => data.Finished), "the match is decided");
 
-	[Fact]
-	public void BothStartAtTheirOpponentsFullHealthWhoeverReadiesFirst()
-	{
-		InMatch();
-		string me = LCSocialPlatform.myUserInfo.userId;
-		Assert.Equal(100f, PvPServerHost.Inst.Data.HP[me]);
-		Assert.Equal(100f, PvPServerHost.Inst.Data.HP[OpponentId()]);
-		PvPServerHost.Inst.Send("StartAttackAnim", "5");
-		Host.RunFrames(5);
-		Assert.False(PvPServerHost.Inst.Data.Finished);
-		Assert.Equal(90f, PvPMgrOwner.HP.Value);
-	}
-
-	[Fact]
-	public void GameOverEndsTheMatchOnceWithOneResult()
-	{
-		InMatch();
-		int results = Game.Server.Requests.Count(r => r == "/pvp/game/complete/");
-		for (int i = 0; i < 11; i++)
-			PvPMgrOwner.Inst.StartAttackAnim(5f);
-		PvPServerHost.Inst.Send("StartAttackAnim", "5");
-		Host.RunFrames(5);
-		Assert.True(PvPServerHost.Inst.Data.Finished);
-		Assert.Equal(0f, PvPServerHost.Inst.Data.HP[LCSocialPlatform.myUserInfo.userId]);
-		Assert.Equal(100f, PvPServerHost.Inst.Data.HP[OpponentId()]);
-		Assert.True(Game.RunUntilScene("GameResultMulti"));
+		int winner = data.HP[me] <= 0f ? 0 : 1;
+		Assert.True(second.RunUntil(() => Application.loadedLevelName == "GameResultMulti" && second.LoadedLevel == "GameResultMulti", 3000));
+		Assert.Equal(winner == 0 ? "Win" : "Lose", GameResultMulti.WinLose);
+		Assert.Equal(winner == 1 ? "Win" : "Lose", second.Get("GameResultMulti", "WinLose"));
 		Assert.Equal(results + 1, Game.Server.Requests.Count(r => r == "/pvp/game/complete/"));
-		Assert.Equal(1, Game.Server.Player(LCSocialPlatform.myUserInfo.userId).PvpWin);
+		Assert.Equal(1, players[winner].PvpWin);
+		Assert.Equal(1, players[winner].PvpWinningStreak);
+		Assert.Equal(coins[winner] + 100, players[winner].Coin);
+		Assert.Equal(1, players[1 - winner].PvpLose);
+		Assert.Equal(coins[1 - winner] + 30, players[1 - winner].Coin);
 	}
 
 	// --- Helpers ---
 
-	// A fresh guest in the lobby at the level given, with 2000 coins (synced by the lobby) and the PvP item list to be
-	// fetched (as after a game). The server rolls a critical hit on each attack (text 21009, in percent; the install's
-	// settings give 0.1, which the roll of 0..99 meets one time in a hundred): off here, so that each hit does its
-	// known damage; a test that checks critical hits turns them on.
+	// A fresh guest in the lobby at the level given, with 2000 coins (synced by the lobby) and the PvP items the lobby
+	// fetches. The server rolls a critical hit on each attack (text 21009, in percent): a test that counts damage turns
+	// it off for its match.
 	static void InLobbyAtLevel(int level)
 	{
 		Host.EchoLogs = false;
 		Assert.True(StartFlow.GuestToLobby(), "a fresh guest reaches the lobby");
-		IXNEBEX.LocaleTextManager.SetServerText(21009, "0");
 		LCSocialPlatform.myUserInfo.level = level;
 		LCSocialPlatform.myUserInfo.coin = 2000;
 		string pid = LCSocialPlatform.myUserInfo.userId;
 		Assert.True(Host.RunUntil(() => Game.Server.Player(pid) != null && Game.Server.Player(pid).Coin == 2000, 600), "the lobby syncs the player");
-		GameManager.multiItemStoreRefreshNeeded = true;
-		Host.RunFrames(2);
+		Assert.True(Host.RunUntil(PvPItemsFetched, 600), "the lobby fetches the PvP items");
+	}
+
+	static bool PvPItemsFetched()
+	{
+		return DiscoPandaGamePlatform.multiItemList.Count > 0;
 	}
 
 	static void ClickModeButton(bool multi)
@@ -323,13 +337,33 @@ public class PvPTests : IDisposable
 		Host.RunFrames(240);
 	}
 
+	// The player drags the longest chain of the board, again as the board settles, until the condition holds.
+	static bool ChainUntil(Func<bool> done)
+	{
+		for (int i = 0; i < 3000 && !done(); i++)
+			Host.RunFrames(Player.Chain() ? 15 : 1);
+		return done();
+	}
+
+	// Chains until the player's next attack lands at the server (when a time is given, the gauge is first filled
+	// short of full and the attack waits until that long after the last one); what it took from the opponent.
+	static float NextAttack(float after = 0f)
+	{
+		if (after > 0f)
+		{
+			Assert.True(ChainUntil(() => PvPMgrOwner.Power.Value % PVPCONST.MAX_POWER >= 60f));
+			Assert.True(Host.RunUntil(() => PvPScoreBar.GetInstance().timer >= after, 60 * 30));
+		}
+		PvPServerData data = PvPServerHost.Inst.Data;
+		float hp = data.HP[LCSocialPlatform.myUserInfo.userId];
+		Assert.True(ChainUntil(() => data.HP[LCSocialPlatform.myUserInfo.userId] != hp), "an attack lands");
+		Host.RunFrames(5);
+		return hp - data.HP[LCSocialPlatform.myUserInfo.userId];
+	}
+
 	static void WinMatch()
 	{
-		for (int i = 0; i < 10; i++)
-		{
-			PvPMgrOwner.Inst.StartAttackAnim(5f);
-			Host.RunFrames(5);
-		}
+		Assert.True(ChainUntil(() => PvPServerHost.Inst.Data.Finished), "the match ends");
 		Assert.Equal("Win", GameResultMulti.WinLose);
 	}
 
