@@ -63,21 +63,30 @@ public class UIBaseTests
 		Assert.Equal(0, PlayerPrefs.GetInt("GameOptionSFXPlay", 1));
 	}
 
-	// Game over at 0, time-up two seconds later, last dance at -3: each once, only after the timer was started.
+	// Game over at 0, time-up two seconds later, last dance at -3: each once. A timer with a start screen (Ready-Go)
+	// waits until it is started; one without (the guided game's) runs from the start.
 	[Fact]
 	public void TimerCallsGameOverTimeUpAndLastDanceOnceInOrder()
 	{
 		Game.Boot();
 		GameManager.cashItemLongerPlay = 0;
 		TimerGage timer = new GameObject("Timer").AddComponent<TimerGage>();
+		GameObject startScreen = new GameObject("StartEndScreen");
+		startScreen.SetActive(false);
+		timer.seScreen = startScreen.AddComponent<StartEndScreen>();
+		TimerGage guided = new GameObject("GuidedTimer").AddComponent<TimerGage>();
+		string guidedCalls = string.Empty;
+		guided.lastDanceCallback = () => guidedCalls += "lastdance,";
 		string calls = string.Empty;
 		timer.gameOverCallback = () => calls += "over,";
 		timer.timeupCallback = () => calls += "timeup,";
 		timer.lastDanceCallback = () => calls += "lastdance,";
 		Host.RunFrame();
 		timer.timeFull = timer.time = 1f;
-		Host.RunFrames(120);
+		guided.timeFull = guided.time = 1f;
+		Host.RunFrames(60 * 6);
 		Assert.Equal(string.Empty, calls);
+		Assert.Equal("lastdance,", guidedCalls);
 
 		timer.StartTimer();
 		Host.RunFrames(60 * 6);
