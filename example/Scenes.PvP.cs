@@ -345,9 +345,9 @@ public static partial class Scenes
 	// --- Helpers ---
 
 	// Gives each inspector reference the component left empty a plain object: a child object (with a renderer), or a
-	// prefab for fields named as prefabs and for the gauges' "+" signs (copies that remove themselves); a component of the field's type on it (its own references given the same
-	// way); materials, texts and curves. References set before are kept; arrays of objects keep their length (material
-	// lists left empty get ten).
+	// prefab for fields named as prefabs and for the gauges' "+" signs (copies that remove themselves); a component of
+	// the field's type on it (its own references given the same way); materials, texts and curves. References set
+	// before are kept; arrays of objects keep their length (material lists left empty get ten).
 	static void PvPFill(Component c, int depth = 0)
 	{
 		for (System.Type t = c.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
