@@ -318,27 +318,11 @@ public static partial class Scenes
 	// plain model for each panda the PvP screens instantiate, when the panda checker has none.
 	static void PvPPandaAssets(params PvPUserInfo[] users)
 	{
-		PandaChecker checker = UnityEngine.Object.FindObjectOfType(typeof(PandaChecker)) as PandaChecker;
-		if (checker == null)
-			return;
-		List<string> ids = new List<string> { "1000" };
+		SingleDancingPanda("1000");
 		foreach (PvPUserInfo user in users)
 		{
 			if (user != null)
-				ids.Add(user.ActivatedPandaId);
-		}
-		foreach (string id in ids)
-		{
-			int pandaId = int.Parse(id);
-			if (PandaChecker.GetPandaAssetData(pandaId) != null)
-				continue;
-			PandaAssetData data = new PandaAssetData();
-			data.pandaID = pandaId;
-			data.dancingPandaNormal = Host.CreatePrefab("DancingPanda" + id);
-			data.dancingPandaNormal.AddComponent<Animation>();
-			SingleRenderer(data.dancingPandaNormal);
-			data.dancingPandaNormalMaterial = data.dancingPandaNormal.renderer.sharedMaterial;
-			checker.assetDataList.Add(data);
+				SingleDancingPanda(user.ActivatedPandaId);
 		}
 	}
 
