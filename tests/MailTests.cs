@@ -381,6 +381,21 @@ public class MailTests : System.IDisposable
 		Assert.StartsWith("D_", LCSocialPlatform.myUserInfo.userId);
 	}
 
+	// J50's window: after a Facebook first login, disconnecting Facebook in the settings ends on the first login with
+	// its "logged out" window (the settings' log out button clears that window's flag first: PandaUIButtonLogOut).
+	[Fact]
+	public void FacebookDisconnectAfterAFacebookFirstLoginEndsOnTheLoggedOutWindow()
+	{
+		FacebookLobby("20000000000051");
+		OpenSettings();
+		Assert.True(Game.Click("PandaUIButtonFBLogin"));
+		Confirm<ConfirmModal>();
+		Assert.True(Game.RunUntilScene("FirstLogin"));
+		ConfirmModal window = null;
+		Assert.True(Host.RunUntil(() => (window = Object.FindObjectOfType<ConfirmModal>()) != null, 60), "the window shows");
+		Assert.Equal(PandaUITextMesh.GetText(5009), window.textBody.text);
+	}
+
 	[Fact]
 	public void FacebookConnectMovesTheGuestToItsAccountAndDisconnectForgetsIt()
 	{
