@@ -218,6 +218,12 @@ public static partial class Scenes
 		start.enoughEnergy = ShopNotEnough("EnergyStore");
 		start.enoughCoin = ShopNotEnough("CoinStore");
 		start.enoughCash = ShopNotEnough("CashStore");
+		// The third-pet offer: its first button takes the pet, its second starts with two.
+		MoreItemChance offer = start.itemChance = PetsPrefab<MoreItemChance>("MoreItemChance");
+		offer.button1 = PetsPart<PandaUIButtonUseMorePet>(offer.transform, "ButtonTake");
+		offer.button1.morePetSelected = true;
+		offer.button2 = PetsPart<PandaUIButtonUseMorePet>(offer.transform, "ButtonNo");
+		offer.button1.modalWindow = offer.button2.modalWindow = offer.gameObject;
 		// The energy (wonton) icons; the first shown one is eaten when the game starts.
 		start.m_WontonList = new GameObject[5];
 		for (int i = 0; i < start.m_WontonList.Length; i++)

@@ -24,6 +24,33 @@ public class SingleTests
 		Assert.Equal(0, GameManager.cashItemSpecialBlock);
 	}
 
+	// J13 with three pets: a third pick shows text 2122; Start with two offers the third at the PetChancePrice
+	// sheet's first price, and taking it is charged in cash with the game's start.
+	[Fact]
+	public void TwoOfThreePetsStartWithTheThirdPetOffer()
+	{
+		SingleFlow.LobbyWithExp(1000);
+		GameServer.PlayerState player = Game.Server.CreatePlayer(LCSocialPlatform.myUserInfo.userId);
+		foreach (string id in new[] { "101", "201", "301" })
+			PetsTests.OwnPet(player, id, 1);
+		LCSocialPlatform.myUserInfo.cash = player.Cash = 10;
+		int energy = LCSocialPlatform.myUserInfo.currentEnergy;
+		SingleFlow.ToReadyPage();
+		SingleFlow.ClickObject(GameObject.Find("ItemChick"));
+		SingleFlow.ClickObject(GameObject.Find("ItemRabbit"));
+		SingleFlow.ClickObject(GameObject.Find("ItemChipmunk"));
+		Assert.Equal(PandaUITextMesh.GetText(2122), UnityEngine.Object.FindObjectOfType<PandaUIShotNotice>().m_Text.text);
+		Assert.True(Game.Click("PandaUIButtonStartGame"));
+		Host.RunFrames(10);
+		MoreItemChance offer = UnityEngine.Object.FindObjectOfType<MoreItemChance>();
+		Assert.Equal("1", offer.petPrice.text);
+		SingleFlow.ClickObject(offer.button1.gameObject);
+		Assert.True(Game.RunUntilScene("GameScene", 600));
+		Assert.Equal(energy - 1, LCSocialPlatform.myUserInfo.currentEnergy);
+		Assert.Equal(9, player.Cash);
+		Assert.Equal((int)offer.button1.itemID, PandaUIButtonStartGame.al[PandaUIButtonStartGame.al.Count - 1]);
+	}
+
 	// J13 without energy: the ready page shows the way to the energy store and no game starts.
 	[Fact]
 	public void WithoutEnergyStartShowsTheEnergyStoreWay()

@@ -419,6 +419,16 @@ namespace IXNEBEX
                 pet.coin = petMoreInfo[level].cost;
             }
             pet.thirdChoiceUsedCount = Mathf.Max(0, Mathf.Min(pet.thirdChoiceUsedCount, 2));
+            // the third-pet prices of the PetChancePrice sheet, in cash (the price sheet has no type column)
+            pet.thirdChoicePrice = new ArrayList();
+            pet.thirdChoicePriceWithPanda = new ArrayList();
+            foreach( int price in new int[]{ petMoreInfo.chance1stPrice, petMoreInfo.chance2ndPrice, petMoreInfo.chance3rdPrice } ){
+                if( price >= 0 ) pet.thirdChoicePrice.Add( price );
+            }
+            foreach( int price in new int[]{ petMoreInfo.chance1stPriceWithPanda, petMoreInfo.chance2ndPriceWithPanda, petMoreInfo.chance3rdPriceWithPanda } ){
+                if( price >= 0 ) pet.thirdChoicePriceWithPanda.Add( price );
+            }
+            pet.thirdChoicePriceType = pet.thirdChoicePriceTypeWithPanda = REWARDTYPE.CASH;
         }
 
         public static void ClearThirdChanceProb()
