@@ -192,8 +192,8 @@ public static partial class Scenes
 			button.ball = ball;
 			button.resultBG = resultBG;
 			button.delButton = delButton;
-			button.enoughCoin = PetsModal<ErrorNotice>("EnoughCoin").gameObject;
-			button.enoughCash = PetsModal<ErrorNotice>("EnoughCash").gameObject;
+			button.enoughCoin = PetsNotEnough(2054);
+			button.enoughCash = PetsNotEnough(2115);
 			if (i > 0)
 			{
 				SetGotchaPrice price = PetsPart<SetGotchaPrice>(button.transform, "Price");
@@ -234,8 +234,8 @@ public static partial class Scenes
 			button.ball = ball;
 			button.resultBG = resultBG;
 			button.delButton = delButton;
-			button.enoughCoin = PetsModal<ErrorNotice>("EnoughCoin").gameObject;
-			button.enoughCash = PetsModal<ErrorNotice>("EnoughCash").gameObject;
+			button.enoughCoin = PetsNotEnough(2054);
+			button.enoughCash = PetsNotEnough(2115);
 		}
 		return modal.gameObject;
 	}
@@ -286,6 +286,17 @@ public static partial class Scenes
 		modal.backButton = PetsPart<PandaUIButtonDeleteModal>(modal.transform, "Cancel");
 		PetsPart<PandaUIButtonOKModal>(modal.transform, "OK");
 		return modal;
+	}
+
+	// The gachas' not-enough-coins (2054) or not-enough-rubies (2115) window, with its rows' title and body.
+	static GameObject PetsNotEnough(int title)
+	{
+		ErrorNotice notice = PetsModal<ErrorNotice>(title == 2054 ? "EnoughCoin" : "EnoughCash");
+		notice.textTitle = PetsPart<TextMesh>(notice.transform, "Title");
+		notice.textTitle.text = SheetText(title);
+		notice.textBody = PetsPart<TextMesh>(notice.transform, "Body");
+		notice.textBody.text = SheetText(title + 1);
+		return notice.gameObject;
 	}
 
 	// A prefab root carrying the component, with what a shown object has (renderer, collider, animation).

@@ -160,8 +160,9 @@ public static partial class Scenes
 	static GameObject ShopNotEnough(string storeScene)
 	{
 		GameObject window = Host.CreatePrefab("Enough" + storeScene);
-		ShownText("Title", window.transform);
-		ShownText("Body", window.transform);
+		int title = storeScene == "EnergyStore" ? 2049 : storeScene == "CoinStore" ? 2054 : 2115;
+		ShownText("Title", window.transform).text = SheetText(title);
+		ShownText("Body", window.transform).text = SheetText(title + 1);
 		AddChild<PandaUIButtonEnoughCash>("PandaUIButtonEnoughCash", window.transform).sceneName = storeScene;
 		AddChild<PandaUIButtonDeleteModal>("Close", window.transform).modalWindow = window;
 		return window;

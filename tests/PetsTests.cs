@@ -184,6 +184,7 @@ public class PetsTests
 
 		Click(Find<PandaUIButtonGotchaStart>("ButtonGotcha_gamble_type1"));
 		Assert.True(Shown("EnoughCoin"), "the coin button asks for coins, cash does not count");
+		Assert.Contains(Object.FindObjectsOfType<ErrorNotice>(), n => n.textTitle.text == "Not Enough Coins" && n.textBody.text == PandaUITextMesh.GetText(2055));
 
 		Me.cash = 4;
 		Me.coin = 100000;

@@ -46,6 +46,12 @@ public class ShopTests
 		Confirm<ErrorNotice>();
 	}
 
+	// The not-enough window the loading screen opened, with its title.
+	static void NotEnoughShown(string title)
+	{
+		Assert.Contains(Object.FindObjectsOfType<TextMesh>(), t => t.name == "Title" && t.transform.parent.name.StartsWith("Enough") && t.text == title);
+	}
+
 	static bool Wait(System.Func<bool> condition)
 	{
 		return Host.RunUntil(condition, 600);
@@ -189,9 +195,9 @@ public class ShopTests
 		GameManager.coinDiscountTimer = System.DateTime.MinValue; // no coin sale running
 		(string from, string store, System.Action start)[] starts =
 		{
-			("RankingList", "CashStore", () => { GameManager.loadingScreen.EnoughCash(); ClickSlot<PandaUIButtonEnoughCash>(); }),
-			("RankingList", "CoinStore", () => { GameManager.loadingScreen.EnoughCoin(); ClickSlot<PandaUIButtonEnoughCash>(); }),
-			("RankingList", "EnergyStore", () => { GameManager.loadingScreen.EnoughEnergy(); ClickSlot<PandaUIButtonEnoughCash>(); }),
+			("RankingList", "CashStore", () => { GameManager.loadingScreen.EnoughCash(); NotEnoughShown("Not Enough Rubies"); ClickSlot<PandaUIButtonEnoughCash>(); }),
+			("RankingList", "CoinStore", () => { GameManager.loadingScreen.EnoughCoin(); NotEnoughShown("Not Enough Coins"); ClickSlot<PandaUIButtonEnoughCash>(); }),
+			("RankingList", "EnergyStore", () => { GameManager.loadingScreen.EnoughEnergy(); NotEnoughShown("Not Enough Dumplings"); ClickSlot<PandaUIButtonEnoughCash>(); }),
 			("RankingList", "CoinStore", () => { GameManager.loadingScreen.Error(STATUS.NotEnoughCoin); ConfirmNotEnough("Not Enough Coins"); }),
 			("RankingList", "EnergyStore", () => { GameManager.loadingScreen.Error(STATUS.NotEnoughEnergy); ConfirmNotEnough("Not Enough Dumplings"); }),
 			("ItemStore", "CoinStore", () => Object.FindObjectOfType<ItemStore>().GoToCoinStore()),
