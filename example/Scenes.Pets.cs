@@ -28,8 +28,6 @@ public static partial class Scenes
 		for (int i = 0; i < PetsIDs.Length; i++)
 		{
 			Item item = store.items[i];
-			item.lockedSign.confirmModalPrefab = PetsModal<PetUnlockConfirmModal>("PetUnlockConfirmModal");
-			item.lockedSign.confirmedModalPrefab = PetsModal<PetUnlockModal>("PetUnlockModal");
 			PandaUIButtonHiddenLevelUp hiddenLevelUp = PetsPart<PandaUIButtonHiddenLevelUp>(item.transform, "HiddenLock");
 			hiddenLevelUp.petID = PetsIDs[i];
 			item.hiddenLock = hiddenLevelUp.gameObject;
@@ -57,6 +55,14 @@ public static partial class Scenes
 			item.itemStore = store;
 			item.lockedSign = PetsPart<PandaUIButtonUnlockPet>(item.transform, "LockedSign");
 			item.lockedSign.petIndex = i;
+			item.lockedSign.confirmModalPrefab = PetsModal<PetUnlockConfirmModal>("PetUnlockConfirmModal");
+			item.lockedSign.confirmedModalPrefab = PetsModal<PetUnlockModal>("PetUnlockModal");
+			item.lockedSign.usingTextTable = true;
+			item.lockedSign.petNameID = item.nameStringID;
+			item.lockedSign.textTitleNum = 2174;
+			item.lockedSign.textBodyNum = 2300;
+			item.lockedSign.confirmedTextTitleNum = 2301;
+			item.lockedSign.confirmedTextBodyNum = 2302;
 			items[i] = item;
 		}
 		return items;

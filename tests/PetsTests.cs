@@ -319,10 +319,13 @@ public class PetsTests
 		Item chick = Object.FindObjectsOfType<Item>().First(i => i.serverID == PetServerID.Chick);
 
 		Click(chick.lockedSign);
+		PetUnlockConfirmModal confirm = Object.FindObjectOfType<PetUnlockConfirmModal>();
+		Assert.Equal(("Unlock Now", "Chick", PandaUITextMesh.GetText(2300)), (confirm.textTitle.text, confirm.petNameText.text, confirm.textBody.text));
 		Confirm<PetUnlockConfirmModal>();
 
 		Assert.True(Wait(() => player.Pets.ContainsKey("101")), "the server unlocks the pet");
 		Assert.True(Wait(() => Object.FindObjectOfType<PetUnlockModal>() != null), "the unlock is shown");
+		Assert.Equal("Pet Unlocked", Object.FindObjectOfType<PetUnlockModal>().textTitle.text);
 		Assert.Equal(500, player.Coin);
 		Assert.Equal(500, Me.coin);
 		Assert.True(DiscoPandaGamePlatform.petList.First(p => p.id == "101").isUnlocked);
