@@ -87,13 +87,19 @@ public static partial class Scenes
 		int pandaId;
 		if (checker == null || !int.TryParse(id, out pandaId) || PandaChecker.GetPandaAssetData(pandaId) != null)
 			return;
+		checker.assetDataList.Add(SinglePandaArt(pandaId));
+	}
+
+	// One panda's art: its dancing model.
+	static PandaAssetData SinglePandaArt(int id)
+	{
 		PandaAssetData data = new PandaAssetData();
-		data.pandaID = pandaId;
+		data.pandaID = id;
 		data.dancingPandaNormal = Host.CreatePrefab("DancingPanda" + id);
 		data.dancingPandaNormal.AddComponent<Animation>();
 		SingleRenderer(data.dancingPandaNormal);
 		data.dancingPandaNormalMaterial = data.dancingPandaNormal.renderer.sharedMaterial;
-		checker.assetDataList.Add(data);
+		return data;
 	}
 
 	// --- GameSceneTutorial: the guided first game ---

@@ -43,7 +43,7 @@ public static partial class Scenes
 		Add<LCPlatform>("LCPlatform");
 		Add<LCSocialPlatform>("LCSocialPlatform");
 		Add<LCGooglePlayGamesObject>("LCGooglePlayGames");
-		Add<PandaChecker>("PandaChecker");
+		StartPandaChecker();
 
 		GameStart start = Add<GameStart>("GameStart");
 		start.obnenixLogo = new GameObject("ObnenixLogo");
@@ -123,7 +123,25 @@ public static partial class Scenes
 		Add<LCPlatform>("LCPlatform");
 		Add<LCSocialPlatform>("LCSocialPlatform");
 		Add<LCGooglePlayGamesObject>("LCGooglePlayGames");
-		Add<PandaChecker>("PandaChecker");
+		StartPandaChecker();
+	}
+
+	// The kept panda checker with the art of the base data's pandas (the asset bundles hold none here), there before
+	// the login arranges the pandas: a dancing model each, and the number of the setting that holds its skill text
+	// (GameSetting 60000 + the panda's id).
+	static void StartPandaChecker()
+	{
+		PandaChecker checker = Prefab<PandaChecker>("PandaChecker");
+		foreach (string[] row in SheetRows("Panda"))
+		{
+			int id;
+			if (!int.TryParse(row[0], out id))
+				continue;
+			PandaAssetData data = SinglePandaArt(id);
+			data.pandaDescriptionSettingNumber = 60000 + id;
+			checker.preregistrationAssetDataList.Add(data);
+		}
+		UnityEngine.Object.Instantiate(checker).name = "PandaChecker";
 	}
 
 	// The loading screen kept across scenes (one: a later scene's copy is not made while it lives). Its Awake reads

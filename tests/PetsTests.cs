@@ -393,6 +393,7 @@ public class PetsTests
 		Open("BuffPanda");
 
 		Click(Object.FindObjectsOfType<PandaBoxSmall>().First(b => DiscoPandaGamePlatform.PandaList[b.pandaNum].id == "1102"));
+		Assert.Equal("Longer play", Object.FindObjectOfType<PandaBox>().textChallenge.text);
 		Click(Object.FindObjectOfType<PandaUIButtonSelectPanda>());
 
 		Assert.True(Wait(() => PandaChecker.GetActivePandaID() == 1102), "the panda is the active one");
