@@ -485,6 +485,8 @@ namespace UnityEngine
 					DestroyNow(go);
 			}
 			s_DestroyQueue.RemoveAll(q => q.Target.m_Destroyed);
+			// Objects the old scene put under its prefabs leave the scene list with it (else every frame walks them).
+			s_Scene.RemoveAll(g => !g.InScene);
 			Application.loadedLevel = index;
 			Application.loadedLevelName = name;
 			Time.timeSinceLevelLoad = 0f;
