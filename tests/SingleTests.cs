@@ -108,8 +108,8 @@ public class SingleTests
 	public void AWonPandaChallengeUnlocksThePanda()
 	{
 		SingleFlow.LobbyWithExp(1000);
-		// The lobby again, seen with the exp (past the first-play tutorial), once the first one has synced.
-		Assert.True(Host.RunUntil(() => Game.Server.Requests.Contains("/user/sync/"), 600));
+		// The lobby again, seen with the exp (past the first-play tutorial), once the first one has sent it (Home or Sync).
+		Assert.True(Host.RunUntil(() => Game.Server.Requests.Contains("/user/sync/") || Game.Server.Requests.Contains("/home/"), 600));
 		Host.RunFrames(10);
 		Game.LoadScene("RankingList");
 		Host.RunFrames(60);
@@ -120,9 +120,12 @@ public class SingleTests
 		Host.RunFrames(10);
 		SingleFlow.ClickObject(Array.Find(UnityEngine.Object.FindObjectsOfType<PandaBoxChallenge>(), b => b.pandaNum == PandaChecker.GetPandaListIndex(int.Parse(panda.id))).gameObject);
 		SingleFlow.ClickObject(UnityEngine.Object.FindObjectOfType<PandaUIButtonBuyPandaChallenge>().gameObject);
-		SingleFlow.ClickObject(UnityEngine.Object.FindObjectOfType<ConfirmModal_Challenge>().GetComponentInChildren<PandaUIButtonOKModal>().gameObject);
+		ConfirmModal_Challenge ask = UnityEngine.Object.FindObjectOfType<ConfirmModal_Challenge>();
+		Assert.EndsWith("Price: " + ask.challangePriceText.text + " Ruby", ask.textBody.text);
+		SingleFlow.ClickObject(ask.GetComponentInChildren<PandaUIButtonOKModal>().gameObject);
 		Assert.True(Game.RunUntilScene("GameSceneMinigame", 300));
 		Assert.Equal(30 - panda.fastUnlockCost, player.Cash);
+		Assert.Equal(player.Cash, LCSocialPlatform.myUserInfo.cash);
 		Assert.True(Host.RunUntil(() => SinglePlay.Status == StageStatus.Idle && !SinglePlay.Tiles.falling && FeverGage.GetInstance().IsInFeverMode(), 600), "the mini-game starts in fever");
 		for (int i = 0; i < panda.missionCount; i++)
 		{
