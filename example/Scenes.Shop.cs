@@ -103,13 +103,13 @@ public static partial class Scenes
 		ShopTop();
 	}
 
-	// Energy for cash: three packs, each asking to confirm, then saying what was bought.
+	// Energy for cash: the two packs of the energy sheet, each asking to confirm, then saying what was bought.
 	static void EnergyStore()
 	{
 		ConfirmModal_BuyEnergy confirm = StartModal<ConfirmModal_BuyEnergy>("ConfirmModal_BuyEnergy");
 		ConfirmModal_BuyEnergy confirmed = StartModal<ConfirmModal_BuyEnergy>("ConfirmedModal_BuyEnergy");
 		EnergyStore store = Prefab<EnergyStore>("EnergyStore");
-		store.energyBuys = new EnergyBuy[3];
+		store.energyBuys = new EnergyBuy[2];
 		for (int i = 0; i < store.energyBuys.Length; i++)
 		{
 			EnergyBuy slot = AddChild<EnergyBuy>("EnergyBuy" + i, store);

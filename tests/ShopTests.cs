@@ -257,6 +257,7 @@ public class ShopTests
 		GameServer.PlayerState player = Guest();
 		int cash = player.Cash, energy = player.Energy;
 		Open("EnergyStore");
+		Assert.All(Object.FindObjectsOfType<EnergyBuy>(), pack => Assert.True(pack.button.buyingEnergyPrice > 0, "each pack shown has a price"));
 
 		ClickSlot<PandaUIButtonBuyEnergy>();
 		Confirm<ConfirmModal_BuyEnergy>();
