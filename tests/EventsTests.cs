@@ -101,6 +101,7 @@ public class EventsTests : IDisposable
 		Guest();
 		PlayerState me = Me();
 		me.WeeklyGamble1 = 0;
+		me.WeekTurned = true;
 		Game.LoadScene("RankingList");
 		Assert.True(Host.RunUntil(() => DiscoPandaGamePlatform.weekGambleType.type1 == 0, 600));
 		Game.LoadScene("LastWeekRank");

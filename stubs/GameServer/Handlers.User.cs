@@ -81,6 +81,7 @@ namespace GameServer
 			ApplySync(c);
 
 			List<PlayerState> friends = Friends(c);
+			friends.ForEach(f => TurnWeek(f, c.Now));
 			List<object> friendList = new List<object>();
 			foreach (PlayerState f in friends)
 			{
@@ -98,17 +99,31 @@ namespace GameServer
 					entry["badge_asset_name"] = title[3];
 				friendList.Add(entry);
 			}
-			List<PlayerState> lastWeek = friends.OrderByDescending(f => f.LastWeekPoint).ToList();
-			Dictionary<string, object> weekRank = J(
-				"friends", lastWeek.Select(f => (object)J("id", f.Id, "point", f.LastWeekPoint)).ToList(),
-				"rank", lastWeek.IndexOf(p) + 1,
-				"weekly_gamble_box", J("type1", p.WeeklyGamble1, "type2", p.WeeklyGamble2));
+			// The first Home after the player's week has turned brings last week's rank among these friends; a top-three
+			// place with a score is paid in coins (3000, 2000, 1000).
+			Dictionary<string, object> weekRank = null;
+			if (p.WeekTurned)
+			{
+				p.WeekTurned = false;
+				List<PlayerState> lastWeek = friends.OrderByDescending(f => f.LastWeekPoint).ToList();
+				int rank = lastWeek.IndexOf(p) + 1;
+				weekRank = J(
+					"friends", lastWeek.Select(f => (object)J("id", f.Id, "point", f.LastWeekPoint)).ToList(), "rank", rank,
+					"weekly_gamble_box", J("type1", p.WeeklyGamble1, "type2", p.WeeklyGamble2));
+				if (p.LastWeekPoint > 0 && rank <= 3)
+				{
+					p.Coin += 4000 - 1000 * rank;
+					weekRank["reward"] = J("coin", 4000 - 1000 * rank);
+				}
+			}
 
 			Dictionary<string, object> answer = J(
 				"status", "success_home", "current_datetime", DateText(c.Now), "time_next_rank", SecondsToNextWeek(c.Now),
-				"regen_time", p.EnergyRegenSeconds, "player", PlayerJson(p, c.Now), "friends", friendList, "week_rank", weekRank,
+				"regen_time", p.EnergyRegenSeconds, "player", PlayerJson(p, c.Now), "friends", friendList,
 				"gamble_count", 0, "continue_count", p.ContinueCount, "choco_count", 0, "new_title", false,
 				"num_invite_today", p.NumInvite, "bjgift_availability", false, "bjinvite_availability", false);
+			if (weekRank != null)
+				answer["week_rank"] = weekRank;
 			PlayerState.Panda active;
 			if (p.Pandas.TryGetValue(p.ActivePandaId, out active))
 				answer["panda"] = PandaJson(p, Data.FindPanda(active.Id), active.Level);
@@ -136,7 +151,7 @@ namespace GameServer
 				p.Energy = c.Int("energy");
 				p.EnergyCountedAt = c.Now;
 			}
-			if (c.Has("point")) p.Point = c.Int("point");
+			if (c.Has("point") && !p.WeekTurned) p.Point = c.Int("point");
 			if (c.Has("all_best_point")) p.AllBestPoint = c.Int("all_best_point");
 			if (c.Has("best_perfect_num")) p.BestPerfectNum = c.Int("best_perfect_num");
 			if (c.Has("num_game_complete")) p.NumGameComplete = c.Int("num_game_complete");

@@ -40,6 +40,8 @@ namespace GameServer
 		// Point is this week's best score; at the week's turn it becomes LastWeekPoint and new roulette boxes are given.
 		public int Point, AllBestPoint, BestPerfectNum, LastWeekPoint;
 		public long Week;
+		// Set at the week's turn; the next Home brings last week's rank (and does not take the game's week best, which is last week's).
+		public bool WeekTurned;
 		public int NumGamePlay, NumGameComplete;
 		public string Tutorial = string.Empty;
 		public bool TutorialFinished, SettingPush = true, MinigameChance, HasSeenPvpTut;

@@ -256,6 +256,7 @@ namespace GameServer
 			p.LastWeekPoint = week == p.Week + 1 ? p.Point : 0;
 			p.Point = 0;
 			p.Week = week;
+			p.WeekTurned = true;
 			p.WeeklyGamble1 = 1;
 			p.WeeklyGamble2 = 1;
 		}
