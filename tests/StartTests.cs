@@ -233,11 +233,10 @@ public class StartTests
 		}
 	}
 
-	// J8: a returning player whose last visit was before this week's ranking began: the login chain's Home brings
-	// last week's ranking, so the selector takes its online way to the lobby and asks nothing (the "week changed"
-	// popup is its way when no Home answer came).
+	// J8: a returning player who did not score last week, on the first start after the server's week has turned: the
+	// login chain's Home brings last week's ranking with the score 0, and the selector goes straight to the lobby.
 	[Fact]
-	public void NewRankingWeekSinceLastVisitGoesOnlineToLobby()
+	public void NewRankingWeekWithoutLastWeeksScoreGoesToLobby()
 	{
 		Assert.True(StartFlow.GuestToLobby());
 		Host.RunFrames(30);
@@ -246,7 +245,7 @@ public class StartTests
 		{
 			Assert.True(StartFlow.Returning("GameStartSceneSelector"));
 			Assert.True(Game.RunUntilScene("RankingList"));
-			Assert.Contains(LCSocialPlatform.lastWeekRankingList, u => u.userId == LCSocialPlatform.myUserInfo.userId);
+			Assert.Contains(LCSocialPlatform.lastWeekRankingList, u => u.userId == LCSocialPlatform.myUserInfo.userId && u.score == 0);
 		}
 		finally
 		{

@@ -124,7 +124,7 @@ public class GameStartSceneSelector : MonoBehaviour
 
 		Debug.Log("GameStartSelectScene Loaded");
 		
-		if(PlayerPrefs.GetString("IsShowWeekRank") == "true")
+		if(isWeekRank)
 		{
 			Debug.Log("IsShowWeekRank Value is true");
 			Debug.Log("LCSocialPlatform.lastWeekRankingList.Count = " + LCSocialPlatform.lastWeekRankingList.Count);
