@@ -63,21 +63,24 @@ public class EventsTests : IDisposable
 		return (TypeOf(real.itemName), number.numberToBePrinted);
 	}
 
-	// J38: after the week turns, last week's rank shows my score; closing it opens the roulette, each spin lands on the
-	// reward the server gave (and credited), and the reward window goes on to the lobby once both chances are spent.
+	// J38: a player who scored last week starts after the server's week has turned: the scene selector shows last week's
+	// rank with the score and the server's reward; closing it opens the roulette, each spin lands on the reward the server
+	// gave (and credited), the reward window goes on to the lobby once both chances are spent, and the next start goes
+	// straight to the lobby.
 	[Fact]
-	public void WeeklyRouletteLandsOnTheServersRewardThenGoesToTheLobby()
+	public void LastWeeksRankShowsOnceThenTheRouletteLandsOnTheServersRewardAndGoesToTheLobby()
 	{
 		Guest();
 		PlayerState me = Me();
 		me.Point = 4321;
 		Later(TimeSpan.FromDays(7));
-		Game.LoadScene("RankingList");
-		Assert.True(Host.RunUntil(() => LCSocialPlatform.lastWeekRankingList.Any(u => u.score == 4321), 600), "the week's result comes with Home");
-
-		Game.LoadScene("LastWeekRank");
+		int coinBefore = me.Coin;
+		Assert.True(StartFlow.Returning("LastWeekRank"));
 		Host.RunFrames(3);
 		Assert.Equal("4,321", Find<LWRankingScroll>().myInfo.score.text);
+		Assert.Equal("Rank 1", Find<LWCelebration>().rankingText.text);
+		Assert.Equal("+3000", Find<LWCelebration>().rewardNumber.text);
+		Assert.Equal(coinBefore + 3000, me.Coin);
 		Assert.True(Game.Click("PandaUIButtonCloseWeekRank"));
 
 		foreach (int type in new[] { 1, 2 })
@@ -92,6 +95,7 @@ public class EventsTests : IDisposable
 		}
 		Assert.True(Game.RunUntilScene("RankingList"));
 		Assert.Equal(0, me.WeeklyGamble1 + me.WeeklyGamble2);
+		Assert.True(StartFlow.Returning());
 	}
 
 	// A spent roulette only says so: no request, no reward window; the other kind still spins.

@@ -225,7 +225,16 @@ public class LWRankingScroll : MonoBehaviour
 					rankingUserInfo.picture.m_LastWeek = true;
 					LCSocialPlatform.LoadUserProfileImage(PLATFORM.Old_Obnenix, rankingUserInfo.pictureGIF, LCSocialPlatform.lastWeekRankingList[i].userId);
 				}
-				UnityEngine.Object.Destroy(((Component)celebration).gameObject);
+				if (i < 3)
+				{
+					celebration.SetRanking(i + 1);
+					msg.text = string.Format(msg.text, i + 1);
+					rankingPicture.renderer.material = rankMats[i];
+				}
+				else
+				{
+					UnityEngine.Object.Destroy(((Component)celebration).gameObject);
+				}
 			}
 		}
 	}
