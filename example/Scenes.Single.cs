@@ -305,7 +305,7 @@ public static partial class Scenes
 		result.m_Exp = PetsPart<SetExperience>(root.transform, "Exp");
 		result.m_Exp.renderer.sharedMaterial = new Material(Shader.Find("Diffuse"));
 		PetsPart<ContributeClanPointCheck>(root.transform, "ContributeClanPointCheck");
-		PetsPart<ReviewCheck>(root.transform, "ReviewCheck");
+		PetsPart<ReviewCheck>(root.transform, "ReviewCheck").reviewObject = StartModal<ErrorNotice>("ReviewNotice");
 		result.facebookpostButton = MailPostButton(root.transform).gameObject;
 		result.facebookpostButton.SetActive(false);
 		SinglePlace(root);

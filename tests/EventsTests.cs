@@ -313,7 +313,8 @@ public class EventsTests : IDisposable
 		Assert.Equal(coin + 100, me.Coin);
 	}
 
-	// J44: after the fifth play the result asks for a review with the server's reward; OK opens the store page.
+	// J44: after the fifth play the result asks for a review with the server's reward; OK opens the store page, and
+	// back in the game the reward is paid.
 	[Fact]
 	public void ReviewPromptAfterTheFifthPlayOpensTheStore()
 	{
@@ -332,7 +333,14 @@ public class EventsTests : IDisposable
 		ErrorNotice prompt = UnityEngine.Object.FindObjectsOfType<ErrorNotice>().FirstOrDefault(n => n.textTitle.text == PandaUITextMesh.GetText(2120));
 		Assert.NotNull(prompt);
 		Assert.Contains(DiscoPandaGamePlatform.reviewRewardInfo.amount.ToString(), prompt.textBody.text);
-		prompt.GotConfirm();
+		int cash = Me().Cash;
+		SingleFlow.ClickObject(prompt.GetComponentInChildren<PandaUIButtonOKModal>().gameObject);
 		Assert.Contains("market://details?id=com.seldetro.discopanda", Host.OpenedUrls);
+		// Back from the store page: the reward is paid and thanked for.
+		Host.SetApplicationPaused(true);
+		Host.SetApplicationPaused(false);
+		Assert.True(Host.RunUntil(() => UnityEngine.Object.FindObjectsOfType<ErrorNotice>().Any(n => n.textTitle.text == PandaUITextMesh.GetText(2139)), 300), "the thanks window");
+		Assert.Equal(cash + DiscoPandaGamePlatform.reviewRewardInfo.amount, Me().Cash);
+		Assert.Equal(Me().Cash, LCSocialPlatform.myUserInfo.cash);
 	}
 }

@@ -259,9 +259,7 @@ namespace GameServer
 				return Status(repeatStatus);
 			c.Player.Rewarded.Add(key);
 			c.Player.AddCurrency(type, amount);
-			Dictionary<string, object> reward = J("cash", 0, "coin", 0, "energy", 0);
-			reward[type] = amount;
-			return J("status", status, "player", PlayerJson(c.Player, c.Now), "reward", reward);
+			return J("status", status, "player", PlayerJson(c.Player, c.Now), "reward", J(type, amount));
 		}
 
 		// The caller and the players it names (fids form field "a|b|c", or repeated fid) that the server has seen.

@@ -65,6 +65,7 @@ public class ReviewCheck : MonoBehaviour {
 
 	void OnApplicationPause(bool pause) {
         if (!pause && reviewed) {
+            IXNEBEX.Server.Request.User.GetReviewReward(GetReviewRewardCallback);
         }
     }
 	

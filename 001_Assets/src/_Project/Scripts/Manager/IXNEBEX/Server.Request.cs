@@ -165,6 +165,20 @@ namespace IXNEBEX
 						parser.ParsingGetLoadFrescaReward(ref returnTable);
 					}, getParameters);
 				}
+
+				/// <summary>
+				/// GET /review/reward/get/?os= : "success_review_reward_get" with the player and the reward, applied by
+				/// RestAPI.ParsingGetReviewReward.
+				/// </summary>
+				public static void GetReviewReward(LCRestAPIResultCallback callback)
+				{
+					Hashtable getParameters = NewParameters();
+					getParameters["os"] = Application.platform == RuntimePlatform.IPhonePlayer ? "ios" : "android";
+
+					Send("/review/reward/get/", callback, delegate(Hashtable returnTable) {
+						parser.ParsingGetReviewReward(ref returnTable);
+					}, getParameters);
+				}
 			}
 			#endregion
 
