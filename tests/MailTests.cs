@@ -144,7 +144,7 @@ public class MailTests : System.IDisposable
 
 		PlayerState.Message sent = friend.Messages.Single(m => m.FriendId == pid);
 		Assert.Equal("energy", sent.GiftType);
-		Assert.NotEqual(string.Empty, sent.Text);
+		Assert.StartsWith("Facebook ", sent.Text); // the sender's first name
 	}
 
 	[Fact]

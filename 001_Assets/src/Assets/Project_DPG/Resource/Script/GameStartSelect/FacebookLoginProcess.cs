@@ -103,6 +103,7 @@ public class FacebookLoginProcess : MonoBehaviour
 
 			if (!string.IsNullOrEmpty(LCFacebook.userPictureURL))
 				LCSocialPlatform.myUserInfo.profileUrl = LCFacebook.userPictureURL;
+			LCSocialPlatform.myUserInfo.userFirstName = LCFacebook.userFirstName ?? string.Empty;
 
 			DataIOManager.SaveUserAll();
 
