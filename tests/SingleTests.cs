@@ -140,7 +140,8 @@ public class SingleTests
 
 	// J18: a new player's first Start goes to the guided game; each step's chain (the finger's tiles) moves it on,
 	// the fourth starts the fever; the last panels lead to the "done" window, whose OK lets the stage play on to its
-	// end: the game is sent (the player's first exp) and the tutorial's result tells the server the tutorial is finished.
+	// end: the game is sent (the player's first exp, enough for level 2) and the tutorial's result tells the server the
+	// tutorial is finished.
 	[Fact]
 	public void TheFirstGameIsTheTutorialAndItsEndIsReported()
 	{
@@ -177,7 +178,8 @@ public class SingleTests
 		GameServer.PlayerState player = Game.Server.Player(LCSocialPlatform.myUserInfo.userId);
 		Assert.True(Host.RunUntil(() => player.TutorialFinished, 300), "the server knows the tutorial is done");
 		Assert.Equal(1, player.NumGameComplete);
-		Assert.True(LCSocialPlatform.myUserInfo.exp > 0, "the first game's exp");
+		Assert.True(Host.RunUntil(() => LCSocialPlatform.myUserInfo.level == 2, 300), "the first game's exp ends level 1");
+		Assert.Equal(2, player.Level);
 	}
 
 	// J19: the help window (here the ready page's first-visit help) pages forward and back: no back arrow on the
