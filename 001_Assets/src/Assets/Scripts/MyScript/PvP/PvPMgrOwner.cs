@@ -594,6 +594,7 @@ public class PvPMgrOwner : PvPMgrBaseClient {
         Power.Value = value;
     }
     public void StartFeverAnim() {
+        if(IsFeverMode) return; // the server's StartFeverAnim to Others comes back here too
         SendRPC("StartFeverAnim");
         IsFeverMode = true;
         FeverEffect.Show();
