@@ -124,6 +124,26 @@ public class PvPTests : IDisposable
 		}
 	}
 
+	// FeverUp, bought on the ready page and used in the match, fills the fever gauge: fever starts on the gauge and the
+	// player's side; its chains are fever attacks that the server takes from the opponent's HP; when the gauge runs out,
+	// the last fever attack ends it and chains fill the attack gauge again.
+	[Fact]
+	public void FeverUpStartsAFeverWhoseChainsAttackUntilItsLastAttack()
+	{
+		InMatch(item: 2);
+		PvPItemIcon icon = (PvPItemIcon)UnityEngine.Object.FindObjectOfType(typeof(PvPItemIcon));
+		Assert.Equal(EITEM_TYPE.FeverUp, icon.eType);
+		Host.Click(icon.transform.Find("_icon").gameObject);
+		Assert.True(Host.RunUntil(() => PvPMgrOwner.IsFeverMode && FeverGage.GetInstance().IsInFeverMode(), 60), "fever starts");
+		PvPServerData data = PvPServerHost.Inst.Data;
+		string me = LCSocialPlatform.myUserInfo.userId;
+		Assert.True(ChainUntil(() => data.HP[me] < 100f), "a fever chain attacks");
+		Assert.Equal(0f, data.Power[me]);
+		Assert.True(Host.RunUntil(() => FeverGage.GetInstance().fevers <= 0f, 60 * 30), "the fever gauge runs out");
+		Assert.True(ChainUntil(() => !PvPMgrOwner.IsFeverMode), "the next chain ends the fever with the last fever attack");
+		Assert.True(ChainUntil(() => data.Power[me] > 0f), "chains fill the attack gauge again");
+	}
+
 	// The attack's time since the last one (the score bar's timer) grades it: within STD_LIMIT 1 + 2 ADV, within
 	// DELTA_LIMIT more 1 + ADV, later 1. A critical hit (text 21009, the chance in percent) multiplies by CRITICAL_BONUS.
 	[Fact]

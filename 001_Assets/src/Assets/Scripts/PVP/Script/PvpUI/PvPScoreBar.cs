@@ -15,6 +15,18 @@ public class PvPScoreBar : ScoreBar
 	{
 		base.Update();
 		timer += Time.deltaTime;
+		
+		//피버 게이지가 차면 게이지와 플레이어 모두 피버를 시작하고, 게이지의 피버가 끝나면 마지막 점수로 마지막 피버 공격을 보낸다.
+		FeverGage gage = FeverGage.GetInstance();
+		if(!PvPMgrOwner.IsFeverMode && gage.ReadyForFeverMode())
+		{
+			gage.FeverModeStart();
+			PvPMgrOwner.Inst.StartFeverAnim();
+		}
+		else if(PvPMgrOwner.IsFeverMode && !gage.IsInFeverMode())
+		{
+			PvPMgrOwner.Inst.LastFeverAttack(currentAddingScore);
+		}
 	}
 	
 	public void ResetTimer()
