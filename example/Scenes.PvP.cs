@@ -348,6 +348,8 @@ public static partial class Scenes
 					System.Array array = value as System.Array;
 					if (ft.GetElementType() == typeof(Material) && (array == null || array.Length == 0))
 						array = PvPTexturedMats(f.Name, 10);
+					else if (ft == typeof(Color[]) && (array == null || array.Length == 0)) // the fever background's seven colours
+						array = new[] { new Color(1f, 0f, 0f), new Color(1f, 0.5f, 0f), new Color(1f, 1f, 0f), new Color(0f, 1f, 0f), new Color(0f, 1f, 1f), new Color(0f, 0f, 1f), new Color(1f, 0f, 1f) };
 					if (array == null)
 						continue;
 					for (int i = 0; i < array.Length; i++)
