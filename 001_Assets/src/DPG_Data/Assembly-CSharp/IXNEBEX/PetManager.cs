@@ -420,15 +420,19 @@ namespace IXNEBEX
             }
             pet.thirdChoiceUsedCount = Mathf.Max(0, Mathf.Min(pet.thirdChoiceUsedCount, 2));
             // the third-pet prices of the PetChancePrice sheet, in cash (the price sheet has no type column)
-            pet.thirdChoicePrice = new ArrayList();
-            pet.thirdChoicePriceWithPanda = new ArrayList();
-            foreach( int price in new int[]{ petMoreInfo.chance1stPrice, petMoreInfo.chance2ndPrice, petMoreInfo.chance3rdPrice } ){
-                if( price >= 0 ) pet.thirdChoicePrice.Add( price );
-            }
-            foreach( int price in new int[]{ petMoreInfo.chance1stPriceWithPanda, petMoreInfo.chance2ndPriceWithPanda, petMoreInfo.chance3rdPriceWithPanda } ){
-                if( price >= 0 ) pet.thirdChoicePriceWithPanda.Add( price );
-            }
+            pet.thirdChoicePrice = SetPrices( petMoreInfo.chance1stPrice, petMoreInfo.chance2ndPrice, petMoreInfo.chance3rdPrice );
+            pet.thirdChoicePriceWithPanda = SetPrices( petMoreInfo.chance1stPriceWithPanda, petMoreInfo.chance2ndPriceWithPanda, petMoreInfo.chance3rdPriceWithPanda );
             pet.thirdChoicePriceType = pet.thirdChoicePriceTypeWithPanda = REWARDTYPE.CASH;
+        }
+
+        // the prices that the sheet sets (-1 is unset), in order
+        private static ArrayList SetPrices( params int[] prices )
+        {
+            ArrayList set = new ArrayList();
+            foreach( int price in prices ){
+                if( price >= 0 ) set.Add( price );
+            }
+            return set;
         }
 
         public static void ClearThirdChanceProb()
