@@ -105,13 +105,12 @@ public static partial class Scenes
 
 	// Panda list: BuffPanda with the big panda box (select, try, buy with coin or cash, buy with money, level up, info,
 	// not-for-sale notice), the stage that shows the panda, the small box made for each panda, the panda gacha button
-	// with its window, the kept object that counts rentals down (PandaExpireTimeChecker), and the pandas' art.
+	// with its window, and the kept object that counts rentals down (PandaExpireTimeChecker). The pandas' art is the
+	// title's PandaChecker's.
 	static void BuffPanda()
 	{
 		if (UnityEngine.Object.FindObjectOfType<PandaExpireTimeChecker>() == null)
 			Add<PandaExpireTimeChecker>("PandaExpireTimeChecker");
-		foreach (PANDAINFO panda in DiscoPandaGamePlatform.PandaList)
-			SingleDancingPanda(panda.id);
 
 		MainCamera();
 		GameObject root = Host.CreatePrefab("BuffPanda");

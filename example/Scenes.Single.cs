@@ -79,8 +79,8 @@ public static partial class Scenes
 		SinglePlace(root);
 	}
 
-	// The dancing model of a panda (the challenge's, or each of the panda list's), among the pandas' art the kept
-	// PandaChecker holds.
+	// The dancing model of a panda (the challenge's, or the PvP match's), among the pandas' art the kept PandaChecker
+	// holds.
 	static void SingleDancingPanda(string id)
 	{
 		PandaChecker checker = UnityEngine.Object.FindObjectOfType<PandaChecker>();
