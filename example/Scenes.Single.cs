@@ -63,7 +63,8 @@ public static partial class Scenes
 		SingleWake();
 	}
 
-	// The mini-game's result: success (the panda won, shown dancing) or failure (the count reached, retry).
+	// The mini-game's result: success (the panda won, shown dancing) or failure (the count reached, retry); close goes
+	// back to the lobby.
 	static void MiniGameResult()
 	{
 		GameObject root = Host.CreatePrefab("MiniGameResult");
@@ -75,6 +76,7 @@ public static partial class Scenes
 		}
 		Set(result, "numbs", NamedMaterials("Number", 10));
 		PetsPart<MiniGameButtonSuccess>(root.transform, "ButtonSuccess");
+		PetsPart<PandaUIButtonLoadScene>(root.transform, "ButtonClose").sceneName = "RankingList";
 		SingleDancingPanda(GameManager.targetPandaIDInFeverMode);
 		SinglePlace(root);
 	}

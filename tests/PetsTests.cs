@@ -31,7 +31,7 @@ public class PetsTests
 	}
 
 	// The player owns the panda at that level, in the user data and at the server.
-	static void OwnPanda(GameServer.PlayerState player, string id, int level)
+	internal static void OwnPanda(GameServer.PlayerState player, string id, int level)
 	{
 		PANDAINFO panda = PandaChecker.GetPandainfoFromID(int.Parse(id));
 		panda.level = level;

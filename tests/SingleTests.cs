@@ -67,14 +67,16 @@ public class SingleTests
 	}
 
 	// J15: when the time is up the score is counted locally and sent with the user's data; the server keeps the
-	// game, and the result comes through EmptyLoading.
+	// game, and the result comes through EmptyLoading, with the pet taken into the game.
 	[Fact]
 	public void TimeUpSendsTheGameAndShowsTheResult()
 	{
 		SingleFlow.LobbyWithExp(1000);
+		PetsTests.OwnPet(Game.Server.CreatePlayer(LCSocialPlatform.myUserInfo.userId), "201", 1);
 		int exp = LCSocialPlatform.myUserInfo.exp;
-		SingleFlow.PlayOneChainUntil("EmptyLoading");
+		SingleFlow.PlayOneChainUntil("EmptyLoading", "ItemChipmunk");
 		Assert.True(Game.RunUntilScene("GameResult", 300));
+		Assert.True(UnityEngine.Object.FindObjectOfType<GameResult>().petResult[0].gameObject.activeSelf, "the pet's result is shown");
 		GameServer.PlayerState player = Game.Server.Player(LCSocialPlatform.myUserInfo.userId);
 		Assert.Equal(1, player.NumGameComplete);
 		Assert.True(player.Exp > exp, "the game's exp reached the server");
@@ -103,30 +105,15 @@ public class SingleTests
 
 	// J17: the challenge button of a locked mission panda (in the panda list) asks, and its OK pays the challenge at the
 	// server (the panda's fast-unlock price, in cash) and plays the mini-game in fever; perfects up to the panda's
-	// mission end it, the server unlocks the panda and the result makes it the active one.
+	// mission end it, the server unlocks the panda and the result makes it the active one. The result's close goes to
+	// the lobby, with the whole pet list that the game's answer rebuilt.
 	[Fact]
 	public void AWonPandaChallengeUnlocksThePanda()
 	{
-		SingleFlow.LobbyWithExp(1000);
-		// The lobby again, seen with the exp (past the first-play tutorial), once the first one has sent it (Home or Sync).
-		Assert.True(Host.RunUntil(() => Game.Server.Requests.Contains("/user/sync/") || Game.Server.Requests.Contains("/home/"), 600));
-		Host.RunFrames(10);
-		Game.LoadScene("RankingList");
-		Host.RunFrames(60);
-		PANDAINFO panda = DiscoPandaGamePlatform.PandaList.Find(p => p.missionType == "minigame_perfect");
-		GameServer.PlayerState player = Game.Server.CreatePlayer(LCSocialPlatform.myUserInfo.userId);
-		player.Cash = LCSocialPlatform.myUserInfo.cash = 30;
-		Game.LoadScene("BuffPanda");
-		Host.RunFrames(10);
-		SingleFlow.ClickObject(Array.Find(UnityEngine.Object.FindObjectsOfType<PandaBoxChallenge>(), b => b.pandaNum == PandaChecker.GetPandaListIndex(int.Parse(panda.id))).gameObject);
-		SingleFlow.ClickObject(UnityEngine.Object.FindObjectOfType<PandaUIButtonBuyPandaChallenge>().gameObject);
-		ConfirmModal_Challenge ask = UnityEngine.Object.FindObjectOfType<ConfirmModal_Challenge>();
-		Assert.EndsWith("Price: " + ask.challangePriceText.text + " Ruby", ask.textBody.text);
-		SingleFlow.ClickObject(ask.GetComponentInChildren<PandaUIButtonOKModal>().gameObject);
-		Assert.True(Game.RunUntilScene("GameSceneMinigame", 300));
+		GameServer.PlayerState player;
+		PANDAINFO panda = ToPandaChallenge(out player);
 		Assert.Equal(30 - panda.fastUnlockCost, player.Cash);
 		Assert.Equal(player.Cash, LCSocialPlatform.myUserInfo.cash);
-		Assert.True(Host.RunUntil(() => SinglePlay.Status == StageStatus.Idle && !SinglePlay.Tiles.falling && FeverGage.GetInstance().IsInFeverMode(), 600), "the mini-game starts in fever");
 		for (int i = 0; i < panda.missionCount; i++)
 		{
 			SinglePlay.WholeBoardChain();
@@ -136,6 +123,57 @@ public class SingleTests
 		Assert.True(Game.RunUntilScene("MiniGameResult", 600));
 		Assert.True(player.Pandas.ContainsKey(panda.id), "the server unlocked the panda");
 		Assert.True(Host.RunUntil(() => player.ActivePandaId == panda.id, 300), "the won panda is the active one");
+		Assert.Equal(Game.Server.Data.Pets.Count, DiscoPandaGamePlatform.petList.Count);
+		SingleFlow.ClickObject(GameObject.Find("ButtonClose"));
+		Assert.True(Game.RunUntilScene("RankingList", 300));
+		Assert.Equal(int.Parse(panda.id), PandaChecker.GetActivePandaID());
+	}
+
+	// J17 lost: time runs out short of the mission; the result makes the panda that was active before the challenge
+	// active again, in the game and at the server, with no error, and its close goes to the lobby.
+	[Fact]
+	public void ALostPandaChallengeKeepsThePandaThatWasActive()
+	{
+		GameServer.PlayerState player;
+		ToPandaChallenge(out player, "1102");
+		Assert.True(Game.RunUntilScene("MiniGameResult", 90 * 60));
+		Host.RunFrames(60);
+		Assert.Empty(UnityEngine.Object.FindObjectsOfType<ErrorNotice>());
+		Assert.Equal(1102, PandaChecker.GetActivePandaID());
+		Assert.Equal("1102", player.ActivePandaId);
+		SingleFlow.ClickObject(GameObject.Find("ButtonClose"));
+		Assert.True(Game.RunUntilScene("RankingList", 300));
+	}
+
+	// From the lobby (past the first-play tutorial, with 30 rubies and, if given, an owned active panda): the panda
+	// list's challenge of the mission panda, asked and confirmed, up to the mini-game in fever.
+	static PANDAINFO ToPandaChallenge(out GameServer.PlayerState player, string activePanda = null)
+	{
+		SingleFlow.LobbyWithExp(1000);
+		// The lobby again, seen with the exp (past the first-play tutorial), once the first one has sent it (Home or Sync).
+		Assert.True(Host.RunUntil(() => Game.Server.Requests.Contains("/user/sync/") || Game.Server.Requests.Contains("/home/"), 600));
+		Host.RunFrames(10);
+		Game.LoadScene("RankingList");
+		Host.RunFrames(60);
+		PANDAINFO panda = DiscoPandaGamePlatform.PandaList.Find(p => p.missionType == "minigame_perfect");
+		player = Game.Server.CreatePlayer(LCSocialPlatform.myUserInfo.userId);
+		player.Cash = LCSocialPlatform.myUserInfo.cash = 30;
+		if (activePanda != null)
+		{
+			PetsTests.OwnPanda(player, activePanda, 1);
+			IXNEBEX.PandaManager.SelectPanda(activePanda);
+			player.ActivePandaId = activePanda;
+		}
+		Game.LoadScene("BuffPanda");
+		Host.RunFrames(10);
+		SingleFlow.ClickObject(Array.Find(UnityEngine.Object.FindObjectsOfType<PandaBoxChallenge>(), b => b.pandaNum == PandaChecker.GetPandaListIndex(int.Parse(panda.id))).gameObject);
+		SingleFlow.ClickObject(UnityEngine.Object.FindObjectOfType<PandaUIButtonBuyPandaChallenge>().gameObject);
+		ConfirmModal_Challenge ask = UnityEngine.Object.FindObjectOfType<ConfirmModal_Challenge>();
+		Assert.EndsWith("Price: " + ask.challangePriceText.text + " Ruby", ask.textBody.text);
+		SingleFlow.ClickObject(ask.GetComponentInChildren<PandaUIButtonOKModal>().gameObject);
+		Assert.True(Game.RunUntilScene("GameSceneMinigame", 300));
+		Assert.True(Host.RunUntil(() => SinglePlay.Status == StageStatus.Idle && !SinglePlay.Tiles.falling && FeverGage.GetInstance().IsInFeverMode(), 600), "the mini-game starts in fever");
+		return panda;
 	}
 
 	// J18: a new player's first Start goes to the guided game; each step's chain (the finger's tiles) moves it on,
@@ -220,10 +258,13 @@ static class SingleFlow
 		Assert.True(LCSocialPlatform.myUserInfo.level >= 2);
 	}
 
-	// From the lobby: the ready page, Start, one chain in the game, then frames until the scene named.
-	public static void PlayOneChainUntil(string scene)
+	// From the lobby: the ready page (with the pet named picked), Start, one chain in the game, then frames until the
+	// scene named.
+	public static void PlayOneChainUntil(string scene, string pet = null)
 	{
 		ToReadyPage();
+		if (pet != null)
+			ClickObject(GameObject.Find(pet));
 		Assert.True(Game.Click("PandaUIButtonStartGame"));
 		Assert.True(Game.RunUntilScene("GameScene", 600));
 		SinglePlay.Settle();

@@ -85,13 +85,17 @@ namespace GameServer
 				p.ClanScore += point / 1000;
 			bool levelUp = GainExp(p, expValue);
 
+			// Every pet, as the game rebuilds its pet list from them; the ones used carry their gain.
 			List<object> items = new List<object>();
-			foreach (string id in c.GetAll("iid").Distinct())
+			string[] used = c.GetAll("iid").Distinct().ToArray();
+			foreach (BaseData.Pet def in Data.Pets)
 			{
 				PlayerState.Pet pet;
-				BaseData.Pet def = Data.FindPet(id);
-				if (def == null || !p.Pets.TryGetValue(id, out pet))
+				if (!used.Contains(def.Id) || !p.Pets.TryGetValue(def.Id, out pet))
+				{
+					items.Add(PetJson(p, def));
 					continue;
+				}
 				int preLevel = pet.Level;
 				int gained = def.At(pet.Level).ExpValue;
 				bool petLevelUp = GainPetExp(p, def, pet, gained);

@@ -131,6 +131,7 @@ public class MiniGameResult : MonoBehaviour
             acquiredPandaInfo.activated = true;
             basePandaInfo.activated = true;
             GameManager.savePandaIDInFeverMode = string.Empty;
+            PlayerPrefs.SetString("CurrentPanda", GameManager.targetPandaIDInFeverMode);
 
             RestAPI.singleton.PandaActivate(new RestAPIReturnCallback(RestAPICallback), GameManager.targetPandaIDInFeverMode, false);
         }
@@ -192,7 +193,7 @@ public class MiniGameResult : MonoBehaviour
             basePandaInfo.activated = true;
             GameManager.savePandaIDInFeverMode = string.Empty;
 
-            RestAPI.singleton.PandaActivate(new RestAPIReturnCallback(RestAPICallback), GameManager.targetPandaIDInFeverMode, false);
+            RestAPI.singleton.PandaActivate(new RestAPIReturnCallback(RestAPICallback), acquiredPandaInfo.id, false);
         }
     }
 

@@ -55,7 +55,9 @@ namespace IXNEBEX
 						me.currentEnergy--;
 					}
 
-					// pets
+					// pets (the last game's stay joined until the next start, for its result)
+					foreach (PETINFO pet in DiscoPandaGamePlatform.petList)
+						pet.isJoinedGame = false;
 					playingPetList.Clear();
 					if (pets != null)
 					{
@@ -191,10 +193,7 @@ namespace IXNEBEX
 
 					// pets
 					foreach (PETINFO pet in playingPetList)
-					{
 						AddPetEXP(pet);
-						pet.isJoinedGame = false;
-					}
 					playingPetList.Clear();
 
 					// counts
