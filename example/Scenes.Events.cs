@@ -30,6 +30,7 @@ public static partial class Scenes
 			s.buttonShare = share;
 			s.celebration = celebration;
 			s.msg = ShownText("Msg", s.transform);
+			s.msg.text = "{0}";
 			s.rankingPicture = ShownPart("RankingPicture", s.transform);
 			s.rankMats = NamedMaterials("Rank", 3);
 		});

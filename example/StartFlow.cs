@@ -14,11 +14,13 @@ public static class StartFlow
 	}
 
 	// The next start of the same install (a new run of the app: nothing kept but the data folder) at the title,
-	// where the saved user logs in through the login's server chain; runs until the scene named.
-	public static bool Returning(string until = "RankingList")
+	// where the saved user logs in through the login's server chain; runs until the scene named. The device's own state
+	// (a Facebook login and its friends) is set by atBoot, after the boot has reset it.
+	public static bool Returning(string until = "RankingList", System.Action atBoot = null)
 	{
 		LCSocialPlatform.AllSocialInfoClear();
 		Game.Boot(Game.DataPath);
+		atBoot?.Invoke();
 		Game.LoadScene("AppStart");
 		return Game.RunUntilScene(until);
 	}

@@ -64,20 +64,28 @@ public class EventsTests : IDisposable
 	}
 
 	// J38: a player who scored last week starts after the server's week has turned: the scene selector shows last week's
-	// rank with the score and the server's reward; closing it opens the roulette, each spin lands on the reward the server
-	// gave (and credited), the reward window goes on to the lobby once both chances are spent, and the next start goes
-	// straight to the lobby.
+	// rank among the Facebook friends with the score, the message with the rank, the friend below in the next row and the
+	// server's reward; closing it opens the roulette, each spin lands on the reward the server gave (and credited), the
+	// reward window goes on to the lobby once both chances are spent, and the next start goes straight to the lobby.
 	[Fact]
 	public void LastWeeksRankShowsOnceThenTheRouletteLandsOnTheServersRewardAndGoesToTheLobby()
 	{
 		Guest();
 		PlayerState me = Me();
 		me.Point = 4321;
+		Game.Server.CreatePlayer("F_200000000000038").Point = 1234;
 		Later(TimeSpan.FromDays(7));
 		int coinBefore = me.Coin;
-		Assert.True(StartFlow.Returning("LastWeekRank"));
+		Assert.True(StartFlow.Returning("LastWeekRank", () =>
+		{
+			FB.StandInLogIn("100000000000038", "Rank Panda");
+			FB.StandInAddFriend("200000000000038", "Low Scorer");
+		}));
 		Host.RunFrames(3);
-		Assert.Equal("4,321", Find<LWRankingScroll>().myInfo.score.text);
+		LWRankingScroll scroll = Find<LWRankingScroll>();
+		Assert.Equal("4,321", scroll.myInfo.score.text);
+		Assert.Equal("1", scroll.msg.text);
+		Assert.Contains(UnityEngine.Object.FindObjectsOfType<RankingUserInfo>(), r => r.username.text == "Low Scorer" && r.score.text == "1,234");
 		Assert.Equal("Rank 1", Find<LWCelebration>().rankingText.text);
 		Assert.Equal("+3000", Find<LWCelebration>().rewardNumber.text);
 		Assert.Equal(coinBefore + 3000, me.Coin);

@@ -46,7 +46,7 @@ public class LoginObject : MonoBehaviour {
                     IXNEBEX.UserManager.ArrangeUserFromLevel();
                     IXNEBEX.PandaManager.ArrangeAllPandaFromLevel(LCSocialPlatform.myUserInfo.level);
                     IXNEBEX.PetManager.ArrangeAllPetFromLevel();
-                    LoginCallback(SOCIALPROTOCOL.LOGIN, true);
+                    LCSocialPlatform.LoadFriendList(() => LoginCallback(SOCIALPROTOCOL.LOGIN, true));
                 });
             }
             else {
