@@ -197,8 +197,8 @@ public static partial class Scenes
 			button.ball = ball;
 			button.resultBG = resultBG;
 			button.delButton = delButton;
-			button.enoughCoin = PetsNotEnough(2054);
-			button.enoughCash = PetsNotEnough(2115);
+			button.enoughCoin = ShopNotEnough("CoinStore");
+			button.enoughCash = ShopNotEnough("CashStore");
 			if (i > 0)
 			{
 				SetGotchaPrice price = PetsPart<SetGotchaPrice>(button.transform, "Price");
@@ -239,8 +239,8 @@ public static partial class Scenes
 			button.ball = ball;
 			button.resultBG = resultBG;
 			button.delButton = delButton;
-			button.enoughCoin = PetsNotEnough(2054);
-			button.enoughCash = PetsNotEnough(2115);
+			button.enoughCoin = ShopNotEnough("CoinStore");
+			button.enoughCash = ShopNotEnough("CashStore");
 		}
 		return modal.gameObject;
 	}
@@ -291,17 +291,6 @@ public static partial class Scenes
 		modal.backButton = PetsPart<PandaUIButtonDeleteModal>(modal.transform, "Cancel");
 		PetsPart<PandaUIButtonOKModal>(modal.transform, "OK");
 		return modal;
-	}
-
-	// The gachas' not-enough-coins (2054) or not-enough-rubies (2115) window, with its rows' title and body.
-	static GameObject PetsNotEnough(int title)
-	{
-		ErrorNotice notice = PetsModal<ErrorNotice>(title == 2054 ? "EnoughCoin" : "EnoughCash");
-		notice.textTitle = PetsPart<TextMesh>(notice.transform, "Title");
-		notice.textTitle.text = SheetText(title);
-		notice.textBody = PetsPart<TextMesh>(notice.transform, "Body");
-		notice.textBody.text = SheetText(title + 1);
-		return notice.gameObject;
 	}
 
 	// A prefab root carrying the component, with what a shown object has (renderer, collider, animation).

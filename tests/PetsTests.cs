@@ -183,14 +183,18 @@ public class PetsTests
 		Assert.Equal("2000", Find<SetGotchaPrice>("Price").tmesh.text);
 
 		Click(Find<PandaUIButtonGotchaStart>("ButtonGotcha_gamble_type1"));
-		Assert.True(Shown("EnoughCoin"), "the coin button asks for coins, cash does not count");
-		Assert.Contains(Object.FindObjectsOfType<ErrorNotice>(), n => n.textTitle.text == "Not Enough Coins" && n.textBody.text == PandaUITextMesh.GetText(2055));
+		Assert.True(Shown("EnoughCoinStore"), "the coin button asks for coins, cash does not count");
+		Assert.Contains(Object.FindObjectsOfType<TextMesh>(), t => t.transform.parent.name == "EnoughCoinStore(Clone)" && t.text == PandaUITextMesh.GetText(2055));
 
 		Me.cash = 4;
 		Me.coin = 100000;
 		Click(Find<PandaUIButtonGotchaStart>("ButtonGotcha_gamble_type2"));
-		Assert.True(Shown("EnoughCash"), "the cash button asks for cash, coins do not count");
+		Assert.True(Shown("EnoughCashStore"), "the cash button asks for cash, coins do not count");
 		Assert.Equal(0, Sent("/petgamble/buy/"));
+
+		// The window's button leads to the ruby store.
+		Click(Object.FindObjectsOfType<PandaUIButtonEnoughCash>().Single(b => b.transform.parent.name == "EnoughCashStore(Clone)"));
+		Assert.True(Game.RunUntilScene("CashStore", 120), "the ruby store opens");
 	}
 
 	// Only the pet gacha's free button's own type is free: another type, or the panda gacha, gives nothing for free.
