@@ -65,7 +65,7 @@ public static partial class Scenes
 	// Coins for cash: five packs, each asking to confirm, then saying what was bought.
 	static void CoinStore()
 	{
-		Add<MiniNoticeMgr>("MiniNoticeMgr");
+		ShopMiniNotices();
 		CoinStore store = Prefab<CoinStore>("CoinStore");
 		store.coinBuys = new CoinBuy[5];
 		for (int i = 0; i < store.coinBuys.Length; i++)
@@ -144,6 +144,21 @@ public static partial class Scenes
 		coin.tmesh = ShownText("Text", coin);
 		Add<StoreTimeTracker>("StoreTimeTracker");
 		Add<PandaUIButtonPopWindow>("Back");
+	}
+
+	// The mini notices the coin store shows (MiniNoticeMgr loads them from Resources by size): the text and the close
+	// button.
+	static void ShopMiniNotices()
+	{
+		foreach (string size in new[] { "Middle", "Big" })
+		{
+			GameObject prefab = (GameObject)Resources.Load("MiniNotice_" + size);
+			if (prefab.GetComponent<MiniNotice>() != null)
+				continue;
+			MiniNotice notice = prefab.AddComponent<MiniNotice>();
+			Set(notice, "_close", AddChild<PandaUIButtonCallback>("Close", notice));
+			Set(notice, "_text", ShownText("Text", notice));
+		}
 	}
 
 	// The sale's time left; at its end it goes back to the lobby.

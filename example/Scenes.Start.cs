@@ -99,6 +99,10 @@ public static partial class Scenes
 	static void RankingList()
 	{
 		StartKeptObjects();
+		// The mini notices' manager, made on the first arrival (the player known) and kept under the kept RestAPI: it
+		// asks the server for the notices, which the coin store shows.
+		if (UnityEngine.Object.FindObjectOfType<MiniNoticeMgr>() == null)
+			AddChild<MiniNoticeMgr>("MiniNoticeMgr", RestAPI.singleton);
 		GameObject go = new GameObject("RankingScroll");
 		go.SetActive(false);
 		RankingScroll scroll = go.AddComponent<RankingScroll>();

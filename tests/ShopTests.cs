@@ -215,6 +215,37 @@ public class ShopTests
 		}
 	}
 
+	// J42: the coin store shows the server's "Once" notice for it, with its text, when it opens; its close removes it and
+	// the next visit does not show it again. An inactive notice does not show.
+	[Fact]
+	public void J42_CoinStoresOnceNoticeShowsOnceAndAnInactiveOneNever()
+	{
+		System.Collections.Generic.List<GameServer.Server.MiniNotice> notices = Game.StartServer().MiniNotices;
+		notices.Add(new GameServer.Server.MiniNotice { Id = "mini.42", Text = "Coin packs are bigger today", Page = "CoinStore" });
+		notices.Add(new GameServer.Server.MiniNotice { Id = "mini.42.off", Text = "Not now", Page = "CoinStore", Size = "Big", Active = false });
+		try
+		{
+			Guest();
+			GameManager.coinDiscountTimer = System.DateTime.MinValue; // no coin sale running
+			GameManager.loadingScreen.EnoughCoin();
+			ClickSlot<PandaUIButtonEnoughCash>();
+			Assert.True(Game.RunUntilScene("CoinStore", 120));
+			Host.RunFrames(3);
+			MiniNotice notice = Object.FindObjectsOfType<MiniNotice>().Single();
+			Assert.Equal("Coin packs are bigger today", notice.GetComponentInChildren<TextMesh>().text);
+			Host.Click(notice.GetComponentInChildren<PandaUIButtonCallback>().gameObject);
+			Host.RunFrames(3);
+			Assert.Empty(Object.FindObjectsOfType<MiniNotice>());
+
+			Open("CoinStore");
+			Assert.Empty(Object.FindObjectsOfType<MiniNotice>());
+		}
+		finally
+		{
+			notices.Clear();
+		}
+	}
+
 	// A sale push opens the sale store with each pack at its sale price beside its usual one; for five minutes after
 	// the coin sale push, the way to the coin store leads to the coin sale store.
 	[Fact]

@@ -72,6 +72,7 @@ public class MiniNoticeMgr : MonoBehaviour
 	
 	void Start ()
 	{
+		RestAPI.singleton.GetMiniNotice( RestAPICallback);
 	}
 	#endregion
 	
