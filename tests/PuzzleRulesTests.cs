@@ -9,6 +9,7 @@ public class PuzzleRulesTests
 {
 	// A chain of three same tiles pops: the chain score of the base data; when no tile of its colour is left
 	// beside it, it is perfect: the perfect rule on the score, one perfect more, the fever gauge's perfect rate.
+	// A chain longer than ten tiles scores its own row too.
 	[Fact]
 	public void AChainPopsAndScoresByTheChainScoreAndPerfectRules()
 	{
@@ -43,6 +44,19 @@ public class PuzzleRulesTests
 		Assert.Equal(perfectScore + basic, ScoreBar.score);
 		Assert.Equal(1, SinglePlay.Tiles.perfectSign.perfectCounter);
 		Assert.Equal(fever + 3 * DiscoPandaGamePlatform.NomalMode_GageIncreaseAmount, FeverGage.GetInstance().fevers, 0);
+
+		// Twelve tiles, not perfect: the 1 at (2, 2) is left beside them.
+		SinglePlay.Settle();
+		SinglePlay.Paint(
+			"11111",
+			"11111",
+			"11123",
+			"23412",
+			"34231");
+		SinglePlay.Chain(0, 4, 1, 4, 2, 4, 3, 4, 4, 4, 4, 3, 3, 3, 2, 3, 1, 3, 0, 3, 0, 2, 1, 2);
+		int twelve = DiscoPandaGamePlatform.GetChainBasicScore(12);
+		Assert.True(twelve > DiscoPandaGamePlatform.GetChainBasicScore(10), "the base data scores a chain of twelve above one of ten");
+		Assert.Equal(perfectScore + basic + twelve, ScoreBar.score);
 	}
 
 	// A perfect chain over the whole board fills the fever gauge: fever mode starts (fever board, pattern

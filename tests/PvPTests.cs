@@ -125,8 +125,8 @@ public class PvPTests : IDisposable
 	}
 
 	// FeverUp, bought on the ready page and used in the match, fills the fever gauge: fever starts on the gauge and the
-	// player's side; its chains are fever attacks that the server takes from the opponent's HP; when the gauge runs out,
-	// the last fever attack ends it and chains fill the attack gauge again.
+	// player's side; its chains (one of eleven tiles) are fever attacks that the server takes from the opponent's HP, and
+	// the match goes on; when the gauge runs out, the last fever attack ends it and chains fill the attack gauge again.
 	[Fact]
 	public void FeverUpStartsAFeverWhoseChainsAttackUntilItsLastAttack()
 	{
@@ -137,7 +137,9 @@ public class PvPTests : IDisposable
 		Assert.True(Host.RunUntil(() => PvPMgrOwner.IsFeverMode && FeverGage.GetInstance().IsInFeverMode(), 60), "fever starts");
 		PvPServerData data = PvPServerHost.Inst.Data;
 		string me = LCSocialPlatform.myUserInfo.userId;
-		Assert.True(ChainUntil(() => data.HP[me] < 100f), "a fever chain attacks");
+		Assert.True(ChainUntil(() => data.HP[me] < 100f, 11), "a fever chain of eleven tiles attacks");
+		Assert.InRange(data.HP[me], 1f, 99f);
+		Assert.False(data.Finished);
 		Assert.Equal(0f, data.Power[me]);
 		Assert.True(Host.RunUntil(() => FeverGage.GetInstance().fevers <= 0f, 60 * 30), "the fever gauge runs out");
 		Assert.True(ChainUntil(() => !PvPMgrOwner.IsFeverMode), "the next chain ends the fever with the last fever attack");
@@ -361,11 +363,12 @@ public class PvPTests : IDisposable
 		Host.RunFrames(240);
 	}
 
-	// The player drags the longest chain of the board, again as the board settles, until the condition holds.
-	static bool ChainUntil(Func<bool> done)
+	// The player drags the longest chain of the board (or one of the tiles given), again as the board settles, until
+	// the condition holds.
+	static bool ChainUntil(Func<bool> done, int tiles = 0)
 	{
 		for (int i = 0; i < 3000 && !done(); i++)
-			Host.RunFrames(Player.Chain() ? 15 : 1);
+			Host.RunFrames((tiles > 0 ? Player.ChainOf(tiles) : Player.Chain()) ? 15 : 1);
 		return done();
 	}
 
