@@ -126,7 +126,8 @@ public class PvPTests : IDisposable
 
 	// FeverUp, bought on the ready page and used in the match, fills the fever gauge: fever starts on the gauge and the
 	// player's side; its chains (one of eleven tiles) are fever attacks that the server takes from the opponent's HP, and
-	// the match goes on; when the gauge runs out, the last fever attack ends it and chains fill the attack gauge again.
+	// the match goes on; when the gauge runs out, the last fever attack ends it, on the server too (the player's Fever
+	// back to 0), and chains fill the attack gauge again.
 	[Fact]
 	public void FeverUpStartsAFeverWhoseChainsAttackUntilItsLastAttack()
 	{
@@ -137,12 +138,16 @@ public class PvPTests : IDisposable
 		Assert.True(Host.RunUntil(() => PvPMgrOwner.IsFeverMode && FeverGage.GetInstance().IsInFeverMode(), 60), "fever starts");
 		PvPServerData data = PvPServerHost.Inst.Data;
 		string me = LCSocialPlatform.myUserInfo.userId;
+		Host.RunFrames(5);
+		Assert.Equal(PVPCONST.MAX_FEVER, data.Fever[me]);
 		Assert.True(ChainUntil(() => data.HP[me] < 100f, 11), "a fever chain of eleven tiles attacks");
 		Assert.InRange(data.HP[me], 1f, 99f);
 		Assert.False(data.Finished);
 		Assert.Equal(0f, data.Power[me]);
 		Assert.True(Host.RunUntil(() => FeverGage.GetInstance().fevers <= 0f, 60 * 30), "the fever gauge runs out");
 		Assert.True(ChainUntil(() => !PvPMgrOwner.IsFeverMode), "the next chain ends the fever with the last fever attack");
+		Host.RunFrames(5);
+		Assert.Equal(0f, data.Fever[me]);
 		Assert.True(ChainUntil(() => data.Power[me] > 0f), "chains fill the attack gauge again");
 	}
 
@@ -230,8 +235,9 @@ public class PvPTests : IDisposable
 	// --- J25 the PvP server ---
 
 	// A second phone: a second copy of the game in this process (SecondClient), meeting this one on the PvP server.
-	// Both players chain; each attack shows the same on both phones; the server decides the match and reports it for
-	// both: a win (streak, coins) for one and a loss for the other.
+	// The first's fever (its FeverUp) shows its start, its attacks and its end on the second. Both players chain; each
+	// attack shows the same on both phones; the server decides the match and reports it for both: a win (streak, coins)
+	// for one and a loss for the other.
 	[Fact]
 	public void TwoClientsPlayOneMatchThatTheServerArbitratesAndReportsForBoth()
 	{
@@ -250,6 +256,8 @@ public class PvPTests : IDisposable
 		Assert.Equal(me, second.Get("PvPMgrProxy", "User").Id);
 		Assert.Equal(EUSER_TYPE.User, PvPMgrProxy.EUserType);
 		int results = Game.Server.Requests.Count(r => r == "/pvp/game/complete/");
+		Host.Click(MultiItemStore.Inst.multiItems[2].gameObject);
+		second.RunFrames(3);
 		Assert.True(Game.Click("PandaUIButtonStartGameMulti"));
 		second.RunFrames(10);
 		Assert.False(PvPServerHost.Inst.Data.Started, "waits for the second player");
@@ -270,7 +278,22 @@ public class PvPTests : IDisposable
 			}
 			return done();
 		};
-		Assert.True(bothChainUntil(() => data.HP[me] < 100f || data.HP[rival] < 100f), "an attack lands");
+		// The first's FeverUp, while the second waits (a critical hit of the second's would end the match): the second
+		// shows the fever's start (the side fever gauge in place of the attack gauge), its attack and its end.
+		dynamic sideFever = second.Get("PvPMgrProxy", "SideFever"), attackGauge = second.Get("PvPMgrProxy", "Power").transform.Find("_bar").renderer;
+		Host.Click(((PvPItemIcon)UnityEngine.Object.FindObjectOfType(typeof(PvPItemIcon))).transform.Find("_icon").gameObject);
+		Assert.True(second.RunUntil(() => sideFever.Enable && !attackGauge.enabled, 60), "the second shows the first's fever");
+		Assert.True(ChainUntil(() => data.HP[me] < 100f), "a fever chain attacks");
+		second.RunFrames(5);
+		Assert.Equal(1, (int)second.Get("PvPMgrProxy", "Inst").NumOfFever);
+		Assert.True(second.RunUntil(() => FeverGage.GetInstance().fevers <= 0f, 60 * 30), "the first's fever gauge runs out");
+		Assert.True(ChainUntil(() => !PvPMgrOwner.IsFeverMode), "the next chain ends the fever with the last fever attack");
+		second.RunFrames(5);
+		Assert.False(sideFever.Enable, "the second's side fever gauge is off");
+		Assert.True(attackGauge.enabled, "and its attack gauge is back");
+
+		float afterFever = data.HP[me];
+		Assert.True(bothChainUntil(() => data.HP[me] < afterFever || data.HP[rival] < 100f), "an attack lands");
 		second.RunFrames(5);
 		Assert.Equal(PvPMgrOwner.HP.Value, second.Get("PvPMgrProxy", "HP").Value, 3);
 		Assert.Equal(PvPMgrProxy.HP.Value, second.Get("PvPMgrOwner", "HP").Value, 3);

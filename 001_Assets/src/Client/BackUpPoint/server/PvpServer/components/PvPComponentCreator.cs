@@ -106,11 +106,11 @@ public class PvPMgrCreator : PvPMgrBaseServer
 		CheckGameOver();
 	}
 	
-	void StopFever() 
+	void LastFeverAttack(object score) 
 	{
 		if( _gameData.Finished ) return ;
 
-		SendRPC("StopFever", uLink.RPCMode.Others);
+		SendRPCWithArg("LastFeverAttack", score.ToString(), uLink.RPCMode.Others);
 
 		_gameData.Fever[_userData.Id] = 0;
 		if( _gameData.Status == EAI_STATUS.Busy )
