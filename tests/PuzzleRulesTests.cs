@@ -127,8 +127,8 @@ public class PuzzleRulesTests
 		Assert.True(SinglePlay.Count(Tile.Type.Normal3) >= 4, "the third colour stays");
 	}
 
-	// A pattern block popped in a chain repaints the board in two colours, one of them in a pattern; the half
-	// pattern block (a tap) paints only its pattern (which may be the whole square) in one colour, the rest keeps its colours.
+	// A pattern block popped in a chain repaints the board in two colours, one of them in a pattern; the half pattern
+	// block (a tap) paints only its pattern in one colour, the rest keeps its colours. Either pattern may be the whole square.
 	[Fact]
 	public void PatternBlocksRepaintTheBoardInAPattern()
 	{
@@ -138,7 +138,7 @@ public class PuzzleRulesTests
 		SinglePlay.At(0, 4).SetType(Tile.Type.NoChange, SpecialType.Pattern);
 		SinglePlay.Chain(0, 4, 1, 4);
 		SinglePlay.Settle();
-		Assert.True(SinglePlay.Count(Tile.Type.Normal1) > 0 && SinglePlay.Count(Tile.Type.Normal2) > 0, "two colours");
+		Assert.True(SinglePlay.Count(Tile.Type.Normal1) > 0, "the pattern painted");
 		Assert.Equal(25, SinglePlay.Count(Tile.Type.Normal1) + SinglePlay.Count(Tile.Type.Normal2));
 
 		SinglePlay.Paint(board);
