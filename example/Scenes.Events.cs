@@ -29,9 +29,10 @@ public static partial class Scenes
 			s.buttonClose = close.gameObject;
 			s.buttonShare = share;
 			s.celebration = celebration;
-			s.msg = ShownText("Msg", s.transform);
+			// The message and the rank's picture are the celebration's, which a place below the top three destroys.
+			s.msg = ShownText("Msg", celebration.transform);
 			s.msg.text = "{0}";
-			s.rankingPicture = ShownPart("RankingPicture", s.transform);
+			s.rankingPicture = ShownPart("RankingPicture", celebration.transform);
 			s.rankMats = NamedMaterials("Rank", 3);
 		});
 	}
@@ -59,9 +60,10 @@ public static partial class Scenes
 			s.chanceButton = chance;
 			s.okButton = ok;
 			s.celebration = celebration;
-			s.msg = ShownText("Msg", s.transform);
+			// The message and the rank's picture are the celebration's, which a place below the top three destroys.
+			s.msg = ShownText("Msg", celebration.transform);
 			s.msg.text = "{0}";
-			s.rankingPicture = ShownPart("RankingPicture", s.transform);
+			s.rankingPicture = ShownPart("RankingPicture", celebration.transform);
 			s.rankMats = NamedMaterials("Rank", 3);
 		});
 	}

@@ -228,13 +228,13 @@ public static partial class Scenes
 		Set(tileFac, "tilePrefab", tile.gameObject);
 
 		// Gauges: fever, the timer the tiles ask (the match has no time limit of its own), the score bar (its points
-		// fill the attack gauge).
+		// fill the attack gauge; a perfect fever chain lights its x2/x4... marks).
 		PvPFeverGage feverGage = PvPNew<PvPFeverGage>("PvPFeverGage");
 		SingleRenderer(feverGage.gameObject);
 		Set(feverGage, "_feverPanda", new PvPFeverPanda[5]);
 		PvPTimerGage timer = PvPNew<PvPTimerGage>("PvPTimerGage");
 		SingleRenderer(timer.gameObject);
-		PvPNew<PvPScoreBar>("PvPScoreBar");
+		Set(PvPNew<PvPScoreBar>("PvPScoreBar"), "scoreX248", new X24816Sign[6]);
 		PvPStartEndScreen seScreen = PvPNew<PvPStartEndScreen>("PvPStartEndScreen");
 		SingleRenderer(seScreen.gameObject);
 

@@ -69,13 +69,20 @@ public static partial class Scenes
 	{
 		GameObject root = Host.CreatePrefab("MiniGameResult");
 		MiniGameResult result = root.AddComponent<MiniGameResult>();
+		// The success and failure parts start hidden: the result shows the one that it sets.
+		GameObject success = SingleChild("successObject", root, false), failed = SingleChild("failedObject", root, false);
+		success.SetActive(false);
+		failed.SetActive(false);
+		Set(result, "successObject", success);
+		Set(result, "failedObject", failed);
 		foreach (string sign in new[] { "successPerfectSign", "successPerfectTargetNumber", "successPerfectTargetNumber10", "failedPerfectSign", "failedPerfectSlash", "failedPerfectTargetNumber", "failedPerfectTargetNumber10", "failedPerfectPointNumber", "failedPerfectPointNumber10" })
 		{
-			GameObject go = SingleChild(sign, root, true);
+			GameObject go = SingleChild(sign, sign.StartsWith("success") ? success : failed, true);
 			Set(result, sign, go);
 		}
 		Set(result, "numbs", NamedMaterials("Number", 10));
-		PetsPart<MiniGameButtonSuccess>(root.transform, "ButtonSuccess");
+		PetsPart<MiniGameButtonSuccess>(success.transform, "ButtonSuccess");
+		Set(result, "buttonRetry", PetsPart<PandaUIButtonBuyPandaChallenge>(failed.transform, "ButtonRetry"));
 		PetsPart<PandaUIButtonLoadScene>(root.transform, "ButtonClose").sceneName = "RankingList";
 		SingleDancingPanda(GameManager.targetPandaIDInFeverMode);
 		SinglePlace(root);

@@ -66,21 +66,25 @@ public class EventsTests : IDisposable
 	// J38: a player who scored last week starts after the server's week has turned: the scene selector shows last week's
 	// rank among the Facebook friends with the score, the message with the rank, the friend below in the next row and the
 	// server's reward; closing it opens the roulette, each spin lands on the reward the server gave (and credited), the
-	// reward window goes on to the lobby once both chances are spent, and the next start goes straight to the lobby.
+	// reward window goes on to the lobby once both chances are spent, and the next start goes straight to the lobby. A
+	// place below the top three shows no message and no celebration.
 	[Fact]
 	public void LastWeeksRankShowsOnceThenTheRouletteLandsOnTheServersRewardAndGoesToTheLobby()
 	{
 		Guest();
 		PlayerState me = Me();
 		me.Point = 4321;
-		Game.Server.CreatePlayer("F_200000000000038").Point = 1234;
-		Later(TimeSpan.FromDays(7));
-		int coinBefore = me.Coin;
-		Assert.True(StartFlow.Returning("LastWeekRank", () =>
+		string[] friends = { "200000000000038", "300000000000038", "400000000000038", "500000000000038" };
+		Game.Server.CreatePlayer("F_" + friends[0]).Point = 1234;
+		Action logIn = () =>
 		{
 			FB.StandInLogIn("100000000000038", "Rank Panda");
-			FB.StandInAddFriend("200000000000038", "Low Scorer");
-		}));
+			foreach (string id in friends)
+				FB.StandInAddFriend(id, id == friends[0] ? "Low Scorer" : "Friend " + id);
+		};
+		Later(TimeSpan.FromDays(7));
+		int coinBefore = me.Coin;
+		Assert.True(StartFlow.Returning("LastWeekRank", logIn));
 		Host.RunFrames(3);
 		LWRankingScroll scroll = Find<LWRankingScroll>();
 		Assert.Equal("4,321", scroll.myInfo.score.text);
@@ -104,6 +108,19 @@ public class EventsTests : IDisposable
 		Assert.True(Game.RunUntilScene("RankingList"));
 		Assert.Equal(0, me.WeeklyGamble1 + me.WeeklyGamble2);
 		Assert.True(StartFlow.Returning());
+
+		// The week after, three friends scored more: fourth place shows no message and no celebration, and close opens
+		// the roulette.
+		me.Point = 100;
+		foreach (string id in friends.Skip(1))
+			Game.Server.CreatePlayer("F_" + id).Point = 5000;
+		Later(TimeSpan.FromDays(7));
+		Assert.True(StartFlow.Returning("LastWeekRank", logIn));
+		Host.RunFrames(3);
+		Assert.Null(Find<LWCelebration>());
+		Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<TextMesh>(), t => t.text == "{0}");
+		Assert.True(Game.Click("PandaUIButtonCloseWeekRank"));
+		Assert.True(Host.RunUntil(() => Find<PandaUIButtonRouletteStart>() != null, 60), "the roulette opens");
 	}
 
 	// A spent roulette only says so: no request, no reward window; the other kind still spins.

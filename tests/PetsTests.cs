@@ -437,6 +437,25 @@ public class PetsTests
 		Assert.Equal(player.Cash, Me.cash);
 	}
 
+	// A best score that meets panda 1102's mission (past both tutorials): the next lobby shows the unlock window with
+	// the panda's name, the lobby's Home still goes out, and OK opens the panda list.
+	[Fact]
+	public void J36_AMetMissionShowsTheLobbysUnlockWindowWhoseOKOpensThePandaList()
+	{
+		GameServer.PlayerState player = Guest(0, 0);
+		Host.RunFrames(5);
+		PANDAINFO panda = PandaChecker.GetPandainfoFromID(1102);
+		Me.allBestScore = player.AllBestPoint = panda.missionCount;
+		Me.isPetTutorialDone = Me.isCharacterTutorialDone = true;
+		int homes = Sent("/home/");
+		Open("RankingList");
+		PandaUnlockModal window = Object.FindObjectOfType<PandaUnlockModal>();
+		Assert.Equal(panda.name, window.textBody.text);
+		Assert.True(Wait(() => Sent("/home/") > homes), "the lobby's Home goes out");
+		Confirm<PandaUnlockModal>();
+		Assert.True(Game.RunUntilScene("BuffPanda"), "the panda list opens");
+	}
+
 	[Fact]
 	public void PandaNotForSaleShowsItsNoticeInsteadOfAPrice()
 	{

@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -125,9 +127,9 @@ public class PvPTests : IDisposable
 	}
 
 	// FeverUp, bought on the ready page and used in the match, fills the fever gauge: fever starts on the gauge and the
-	// player's side; its chains (one of eleven tiles) are fever attacks that the server takes from the opponent's HP, and
-	// the match goes on; when the gauge runs out, the last fever attack ends it, on the server too (the player's Fever
-	// back to 0), and chains fill the attack gauge again.
+	// player's side; its chains (one of eleven tiles, a perfect one whose score the marks multiply) are each one fever
+	// attack that the server takes from the opponent's HP, and the match goes on; when the gauge runs out, the last
+	// fever attack ends it, on the server too (the player's Fever back to 0), and chains fill the attack gauge again.
 	[Fact]
 	public void FeverUpStartsAFeverWhoseChainsAttackUntilItsLastAttack()
 	{
@@ -143,6 +145,20 @@ public class PvPTests : IDisposable
 		Assert.True(ChainUntil(() => data.HP[me] < 100f, 11), "a fever chain of eleven tiles attacks");
 		Assert.InRange(data.HP[me], 1f, 99f);
 		Assert.False(data.Finished);
+
+		// A perfect chain (every tile of a colour that is not the fever pattern's) multiplies its score on the score
+		// bar's marks and is still one fever attack.
+		Host.RunFrames(90);
+		int pattern = (int)typeof(TileFactory).GetField("feverPatternColor", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+		List<Tile> tiles = TileFactory.GetInstance().GetTileAsPattern(TilePattern.All);
+		tiles.ForEach(t => t.SetType((Tile.Type)((pattern + (t.yPos == 0 ? 1 : 2)) % Tile.tileTypeNum), SpecialType.None, true));
+		int fevers = PvPMgrOwner.Inst.NumOfFever, score = ScoreBar.score;
+		float hp = data.HP[me];
+		Host.Drag(tiles.Where(t => t.yPos == 0).OrderBy(t => t.xPos).Select(t => t.gameObject).ToArray());
+		Host.RunFrames(30);
+		Assert.Equal(DiscoPandaGamePlatform.GetChainBasicScore(5) * DiscoPandaGamePlatform.FeverMode_PerfectScoreBonus, ScoreBar.score - score);
+		Assert.Equal(fevers + 1, PvPMgrOwner.Inst.NumOfFever);
+		Assert.InRange(data.HP[me], 1f, hp - 1f);
 		Assert.Equal(0f, data.Power[me]);
 		Assert.True(Host.RunUntil(() => FeverGage.GetInstance().fevers <= 0f, 60 * 30), "the fever gauge runs out");
 		Assert.True(ChainUntil(() => !PvPMgrOwner.IsFeverMode), "the next chain ends the fever with the last fever attack");

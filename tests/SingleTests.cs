@@ -105,8 +105,8 @@ public class SingleTests
 
 	// J17: the challenge button of a locked mission panda (in the panda list) asks, and its OK pays the challenge at the
 	// server (the panda's fast-unlock price, in cash) and plays the mini-game in fever; perfects up to the panda's
-	// mission end it, the server unlocks the panda and the result makes it the active one. The result's close goes to
-	// the lobby, with the whole pet list that the game's answer rebuilt.
+	// mission end it, the server unlocks the panda and the result makes it the active one, showing its success part
+	// only. The result's close goes to the lobby, with the whole pet list that the game's answer rebuilt.
 	[Fact]
 	public void AWonPandaChallengeUnlocksThePanda()
 	{
@@ -124,13 +124,15 @@ public class SingleTests
 		Assert.True(player.Pandas.ContainsKey(panda.id), "the server unlocked the panda");
 		Assert.True(Host.RunUntil(() => player.ActivePandaId == panda.id, 300), "the won panda is the active one");
 		Assert.Equal(Game.Server.Data.Pets.Count, DiscoPandaGamePlatform.petList.Count);
+		Assert.Equal((true, false), ResultParts());
 		SingleFlow.ClickObject(GameObject.Find("ButtonClose"));
 		Assert.True(Game.RunUntilScene("RankingList", 300));
 		Assert.Equal(int.Parse(panda.id), PandaChecker.GetActivePandaID());
 	}
 
-	// J17 lost: time runs out short of the mission; the result makes the panda that was active before the challenge
-	// active again, in the game and at the server, with no error, and its close goes to the lobby.
+	// J17 lost: time runs out short of the mission; the result shows its failure part only and makes the panda that was
+	// active before the challenge active again, in the game and at the server, with no error, and its close goes to the
+	// lobby.
 	[Fact]
 	public void ALostPandaChallengeKeepsThePandaThatWasActive()
 	{
@@ -141,8 +143,16 @@ public class SingleTests
 		Assert.Empty(UnityEngine.Object.FindObjectsOfType<ErrorNotice>());
 		Assert.Equal(1102, PandaChecker.GetActivePandaID());
 		Assert.Equal("1102", player.ActivePandaId);
+		Assert.Equal((false, true), ResultParts());
 		SingleFlow.ClickObject(GameObject.Find("ButtonClose"));
 		Assert.True(Game.RunUntilScene("RankingList", 300));
+	}
+
+	// Whether the mini-game result's success part and its failure part show.
+	static (bool success, bool failed) ResultParts()
+	{
+		Transform result = UnityEngine.Object.FindObjectOfType<MiniGameResult>().transform;
+		return (result.Find("successObject").gameObject.activeSelf, result.Find("failedObject").gameObject.activeSelf);
 	}
 
 	// From the lobby (past the first-play tutorial, with 30 rubies and, if given, an owned active panda): the panda
