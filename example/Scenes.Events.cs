@@ -299,9 +299,9 @@ public static partial class Scenes
 	{
 		return AddWithFields<LWCelebration>("LWCelebration", null, false, c =>
 		{
-			c.rewardCashImage = ShownPart("RewardCash", c.transform);
-			c.rewardCoinImage = ShownPart("RewardCoin", c.transform);
-			c.rewardEnergyImage = ShownPart("RewardEnergy", c.transform);
+			c.rewardCashImage = Hidden(ShownPart("RewardCash", c.transform));
+			c.rewardCoinImage = Hidden(ShownPart("RewardCoin", c.transform));
+			c.rewardEnergyImage = Hidden(ShownPart("RewardEnergy", c.transform));
 			c.rewardNumber = ShownText("RewardNumber", c.transform);
 			c.rankingText = ShownText("RankingText", c.transform);
 			c.buttonClose = close;

@@ -485,10 +485,10 @@ public static partial class Scenes
 		Set(p.SEScreen, "DiscoFBX", SinglePrefabSprite("DiscoFBX"));
 		Set(p.SEScreen, "GameoverSign", SingleChild("GameoverSign", p.SEScreen, true));
 		Set(p.SEScreen, "GameOverFBX", SingleChild("GameOverFBX", p.SEScreen, true));
-		Set(p.SEScreen, "LastDanceSign", SingleChild("LastDanceSign", p.SEScreen, true));
+		Set(p.SEScreen, "LastDanceSign", Hidden(SingleChild("LastDanceSign", p.SEScreen, true)));
 		Set(p.SEScreen, "LastDanceFBX", SinglePrefabSprite("LastDanceFBX"));
-		Set(p.SEScreen, "LastDanceNumber10Sign", SingleChild("LastDanceNumber10", p.SEScreen, true));
-		Set(p.SEScreen, "LastDanceNumber1Sign", SingleChild("LastDanceNumber1", p.SEScreen, true));
+		Set(p.SEScreen, "LastDanceNumber10Sign", Hidden(SingleChild("LastDanceNumber10", p.SEScreen, true)));
+		Set(p.SEScreen, "LastDanceNumber1Sign", Hidden(SingleChild("LastDanceNumber1", p.SEScreen, true)));
 		Set(p.SEScreen, "LastDanceNumberMats", NamedMaterials("LastDanceNumber", 10));
 		GameObject secMore = SingleChild("SecMoreSign", p.SEScreen, true);
 		Set(p.SEScreen, "SecMoreSign", secMore);
@@ -497,6 +497,7 @@ public static partial class Scenes
 		Set(p.SEScreen, "SecMats", NamedMaterials("Sec", 10));
 		TextMesh secMoreText = Text("SecMoreText", secMore.transform);
 		SingleRenderer(secMoreText.gameObject);
+		Hidden(secMoreText.gameObject);
 		Set(p.SEScreen, "secMoreText", secMoreText);
 		TextMesh originalTimeText = Text("OriginalTimeText", p.SEScreen);
 		SingleRenderer(originalTimeText.gameObject);

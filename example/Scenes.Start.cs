@@ -53,6 +53,7 @@ public static partial class Scenes
 		LoginObject login = Prefab<LoginObject>("LoginObject");
 		login.m_TxtObnenixLoading = ShownText("TxtObnenixLoading", login);
 		login.m_ShotLoading = AddChild<MeshRenderer>("ShotLoading", login);
+		login.m_ShotLoading.enabled = false;
 		login.m_TransfromShotLoading = login.m_ShotLoading.transform;
 		login.m_PopupCheckUpdatePrefab = start.m_PopupCheckUpdatePrefab;
 		login.eventNoticeImagePrefab = StartEventNotice("EventNoticeImage");

@@ -19,6 +19,7 @@ public class EventsTests : IDisposable
 	public void Dispose()
 	{
 		Game.StartServer().AdvanceTime(-m_Advanced);
+		Game.Server.WeekRankReward = "coin";
 	}
 
 	// A fresh guest in the lobby, known to the server.
@@ -65,9 +66,9 @@ public class EventsTests : IDisposable
 
 	// J38: a player who scored last week starts after the server's week has turned: the scene selector shows last week's
 	// rank among the Facebook friends with the score, the message with the rank, the friend below in the next row and the
-	// server's reward; closing it opens the roulette, each spin lands on the reward the server gave (and credited), the
-	// reward window goes on to the lobby once both chances are spent, and the next start goes straight to the lobby. A
-	// place below the top three shows no message and no celebration.
+	// server's reward with its sign only; closing it opens the roulette, each spin lands on the reward the server gave
+	// (and credited), the reward window goes on to the lobby once both chances are spent, and the next start goes
+	// straight to the lobby. A place below the top three shows no message and no celebration.
 	[Fact]
 	public void LastWeeksRankShowsOnceThenTheRouletteLandsOnTheServersRewardAndGoesToTheLobby()
 	{
@@ -92,6 +93,7 @@ public class EventsTests : IDisposable
 		Assert.Contains(UnityEngine.Object.FindObjectsOfType<RankingUserInfo>(), r => r.username.text == "Low Scorer" && r.score.text == "1,234");
 		Assert.Equal("Rank 1", Find<LWCelebration>().rankingText.text);
 		Assert.Equal("+3000", Find<LWCelebration>().rewardNumber.text);
+		Assert.Equal("RewardCoin", RewardSign());
 		Assert.Equal(coinBefore + 3000, me.Coin);
 		Assert.True(Game.Click("PandaUIButtonCloseWeekRank"));
 
@@ -121,6 +123,24 @@ public class EventsTests : IDisposable
 		Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<TextMesh>(), t => t.text == "{0}");
 		Assert.True(Game.Click("PandaUIButtonCloseWeekRank"));
 		Assert.True(Host.RunUntil(() => Find<PandaUIButtonRouletteStart>() != null, 60), "the roulette opens");
+
+		// A server that pays the place in cash: the celebration shows the cash sign only.
+		Game.Server.WeekRankReward = "cash";
+		me.Point = 6000;
+		Later(TimeSpan.FromDays(7));
+		int cashBefore = me.Cash;
+		Assert.True(StartFlow.Returning("LastWeekRank", logIn));
+		Host.RunFrames(3);
+		Assert.Equal("+3000", Find<LWCelebration>().rewardNumber.text);
+		Assert.Equal("RewardCash", RewardSign());
+		Assert.Equal(cashBefore + 3000, me.Cash);
+	}
+
+	// The celebration's one shown reward sign.
+	static string RewardSign()
+	{
+		LWCelebration c = Find<LWCelebration>();
+		return new[] { c.rewardCashImage, c.rewardCoinImage, c.rewardEnergyImage }.Where(s => s.renderer.enabled).Single().name;
 	}
 
 	// A spent roulette only says so: no request, no reward window; the other kind still spins.

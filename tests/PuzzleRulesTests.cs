@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -186,12 +187,16 @@ public class PuzzleRulesTests
 		Assert.Equal(DiscoPandaGamePlatform.GetChainBasicScore(3) + DiscoPandaGamePlatform.GetChainBasicScore(5), ScoreBar.score);
 	}
 
-	// Time up: input stops; at the last dance one tile pops for each perfect of the game, the n-th with the
-	// base data's bonus for n perfects; then the game ends and the result loads.
+	// Time up: input stops; the last dance's sign and its numbers, hidden until then, show; one tile pops for each
+	// perfect of the game, the n-th with the base data's bonus for n perfects; then the game ends and the result loads.
 	[Fact]
 	public void TimeUpEndsInputThenTheLastDanceBlowsOneTilePerPerfect()
 	{
 		SinglePlay.StartGameScene();
+		Transform seScreen = TimerGage.GetInstance().seScreen.transform;
+		Renderer[] lastDance = new[] { "LastDanceSign", "LastDanceNumber10", "LastDanceNumber1", "SecMoreSign/SecMoreText" }
+			.Select(n => seScreen.Find(n).renderer).ToArray();
+		Assert.DoesNotContain(lastDance, r => r.enabled);
 		string[] board = { "11123", "44523", "55543", "23412", "34231" };
 		for (int i = 0; i < 2; i++)
 		{
@@ -204,6 +209,8 @@ public class PuzzleRulesTests
 
 		Assert.True(Host.RunUntil(() => SinglePlay.Status == StageStatus.Void, 70 * 60), "time up stops the play");
 		Assert.False(GameObject.Find("PauseButton").collider.enabled, "no pause after time up");
+		Assert.True(Host.RunUntil(() => lastDance.Take(3).All(r => r.enabled), 20 * 60), "the last dance shows its sign");
+		Assert.False(lastDance[3].enabled, "no extra seconds were counted");
 		Assert.True(Host.RunUntil(() => SinglePlay.Status == StageStatus.Finished, 20 * 60), "the last dance ends");
 		int bonus = 0;
 		foreach (PERFECTBONUSINFO info in DiscoPandaGamePlatform.perfectBonusData)

@@ -98,7 +98,11 @@ public class StartTests
 		string saved = LCSocialPlatform.myUserInfo.userId;
 		int before = Game.Server.Requests.Count;
 
-		Assert.True(StartFlow.Returning());
+		// The title's login object shows its spinner only once its login starts.
+		Assert.True(StartFlow.Returning("AppStart"));
+		Assert.False(UnityEngine.Object.FindObjectOfType<GameStart>().loginObj.m_ShotLoading.enabled);
+		Assert.True(Host.RunUntil(() => UnityEngine.Object.FindObjectOfType<LoginObject>()?.m_ShotLoading.enabled == true, 300));
+		Assert.True(Game.RunUntilScene("RankingList"));
 		Assert.Equal(new[] { "AppStart", "GameStartSceneSelector", "RankingList" }, ScenesLoaded());
 		Assert.Contains(Host.Logs, l => l.Contains("GameStart.DoCheckSocialLogin : Let's Play Again"));
 		List<string> chain = RequestsSince(before).Where(r => r == "/init/" || r.StartsWith("/gamedata/") || r == "/home/").ToList();

@@ -8,6 +8,9 @@ namespace GameServer
 {
 	public sealed partial class Server
 	{
+		// The currency of last week's top-three reward: coin, cash or energy (no game data names it).
+		public string WeekRankReward = "coin";
+
 		private void AddUserRoutes()
 		{
 			Add("/server/unixtime/", c => J("status", "success_server_unixtime", "server_unixtime", c.Now), false);
@@ -100,7 +103,7 @@ namespace GameServer
 				friendList.Add(entry);
 			}
 			// The first Home after the player's week has turned brings last week's rank among these friends; a top-three
-			// place with a score is paid in coins (3000, 2000, 1000).
+			// place with a score is paid 3000, 2000 or 1000 in WeekRankReward's currency.
 			Dictionary<string, object> weekRank = null;
 			if (p.WeekTurned)
 			{
@@ -112,8 +115,8 @@ namespace GameServer
 					"weekly_gamble_box", J("type1", p.WeeklyGamble1, "type2", p.WeeklyGamble2));
 				if (p.LastWeekPoint > 0 && rank <= 3)
 				{
-					p.Coin += 4000 - 1000 * rank;
-					weekRank["reward"] = J("coin", 4000 - 1000 * rank);
+					p.AddCurrency(WeekRankReward, 4000 - 1000 * rank);
+					weekRank["reward"] = J(WeekRankReward, 4000 - 1000 * rank);
 				}
 			}
 
