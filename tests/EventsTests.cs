@@ -140,7 +140,7 @@ public class EventsTests : IDisposable
 	static string RewardSign()
 	{
 		LWCelebration c = Find<LWCelebration>();
-		return new[] { c.rewardCashImage, c.rewardCoinImage, c.rewardEnergyImage }.Where(s => s.renderer.enabled).Single().name;
+		return new[] { c.rewardCashImage, c.rewardCoinImage, c.rewardEnergyImage }.Single(s => s.renderer.enabled).name;
 	}
 
 	// A spent roulette only says so: no request, no reward window; the other kind still spins.

@@ -115,8 +115,9 @@ namespace GameServer
 					"weekly_gamble_box", J("type1", p.WeeklyGamble1, "type2", p.WeeklyGamble2));
 				if (p.LastWeekPoint > 0 && rank <= 3)
 				{
-					p.AddCurrency(WeekRankReward, 4000 - 1000 * rank);
-					weekRank["reward"] = J(WeekRankReward, 4000 - 1000 * rank);
+					int amount = 4000 - 1000 * rank;
+					p.AddCurrency(WeekRankReward, amount);
+					weekRank["reward"] = J(WeekRankReward, amount);
 				}
 			}
 
