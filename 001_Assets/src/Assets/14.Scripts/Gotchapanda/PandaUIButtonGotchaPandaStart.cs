@@ -365,7 +365,7 @@ public class PandaUIButtonGotchaPandaStart : PandaUIButton
         resultBG.animation.Play("anim_gotchapandamodal_resultBG");
         resultBG.animation["anim_gotchapandamodal_resultBG"].speed = 1.0f;
 
-		while (true)
+		while (timeNow < timeMax)
 		{
 			timeNow += Time.smoothDeltaTime;
 
