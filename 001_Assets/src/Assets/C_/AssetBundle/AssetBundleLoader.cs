@@ -344,6 +344,7 @@ public class AssetBundleLoader : MonoBehaviour {
             GameManager.loadingScreen.Error(STATUS.AssetBundleLoadFailed).modalConfirmCallback = () => {
                 Application.LoadLevel(Application.loadedLevelName);
             };
+            yield break;
         }
         GameManager.isAssetBundleDownloadChecking = false;
         DoLoadAssetBundles();
@@ -382,6 +383,7 @@ public class AssetBundleLoader : MonoBehaviour {
 	                GameManager.loadingScreen.Error(STATUS.AssetBundleLoadFailed).modalConfirmCallback = () => {
 						Application.LoadLevel(Application.loadedLevelName);
 	                };
+	                yield break;
                 }
             }
             else {
@@ -390,6 +392,7 @@ public class AssetBundleLoader : MonoBehaviour {
 	            GameManager.loadingScreen.Error(STATUS.AssetBundleLoadFailed).modalConfirmCallback = () => {
 					Application.LoadLevel(Application.loadedLevelName);
 	            };
+	            yield break;
             }
         }
 
