@@ -20,12 +20,14 @@ public class AssetBundleManager {
 	}
 
     public static void CleanAssetBundle() {
+        CheckInit();
         foreach (AssetBundle assetBundle in instance.assetBundleList) {
             assetBundle.Unload(false);
         }
     }
 
 	public static void ClearAssetList () {
+        CheckInit();
         instance.assetBundleList.Clear();
 		instance.assetList.Clear();
 	}
