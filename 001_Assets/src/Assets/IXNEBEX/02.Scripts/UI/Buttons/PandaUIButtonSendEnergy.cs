@@ -76,9 +76,10 @@ public class PandaUIButtonSendEnergy : PandaUIButtonOpenModal
         }
         text = text.Replace("\n", "|");
 
-        IXNEBEX.Server.Request.Message.SendEnergyGift(SendCallback, LCSocialPlatform.RankingList[friendNumber].userId, text);
+        var targetUserId = (RankingScroll.m_IsClanRankTab == RankingScroll.IS_CLAN_RANK_TYPE.PANDA) ? LCSocialPlatform.RankingList[friendNumber].userId : LCSocialPlatform.topUserList[friendNumber].userId;
+        IXNEBEX.Server.Request.Message.SendEnergyGift(SendCallback, targetUserId, text);
 
-        RGAnalyticsManager.SendEvent("Gift_Dumplings", LCSocialPlatform.RankingList[friendNumber].userId + ";" + "Success");
+        RGAnalyticsManager.SendEvent("Gift_Dumplings", targetUserId + ";" + "Success");
     }
 
     public void CanGift(bool canGiftValue)
