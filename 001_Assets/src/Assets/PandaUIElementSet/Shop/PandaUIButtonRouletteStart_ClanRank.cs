@@ -239,7 +239,7 @@ public class PandaUIButtonRouletteStart_ClanRank : PandaUIButton
 	}
 	
 	private void RestAPICallbackServerTime(Hashtable returnData) {
-		if (returnData.ContainsKey("status")) {
+		if (returnData != null && returnData.ContainsKey("status")) {
 			if ((int)returnData["status"] != (int)STATUS.SUCCESS)
 			{
 				GameManager.loadingScreen.Error((STATUS)((int)returnData["status"]),
