@@ -96,7 +96,7 @@ public class TutorialPanelAnim : PandaUIButton
 		{
 			nextMat = mat;
 		}
-		movingFlip = false;
+		movingFlip = true;
 		timing = 0f;
 	}
 
