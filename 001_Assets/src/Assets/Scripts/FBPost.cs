@@ -80,7 +80,7 @@ public class FBPost : PandaUIButton {
 		
 		if(Application.loadedLevelName == "GameResult" && LCSocialPlatform.myUserInfo.newRecord)		// 개인 최고점 경신 시
 		{
-			if(LCSocialPlatform.myUserInfo.score < LCSocialPlatform.myUserInfo.highScore) 	//개인 최고점 경신
+			if(LCSocialPlatform.myUserInfo.score >= LCSocialPlatform.myUserInfo.highScore) 	//개인 최고점 경신
 			{
 				WELROFEN.LCFacebook.Post(null, null, null, PandaUITextMesh.GetText(13006), 
 				string.Format(PandaUITextMesh.GetText(13007), LCSocialPlatform.myUserInfo.score),
@@ -89,7 +89,7 @@ public class FBPost : PandaUIButton {
 			}
 		}
 		
-		if(Application.loadedLevelName == "GameResult" && LCSocialPlatform.myUserInfo.score >= LCSocialPlatform.myUserInfo.highScore)	// 일반
+		if(Application.loadedLevelName == "GameResult" && LCSocialPlatform.myUserInfo.score < LCSocialPlatform.myUserInfo.highScore)	// 일반
 		{
 			WELROFEN.LCFacebook.Post(null, null, null, PandaUITextMesh.GetText(13003), 
 			string.Format(PandaUITextMesh.GetText(13004), LCSocialPlatform.myUserInfo.score), 
