@@ -57,6 +57,7 @@ public class MiniGameResult : MonoBehaviour
     }
 
     bool failedAuthtryAgainPandaList = false;
+    private string activatingPandaID = string.Empty;
     void Update()
     {
         if (pandaIndexNum >= 0 && DiscoPandaGamePlatform.PandaList[pandaIndexNum].missionType == "minigame_perfect")
@@ -132,6 +133,7 @@ public class MiniGameResult : MonoBehaviour
             basePandaInfo.activated = true;
             GameManager.savePandaIDInFeverMode = string.Empty;
             PlayerPrefs.SetString("CurrentPanda", GameManager.targetPandaIDInFeverMode);
+            activatingPandaID = GameManager.targetPandaIDInFeverMode;
 
             RestAPI.singleton.PandaActivate(new RestAPIReturnCallback(RestAPICallback), GameManager.targetPandaIDInFeverMode, false);
         }
@@ -184,8 +186,8 @@ public class MiniGameResult : MonoBehaviour
         LCFlurry.LogFlurryWithParameters("SpecialPanda", false, eventParam);
 
         //플레이중에 획득한 판다가 있을 수 있으니 그 판다의 activate를 킵니다.
-        PANDAINFO acquiredPandaInfo = PandaChecker.GetPandainfoFromID(int.Parse(GameManager.savePandaIDInFeverMode));
-        PANDAINFO basePandaInfo = PandaChecker.GetBasePandaInfoFromSkinID(int.Parse(GameManager.savePandaIDInFeverMode));
+        PANDAINFO acquiredPandaInfo = string.IsNullOrEmpty(GameManager.savePandaIDInFeverMode) ? null : PandaChecker.GetPandainfoFromID(int.Parse(GameManager.savePandaIDInFeverMode));
+        PANDAINFO basePandaInfo = acquiredPandaInfo == null ? null : PandaChecker.GetBasePandaInfoFromSkinID(int.Parse(GameManager.savePandaIDInFeverMode));
 
         if (acquiredPandaInfo != null)
         {
@@ -193,6 +195,7 @@ public class MiniGameResult : MonoBehaviour
             basePandaInfo.activated = true;
             GameManager.savePandaIDInFeverMode = string.Empty;
 
+            activatingPandaID = acquiredPandaInfo.id.ToString();
             RestAPI.singleton.PandaActivate(new RestAPIReturnCallback(RestAPICallback), acquiredPandaInfo.id, false);
         }
     }
@@ -242,7 +245,7 @@ public class MiniGameResult : MonoBehaviour
 
         if (failedAuthtryAgainPandaList)
         {
-            RestAPI.singleton.PandaActivate(new RestAPIReturnCallback(RestAPICallback), GameManager.targetPandaIDInFeverMode, false);
+            RestAPI.singleton.PandaActivate(new RestAPIReturnCallback(RestAPICallback), activatingPandaID, false);
         }
     }
 }
