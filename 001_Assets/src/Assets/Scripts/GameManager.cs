@@ -237,7 +237,7 @@ public static class GameManager
         }
         else if (temp["action"] == "Discount")
         {
-            if (temp["page"] == "petGamble")
+            if (temp["page"] == "PetGamble" || temp["page"] == "petGamble")
             {
                 isPetGambleOnSale = true;
             }
@@ -267,7 +267,7 @@ public static class GameManager
                 return;
             }
 
-            if (temp["page"] == "PetGamble")
+            if (temp["page"] == "PetGamble" || temp["page"] == "petGamble")
             {
                 PandaUIButtonGotcha.autoShow = true;
                 PandaUIButtonGotcha.autoShowNoCondition = true;
