@@ -645,7 +645,7 @@ public class TileFactory : MonoBehaviour
 		}
 		if(tileSavesForRevival != null)
 		{
-			foreach(TileSave save in tileSavesForFever)
+			foreach(TileSave save in tileSavesForRevival)
 			{
 				if(save.spType != SpecialType.None)
 				{
@@ -1653,7 +1653,7 @@ public class TileFactory : MonoBehaviour
 							
 							if(tiles[i].spType == SpecialType.None)
 							{
-								tiles[i].SetType((Tile.Type)rand, tileSavesForFever[i].spType, true);
+								tiles[i].SetType((Tile.Type)rand, tileSavesForFever.Count > i ? tileSavesForFever[i].spType : SpecialType.None, true);
 							}
 							else
 							{
@@ -1664,7 +1664,11 @@ public class TileFactory : MonoBehaviour
 						{
 							rand = Random.Range(0, Tile.tileTypeNum);
 							
-							if(tiles[i].spType == SpecialType.None)
+							if(tileSavesForFever.Count <= i)
+							{
+								tiles[i].SetType(Tile.Type.NormalRandom, SpecialType.None, true);
+							}
+							else if(tiles[i].spType == SpecialType.None)
 							{
 								tiles[i].SetType(tileSavesForFever[i].type, tileSavesForFever[i].spType, true);
 							}
