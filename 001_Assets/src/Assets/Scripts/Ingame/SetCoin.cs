@@ -165,7 +165,7 @@ public class SetCoin : MonoBehaviour
 			timeNow += Time.smoothDeltaTime;
 			yield return null;
 		}
-		tmesh.text = (LCSocialPlatform.myUserInfo.coin+paid).ToString();
+		tmesh.text = coinEnd.ToString();
 		isAnimating = false;
 		yield return null;
 	}
