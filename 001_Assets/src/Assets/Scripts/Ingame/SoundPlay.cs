@@ -24,7 +24,11 @@ public class SoundPlay : MonoBehaviour {
 	}
 	
 	public void PlaySoundDelayed() {
-		AudioPlayer.GetInstance().PlaySound(sound);
+		if(soundFile != string.Empty) {
+			AudioPlayer.GetInstance().PlaySoundFile(soundFile);
+		} else {
+			AudioPlayer.GetInstance().PlaySound(sound);
+		}
 		Destroy(this);
 	}
 }
