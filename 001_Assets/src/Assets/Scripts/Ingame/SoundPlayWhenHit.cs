@@ -17,7 +17,6 @@ public class SoundPlayWhenHit : PandaUIButton {
 	
 	public void PlaySoundDelayed() {
 		AudioPlayer.GetInstance().PlaySound(sound);
-		Destroy(this);
 	}
 	
 	protected override void PlayClickSound() { }
