@@ -22,6 +22,7 @@ public class ItemPieceSignNew : MonoBehaviour
 			{
 				if (collection[collectionNum].itemList[itemNum].itemId == NewItem)
 				{
+					renderer.enabled = true;
 					gameObject.SetActive(true);	
 					return;
 				}
