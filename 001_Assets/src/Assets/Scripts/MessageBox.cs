@@ -71,15 +71,15 @@ public class MessageBox : MonoBehaviour {
 		
 		if(!Input.GetMouseButton(0) || Input.GetMouseButtonUp(0))
 		{
-			if(movements > 0)
+			if(lastMouseMovements > 0)
 			{
-				movements -= 0.03f;
-				if(movements < 0 ) movements = 0;
+				lastMouseMovements -= 0.03f;
+				if(lastMouseMovements < 0 ) lastMouseMovements = 0;
 			}
-			else if(movements < 0)
+			else if(lastMouseMovements < 0)
 			{
-				movements += 0.03f;
-				if(movements > 0) movements = 0;
+				lastMouseMovements += 0.03f;
+				if(lastMouseMovements > 0) lastMouseMovements = 0;
 			}
 		}
 		
