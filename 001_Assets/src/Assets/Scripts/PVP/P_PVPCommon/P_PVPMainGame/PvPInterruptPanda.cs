@@ -12,6 +12,7 @@ public class PvPInterruptPanda : MonoBehaviour
 	private string				_pandaId;
 	private PvPPanda 			_mainPanda;
 	private Transform 			_trans;
+	private readonly List<GameObject>	_carriers	= new List<GameObject>();
 
 	private readonly Vector3	_kInitScale			= new Vector3(-1.3f, 1.3f, 1);
 	private readonly Vector3	_pandaInitPos		= Vector3.down * 3.3f;
@@ -31,6 +32,12 @@ public class PvPInterruptPanda : MonoBehaviour
 	public void Off()
 	{
 		StopAllCoroutines();
+		foreach(GameObject g in _carriers)
+		{
+			if(g != null)
+				Destroy(g);
+		}
+		_carriers.Clear();
 		if(_mainPanda.gameObject != null)
 			Destroy(_mainPanda.gameObject);
 		if(_number.gameObject != null)
@@ -113,6 +120,7 @@ public class PvPInterruptPanda : MonoBehaviour
 	private IEnumerator Co_NormalAttack(int num)
 	{	
 		GameObject haha 		= new GameObject();
+		_carriers.Add(haha);
 		haha.transform.position = new Vector3(10, 0, _trans.localPosition.z);
 		PvPPanda panda 			= CreatePanda();
 		UINumberPrinter n 		= Instantiate(_numberPrefab) as UINumberPrinter;
@@ -139,6 +147,7 @@ public class PvPInterruptPanda : MonoBehaviour
 		}
 		haha.transform.localPosition
 								= dest;
+		_carriers.Remove(haha);
 		Destroy(haha);
 	}
 }
