@@ -14,6 +14,8 @@ public class PvPItemAlarm : MonoBehaviour
     public GameObject UserSmokePref;
     public GameObject EnemySmokePref;
 
+	private Vector3 _itemTextInitScale;
+
 	
 	void Awake()
 	{
@@ -22,6 +24,7 @@ public class PvPItemAlarm : MonoBehaviour
 		_enemyItemBG.enabled	= false;
 		_enemyItem.enabled		= false;
 		_itemText.enabled		= false;
+		_itemTextInitScale		= _itemText.transform.localScale;
 	}
 	
 	public void ShowAlarm(EITEM_TYPE eType, bool isUser)
@@ -46,7 +49,7 @@ public class PvPItemAlarm : MonoBehaviour
 		_userItemBG.enabled		= true;
 		_userItem.enabled		= true;
 		_itemText.enabled		= true;
-		Vector3 initScale		= _itemText.transform.localScale;
+		Vector3 initScale		= _itemTextInitScale;
 		_itemText.transform.localScale 
 								= Vector3.zero;
 		float time				= 0;
