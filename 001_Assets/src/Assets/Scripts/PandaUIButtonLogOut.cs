@@ -12,12 +12,15 @@ public class PandaUIButtonLogOut : PandaUIButtonOpenModal
 		FirstLogin.windowShowed = false;
 		if (success)
 		{
-			DestroyImmediate(AudioPlayer.GetInstance().gameObject);
+			if (AudioPlayer.GetInstance() != null)
+				DestroyImmediate(AudioPlayer.GetInstance().gameObject);
 			DestroyImmediate(LCSocialPlatform.LCSocialPlatformGameObject);
 			LCSocialPlatform.userImageManager = null;
 			
-			DestroyImmediate(GameManager.loadingScreen.gameObject);
-			DestroyImmediate(RestAPI.singleton.gameObject);
+			if (GameManager.loadingScreen != null)
+				DestroyImmediate(GameManager.loadingScreen.gameObject);
+			if (RestAPI.singleton != null)
+				DestroyImmediate(RestAPI.singleton.gameObject);
 			RestAPI.singleton = null;
 			
 			LCInAppPurchaseManager.singleton = null;
@@ -30,12 +33,15 @@ public class PandaUIButtonLogOut : PandaUIButtonOpenModal
 		}
 		else
 		{
-			DestroyImmediate(AudioPlayer.GetInstance().gameObject);
+			if (AudioPlayer.GetInstance() != null)
+				DestroyImmediate(AudioPlayer.GetInstance().gameObject);
 			DestroyImmediate(LCSocialPlatform.LCSocialPlatformGameObject);
 			LCSocialPlatform.userImageManager = null;
 			
-			DestroyImmediate(GameManager.loadingScreen.gameObject);
-			DestroyImmediate(RestAPI.singleton.gameObject);
+			if (GameManager.loadingScreen != null)
+				DestroyImmediate(GameManager.loadingScreen.gameObject);
+			if (RestAPI.singleton != null)
+				DestroyImmediate(RestAPI.singleton.gameObject);
 			RestAPI.singleton = null;
 			
 			LCInAppPurchaseManager.singleton = null;
