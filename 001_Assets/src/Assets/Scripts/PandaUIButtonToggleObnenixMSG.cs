@@ -71,5 +71,10 @@ public class PandaUIButtonToggleObnenixMSG : PandaUIButtonToggle
 				TurnOn();
 			}
 		}
+		else
+		{
+			failedAuthtryAgain = false;
+			GameManager.loadingScreen.Error((STATUS)(int)returnData["status"]);
+		}
 	}
 }
