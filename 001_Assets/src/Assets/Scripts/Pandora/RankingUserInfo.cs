@@ -285,7 +285,7 @@ public class RankingUserInfo : MonoBehaviour
 			{
 				if ( id == x.userId && contributeScoreText != null )
 				{
-					if(LCSocialPlatform.myUserInfo.highScore <= 0)
+					if(x.score <= 0)
 					{
 						scoreText.text = PandaUITextMesh.GetText( 10004 );
 					}
