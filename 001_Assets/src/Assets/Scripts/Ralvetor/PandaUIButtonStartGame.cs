@@ -90,6 +90,7 @@ public class PandaUIButtonStartGame : PandaUIButtonLoadScene
 		if ( LCSocialPlatform.myUserInfo.currentEnergy <= 0 )
 		{
 			Instantiate( enoughEnergy );
+			collider.enabled = true;
 			return;	
 		}
 		
@@ -573,10 +574,15 @@ public class PandaUIButtonStartGame : PandaUIButtonLoadScene
 					{
 						PlayGameReal( useMorePet, itemID );
 					}
+					else
+					{
+						collider.enabled = true;
+					}
 					GameManager.LoadingScreenOff();
 					break;
 				default:
 					GameManager.LoadingScreenOff();
+					collider.enabled = true;
 					break;
 				}
 			}, itemStore.cashBar.CheckedPaid + cash,  itemStore.coinBar.CheckedPaid + coin );
@@ -731,14 +737,18 @@ public class PandaUIButtonStartGame : PandaUIButtonLoadScene
 						{
 							list.Add( info );
 						}
-						else if( useMorePet )
-						{
-							if( info.id == ((int)itemID).ToString() )
-							{
-								list.Add(info);
-							}
-						}
 					}
+				}
+			}
+		}
+		
+		if( useMorePet )
+		{
+			foreach( PETINFO info in DiscoPandaGamePlatform.petList )
+			{
+				if( info.id == ((int)itemID).ToString() )
+				{
+					list.Add(info);
 				}
 			}
 		}
