@@ -32,7 +32,7 @@ public class exit : PandaUIButton{
 		Vector3 startPos = modalWindow.transform.position;
 		Vector3 endPos = new Vector3(-14, 0, startPos.z);
 		
-		while(modalWindow.transform.position.x != -14)
+		while(time < 0.5f)
 		{
 			modalWindow.transform.position = new Vector3(Mathf.Lerp(startPos.x, endPos.x, time / 0.5f), startPos.y, startPos.z);
 			time += Time.smoothDeltaTime;
