@@ -253,7 +253,7 @@ namespace WELROFEN
 				bool isOK = false;
 				
 				float value;
-					  isOK = float.TryParse(operand, out value);
+					  isOK = float.TryParse(operand, System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out value);
 				
 				if(isOK)
 				{
@@ -279,7 +279,7 @@ namespace WELROFEN
 				bool isOK = false;
 				
 				float value;
-					  isOK = float.TryParse(operand, out value);
+					  isOK = float.TryParse(operand, System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out value);
 				
 				if(isOK)
 				{
@@ -305,7 +305,7 @@ namespace WELROFEN
 				bool isOK = false;
 				
 				double value;
-					  isOK = double.TryParse(operand, out value);
+					  isOK = double.TryParse(operand, System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out value);
 				
 				if(isOK)
 				{
@@ -331,7 +331,7 @@ namespace WELROFEN
 				bool isOK = false;
 				
 				double value;
-					  isOK = double.TryParse(operand, out value);
+					  isOK = double.TryParse(operand, System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out value);
 				
 				if(isOK)
 				{
