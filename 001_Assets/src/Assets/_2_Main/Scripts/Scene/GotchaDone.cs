@@ -362,12 +362,12 @@ public class GotchaDone : MonoBehaviour {
 
 	public void SelectLastPet()
 	{
-		while(true)
+		for(int n = 0; n < DiscoPandaGamePlatform.petList.Count; n++)
 		{
 			currentPetNum --;
 			if(currentPetNum < 0)
 			{
-				currentPetNum = 5;
+				currentPetNum = DiscoPandaGamePlatform.petList.Count - 1;
 			}
 			if(DiscoPandaGamePlatform.petList[currentPetNum].isUnlocked &&
 			   DiscoPandaGamePlatform.petList[currentPetNum].level < DiscoPandaGamePlatform.petList[currentPetNum].maxLevel)
@@ -380,10 +380,10 @@ public class GotchaDone : MonoBehaviour {
 
 	public void SelectNextPet()
 	{
-		while(true)
+		for(int n = 0; n < DiscoPandaGamePlatform.petList.Count; n++)
 		{
 			currentPetNum ++;
-			if(currentPetNum >= 6)
+			if(currentPetNum >= DiscoPandaGamePlatform.petList.Count)
 			{
 				currentPetNum = 0;
 			}
