@@ -92,6 +92,7 @@ public class LCRestAPIObject : MonoBehaviour
 		}
 
 		LCRestAPI.connectionChangeCallbackInThisScene = null;
+		LCRestAPI.sendFailedByDisconnectCallbackInThisScene = null;
 	}
 
 	static void CheckInstance()
