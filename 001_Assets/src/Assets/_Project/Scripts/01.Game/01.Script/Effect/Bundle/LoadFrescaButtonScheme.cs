@@ -95,7 +95,7 @@ public class LoadFrescaButtonScheme : MonoBehaviour
         else if (command["action"] == "Discount")
         {
             // 세일 페이지 이동
-            if (command["page"] == "petGamble")
+            if (command["page"] == "PetGamble" || command["page"] == "petGamble")
             {
                 GameManager.isPetGambleOnSale = true;
             }
@@ -128,7 +128,7 @@ public class LoadFrescaButtonScheme : MonoBehaviour
             }
 
             // 일반 페이지 이동
-            if (command["page"] == "PetGamble")
+            if (command["page"] == "PetGamble" || command["page"] == "petGamble")
             {
                 PandaUIButtonGotcha.autoShow = true;
                 PandaUIButtonGotcha.autoShowNoCondition = true;
