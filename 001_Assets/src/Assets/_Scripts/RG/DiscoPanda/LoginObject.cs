@@ -350,7 +350,7 @@ public class LoginObject : MonoBehaviour {
 		if (returnData.ContainsKey("status")) {
 			if ((int)returnData["status"] == (int)STATUS.Unauthorized && !failedAuthtryAgainHome) {
 				RestAPI.singleton.GetServerUnixTime(RestAPICallbackServerTime);
-				failedAuthtryAgain = true;
+				failedAuthtryAgainHome = true;
 				return;
 			}
 			if ((int)returnData["status"] != (int)(STATUS.Success)) {
