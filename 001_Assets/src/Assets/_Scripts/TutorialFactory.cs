@@ -38,6 +38,10 @@ public class TutorialFactory : MonoBehaviour
 			return;
 		}
 		
+		foreach(GameObject oldTile in tiles)
+		{
+			Destroy(oldTile);
+		}
 		tiles.Clear();
 		
 		// 첫번째 블럭
