@@ -513,7 +513,7 @@ public class RankingScroll : MonoBehaviour
         {
             if ((STATUS)returnData["status"] == STATUS.ClientHackedError && !failedAuthtryAgain)
             {
-                RestAPI.singleton.GetServerUnixTime(RestAPICallbackServerTime);
+                RestAPI.singleton.GetServerUnixTime(RestAPICallbackServerTimeMinigameChanceConsume);
                 failedAuthtryAgain = true;
                 return;
             }
@@ -527,6 +527,14 @@ public class RankingScroll : MonoBehaviour
             Debug.Log("returnData[\"status\"] = null");
         }
         failedAuthtryAgain = false;
+    }
+
+    private void RestAPICallbackServerTimeMinigameChanceConsume(Hashtable returnData)
+    {
+        if (returnData.ContainsKey("status") && (STATUS)returnData["status"] != STATUS.OK)
+            return;
+
+        RestAPI.singleton.MinigameChanceConsume(RestAPICallbackMinigameChanceConsume);
     }
 
     private void RestAPICallback2Unlock(Hashtable returnData)
@@ -1236,12 +1244,12 @@ public class RankingScroll : MonoBehaviour
             }
 
             userInfo.score.text = string.Empty;
-            userInfo.scoreText.text = string.Format("{0:###,###,##0}", LCSocialPlatform.topUserList[i].score);
-            userInfo.score.text = string.Format("{0:###,###,##0}", LCSocialPlatform.topUserList[i].score);
+            userInfo.scoreText.text = string.Format("{0:###,###,##0}", LCSocialPlatform.topClanList[i].clanScore);
+            userInfo.score.text = string.Format("{0:###,###,##0}", LCSocialPlatform.topClanList[i].clanScore);
 
-            userInfo.SetPet(LCSocialPlatform.topUserList[i].bestItemLog);
-            userInfo.SetPanda(LCSocialPlatform.topUserList[i].bestPandaLog);
-            userInfo.SetBadge(LCSocialPlatform.topUserList[i].badgeAssetName);
+            userInfo.SetPet(LCSocialPlatform.topClanList[i].bestItemLog);
+            userInfo.SetPanda(LCSocialPlatform.topClanList[i].bestPandaLog);
+            userInfo.SetBadge(LCSocialPlatform.topClanList[i].badgeAssetName);
 
             userInfo.pictureClan.GetComponent<PandaUIButtonOpenBJHome>().URL = string.Format("http://m.afreeca.com/{0}", LCSocialPlatform.topClanList[i].clanID);
             userInfo.pictureClan.GetComponent<PandaUIButtonOpenBJHome>().bjName = LCSocialPlatform.topClanList[i].clanName;
@@ -1351,7 +1359,7 @@ public class RankingScroll : MonoBehaviour
         if (GameManager.itemStoreRefreshNeeded && failedAuthtryAgainPetList)
             RestAPI.singleton.GetPetList(RestAPICallback5);
         if (GameManager.multiItemStoreRefreshNeeded && failedAuthtryAgainMultiItemList)
-            RestAPI.singleton.GetPetList(RestAPICallback11);
+            RestAPI.singleton.GetMultiItemList(RestAPICallback11);
         if (GameManager.contrankRefreshNeeded && failedAuthtryAgainContrank)
             RestAPI.singleton.GetContributeRank(RestAPICallback12, LCSocialPlatform.myUserInfo.clanID);
         if (GameManager.gotchaRefreshNeeded && failedAuthtryAgainGotchaList)
