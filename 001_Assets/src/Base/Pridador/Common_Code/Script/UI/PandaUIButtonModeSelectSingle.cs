@@ -65,7 +65,10 @@ public class PandaUIButtonModeSelectSingle : PandaUIButton
 		}
 		
 		SetCommentVisible(PandaUIButtonSkipShopStart.multiMode == multi);
-		otherButton.SetCommentVisible(PandaUIButtonSkipShopStart.multiMode != multi);
+		if(otherButton != null)
+		{
+			otherButton.SetCommentVisible(PandaUIButtonSkipShopStart.multiMode != multi);
+		}
 
 		PandaUIButtonSkipShopStart.mulitModeSelectedByUser = true;
 	}
