@@ -823,8 +823,7 @@ namespace IXNEBEX
                 return false;
             }
             // Save( To Storage )
-            DataIOManager.SaveCSVToStorage(storagePath, csvString);
-            return true;
+            return DataIOManager.SaveCSVToStorage(storagePath, csvString);
         }
         #endregion
         
