@@ -44,7 +44,7 @@ namespace IXNEBEX
                 {
                     if( !isDontPayCost )
                     {
-                        if( pet.unlockCash > 0 ){
+                        if( pet.unlockCash > 0 && LCSocialPlatform.myUserInfo.cash>=pet.unlockCash ){
                             LCSocialPlatform.myUserInfo.cash -= pet.unlockCash;
                         }else if( pet.unlockCoin > 0 ){
                             LCSocialPlatform.myUserInfo.coin -= pet.unlockCoin;
@@ -210,6 +210,9 @@ namespace IXNEBEX
                 if( match.Success ){
                     int index = int.Parse( match.Groups[1].Value );
                     if( index >= 1 ){
+                        while( petCollectionList.Count < index ){
+                            petCollectionList.Add( null );
+                        }
                         if( tmpPetCollectionList[index-1]==null ){
                             petCollectionList[index-1] = new PETGAMBELSETINFO();
                         }
@@ -239,6 +242,9 @@ namespace IXNEBEX
                 Match match = Regex.Match( petCollectionSetKey, "item(\\d+)" );
                 if( match.Success ){
                     int index = int.Parse( match.Groups[1].Value );
+                    while( petCollectionSet.itemList.Count < index ){
+                        petCollectionSet.itemList.Add( null );
+                    }
                     if( index >= 1 && petCollectionSet.itemList[index-1]==null ){
                         petCollectionSet.itemList[index-1] = new PETGAMBLEITEMINFO();
                     }
