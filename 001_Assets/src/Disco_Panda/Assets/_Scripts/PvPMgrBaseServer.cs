@@ -15,7 +15,7 @@ public class PvPMgrBaseServer : uLink.MonoBehaviour
 
 	public void SendRPCWithTarget(string methodName, uLink.NetworkPlayer player)
 	{
-		base.networkView.RPC("ReceiveRPCWithMethodAndArg", player, methodName);
+		base.networkView.RPC("ReceiveRPCWithMethod", player, methodName);
 	}
 
 	[RPC]
