@@ -231,7 +231,7 @@ public class PandaStage : MonoBehaviour {
 		
 		int showPandaID = Mathf.Abs(pandaIDList[StageFrontTarget]);
 		
-		if(buttonSkinNextCallback != null) buttonSkinNextCallback(showPandaID);
+		if(buttonSkinPreviousCallback != null) buttonSkinPreviousCallback(showPandaID);
 
 		if(pandaBox != null)
 		{
