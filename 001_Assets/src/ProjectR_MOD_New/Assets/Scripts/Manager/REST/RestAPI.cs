@@ -262,9 +262,7 @@ public partial class RestAPI : MonoBehaviour {
                     GameManager.loadingScreen.Error(STATUS.NetworkConnentError, "RA032GCT");
                     break;
         }
-        if (!returnData.ContainsKey("error")) {
-                callback(returnData);
-        }
+        callback(returnData);
     }
 
     Hashtable ParsingServerData( string returnString, RestAPIProtocol bodProtocol ) {
