@@ -343,7 +343,7 @@ public class StageManagerMinigame : StageManager
 			// Invalid Auth
 			if((int)returnData["status"] == (int)STATUS.FAIL_INVALID_AUTH_TOKEN && failedAuthtryAgain == false)
 			{
-				RestAPI.singleton.GetServerUnixTime(RestAPICallbackServerTime);
+				RestAPI.singleton.GetServerUnixTime(RestAPICallbackServerTimeMinigameChanceConsume);
 				
 				failedAuthtryAgain = true;
 				
@@ -363,6 +363,16 @@ public class StageManagerMinigame : StageManager
 		
 		// Error: failedAuthtryAgain
 		failedAuthtryAgain = false;
+	}
+	
+	private void RestAPICallbackServerTimeMinigameChanceConsume(Hashtable returnData)
+	{
+		if(returnData.ContainsKey("status") == true && (int)returnData["status"] != (int)STATUS.SUCCESS)
+		{
+			return;
+		}
+		
+		RestAPI.singleton.MinigameChanceConsume(RestAPICallbackMinigameChanceConsume);
 	}
 	
 	private void RestAPICallback(Hashtable returnData)
