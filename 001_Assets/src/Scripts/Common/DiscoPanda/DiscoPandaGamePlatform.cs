@@ -309,7 +309,7 @@ public class DiscoPandaGamePlatform : LCPlatform {
 
             int byteCount = memoryStream.ReadByte(); // the first byte: br.Read() decodes a char, and .NET throws where a byte starts a multi-byte one
 
-            if (byteCount != 0)
+            if (byteCount != -1)
             {
                 br.BaseStream.Seek(0, SeekOrigin.Begin);
 
