@@ -225,6 +225,7 @@ public class PvPStartEndScreen : MonoBehaviour
     {
         this.Alpha.SetActive(false);
         this.WinText.transform.localPosition = new Vector3(this.WinText.transform.localPosition.x, this.WinText.transform.localPosition.y, -10 * 4);
+        this.LoseText.transform.localPosition = new Vector3(this.LoseText.transform.localPosition.x, this.LoseText.transform.localPosition.y, -10 * 4);
     }
 
     /// <summary>
@@ -233,7 +234,7 @@ public class PvPStartEndScreen : MonoBehaviour
     /// <returns><c>true</c>, if finish screen was ised, <c>false</c> otherwise.</returns>
     public bool IsFinishScreenOn()
     {
-        if( this.WinText.transform.localPosition.z == -10f )
+        if( this.WinText.transform.localPosition.z == -10f || this.LoseText.transform.localPosition.z == -10f )
             return true;
 
         return false;
