@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text.RegularExpressions;
 using UnityEngine;
 
@@ -277,10 +278,10 @@ public partial class RestAPI : MonoBehaviour {
 					info.Text = item["text"].ToString();
 				}
 				if(item["y"] != null && !string.IsNullOrEmpty(item["y"].ToString())) {
-					info.CoordinateY = (float)Convert.ToDouble(item["y"].ToString());
+					info.CoordinateY = (float)Convert.ToDouble(item["y"], CultureInfo.InvariantCulture);
 				}
 				if(item["x"] != null && !string.IsNullOrEmpty(item["x"].ToString())) {
-					info.CoordinateX = (float)Convert.ToDouble(item["x"].ToString());
+					info.CoordinateX = (float)Convert.ToDouble(item["x"], CultureInfo.InvariantCulture);
 				}
 				if(item["activation"] != null && !string.IsNullOrEmpty(item["activation"].ToString())) {
 					if(item["activation"].ToString().ToLower().Contains("t")) {
