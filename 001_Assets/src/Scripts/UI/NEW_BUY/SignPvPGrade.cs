@@ -13,7 +13,7 @@ public class SignPvPGrade : MonoBehaviour
 	
 	public void ChangeGrade(int grade)
 	{
-		gradeImage.renderer.enabled = false;
+		gradeImage.renderer.enabled = true;
 		switch(grade)
 		{
 		case 5:
