@@ -60,8 +60,8 @@ public class TVIconForPanda : PandaUIButtonOpenModal
 	{
 		if (PandaChecker.IsBJIntroMovieURL(pandaID) == true)
 		{
-			renderer.enabled = false;
-			collider.enabled = false;
+			renderer.enabled = true;
+			collider.enabled = true;
 			textTitle  = PandaUITextMesh.GetText(2245);
 			textBody  = PandaUITextMesh.GetText(2246);
 			URL = PandaChecker.GetBJIntroMovieURL(pandaID);
