@@ -118,6 +118,7 @@ namespace IXNEBEX
 				{
 					int nSumProb = (levelInfo.choiceProb1 > 0 ? levelInfo.choiceProb1 : 0) + (levelInfo.choiceProb2 > 0 ? levelInfo.choiceProb2 : 0) + (levelInfo.choiceProb3 > 0 ? levelInfo.choiceProb3 : 0);
 					int nProbCheck = 0;
+					int nRandom = UnityEngine.Random.Range (0, nSumProb);
 					panda.choice_type_1 = string.Empty;
 					panda.choice_value_1 = -1;
 					panda.choice_type_2 = string.Empty;
@@ -127,7 +128,7 @@ namespace IXNEBEX
 					
 					if (levelInfo.choiceProb1 > 0) 
 					{
-						if (nSumProb >= nProbCheck && nSumProb >= nProbCheck + levelInfo.choiceProb1) 
+						if (nRandom >= nProbCheck && nRandom < nProbCheck + levelInfo.choiceProb1) 
 						{
 							panda.choice_type_1 = levelInfo.choiceType1;
 							panda.choice_value_1 = levelInfo.choiceValue1;
@@ -135,9 +136,9 @@ namespace IXNEBEX
 						
 						nProbCheck += levelInfo.choiceProb1;
 					} 
-					else if (levelInfo.choiceProb2 > 0) 
+					if (levelInfo.choiceProb2 > 0) 
 					{
-						if (nSumProb >= nProbCheck && nSumProb >= nProbCheck + levelInfo.choiceProb2) 
+						if (nRandom >= nProbCheck && nRandom < nProbCheck + levelInfo.choiceProb2) 
 						{
 							panda.choice_type_2 = levelInfo.choiceType2;
 							panda.choice_value_2 = levelInfo.choiceValue2;
@@ -145,9 +146,9 @@ namespace IXNEBEX
 						
 						nProbCheck += levelInfo.choiceProb2;
 					} 
-					else if (levelInfo.choiceProb3 > 0) 
+					if (levelInfo.choiceProb3 > 0) 
 					{
-						if (nSumProb >= nProbCheck && nSumProb >= nProbCheck + levelInfo.choiceProb3) 
+						if (nRandom >= nProbCheck && nRandom < nProbCheck + levelInfo.choiceProb3) 
 						{
 							panda.choice_type_3 = levelInfo.choiceType3;
 							panda.choice_value_3 = levelInfo.choiceValue3;
