@@ -62,12 +62,13 @@ namespace WELROFEN
 
 		public override bool Equals(System.Object obj)
 		{
-			return base.Equals(obj);
+			if (!(obj is LCFloat)) return false;
+			return ((float)this).Equals((float)(LCFloat)obj);
 		}
 
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			return ((float)this).GetHashCode();
 		}
 
 		public static implicit operator float(LCFloat lcValue)
@@ -87,42 +88,42 @@ namespace WELROFEN
 
 		public static LCFloat operator +(LCFloat lcValueA, LCFloat lcValueB)
 		{
-			return new LCFloat((int)(float)lcValueA + (int)(float)lcValueB);
+			return new LCFloat((float)lcValueA + (float)lcValueB);
 		}
 
 		public static LCFloat operator -(LCFloat lcValueA, LCFloat lcValueB)
 		{
-			return new LCFloat((int)(float)lcValueA - (int)(float)lcValueB);
+			return new LCFloat((float)lcValueA - (float)lcValueB);
 		}
 
 		public static LCFloat operator *(LCFloat lcValueA, LCFloat lcValueB)
 		{
-			return new LCFloat((int)(float)lcValueA * (int)(float)lcValueB);
+			return new LCFloat((float)lcValueA * (float)lcValueB);
 		}
 
 		public static LCFloat operator /(LCFloat lcValueA, LCFloat lcValueB)
 		{
-			return new LCFloat((int)(float)lcValueA / (int)(float)lcValueB);
+			return new LCFloat((float)lcValueA / (float)lcValueB);
 		}
 
 		public static LCFloat operator ++(LCFloat lcValueA)
 		{
-			return new LCFloat((int)(float)lcValueA + 1);
+			return new LCFloat((float)lcValueA + 1f);
 		}
 
 		public static LCFloat operator --(LCFloat lcValueA)
 		{
-			return new LCFloat((int)(float)lcValueA - 1);
+			return new LCFloat((float)lcValueA - 1f);
 		}
 
 		public static bool operator ==(LCFloat lcValueA, LCFloat lcValueB)
 		{
-			return (int)(float)lcValueA == (int)(float)lcValueB;
+			return (float)lcValueA == (float)lcValueB;
 		}
 
 		public static bool operator !=(LCFloat lcValueA, LCFloat lcValueB)
 		{
-			return (int)(float)lcValueA != (int)(float)lcValueB;
+			return (float)lcValueA != (float)lcValueB;
 		}
 	}
 
@@ -186,12 +187,13 @@ namespace WELROFEN
 		
 		public override bool Equals(System.Object obj)
 		{
-			return base.Equals (obj);
+			if (!(obj is LCInt)) return false;
+			return (int)this == (int)(LCInt)obj;
 		}
 		
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			return ((int)this).GetHashCode();
 		}
 		
 		public static implicit operator int(LCInt lcValue)
