@@ -355,7 +355,7 @@ namespace WELROFEN
 				{
 					LCDebug.CoreLog("LCFacebook.GetAllFriendList : No Data");
 					if (callback != null) 
-						callback(true, result, new List<LCFacebookUserInfo>());
+						callback(false, result, new List<LCFacebookUserInfo>());
 				}
 			}
 		);
@@ -522,9 +522,9 @@ namespace WELROFEN
 			LCDebug.CoreLog("LCFacebook.OnHideUnity : " + isUnityShown.ToString());
 
 			if(onHideUnityCallbackInThis != null) 
-				onHideUnityCallbackInThis(false);
+				onHideUnityCallbackInThis(isUnityShown);
 			else if (onHideUnityCallback != null) 
-				onHideUnityCallback(false);
+				onHideUnityCallback(isUnityShown);
 		}
 
 		static void OnLogin(FBResult fbResult)
