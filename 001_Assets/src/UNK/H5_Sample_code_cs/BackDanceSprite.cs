@@ -90,6 +90,7 @@ public class atlas_BackDanceSprite : MonoBehaviour {
 
 
 
+		transform.position = normalPos + new Vector3(0, (showingFrame -1) * 2, 0);
 		if (feverMode) {
 			transform.position += new Vector3 (0, feverCurve.Evaluate (Time.timeSinceLevelLoad - (dancerNumber * 0.2f)), 0);
 		} else {
