@@ -3,6 +3,7 @@ using System;
 using GooglePlayGames;
 using GooglePlayGames.BasicApi;
 
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.IO;
 
@@ -96,8 +97,38 @@ namespace WELROFEN
 			MemoryStream ms = new MemoryStream( byteArray ); //select reconstructed binData(byteArray)
 			
 			BinaryFormatter bf = new BinaryFormatter();
+			bf.Binder = new UserInfoBinder(); //only game data types
 			ms.Position = 0;
 			return bf.Deserialize( ms ); //reconstruct binaryData
+		}
+
+		private sealed class UserInfoBinder : SerializationBinder
+		{
+			public override Type BindToType(string assemblyName, string typeName)
+			{
+				Type t = Type.GetType(typeName + ", " + assemblyName);
+				if (t != null && IsAllowed(t))
+				{
+					return t;
+				}
+				throw new SerializationException("Unexpected type in save data: " + typeName);
+			}
+
+			private static bool IsAllowed(Type t)
+			{
+				if (t.IsArray) return IsAllowed(t.GetElementType());
+				if (typeof(Delegate).IsAssignableFrom(t)) return false;
+				if (t.Assembly == typeof(UserInfo).Assembly) return true;
+				if (t.Assembly != typeof(object).Assembly) return false;
+				if (t.IsPrimitive || t.IsEnum || t == typeof(string) || t == typeof(decimal)
+					|| t == typeof(DateTime) || t == typeof(TimeSpan) || t == typeof(Guid)) return true;
+				if (t.Namespace != "System.Collections.Generic") return false;
+				foreach (Type arg in t.GetGenericArguments())
+				{
+					if (!IsAllowed(arg)) return false;
+				}
+				return true;
+			}
 		}
 
 	}
