@@ -69,7 +69,7 @@ public class ItemBoard : MonoBehaviour {
 		}
 		else
 		{
-			completeSign.renderer.enabled = false;
+			completeSign.renderer.enabled = true;
 		}
 
 		collectionTitle1.text = petGambleCollectionInfo [0].setName;
