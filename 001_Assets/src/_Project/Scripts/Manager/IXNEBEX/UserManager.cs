@@ -175,7 +175,7 @@ namespace IXNEBEX
             do {
                 isLevelup = false;
                 levelupExpInfo = GetEXPInfo(LCSocialPlatform.myUserInfo.level);
-                if (exp >= levelupExpInfo.expMax) {
+                if (exp >= levelupExpInfo.expMax && LCSocialPlatform.myUserInfo.level < maxLevel) {
                     LCSocialPlatform.myUserInfo.level++;
                     prevLevel++;
                     isLevelup = true;
