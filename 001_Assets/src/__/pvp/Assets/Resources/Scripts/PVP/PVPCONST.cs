@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 
 public static class PVPCONST
 {
@@ -43,34 +44,34 @@ public static class PVPCONST
 
     public static void Ready()
     {
-        POW_FACTOR = (float)Convert.ToDouble(PandaUITextMesh.GetServerText(20001));
-        POW_TIME_FACTOR = (float)Convert.ToDouble(PandaUITextMesh.GetServerText(20002));
-        NORMAL_DAMAGE = (float)Convert.ToDouble(PandaUITextMesh.GetServerText(20003));
-        FEVER_DAMAGE = (float)Convert.ToDouble(PandaUITextMesh.GetServerText(20004));
-        ITEM_PROB = (float)Convert.ToDouble(PandaUITextMesh.GetServerText(20005));
-        ITEM_TIMEOUT = (float)Convert.ToDouble(PandaUITextMesh.GetServerText(20006));
-        MAX_HP = (float)Convert.ToDouble(PandaUITextMesh.GetServerText(20007));
+        POW_FACTOR = (float)Convert.ToDouble(PandaUITextMesh.GetServerText(20001), CultureInfo.InvariantCulture);
+        POW_TIME_FACTOR = (float)Convert.ToDouble(PandaUITextMesh.GetServerText(20002), CultureInfo.InvariantCulture);
+        NORMAL_DAMAGE = (float)Convert.ToDouble(PandaUITextMesh.GetServerText(20003), CultureInfo.InvariantCulture);
+        FEVER_DAMAGE = (float)Convert.ToDouble(PandaUITextMesh.GetServerText(20004), CultureInfo.InvariantCulture);
+        ITEM_PROB = (float)Convert.ToDouble(PandaUITextMesh.GetServerText(20005), CultureInfo.InvariantCulture);
+        ITEM_TIMEOUT = (float)Convert.ToDouble(PandaUITextMesh.GetServerText(20006), CultureInfo.InvariantCulture);
+        MAX_HP = (float)Convert.ToDouble(PandaUITextMesh.GetServerText(20007), CultureInfo.InvariantCulture);
 
-        MAX_POWER = (float)Convert.ToDouble(PandaUITextMesh.GetServerText(21001));
-        MAX_FEVER = (float)Convert.ToDouble(PandaUITextMesh.GetServerText(21002));
-        FEVER_SPEED = (float)Convert.ToDouble(PandaUITextMesh.GetServerText(21003));
-        FEVER_TIME = (float)Convert.ToDouble(PandaUITextMesh.GetServerText(21004));
-        STD_LIMIT = (float)Convert.ToDouble(PandaUITextMesh.GetServerText(21005));
-        DELTA_LIMIT = (float)Convert.ToDouble(PandaUITextMesh.GetServerText(21006));
-        ATTACK_BALLANCE = (float)Convert.ToDouble(PandaUITextMesh.GetServerText(21007));
-        ADV = (float)Convert.ToDouble(PandaUITextMesh.GetServerText(21008));
+        MAX_POWER = (float)Convert.ToDouble(PandaUITextMesh.GetServerText(21001), CultureInfo.InvariantCulture);
+        MAX_FEVER = (float)Convert.ToDouble(PandaUITextMesh.GetServerText(21002), CultureInfo.InvariantCulture);
+        FEVER_SPEED = (float)Convert.ToDouble(PandaUITextMesh.GetServerText(21003), CultureInfo.InvariantCulture);
+        FEVER_TIME = (float)Convert.ToDouble(PandaUITextMesh.GetServerText(21004), CultureInfo.InvariantCulture);
+        STD_LIMIT = (float)Convert.ToDouble(PandaUITextMesh.GetServerText(21005), CultureInfo.InvariantCulture);
+        DELTA_LIMIT = (float)Convert.ToDouble(PandaUITextMesh.GetServerText(21006), CultureInfo.InvariantCulture);
+        ATTACK_BALLANCE = (float)Convert.ToDouble(PandaUITextMesh.GetServerText(21007), CultureInfo.InvariantCulture);
+        ADV = (float)Convert.ToDouble(PandaUITextMesh.GetServerText(21008), CultureInfo.InvariantCulture);
         
-        CRITICAL_CHANCE = (float)Convert.ToDouble(PandaUITextMesh.GetServerText(21009));
-        CRITICAL_BONUS = (float)Convert.ToDouble(PandaUITextMesh.GetServerText(21010));
-        FEVER_BALLANCE = (float)Convert.ToDouble(PandaUITextMesh.GetServerText(21011));
-        SCORE_BALLANCE = (float)Convert.ToDouble(PandaUITextMesh.GetServerText(21012));
+        CRITICAL_CHANCE = (float)Convert.ToDouble(PandaUITextMesh.GetServerText(21009), CultureInfo.InvariantCulture);
+        CRITICAL_BONUS = (float)Convert.ToDouble(PandaUITextMesh.GetServerText(21010), CultureInfo.InvariantCulture);
+        FEVER_BALLANCE = (float)Convert.ToDouble(PandaUITextMesh.GetServerText(21011), CultureInfo.InvariantCulture);
+        SCORE_BALLANCE = (float)Convert.ToDouble(PandaUITextMesh.GetServerText(21012), CultureInfo.InvariantCulture);
 
-        ROB_BALLON = (float)Convert.ToDouble(PandaUITextMesh.GetServerText(22003));
+        ROB_BALLON = (float)Convert.ToDouble(PandaUITextMesh.GetServerText(22003), CultureInfo.InvariantCulture);
 
-        ITEM_HP_UP = (float)Convert.ToDouble(PandaUITextMesh.GetServerText(50002));
-        ITEM_ATTACK_UP = (float)Convert.ToDouble(PandaUITextMesh.GetServerText(50001));
-        ITEM_FEVER_UP = (float)Convert.ToDouble(PandaUITextMesh.GetServerText(50000));
-        ITEM_SMOKE = (float)Convert.ToDouble(PandaUITextMesh.GetServerText(50003));
-        ITEM_STONE = (float)Convert.ToDouble(PandaUITextMesh.GetServerText(50004));
+        ITEM_HP_UP = (float)Convert.ToDouble(PandaUITextMesh.GetServerText(50002), CultureInfo.InvariantCulture);
+        ITEM_ATTACK_UP = (float)Convert.ToDouble(PandaUITextMesh.GetServerText(50001), CultureInfo.InvariantCulture);
+        ITEM_FEVER_UP = (float)Convert.ToDouble(PandaUITextMesh.GetServerText(50000), CultureInfo.InvariantCulture);
+        ITEM_SMOKE = (float)Convert.ToDouble(PandaUITextMesh.GetServerText(50003), CultureInfo.InvariantCulture);
+        ITEM_STONE = (float)Convert.ToDouble(PandaUITextMesh.GetServerText(50004), CultureInfo.InvariantCulture);
     }
 }
