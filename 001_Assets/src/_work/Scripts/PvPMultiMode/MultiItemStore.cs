@@ -140,7 +140,7 @@ public class MultiItemStore : MonoBehaviour
 
 		if (GameManager.multiItemStoreRefreshNeeded && failedAuthtryAgainMultiItemList)
 		{
-			RestAPI.singleton.GetPvPPetList(new RestAPIReturnCallback(RestAPICallback11));
+			RestAPI.singleton.GetMultiItemList(new RestAPIReturnCallback(RestAPICallback11));
 		}
 	}
 
