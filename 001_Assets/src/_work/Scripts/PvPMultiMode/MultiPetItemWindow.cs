@@ -279,6 +279,10 @@ public class MultiPetItemWindow : MonoBehaviour
 				{
 					SetCoin.GetInstance().SetCoinPaid(petItem.PetCost);
 				}
+				else
+				{
+					petItem.UnSelect(false);
+				}
 			}
 
 			petLevelImage.renderer.enabled = true;
@@ -334,6 +338,17 @@ public class MultiPetItemWindow : MonoBehaviour
 
 			if (saveUnselectPetItem != null)
 			{
+				if (!saveUnselectPetItem.PetIsFree)
+				{
+					if (saveUnselectPetItem.PetCostType == COSTTYPE.CASH)
+					{
+						SetCash.GetInstance().SetCashPaid(saveUnselectPetItem.PetCost);
+					}
+					else if (saveUnselectPetItem.PetCostType == COSTTYPE.COIN)
+					{
+						SetCoin.GetInstance().SetCoinPaid(saveUnselectPetItem.PetCost);
+					}
+				}
 				saveUnselectPetItem.Select(false);
 			}
 			petItem.UnSelect(false);
