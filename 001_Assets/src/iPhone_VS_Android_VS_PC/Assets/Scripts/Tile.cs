@@ -267,7 +267,11 @@ public class Tile : MonoBehaviour
 		if(fx2 != null) Destroy(fx2);
 		if(fx3 != null) Destroy(fx3);
 		
-		if(selected == true)
+		if(type == Type.None)
+		{
+			// material is cycled by NoneTileUpdate
+		}
+		else if(selected == true)
 		{
 			if(spType == SpecialType.None || spType == SpecialType.PatternHalf)
 			{
