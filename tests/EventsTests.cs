@@ -344,7 +344,28 @@ public class EventsTests : IDisposable
 		}
 	}
 
-	// J42: Adfresca's reward scheme asks the server, which gives it once.
+	// J42: a promotion picture's pet gacha discount opens the item store, whichever spelling its page has.
+	[Fact]
+	public void PromotionPictureDiscountOpensTheItemStore()
+	{
+		Game.StartServer().Promotions.Add(new Server.Promotion { Id = 93, Page = "Main", ImageUrl = "https://api-dev.example/loadfresca/image/?id=93", Scheme = "action=Discount&page=petGamble" });
+		try
+		{
+			Guest();
+			Assert.True(StartFlow.Returning());
+			LoadFrescaCam cam = null;
+			Assert.True(Host.RunUntil(() => (cam = Find<LoadFrescaCam>()) != null && cam.frescaWindow.activeSelf, 600), "the picture is shown");
+			Host.Click(cam.buttonScheme.gameObject);
+			Assert.True(Game.RunUntilScene("ItemStore"));
+		}
+		finally
+		{
+			Game.Server.Promotions.Clear();
+			DiscoPandaGamePlatform.loadFrescaEventList.Clear();
+		}
+	}
+
+	// J42: Adfresca's reward scheme asks the server, which gives it once; its pet gacha discount opens the item store.
 	[Fact]
 	public void AdfrescaRewardIsGivenOnce()
 	{
@@ -356,6 +377,8 @@ public class EventsTests : IDisposable
 		GameManager.ParseAdfrescaData("action|Reward|rewardID|92");
 		Host.RunFrames(60);
 		Assert.Equal(coin + 100, me.Coin);
+		GameManager.ParseAdfrescaData("action|Discount|page|petGamble");
+		Assert.True(Game.RunUntilScene("ItemStore"));
 	}
 
 	// J44: after the fifth play the result asks for a review with the server's reward; OK opens the store page, and
