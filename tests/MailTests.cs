@@ -192,6 +192,27 @@ public class MailTests : System.IDisposable
 		Assert.Equal("I earned the Bronze Dancer badge in Disco Panda!", FB.Feeds.Last()[3]);
 	}
 
+	// A game that sets a new best score: the result's post button sends the new-best post, not the ordinary one.
+	[Fact]
+	public void J48_ANewBestScoresResultPostsTheNewBestScore()
+	{
+		SingleFlow.LobbyWithExp(1000);
+		FB.StandInLogIn("100000000000148", "Poster Panda");
+		SingleFlow.ToReadyPage();
+		Assert.True(Game.Click("PandaUIButtonStartGame"));
+		Assert.True(Game.RunUntilScene("GameScene", 600));
+		SinglePlay.Settle();
+		SinglePlay.WholeBoardChain();
+		Assert.True(Game.RunUntilScene("GameResult", 90 * 60));
+		Assert.True(LCSocialPlatform.myUserInfo.newRecord, "the game set a new best");
+		Host.RunFrames(10);
+
+		Assert.True(Game.Click("FBPost"));
+		object[] feed = FB.Feeds.Last();
+		Assert.Equal("New Best Score!", feed[2]);
+		Assert.Equal("I set a new best score of " + LCSocialPlatform.myUserInfo.score + " points in Disco Panda!", feed[3]);
+	}
+
 	// The invite screen (the energy store's invite or nudge tab), once it lists the friends: their buttons.
 	static PandaUIButtonInviteUser[] InviteScreen(bool inviteTab, int count)
 	{

@@ -243,6 +243,8 @@ public class PetsTests
 		Assert.NotNull(done.GetComponentInChildren<HeroPandaNormal>());
 	}
 
+	// A complete set's reward button gives the set's reward; the pet's whole collection held shows its board's
+	// complete sign.
 	[Fact]
 	public void J33_CompleteCollectionSetGivesItsReward()
 	{
@@ -253,6 +255,7 @@ public class PetsTests
 			player.CollectionItems["101:" + item.itemId] = 1;
 		}
 		Open("ItemCollection");
+		Assert.False(Board(PetServerID.Chick).completeSign.renderer.enabled, "one set is not the whole collection");
 
 		Click(Object.FindObjectsOfType<ButtonItemCollectionReward>().First(b => b.petID == PetServerID.Chick && b.collectionNum == 0));
 
@@ -260,6 +263,20 @@ public class PetsTests
 		Assert.Equal(15, player.Cash);
 		Assert.Equal(player.Cash, Me.cash);
 		Assert.Equal("X5", Object.FindObjectOfType<CollectionRewardNotice>().rewardAmount.text);
+
+		foreach (PETGAMBELSETINFO set in DiscoPandaGamePlatform.petGambleCollectionInfo["101"])
+			foreach (PETGAMBLEITEMINFO item in set.itemList)
+			{
+				item.count = 1;
+				player.CollectionItems["101:" + item.itemId] = 1;
+			}
+		Open("ItemCollection");
+		Assert.True(Board(PetServerID.Chick).completeSign.renderer.enabled, "the Chick's complete sign shows");
+	}
+
+	static ItemBoard Board(PetServerID pet)
+	{
+		return Object.FindObjectsOfType<ItemBoard>().First(b => b.petID == pet);
 	}
 
 	[Fact]

@@ -51,12 +51,14 @@ public class SingleTests
 		Assert.Equal((int)offer.button1.itemID, PandaUIButtonStartGame.al[PandaUIButtonStartGame.al.Count - 1]);
 	}
 
-	// J13 without energy: the ready page shows the way to the energy store and no game starts.
+	// J13 without energy: the ready page shows the way to the energy store and no game starts; once the notice is
+	// closed and the energy is back, Start can be pressed again and starts the game.
 	[Fact]
 	public void WithoutEnergyStartShowsTheEnergyStoreWay()
 	{
 		SingleFlow.LobbyWithExp(1000);
 		SingleFlow.ToReadyPage();
+		int energy = LCSocialPlatform.myUserInfo.currentEnergy;
 		LCSocialPlatform.myUserInfo.currentEnergy = 0;
 		Assert.True(Game.Click("PandaUIButtonStartGame"));
 		Host.RunFrames(30);
@@ -64,6 +66,12 @@ public class SingleTests
 		PandaUIButtonEnoughCash toStore = UnityEngine.Object.FindObjectOfType<PandaUIButtonEnoughCash>();
 		Assert.NotNull(toStore);
 		Assert.Equal("EnergyStore", toStore.sceneName);
+
+		SingleFlow.ClickObject(toStore.transform.parent.Find("Close").gameObject);
+		LCSocialPlatform.myUserInfo.currentEnergy = energy;
+		Assert.True(Game.Click("PandaUIButtonStartGame"));
+		Assert.True(Game.RunUntilScene("GameScene", 600));
+		Assert.Equal(energy - 1, LCSocialPlatform.myUserInfo.currentEnergy);
 	}
 
 	// J15: when the time is up the score is counted locally and sent with the user's data; the server keeps the
