@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -20,14 +21,26 @@ public class PvPTests : IDisposable
 
 	// --- J20 lobby and matchmaking ---
 
+	// PvP mode and Play open the ready room, where the server's AI is found and the PvP items are shown. On a phone
+	// whose numbers use a decimal comma, the PvP balance values of the server texts (decimal point) read as written.
 	[Fact]
 	public void PvPModeAndPlayLeadToTheReadyRoomWhereTheAIOpponentIsFound()
 	{
 		InLobbyAtLevel(5);
 		ClickModeButton(true);
-		Assert.True(Game.Click("PandaUIButtonSkipShopStart"));
-		Assert.True(Game.RunUntilScene("MultiItemStore"));
-		Assert.True(Host.RunUntil(OpponentShown, 600), "the opponent (the server's AI) is shown");
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		try
+		{
+			CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+			Assert.True(Game.Click("PandaUIButtonSkipShopStart"));
+			Assert.True(Game.RunUntilScene("MultiItemStore"));
+			Assert.True(Host.RunUntil(OpponentShown, 600), "the opponent (the server's AI) is shown");
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = culture;
+		}
+		Assert.Equal(float.Parse(PandaUITextMesh.GetServerText(21007), CultureInfo.InvariantCulture), PVPCONST.ATTACK_BALLANCE);
 		Assert.Equal(5, MultiItemStore.Inst.multiItems.Count(i => i.itemInfo != null && i.itemInfo.buyable));
 		Assert.Equal("2000", GameObject.Find("CoinText").GetComponent<TextMesh>().text);
 	}
@@ -73,6 +86,28 @@ public class PvPTests : IDisposable
 		Assert.Equal(energy - 1, Game.Server.Player(pid).Energy);
 		Assert.Equal(coin - MultiItemStore.Inst.multiItems[1].costPrice, Game.Server.Player(pid).Coin);
 		Assert.True(PvPServerHost.Inst.Data.Started);
+	}
+
+	// A pet the player owns whose PvP cost (in coins) the player cannot pay stays unselected, click after click, and
+	// nothing is paid or given back.
+	[Fact]
+	public void AnOwnedPetThePlayerCannotPayForIsNotSelected()
+	{
+		InLobbyAtLevel(5);
+		GameServer.PlayerState player = Game.Server.Player(LCSocialPlatform.myUserInfo.userId);
+		PetsTests.OwnPet(player, "101", 1);
+		PETINFO pet = DiscoPandaGamePlatform.petList.First(p => p.id == "101");
+		pet.costPVP = Game.Server.Data.FindPet("101").At(1).PvpCost;
+		LCSocialPlatform.myUserInfo.coin = player.Coin = pet.costPVP - 1;
+		EnterReadyRoom();
+		MultiPetItem chick = UnityEngine.Object.FindObjectsOfType<MultiPetItem>().First(p => p.PetID == PetServerID.Chick);
+		for (int i = 0; i < 2; i++)
+		{
+			Host.Click(chick.transform.Find("Button").gameObject);
+			Host.RunFrames(3);
+			Assert.Equal(PetServerID.None, UnityEngine.Object.FindObjectOfType<MultiPetItemWindow>().GetSelectedPetID());
+			Assert.Equal(0, SetCoin.GetInstance().CheckedPaid);
+		}
 	}
 
 	// --- J22 the battle ---
