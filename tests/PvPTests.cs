@@ -254,8 +254,12 @@ public class PvPTests : IDisposable
 	{
 		InLobbyAtLevel(5);
 		Game.Server.Player(LCSocialPlatform.myUserInfo.userId).PvpWinningStreak = 3;
-		StartMatch(aiAttackEvery: 0.25f);
-		Assert.True(Game.RunUntilScene("GameResultMulti", 60 * 60));
+		// Without critical hits the AI's attacks end the match after the start screen's GO, never on its frame.
+		using (ServerText(21009, "0"))
+		{
+			StartMatch(aiAttackEvery: 0.25f);
+			Assert.True(Game.RunUntilScene("GameResultMulti", 60 * 60));
+		}
 		Assert.Equal("Lose", GameResultMulti.WinLose);
 		GameServer.PlayerState me = Game.Server.Player(LCSocialPlatform.myUserInfo.userId);
 		Assert.Equal(1, me.PvpLose);
