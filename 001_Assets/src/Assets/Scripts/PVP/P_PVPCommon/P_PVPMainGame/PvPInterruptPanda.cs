@@ -119,15 +119,15 @@ public class PvPInterruptPanda : MonoBehaviour
 	
 	private IEnumerator Co_NormalAttack(int num)
 	{	
-		GameObject haha 		= new GameObject();
-		_carriers.Add(haha);
-		haha.transform.position = new Vector3(10, 0, _trans.localPosition.z);
+		GameObject carrier 		= new GameObject();
+		_carriers.Add(carrier);
+		carrier.transform.position = new Vector3(10, 0, _trans.localPosition.z);
 		PvPPanda panda 			= CreatePanda();
 		UINumberPrinter n 		= Instantiate(_numberPrefab) as UINumberPrinter;
-		panda.Parent			= haha.transform;
+		panda.Parent			= carrier.transform;
 		panda.Scale				= _kInitScale;
 		panda.Position			= _pandaInitPos;
-		n.transform.parent		= haha.transform;
+		n.transform.parent		= carrier.transform;
 		n.transform.localPosition 
 								= _numInitPos;
 		
@@ -135,19 +135,19 @@ public class PvPInterruptPanda : MonoBehaviour
 		n.PrintNumber(num);
 		Vector3 initPos			= new Vector3(10, Random.Range(-4.0f, 4.0f), _trans.localPosition.z);
 		Vector3 dest			= new Vector3(-10, Random.Range(-4.0f, 4.0f), _trans.localPosition.z);
-		haha.transform.localPosition	
+		carrier.transform.localPosition	
 								= initPos;
 		float time				= 0;
 		while(time < 1.0f)
 		{
-			haha.transform.localPosition 	
+			carrier.transform.localPosition 	
 								= Vector3.Lerp(initPos, dest, time);
 			time 				+= Time.smoothDeltaTime / 2;
 			yield return null;
 		}
-		haha.transform.localPosition
+		carrier.transform.localPosition
 								= dest;
-		_carriers.Remove(haha);
-		Destroy(haha);
+		_carriers.Remove(carrier);
+		Destroy(carrier);
 	}
 }
