@@ -4,7 +4,7 @@ using GameServer;
 using UnityEngine;
 using Xunit;
 
-// Ranking results, clans, attendance, events, notices and marketing (J38-J44).
+// Ranking results, clans, attendance, events, notices and marketing.
 public class EventsTests : IDisposable
 {
 	TimeSpan m_Advanced;
@@ -64,7 +64,7 @@ public class EventsTests : IDisposable
 		return (TypeOf(real.itemName), number.numberToBePrinted);
 	}
 
-	// J38: a player who scored last week starts after the server's week has turned: the scene selector shows last week's
+	// A player who scored last week starts after the server's week has turned: the scene selector shows last week's
 	// rank among the Facebook friends with the score, the message with the rank, the friend below in the next row and the
 	// server's reward with its sign only; closing it opens the roulette, each spin lands on the reward the server gave
 	// (and credited), the reward window goes on to the lobby once both chances are spent, and the next start goes
@@ -178,7 +178,7 @@ public class EventsTests : IDisposable
 		Assert.True(Game.RunUntilScene("RankingList"));
 	}
 
-	// J40: on the second day in a row the returning start's scene selector shows the attendance lotto; the opened card shows the
+	// On the second day in a row the returning start's scene selector shows the attendance lotto; the opened card shows the
 	// reward the server dealt first (and credited); confirming shows the rest and, the notice closed, the lobby comes.
 	[Fact]
 	public void AttendanceLottoOpensTheServersCardThenGoesToTheLobby()
@@ -222,7 +222,7 @@ public class EventsTests : IDisposable
 		Assert.Equal(0, LCSocialPlatform.myUserInfo.gambleCount);
 	}
 
-	// J41: the returning start's login chain reads the server's invite event (its Home turns it on); on the invite screen the invite
+	// The returning start's login chain reads the server's invite event (its Home turns it on); on the invite screen the invite
 	// that brings the count to the first goal asks the server for its reward, which is given and shown.
 	[Fact]
 	public void InviteReachingTheEventsGoalGivesItsReward()
@@ -253,7 +253,7 @@ public class EventsTests : IDisposable
 			Assert.True(Host.RunUntil(() => (window = Find<EventRewardWindow>()) != null, 600), "the reward window shows");
 			Assert.Equal(string.Format(PandaUITextMesh.GetText(2118), PandaUITextMesh.GetText(3001), 500), window.textBody.text);
 			Assert.Equal(coin + 500, Me().Coin);
-			// J47: the invitation's own reward, from the recharge settings the login chain read.
+			// The invitation's own reward, from the recharge settings the login chain read.
 			Assert.Equal(string.Format(PandaUITextMesh.GetText(2019), PandaUITextMesh.GetText(3002), 1), Find<Notice>().textBody.text);
 		}
 		finally
@@ -264,7 +264,7 @@ public class EventsTests : IDisposable
 		}
 	}
 
-	// J43: the oven starts baking (timer kept, local notification set) and shows the time left while baking; the next
+	// The oven starts baking (timer kept, local notification set) and shows the time left while baking; the next
 	// start goes on with the same timer, by the server's clock that the login chain sets; once the time has passed a
 	// tap hands out the cookies' coins through the server and clears the timer. The bake time is the server's setting
 	// 40000, made a minute here.
@@ -306,7 +306,7 @@ public class EventsTests : IDisposable
 		}
 	}
 
-	// J39: a clan page button asks first; OK opens the clan's AfreecaTV page, cancel opens nothing.
+	// A clan page button asks first; OK opens the clan's AfreecaTV page, cancel opens nothing.
 	[Fact]
 	public void ClanHomeOpensItsPageOnlyOnceConfirmed()
 	{
@@ -320,7 +320,7 @@ public class EventsTests : IDisposable
 		Assert.Contains(url, Host.OpenedUrls);
 	}
 
-	// J42: a promotion picture for the lobby is shown once its image has come; a tap on it runs its scheme: here
+	// A promotion picture for the lobby is shown once its image has come; a tap on it runs its scheme: here
 	// the reward, which the server gives once; the event is then dropped from the list.
 	[Fact]
 	public void PromotionPictureRewardIsGivenOnTap()
@@ -344,7 +344,7 @@ public class EventsTests : IDisposable
 		}
 	}
 
-	// J42: a promotion picture's pet gacha discount opens the item store, whichever spelling its page has.
+	// A promotion picture's pet gacha discount opens the item store, whichever spelling its page has.
 	[Fact]
 	public void PromotionPictureDiscountOpensTheItemStore()
 	{
@@ -365,7 +365,7 @@ public class EventsTests : IDisposable
 		}
 	}
 
-	// J42: Adfresca's reward scheme asks the server, which gives it once; its pet gacha discount opens the item store.
+	// Adfresca's reward scheme asks the server, which gives it once; its pet gacha discount opens the item store.
 	[Fact]
 	public void AdfrescaRewardIsGivenOnce()
 	{
@@ -381,7 +381,7 @@ public class EventsTests : IDisposable
 		Assert.True(Game.RunUntilScene("ItemStore"));
 	}
 
-	// J44: after the fifth play the result asks for a review with the server's reward; OK opens the store page, and
+	// After the fifth play the result asks for a review with the server's reward; OK opens the store page, and
 	// back in the game the reward is paid.
 	[Fact]
 	public void ReviewPromptAfterTheFifthPlayOpensTheStore()

@@ -6,7 +6,7 @@ using UnityEngine;
 using WELROFEN;
 using Xunit;
 
-// The lobby (J9-J12): loading and syncing the ranking list, the rank tabs and sort, a player's profile, energy
+// The lobby: loading and syncing the ranking list, the rank tabs and sort, a player's profile, energy
 // regeneration and the local notifications.
 public class LobbyTests
 {
@@ -56,7 +56,7 @@ public class LobbyTests
 		Host.RunFrames(3);
 	}
 
-	// J9: the first lobby of a fresh guest syncs the local data to the server, shows the server's new-message count
+	// The first lobby of a fresh guest syncs the local data to the server, shows the server's new-message count
 	// on the badge, the player's own bar and row from the Home answer, and the first-login curtain (level 1).
 	[Fact]
 	public void LobbySyncsTheGuestAndShowsMessageBadgeAndFirstLoginCurtain()
@@ -74,7 +74,7 @@ public class LobbyTests
 		Assert.Equal(("GUEST" + pid.Substring(1)).Substring(0, 9) + "...", TopMe().username.text);
 	}
 
-	// J10: the single/PvP toggle reloads the lobby; the PvP sort lists the clan's contribution ranking (asked of the
+	// The single/PvP toggle reloads the lobby; the PvP sort lists the clan's contribution ranking (asked of the
 	// server), the single sort lists the players of the Home answer (here the guest alone, first).
 	[Fact]
 	public void SortToggleReloadsTheLobbyWithContributionThenScoreRanking()
@@ -96,7 +96,7 @@ public class LobbyTests
 		Assert.StartsWith("Rank1", row.rankingPicture.renderer.sharedMaterial.name);
 	}
 
-	// J10: at level 2 the rank tabs switch the lobby's list: the top-clan tab (no clan ranked yet: its notice, no
+	// At level 2 the rank tabs switch the lobby's list: the top-clan tab (no clan ranked yet: its notice, no
 	// player rows, no single/PvP toggle), the total tab, and back to the in-clan tab with the players' rows.
 	[Fact]
 	public void RankTabsSwitchTheLobbysList()
@@ -144,7 +144,7 @@ public class LobbyTests
 		Assert.Single(Rows());
 	}
 
-	// J11: tapping a ranking row's picture opens that player's profile: name (a guest's as the rows name it), level,
+	// Tapping a ranking row's picture opens that player's profile: name (a guest's as the rows name it), level,
 	// best score and the badge of the title the server gives for that score.
 	[Fact]
 	public void TappingARankingRowOpensThatPlayersProfile()
@@ -163,7 +163,7 @@ public class LobbyTests
 		Assert.Equal("BadgeBig01", modal.badge.renderer.sharedMaterial.name);
 	}
 
-	// J12: energy spent on two games comes back one point per regen interval while the app is away, up to the
+	// Energy spent on two games comes back one point per regen interval while the app is away, up to the
 	// maximum and no further; going to the background schedules the "energy full" push, with its text, for when it is full.
 	[Fact]
 	public void EnergyRefillsToItsMaxWithTimeAndTheFullPushIsScheduled()

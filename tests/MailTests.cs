@@ -3,7 +3,7 @@ using GameServer;
 using UnityEngine;
 using Xunit;
 
-// Messages, social, settings and account (J45-J52), from a fresh guest or Facebook player in the lobby.
+// Messages, social, settings and account, from a fresh guest or Facebook player in the lobby.
 public class MailTests : System.IDisposable
 {
 	// The first login's "logged out" window is asked for by the Facebook login button, for the app's life.
@@ -34,7 +34,7 @@ public class MailTests : System.IDisposable
 	}
 
 	[Fact]
-	public void J45_MailboxGiftIsTakenAndItsRowGoes()
+	public void MailboxGiftIsTakenAndItsRowGoes()
 	{
 		string pid = Guest();
 		PlayerState me = Game.Server.Player(pid);
@@ -110,7 +110,7 @@ public class MailTests : System.IDisposable
 		return playing;
 	}
 
-	// J9-J11 with Facebook friends: the friends who play are ranked in the lobby, on its first arrival and on the
+	// With Facebook friends: the friends who play are ranked in the lobby, on its first arrival and on the
 	// next, and a friend's profile shows the server's best score; the friends who do not play are not ranked.
 	[Fact]
 	public void FacebookFriendsWhoPlayAreRankedAndShowTheServersBestScore()
@@ -133,7 +133,7 @@ public class MailTests : System.IDisposable
 	}
 
 	[Fact]
-	public void J46_EnergyGiftReachesTheFriendsMailbox()
+	public void EnergyGiftReachesTheFriendsMailbox()
 	{
 		PlayerState friend = FacebookLobby("20000000000046")[0];
 		string pid = LCSocialPlatform.myUserInfo.userId;
@@ -171,7 +171,7 @@ public class MailTests : System.IDisposable
 
 	// The level-up post and the new badge's post (it names the badge the player holds) go to the feed.
 	[Fact]
-	public void J48_LevelUpAndNewBadgePostsGoToTheFacebookFeedWithTheGamesText()
+	public void LevelUpAndNewBadgePostsGoToTheFacebookFeedWithTheGamesText()
 	{
 		Guest();
 		FB.StandInLogIn("100000000000048", "Poster Panda");
@@ -194,7 +194,7 @@ public class MailTests : System.IDisposable
 
 	// A game that sets a new best score: the result's post button sends the new-best post, not the ordinary one.
 	[Fact]
-	public void J48_ANewBestScoresResultPostsTheNewBestScore()
+	public void ANewBestScoresResultPostsTheNewBestScore()
 	{
 		SingleFlow.LobbyWithExp(1000);
 		FB.StandInLogIn("100000000000148", "Poster Panda");
@@ -224,7 +224,7 @@ public class MailTests : System.IDisposable
 	}
 
 	[Fact]
-	public void J47_InviteAndNudgeGoAsFacebookRequestsAndTheServerCountsThem()
+	public void InviteAndNudgeGoAsFacebookRequestsAndTheServerCountsThem()
 	{
 		FacebookLobby("20000000000047");
 		PlayerState me = Game.Server.Player(LCSocialPlatform.myUserInfo.userId);
@@ -319,7 +319,7 @@ public class MailTests : System.IDisposable
 	}
 
 	[Fact]
-	public void J49_PushAndMessageTogglesAreSavedAndSent()
+	public void PushAndMessageTogglesAreSavedAndSent()
 	{
 		string pid = Guest();
 		OpenSettings();
@@ -366,7 +366,7 @@ public class MailTests : System.IDisposable
 	}
 
 	[Fact]
-	public void J50_DeleteAccountRemovesThePlayerAndStartsAfresh()
+	public void DeleteAccountRemovesThePlayerAndStartsAfresh()
 	{
 		string pid = Guest();
 		Assert.True(UserFileExists());
@@ -380,7 +380,7 @@ public class MailTests : System.IDisposable
 		Assert.False(UserFileExists());
 	}
 
-	// J50: log out in the settings logs out of Facebook and forgets the account on the device: the game starts again
+	// Log out in the settings logs out of Facebook and forgets the account on the device: the game starts again
 	// at the first login, so does a second start, and the next login (a guest's) is a new account.
 	[Fact]
 	public void LogOutEndsOnTheFirstLoginAndTheNextLoginIsANewAccount()
@@ -402,7 +402,7 @@ public class MailTests : System.IDisposable
 		Assert.StartsWith("D_", LCSocialPlatform.myUserInfo.userId);
 	}
 
-	// J50's window: after a Facebook first login, disconnecting Facebook in the settings ends on the first login with
+	// Log out's window: after a Facebook first login, disconnecting Facebook in the settings ends on the first login with
 	// its "logged out" window (the settings' log out button clears that window's flag first: PandaUIButtonLogOut).
 	[Fact]
 	public void FacebookDisconnectAfterAFacebookFirstLoginEndsOnTheLoggedOutWindow()
@@ -461,7 +461,7 @@ public class MailTests : System.IDisposable
 	}
 
 	[Fact]
-	public void J51_GooglePlayMenuShowsAchievementsAndGameCenterStaysHidden()
+	public void GooglePlayMenuShowsAchievementsAndGameCenterStaysHidden()
 	{
 		Guest();
 		OpenSettings();
@@ -496,7 +496,7 @@ public class MailTests : System.IDisposable
 	}
 
 	[Fact]
-	public void J52_SecretTapCodeSwitchesToTheLiveServerAndRestarts()
+	public void SecretTapCodeSwitchesToTheLiveServerAndRestarts()
 	{
 		try
 		{

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Gacha, pets and pandas (J31-J37): the pet and panda gachas, the collection rewards, the pet shop (unlock, feed,
+// Gacha, pets and pandas: the pet and panda gachas, the collection rewards, the pet shop (unlock, feed,
 // hidden level), the panda list (select), buying and levelling up a panda, and the price, balance and level rules.
 public class PetsTests
 {
@@ -116,7 +116,7 @@ public class PetsTests
 	}
 
 	[Fact]
-	public void J31_PetGachaForCoinsPaysAndGivesTheDrawnItem()
+	public void PetGachaForCoinsPaysAndGivesTheDrawnItem()
 	{
 		GameServer.PlayerState player = Guest(5000, 10);
 		OpenPetGacha(true);
@@ -136,7 +136,7 @@ public class PetsTests
 	// A pet prize (the only prize here): the pet the player does not have is unlocked and shown as new; drawn again, it
 	// goes up a level and the result window's button opens the pet level-up scene.
 	[Fact]
-	public void J31_PetPrizeUnlocksANewPetThenLevelsItUp()
+	public void PetPrizeUnlocksANewPetThenLevelsItUp()
 	{
 		GameServer.PlayerState player = Guest(10000, 10);
 		System.Collections.Generic.List<GameServer.BaseData.GambleItem> prizes = Game.Server.Data.GambleItems;
@@ -223,7 +223,7 @@ public class PetsTests
 	}
 
 	[Fact]
-	public void J32_PandaGachaForCoinsPaysAndGivesAPanda()
+	public void PandaGachaForCoinsPaysAndGivesAPanda()
 	{
 		GameServer.PlayerState player = Guest(6000, 10);
 		Open("BuffPanda");
@@ -246,7 +246,7 @@ public class PetsTests
 	// A complete set's reward button gives the set's reward; the pet's whole collection held shows its board's
 	// complete sign.
 	[Fact]
-	public void J33_CompleteCollectionSetGivesItsReward()
+	public void CompleteCollectionSetGivesItsReward()
 	{
 		GameServer.PlayerState player = Guest(0, 10);
 		foreach (PETGAMBLEITEMINFO item in DiscoPandaGamePlatform.petGambleCollectionInfo["101"][0].itemList)
@@ -306,7 +306,7 @@ public class PetsTests
 	}
 
 	[Fact]
-	public void J34_FirstVisitFromLevel4ShowsThePetTutorialThenTheShopOpens()
+	public void FirstVisitFromLevel4ShowsThePetTutorialThenTheShopOpens()
 	{
 		PandaUIButtonPetShop button = LobbyButtonAtLevel<PandaUIButtonPetShop>(4);
 		Assert.True(Shown("petTutorialPrefab"), "the pet tutorial is shown");
@@ -333,7 +333,7 @@ public class PetsTests
 	}
 
 	[Fact]
-	public void J34_UnlockingAPetInTheShopPaysAndUnlocksIt()
+	public void UnlockingAPetInTheShopPaysAndUnlocksIt()
 	{
 		GameServer.PlayerState player = Guest(1500, 10);
 		Open("PetStore");
@@ -405,7 +405,7 @@ public class PetsTests
 	}
 
 	[Fact]
-	public void J35_SelectingAnOwnedPandaMakesItTheActiveOne()
+	public void SelectingAnOwnedPandaMakesItTheActiveOne()
 	{
 		GameServer.PlayerState player = Guest(0, 10);
 		OwnPanda(player, "1101", 1);
@@ -424,7 +424,7 @@ public class PetsTests
 	}
 
 	[Fact]
-	public void J35_PandaListOpensFromTheLobbyAfterTheCharacterTutorial()
+	public void PandaListOpensFromTheLobbyAfterTheCharacterTutorial()
 	{
 		PandaUIButtonPandaList button = LobbyButtonAtLevel<PandaUIButtonPandaList>(2);
 		Assert.False(button.collider.enabled, "the panda list is locked until the tutorial is seen");
@@ -438,7 +438,7 @@ public class PetsTests
 	}
 
 	[Fact]
-	public void J36_FastUnlockingAPandaForCashUnlocksIt()
+	public void FastUnlockingAPandaForCashUnlocksIt()
 	{
 		GameServer.PlayerState player = Guest(0, 30);
 		Open("BuffPanda");
@@ -457,7 +457,7 @@ public class PetsTests
 	// A best score that meets panda 1102's mission (past both tutorials): the next lobby shows the unlock window with
 	// the panda's name, the lobby's Home still goes out, and OK opens the panda list.
 	[Fact]
-	public void J36_AMetMissionShowsTheLobbysUnlockWindowWhoseOKOpensThePandaList()
+	public void AMetMissionShowsTheLobbysUnlockWindowWhoseOKOpensThePandaList()
 	{
 		GameServer.PlayerState player = Guest(0, 0);
 		Host.RunFrames(5);
@@ -489,7 +489,7 @@ public class PetsTests
 	}
 
 	[Fact]
-	public void J36_MoneyPurchaseTheStoreDidNotConfirmUnlocksNothing()
+	public void MoneyPurchaseTheStoreDidNotConfirmUnlocksNothing()
 	{
 		GameServer.PlayerState player = Guest(0, 10);
 		PANDAINFO panda = PandaChecker.GetPandainfoFromID(1103);
@@ -509,7 +509,7 @@ public class PetsTests
 	}
 
 	[Fact]
-	public void J36_PaidMoneyPurchaseUnlocksThePandaOnce()
+	public void PaidMoneyPurchaseUnlocksThePandaOnce()
 	{
 		GameServer.PlayerState player = Guest(0, 10);
 		GameServer.BaseData.Panda def = Game.Server.Data.FindPanda("1103");
@@ -543,7 +543,7 @@ public class PetsTests
 	}
 
 	[Fact]
-	public void J37_LevellingUpAPandaPaysItsLevelCost()
+	public void LevellingUpAPandaPaysItsLevelCost()
 	{
 		GameServer.PlayerState player = Guest(1500, 10);
 		OwnPanda(player, "1101", 1);

@@ -6,7 +6,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-// PvP (J20-J25): the ready room and matchmaking, ready and start, the battle, the result, leaving, and the PvP server
+// PvP: the ready room and matchmaking, ready and start, the battle, the result, leaving, and the PvP server
 // (the game's PvPMgrCreator, on the host's uLink server) with its damage and game-over rules.
 public class PvPTests : IDisposable
 {
@@ -19,7 +19,7 @@ public class PvPTests : IDisposable
 		PandaUIButtonToggleRank.SortBySingle = true;
 	}
 
-	// --- J20 lobby and matchmaking ---
+	// --- lobby and matchmaking ---
 
 	// PvP mode and Play open the ready room, where the server's AI is found and the PvP items are shown. On a phone
 	// whose numbers use a decimal comma, the PvP balance values of the server texts (decimal point) read as written.
@@ -71,7 +71,7 @@ public class PvPTests : IDisposable
 		Assert.True(Game.RunUntilScene("ItemStore"), "below the PvP level (text 90006) the lock covers PvP and Play starts a single game");
 	}
 
-	// --- J21 ready and start ---
+	// --- ready and start ---
 
 	[Fact]
 	public void BothReadyStartTheMatchAndPayItsEnergyAndItems()
@@ -110,7 +110,7 @@ public class PvPTests : IDisposable
 		}
 	}
 
-	// --- J22 the battle ---
+	// --- the battle ---
 
 	// Both start at their opponent's full health, whoever readies first (the AI does); the AI's attack shows on the
 	// player's gauge. The player's chains fill the attack gauge (points / POW_FACTOR, the server's power too) and,
@@ -224,7 +224,7 @@ public class PvPTests : IDisposable
 		}
 	}
 
-	// --- J23 result ---
+	// --- result ---
 
 	// The player's chains win against the AI: the server ends the match once (a late AI attack changes nothing), reports
 	// one result, and the game server records the win, the streak and the coins, which the result screen shows.
@@ -267,7 +267,7 @@ public class PvPTests : IDisposable
 		Assert.True(GameObject.Find("textILose").renderer.enabled);
 	}
 
-	// --- J24 leaving ---
+	// --- leaving ---
 
 	[Fact]
 	public void ExitAndStoreButtonsDisconnectAndLeave()
@@ -287,7 +287,7 @@ public class PvPTests : IDisposable
 		Assert.Empty(uLink.Network.connections);
 	}
 
-	// --- J25 the PvP server ---
+	// --- the PvP server ---
 
 	// A second phone: a second copy of the game in this process (SecondClient), meeting this one on the PvP server.
 	// The first's fever (its FeverUp) shows its start, its attacks and its end on the second. Both players chain; each

@@ -73,7 +73,7 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void J26_PaidCashPackIsCreditedOnceAndShown()
+	public void PaidCashPackIsCreditedOnceAndShown()
 	{
 		GameServer.PlayerState player = Guest();
 		int cash = player.Cash;
@@ -150,7 +150,7 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void J27_CoinPackBoughtWithCash()
+	public void CoinPackBoughtWithCash()
 	{
 		GameServer.PlayerState player = Guest();
 		int cash = player.Cash, coin = player.Coin;
@@ -168,7 +168,7 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void J29_CoinPackDearerThanTheCashHeldLeadsToTheCashStoreAndBackThroughTheWindowQueue()
+	public void CoinPackDearerThanTheCashHeldLeadsToTheCashStoreAndBackThroughTheWindowQueue()
 	{
 		GameServer.PlayerState player = Guest();
 		int cash = player.Cash, coin = player.Coin;
@@ -189,7 +189,7 @@ public class ShopTests
 	// Each "not enough" start (the loading screen's windows, the error notice's OK, the ready page's links) opens
 	// its store, and the store's back button returns to where the player was (the window queue).
 	[Fact]
-	public void J29_EachNotEnoughStartOpensItsStoreAndBackReturns()
+	public void EachNotEnoughStartOpensItsStoreAndBackReturns()
 	{
 		Guest();
 		GameManager.coinDiscountTimer = System.DateTime.MinValue; // no coin sale running
@@ -215,10 +215,10 @@ public class ShopTests
 		}
 	}
 
-	// J42: the coin store shows the server's "Once" notice for it, with its text, when it opens; its close removes it and
+	// The coin store shows the server's "Once" notice for it, with its text, when it opens; its close removes it and
 	// the next visit does not show it again. An inactive notice does not show.
 	[Fact]
-	public void J42_CoinStoresOnceNoticeShowsOnceAndAnInactiveOneNever()
+	public void CoinStoresOnceNoticeShowsOnceAndAnInactiveOneNever()
 	{
 		System.Collections.Generic.List<GameServer.Server.MiniNotice> notices = Game.StartServer().MiniNotices;
 		notices.Add(new GameServer.Server.MiniNotice { Id = "mini.42", Text = "Coin packs are bigger today", Page = "CoinStore" });
@@ -283,7 +283,7 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void J28_EnergyPackBoughtWithCash()
+	public void EnergyPackBoughtWithCash()
 	{
 		GameServer.PlayerState player = Guest();
 		int cash = player.Cash, energy = player.Energy;
@@ -300,7 +300,7 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void J30_CouponButtonOnlyClearsTheWaitingFlag()
+	public void CouponButtonOnlyClearsTheWaitingFlag()
 	{
 		Guest();
 		Open("CashStore");

@@ -6,7 +6,7 @@ using Xunit;
 // Single play from the lobby: start a game, its result and what follows, the mini-game, the tutorial, the help pages.
 public class SingleTests
 {
-	// J13: Play in the lobby opens the ready page; a pet picked there brings its own effect into the game (the
+	// Play in the lobby opens the ready page; a pet picked there brings its own effect into the game (the
 	// Chipmunk's easy fever); Start spends an energy and loads the game.
 	[Fact]
 	public void PlayGoesThroughTheReadyPageToTheGameAndSpendsAnEnergy()
@@ -24,7 +24,7 @@ public class SingleTests
 		Assert.Equal(0, GameManager.cashItemSpecialBlock);
 	}
 
-	// J13 with three pets: a third pick shows text 2122; Start with two offers the third at the PetChancePrice
+	// With three pets: a third pick shows text 2122; Start with two offers the third at the PetChancePrice
 	// sheet's first price, and taking it is charged in cash with the game's start.
 	[Fact]
 	public void TwoOfThreePetsStartWithTheThirdPetOffer()
@@ -51,7 +51,7 @@ public class SingleTests
 		Assert.Equal((int)offer.button1.itemID, PandaUIButtonStartGame.al[PandaUIButtonStartGame.al.Count - 1]);
 	}
 
-	// J13 without energy: the ready page shows the way to the energy store and no game starts; once the notice is
+	// Without energy: the ready page shows the way to the energy store and no game starts; once the notice is
 	// closed and the energy is back, Start can be pressed again and starts the game.
 	[Fact]
 	public void WithoutEnergyStartShowsTheEnergyStoreWay()
@@ -74,7 +74,7 @@ public class SingleTests
 		Assert.Equal(energy - 1, LCSocialPlatform.myUserInfo.currentEnergy);
 	}
 
-	// J15: when the time is up the score is counted locally and sent with the user's data; the server keeps the
+	// When the time is up the score is counted locally and sent with the user's data; the server keeps the
 	// game, and the result comes through EmptyLoading, with the pet taken into the game.
 	[Fact]
 	public void TimeUpSendsTheGameAndShowsTheResult()
@@ -91,7 +91,7 @@ public class SingleTests
 		Assert.Equal(GameManager.lastPlayPoint + GameManager.lastPlayPoint * LCSocialPlatform.myUserInfo.score_bonus / 100, player.AllBestPoint);
 	}
 
-	// J16: the result shows the rewards and reports the best score to the leaderboard; the level the game reached
+	// The result shows the rewards and reports the best score to the leaderboard; the level the game reached
 	// sends close to the level-up page, and its close returns to the lobby.
 	[Fact]
 	public void TheResultReportsTheBestAndGoesOnToTheLevelUp()
@@ -111,7 +111,7 @@ public class SingleTests
 		Assert.True(Game.RunUntilScene("RankingList", 300));
 	}
 
-	// J17: the challenge button of a locked mission panda (in the panda list) asks, and its OK pays the challenge at the
+	// The challenge button of a locked mission panda (in the panda list) asks, and its OK pays the challenge at the
 	// server (the panda's fast-unlock price, in cash) and plays the mini-game in fever; perfects up to the panda's
 	// mission end it, the server unlocks the panda and the result makes it the active one, showing its success part
 	// only. The result's close goes to the lobby, with the whole pet list that the game's answer rebuilt.
@@ -138,7 +138,7 @@ public class SingleTests
 		Assert.Equal(int.Parse(panda.id), PandaChecker.GetActivePandaID());
 	}
 
-	// J17 lost: time runs out short of the mission; the result shows its failure part only and makes the panda that was
+	// Lost: time runs out short of the mission; the result shows its failure part only and makes the panda that was
 	// active before the challenge active again, in the game and at the server, with no error, and its close goes to the
 	// lobby.
 	[Fact]
@@ -194,7 +194,7 @@ public class SingleTests
 		return panda;
 	}
 
-	// J18: a new player's first Start goes to the guided game; each step's chain (the finger's tiles) moves it on,
+	// A new player's first Start goes to the guided game; each step's chain (the finger's tiles) moves it on,
 	// the fourth starts the fever; the last panels lead to the "done" window, whose OK lets the stage play on to its
 	// end: the game is sent (the player's first exp, enough for level 2) and the tutorial's result tells the server the
 	// tutorial is finished.
@@ -238,7 +238,7 @@ public class SingleTests
 		Assert.Equal(2, player.Level);
 	}
 
-	// J19: the help window (here the ready page's first-visit help) pages forward and back: no back arrow on the
+	// The help window (here the ready page's first-visit help) pages forward and back: no back arrow on the
 	// first page, no next arrow on the last, the page number follows; close shuts it.
 	[Fact]
 	public void TheHelpWindowPagesForwardAndBack()

@@ -5,7 +5,7 @@ using UnityEngine;
 using WELROFEN;
 using Xunit;
 
-// The start (J1-J8): boot, title, first login, scene selector, through the example's scene table.
+// The start: boot, title, first login, scene selector, through the example's scene table.
 public class StartTests
 {
 	const string StoreUrl = "market://details?id=com.seldetro.discopanda";
@@ -34,7 +34,7 @@ public class StartTests
 		return "D_" + SystemInfo.deviceUniqueIdentifier.ToUpper();
 	}
 
-	// J1: the boot syncs the clock and the base sheets, reads the bundle version, downloads and loads the bundles,
+	// The boot syncs the clock and the base sheets, reads the bundle version, downloads and loads the bundles,
 	// then opens the title.
 	[Fact]
 	public void BootSyncsSheetsDownloadsBundlesAndOpensTitle()
@@ -54,7 +54,7 @@ public class StartTests
 		Assert.True(LCStorage.IsExist("android_common.1"));
 	}
 
-	// J1's rule: saved bundles of the server's version are loaded from storage; a new version is downloaded.
+	// The boot's rule: saved bundles of the server's version are loaded from storage; a new version is downloaded.
 	[Fact]
 	public void SavedBundlesAreNotDownloadedAgainUntilTheVersionChanges()
 	{
@@ -87,7 +87,7 @@ public class StartTests
 		}
 	}
 
-	// J2 (and the rule that the guest's id is saved and loaded again): a second run over the same data folder loads
+	// The returning start (the guest's id is saved and loaded again): a second run over the same data folder loads
 	// the saved user through LoginObject, runs the login's server chain (init, the data versions, Home) and goes by
 	// the scene selector to the lobby, without the first login.
 	[Fact]
@@ -111,7 +111,7 @@ public class StartTests
 		Assert.Equal(saved, LCSocialPlatform.myUserInfo.userId);
 	}
 
-	// J3: a server client version above the client's, read by the returning start's login chain, makes the title ask
+	// A server client version above the client's, read by the returning start's login chain, makes the title ask
 	// for the update; its OK opens the store and quits.
 	[Fact]
 	public void ServerClientVersionAboveClientsSendsToStoreAndQuits()
@@ -138,7 +138,7 @@ public class StartTests
 		}
 	}
 
-	// J3's rule: with no newer version from the server the title goes on to the first login.
+	// The version check's rule: with no newer version from the server the title goes on to the first login.
 	[Fact]
 	public void NoNewerClientVersionGoesOnWithoutUpdate()
 	{
@@ -147,7 +147,7 @@ public class StartTests
 		Assert.False(Host.QuitRequested);
 	}
 
-	// J4: Facebook login on the first-login screen makes the F_<facebook id> account, syncs it to the server and
+	// Facebook login on the first-login screen makes the F_<facebook id> account, syncs it to the server and
 	// reaches the lobby.
 	[Fact]
 	public void FacebookLoginMakesFacebookAccountAndReachesLobby()
@@ -168,7 +168,7 @@ public class StartTests
 		}
 	}
 
-	// J5: guest login through its popup makes the device account D_<device id>, saves it, and reaches the lobby,
+	// Guest login through its popup makes the device account D_<device id>, saves it, and reaches the lobby,
 	// where it is synced to the server.
 	[Fact]
 	public void GuestLoginThroughPopupMakesDeviceAccountAndReachesLobby()
@@ -185,7 +185,7 @@ public class StartTests
 		Assert.True(Host.RunUntil(() => Game.Server.Player(DeviceAccount()) != null, 300));
 	}
 
-	// J6: Google start signs in to Google Play with a device account and goes through the selector to the lobby.
+	// Google start signs in to Google Play with a device account and goes through the selector to the lobby.
 	// The button hides itself at its Start (the game shows it nowhere), so it is pressed by the game's own shortcut.
 	[Fact]
 	public void GoogleStartSignsInWithDeviceAccountAndReachesLobby()
@@ -200,7 +200,7 @@ public class StartTests
 		Assert.Contains("GameStartSceneSelector", ScenesLoaded());
 	}
 
-	// J7: the returning start's login chain brings the server's notices and events; the title shows a window for
+	// The returning start's login chain brings the server's notices and events; the title shows a window for
 	// each and goes on only once all are closed. A notice ticked "never" is not shown at the next start.
 	[Fact]
 	public void LoginNoticesAndEventsShowUntilClosedAndNeverIsKept()
@@ -237,7 +237,7 @@ public class StartTests
 		}
 	}
 
-	// J8: a returning player who did not score last week, on the first start after the server's week has turned: the
+	// A returning player who did not score last week, on the first start after the server's week has turned: the
 	// login chain's Home brings last week's ranking with the score 0, and the selector goes straight to the lobby.
 	[Fact]
 	public void NewRankingWeekWithoutLastWeeksScoreGoesToLobby()
