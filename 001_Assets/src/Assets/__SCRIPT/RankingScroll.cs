@@ -347,7 +347,7 @@ public class RankingScroll : MonoBehaviour
         GameManager.homeRefreshNeeded = RefreshStatus.NotNeeded;
         GameManager.reviewRefreshNeeded = RefreshStatus.NotNeeded;
         GameManager.cashStoreRefreshNeeded = false;
-        RestAPI.singleton.GetMultiItemList(RestAPICallback11);
+        RestAPI.singleton.GetMultiItemList(RestAPICallbackMultiItemList);
         GameManager.coinStoreRefreshNeeded = false;
         GameManager.energyStoreRefreshNeeded = false;
         GameManager.itemStoreRefreshNeeded = false;
@@ -425,7 +425,7 @@ public class RankingScroll : MonoBehaviour
 
     private void SendUnlock()
     {
-        RestAPI.singleton.PandaUnlock(RestAPICallback2Unlock, PlayerPrefs.GetString("UnlockPandaCache", string.Empty), false, false);
+        RestAPI.singleton.PandaUnlock(RestAPICallbackPandaUnlock, PlayerPrefs.GetString("UnlockPandaCache", string.Empty), false, false);
     }
 
     private void MinigameChanceConsume()
@@ -537,7 +537,7 @@ public class RankingScroll : MonoBehaviour
         RestAPI.singleton.MinigameChanceConsume(RestAPICallbackMinigameChanceConsume);
     }
 
-    private void RestAPICallback2Unlock(Hashtable returnData)
+    private void RestAPICallbackPandaUnlock(Hashtable returnData)
     {
         if (returnData.ContainsKey("status"))
         {
@@ -600,7 +600,7 @@ public class RankingScroll : MonoBehaviour
             Debug.Log("returnData[\"status\"] = null");
         }
 
-        RestAPI.singleton.PandaUnlock(RestAPICallback2Unlock, GameManager.targetPandaIDInFeverMode, false, false);
+        RestAPI.singleton.PandaUnlock(RestAPICallbackPandaUnlock, GameManager.targetPandaIDInFeverMode, false, false);
     }
 
     void Update()
@@ -1351,25 +1351,25 @@ public class RankingScroll : MonoBehaviour
             }
         }
         if (GameManager.cashStoreRefreshNeeded && failedAuthtryAgainCashItem)
-            RestAPI.singleton.GetCashItemList(RestAPICallback2);
+            RestAPI.singleton.GetCashItemList(RestAPICallbackCashItemList);
         if (GameManager.coinStoreRefreshNeeded && failedAuthtryAgainCoinItem)
-            RestAPI.singleton.GetCoinItemList(RestAPICallback3);
+            RestAPI.singleton.GetCoinItemList(RestAPICallbackCoinItemList);
         if (GameManager.energyStoreRefreshNeeded && failedAuthtryAgainEnergyItem)
-            RestAPI.singleton.GetEnergyItemList(RestAPICallback4);
+            RestAPI.singleton.GetEnergyItemList(RestAPICallbackEnergyItemList);
         if (GameManager.itemStoreRefreshNeeded && failedAuthtryAgainPetList)
-            RestAPI.singleton.GetPetList(RestAPICallback5);
+            RestAPI.singleton.GetPetList(RestAPICallbackPetList);
         if (GameManager.multiItemStoreRefreshNeeded && failedAuthtryAgainMultiItemList)
-            RestAPI.singleton.GetMultiItemList(RestAPICallback11);
+            RestAPI.singleton.GetMultiItemList(RestAPICallbackMultiItemList);
         if (GameManager.contrankRefreshNeeded && failedAuthtryAgainContrank)
-            RestAPI.singleton.GetContributeRank(RestAPICallback12, LCSocialPlatform.myUserInfo.clanID);
+            RestAPI.singleton.GetContributeRank(RestAPICallbackContributeRank, LCSocialPlatform.myUserInfo.clanID);
         if (GameManager.gotchaRefreshNeeded && failedAuthtryAgainGotchaList)
-            RestAPI.singleton.GetPetGambleInfo(RestAPICallback7);
+            RestAPI.singleton.GetPetGambleInfo(RestAPICallbackPetGambleInfo);
         if (GameManager.gotchaPandaRefreshNeeded && failedAuthtryAgainGotchaPandaList)
-            RestAPI.singleton.GetPetGambleInfo(RestAPICallback13);
+            RestAPI.singleton.GetPetGambleInfo(RestAPICallbackPandaGambleInfo);
         if (GameManager.pandaListRefreshNeeded && failedAuthtryAgainPandaList)
-            RestAPI.singleton.GetPandaList(RestAPICallback8);
+            RestAPI.singleton.GetPandaList(RestAPICallbackPandaList);
         if (GameManager.itemCollectionRefreshNeeded && failedAuthtryAgainItemCollection)
-            RestAPI.singleton.GetPetGambleCollection(RestAPICallback10);
+            RestAPI.singleton.GetPetGambleCollection(RestAPICallbackPetGambleCollection);
         if(failedAuthtryAgainCachedScore)
             RestAPI.singleton.SendGameResultCached(RestAPICallbackResultCached);
     }
@@ -1439,7 +1439,7 @@ public class RankingScroll : MonoBehaviour
                 topPos_y = 2.0f;
 
             if (GameManager.contrankRefreshNeeded)
-                RestAPI.singleton.GetContributeRank(RestAPICallback12, LCSocialPlatform.myUserInfo.clanID);
+                RestAPI.singleton.GetContributeRank(RestAPICallbackContributeRank, LCSocialPlatform.myUserInfo.clanID);
             instance.SetClanUserList();
         }
         else if (m_IsClanRankTab == ERANK_TYPE.ClanRank)
@@ -1463,15 +1463,15 @@ public class RankingScroll : MonoBehaviour
         {
             if (LCSocialPlatform.myUserInfo.lastFreePandaId == string.Empty)
             {
-                RestAPI.singleton.GetPandaMaxLevelInfo(RestAPICallback9, "2000");
+                RestAPI.singleton.GetPandaMaxLevelInfo(RestAPICallbackPandaMaxLevelInfo, "2000");
             }
             else if (LCSocialPlatform.myUserInfo.lastFreePandaId == "2000")
             {
-                RestAPI.singleton.GetPandaMaxLevelInfo(RestAPICallback9, "3000");
+                RestAPI.singleton.GetPandaMaxLevelInfo(RestAPICallbackPandaMaxLevelInfo, "3000");
             }
             else if (LCSocialPlatform.myUserInfo.lastFreePandaId == "3000")
             {
-                RestAPI.singleton.GetPandaMaxLevelInfo(RestAPICallback9, "4000");
+                RestAPI.singleton.GetPandaMaxLevelInfo(RestAPICallbackPandaMaxLevelInfo, "4000");
             }
             else
             {
@@ -1481,13 +1481,13 @@ public class RankingScroll : MonoBehaviour
         }
         else
         {
-            RestAPICallback9(null);
+            RestAPICallbackPandaMaxLevelInfo(null);
         }
 
         loadingListSign.renderer.enabled = false;
     }
 
-    private void RestAPICallback2(Hashtable returnData)
+    private void RestAPICallbackCashItemList(Hashtable returnData)
     {
 		if ((object)returnData != null)
 	    {
@@ -1514,7 +1514,7 @@ public class RankingScroll : MonoBehaviour
         failedAuthtryAgainCashItem = false;
     }
 
-    private void RestAPICallback3(Hashtable returnData)
+    private void RestAPICallbackCoinItemList(Hashtable returnData)
     {
 		if ((object)returnData != null)
 	    {
@@ -1541,7 +1541,7 @@ public class RankingScroll : MonoBehaviour
         failedAuthtryAgainCoinItem = false;
     }
 
-    private void RestAPICallback4(Hashtable returnData)
+    private void RestAPICallbackEnergyItemList(Hashtable returnData)
     {
 		if ((object)returnData != null)
 	    {
@@ -1568,7 +1568,7 @@ public class RankingScroll : MonoBehaviour
         failedAuthtryAgainEnergyItem = false;
     }
 
-    private void RestAPICallback5(Hashtable returnData)
+    private void RestAPICallbackPetList(Hashtable returnData)
     {
 		if ((object)returnData != null)
 	    {
@@ -1651,7 +1651,7 @@ public class RankingScroll : MonoBehaviour
         }
     }
 
-    private void RestAPICallback7(Hashtable returnData)
+    private void RestAPICallbackPetGambleInfo(Hashtable returnData)
     {
 		if ((object)returnData != null)
 	    {	
@@ -1678,7 +1678,7 @@ public class RankingScroll : MonoBehaviour
         failedAuthtryAgainGotchaList = false;
     }
 
-    private void RestAPICallback8(Hashtable returnData)
+    private void RestAPICallbackPandaList(Hashtable returnData)
     {
 		if ((object)returnData != null)
 	    {
@@ -1722,7 +1722,7 @@ public class RankingScroll : MonoBehaviour
         }
     }
 
-    private void RestAPICallback9(Hashtable returnData)
+    private void RestAPICallbackPandaMaxLevelInfo(Hashtable returnData)
     {
 		if ((object)returnData != null)
 	    {	    
@@ -1759,7 +1759,7 @@ public class RankingScroll : MonoBehaviour
         }
     }
 
-    private void RestAPICallback10(Hashtable returnData)
+    private void RestAPICallbackPetGambleCollection(Hashtable returnData)
     {
 		if ((object)returnData != null)
 	    {	    
@@ -1786,7 +1786,7 @@ public class RankingScroll : MonoBehaviour
         failedAuthtryAgainItemCollection = false;
     }
 
-    private void RestAPICallback11(Hashtable returnData)
+    private void RestAPICallbackMultiItemList(Hashtable returnData)
     {
 		if ((object)returnData != null)
 	    {
@@ -1813,7 +1813,7 @@ public class RankingScroll : MonoBehaviour
         failedAuthtryAgainMultiItemList = false;
     }
 
-    private void RestAPICallback12(Hashtable returnData)
+    private void RestAPICallbackContributeRank(Hashtable returnData)
     {
         if ((object)returnData != null)
 	    {
@@ -1830,7 +1830,7 @@ public class RankingScroll : MonoBehaviour
         failedAuthtryAgainContrank = false;
     }
     
-    private void RestAPICallback13(Hashtable returnData)
+    private void RestAPICallbackPandaGambleInfo(Hashtable returnData)
     {
 		if ((object)returnData != null)
 	    {

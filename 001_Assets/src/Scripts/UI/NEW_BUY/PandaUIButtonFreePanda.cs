@@ -70,7 +70,7 @@ public class PandaUIButtonFreePandaTry : PandaUIButton
 
 		Application.LoadLevel(Application.loadedLevel);
 	}
-	private void RestAPICallback8(Hashtable returnData)
+	private void RestAPICallbackPetList(Hashtable returnData)
 	{
 		if (returnData != null)
 		{
@@ -125,7 +125,7 @@ public class PandaUIButtonFreePandaTry : PandaUIButton
 
 		if (failedAuthtryAgainPandaList == true)
 		{
-			RestAPI.singleton.GetPetList(RestAPICallback8);
+			RestAPI.singleton.GetPetList(RestAPICallbackPetList);
 		}
 	}
 }

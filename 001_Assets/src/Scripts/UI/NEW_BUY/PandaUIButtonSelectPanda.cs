@@ -74,7 +74,7 @@ public class PandaUIButtonSelectPanda : PandaUIButton
 		
 		Application.LoadLevel(Application.loadedLevel);
 	}
-	private void RestAPICallback8(Hashtable returnData)
+	private void RestAPICallbackPetList(Hashtable returnData)
 	{
 		if (returnData != null)
 		{
@@ -123,7 +123,7 @@ public class PandaUIButtonSelectPanda : PandaUIButton
 
 		if (failedAuthtryAgainPandaList == true)
 		{
-			RestAPI.singleton.GetPetList(RestAPICallback8);
+			RestAPI.singleton.GetPetList(RestAPICallbackPetList);
 		}
 	}
 }

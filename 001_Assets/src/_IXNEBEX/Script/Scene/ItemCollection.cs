@@ -17,7 +17,7 @@ public class ItemCollection : MonoBehaviour
 
 	private void Start()
 	{
-		RestAPICallback10(null);
+		RestAPICallbackPetGambleCollection(null);
 		foreach(ItemBoard board in boards )
 		{
 			if(GameManager.PetCollectionButtonID == board.petID)
@@ -116,7 +116,7 @@ public class ItemCollection : MonoBehaviour
 
 
 
-	private void RestAPICallback10(Hashtable returnData)
+	private void RestAPICallbackPetGambleCollection(Hashtable returnData)
 	{
 		if(returnData!=null)
 		{
@@ -187,7 +187,7 @@ public class ItemCollection : MonoBehaviour
 
 		if (GameManager.itemCollectionRefreshNeeded&&failedAuthtryAgainItemCollection) 
 		{
-			RestAPI.singleton.GetPetGambleCollection (RestAPICallback10);
+			RestAPI.singleton.GetPetGambleCollection (RestAPICallbackPetGambleCollection);
 		}
 	}
 }

@@ -51,7 +51,7 @@ public class MultiItemStore : MonoBehaviour
 
 		if (GameManager.multiItemStoreRefreshNeeded)
 		{
-			RestAPI.singleton.GetMultiItemList(new RestAPIReturnCallback(RestAPICallback11));
+			RestAPI.singleton.GetMultiItemList(new RestAPIReturnCallback(RestAPICallbackMultiItemList));
 		}
 		else ShowItemScreen();
 	}
@@ -140,11 +140,11 @@ public class MultiItemStore : MonoBehaviour
 
 		if (GameManager.multiItemStoreRefreshNeeded && failedAuthtryAgainMultiItemList)
 		{
-			RestAPI.singleton.GetMultiItemList(new RestAPIReturnCallback(RestAPICallback11));
+			RestAPI.singleton.GetMultiItemList(new RestAPIReturnCallback(RestAPICallbackMultiItemList));
 		}
 	}
 
-	private void RestAPICallback11(Hashtable returnData)
+	private void RestAPICallbackMultiItemList(Hashtable returnData)
 	{
 
 		if (returnData != null)

@@ -143,7 +143,7 @@ public class LoginObject : MonoBehaviour {
                 DiscoPandaGamePlatform.LoadDLC(DLCTYPE.perfectBonusDATA) &&
                 DiscoPandaGamePlatform.LoadDLC(DLCTYPE.FeverPerfectScoreDATA))
             {
-                RestAPI.singleton.Home(RestAPICallback2);
+                RestAPI.singleton.Home(RestAPICallbackHome);
             }
 			else {
                 _firstReceivedData.Add("pushkakaomessage", "v0.0");
@@ -171,7 +171,7 @@ public class LoginObject : MonoBehaviour {
                 DiscoPandaGamePlatform.LoadDLC(DLCTYPE.perfectBonusDATA) &&
                 DiscoPandaGamePlatform.LoadDLC(DLCTYPE.FeverPerfectScoreDATA))
             {
-                RestAPI.singleton.Home(RestAPICallback2);
+                RestAPI.singleton.Home(RestAPICallbackHome);
             }
             else if (!DiscoPandaGamePlatform.LoadDLC(DLCTYPE.ChainScoreDATA))
             {
@@ -207,7 +207,7 @@ public class LoginObject : MonoBehaviour {
                 DiscoPandaGamePlatform.LoadDLC(DLCTYPE.perfectBonusDATA) &&
                 DiscoPandaGamePlatform.LoadDLC(DLCTYPE.FeverPerfectScoreDATA))
             {
-                RestAPI.singleton.Home(RestAPICallback2);
+                RestAPI.singleton.Home(RestAPICallbackHome);
             }
             else if (!DiscoPandaGamePlatform.LoadDLC(DLCTYPE.MessageDATA))
             {
@@ -243,7 +243,7 @@ public class LoginObject : MonoBehaviour {
                 DiscoPandaGamePlatform.LoadDLC(DLCTYPE.ChainScoreDATA) &&
                 DiscoPandaGamePlatform.LoadDLC(DLCTYPE.FeverPerfectScoreDATA))
             {
-                RestAPI.singleton.Home(RestAPICallback2);
+                RestAPI.singleton.Home(RestAPICallbackHome);
             }
             else if (!DiscoPandaGamePlatform.LoadDLC(DLCTYPE.ChainScoreDATA))
             {
@@ -279,7 +279,7 @@ public class LoginObject : MonoBehaviour {
                 DiscoPandaGamePlatform.LoadDLC(DLCTYPE.ChainScoreDATA) &&
                 DiscoPandaGamePlatform.LoadDLC(DLCTYPE.perfectBonusDATA))
             {
-                RestAPI.singleton.Home(RestAPICallback2);
+                RestAPI.singleton.Home(RestAPICallbackHome);
             }
             else if (!DiscoPandaGamePlatform.LoadDLC(DLCTYPE.MessageDATA))
             {
@@ -316,13 +316,13 @@ public class LoginObject : MonoBehaviour {
 			RestAPI.singleton.SendGameResultCached(RestAPICallbackResultCached);
 		}
 		if (failedAuthtryAgainHome) {
-			RestAPI.singleton.Home(RestAPICallback2);
+			RestAPI.singleton.Home(RestAPICallbackHome);
 		}		
 	}
 
 	private void RestAPICallbackResultCached(Hashtable returnData) {
 		if (returnData == null) {
-			RestAPI.singleton.Home(RestAPICallback2);
+			RestAPI.singleton.Home(RestAPICallbackHome);
 			return;
 		}
 		if (returnData.ContainsKey("status")) {
@@ -339,14 +339,14 @@ public class LoginObject : MonoBehaviour {
 		else {
 			Debug.Log("returnData[\"status\"] = null");
 		}
-		RestAPI.singleton.Home(RestAPICallback2);
+		RestAPI.singleton.Home(RestAPICallbackHome);
 	}
 
 	public static void SetLoadingText(int textID) {
 		Instance.m_TxtObnenixLoading.text = PandaUITextMesh.GetText(textID);
 	}
 
-	private void RestAPICallback2(Hashtable returnData) {
+	private void RestAPICallbackHome(Hashtable returnData) {
 		if (returnData.ContainsKey("status")) {
 			if ((int)returnData["status"] == (int)STATUS.Unauthorized && !failedAuthtryAgainHome) {
 				RestAPI.singleton.GetServerUnixTime(RestAPICallbackServerTime);

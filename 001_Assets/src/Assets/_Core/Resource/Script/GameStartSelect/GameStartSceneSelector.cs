@@ -32,7 +32,7 @@ public class GameStartSceneSelector : MonoBehaviour
 	{
         windows = new List<GameObject>();
 		
-		RestAPICallback2(GameManager.homeReturnData);
+		RestAPICallbackHome(GameManager.homeReturnData);
 		
 		GameManager.LoadingScreenOff();
 		
@@ -77,7 +77,7 @@ public class GameStartSceneSelector : MonoBehaviour
 		sceneLoaded = true;
 	}
 	
-	void RestAPICallback2(Hashtable returnTable)
+	void RestAPICallbackHome(Hashtable returnTable)
 	{
 		Debug.Log("Check Last Week Rank");
 				

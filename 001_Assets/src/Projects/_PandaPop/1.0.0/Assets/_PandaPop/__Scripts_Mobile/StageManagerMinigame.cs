@@ -410,7 +410,7 @@ public class StageManagerMinigame : StageManager
 		
 		if(GameManager.lastCountInFeverMode >= GameManager.targetCountInFeverMode)
 		{
-			RestAPI.singleton.PandaUnlock(RestAPICallback2Unlock, GameManager.targetPandaIDInFeverMode, false, false);
+			RestAPI.singleton.PandaUnlock(RestAPICallbackPandaUnlock, GameManager.targetPandaIDInFeverMode, false, false);
 		}
 		else
 		{
@@ -466,7 +466,7 @@ public class StageManagerMinigame : StageManager
 		RestAPI.singleton.SendGameResult(RestAPICallback, GameManager.lastCountInFeverMode, usedItemListForTryAgainFaildAuth, null, usedItemStyle, tileFac.Statics_PerfectNumber);
 	}
 	
-	private void RestAPICallback2Unlock(Hashtable returnData)
+	private void RestAPICallbackPandaUnlock(Hashtable returnData)
 	{
 		if(returnData.ContainsKey("status") == true)
 		{
@@ -538,7 +538,7 @@ public class StageManagerMinigame : StageManager
 			Debug.Log("returnData[\"status\"] = null");
 		}
 		
-		RestAPI.singleton.PandaUnlock(RestAPICallback2Unlock, GameManager.targetPandaIDInFeverMode, false, false);
+		RestAPI.singleton.PandaUnlock(RestAPICallbackPandaUnlock, GameManager.targetPandaIDInFeverMode, false, false);
 	}
 	
 	

@@ -185,7 +185,7 @@ public class LoadFrescaButtonScheme : MonoBehaviour
         GameManager.LoadingScreenOff();
     }
 
-    void RestAPICallback10(System.Collections.Hashtable returnData)
+    void RestAPICallbackPetGambleCollection(System.Collections.Hashtable returnData)
     {
         if (returnData != null)
         {
