@@ -281,6 +281,7 @@ public class PvPTests : IDisposable
 		Assert.True(Host.RunUntil(PvPItemsFetched, 600), "the lobby fetches the PvP items again");
 		Game.LoadScene("MultiItemStore");
 		Assert.True(Host.RunUntil(OpponentShown, 600));
+		GameManager.coinDiscountTimer = DateTime.MinValue; // no coin sale running
 		Assert.True(Game.Click("PandaUIButtonCallStoreInPvP"));
 		Assert.True(Game.Click("PandaUIButtonOKModal"));
 		Assert.True(Game.RunUntilScene("CoinStore"));
