@@ -198,12 +198,7 @@ public class MailTests : System.IDisposable
 	{
 		SingleFlow.LobbyWithExp(1000);
 		FB.StandInLogIn("100000000000148", "Poster Panda");
-		SingleFlow.ToReadyPage();
-		Assert.True(Game.Click("PandaUIButtonStartGame"));
-		Assert.True(Game.RunUntilScene("GameScene", 600));
-		SinglePlay.Settle();
-		SinglePlay.WholeBoardChain();
-		Assert.True(Game.RunUntilScene("GameResult", 90 * 60));
+		SingleFlow.PlayOneChainUntil("GameResult", wholeBoard: true);
 		Assert.True(LCSocialPlatform.myUserInfo.newRecord, "the game set a new best");
 		Host.RunFrames(10);
 

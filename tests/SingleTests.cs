@@ -276,9 +276,9 @@ static class SingleFlow
 		Assert.True(LCSocialPlatform.myUserInfo.level >= 2);
 	}
 
-	// From the lobby: the ready page (with the pet named picked), Start, one chain in the game, then frames until the
-	// scene named.
-	public static void PlayOneChainUntil(string scene, string pet = null)
+	// From the lobby: the ready page (with the pet named picked), Start, one chain in the game (a pair, or the whole
+	// board's longest), then frames until the scene named.
+	public static void PlayOneChainUntil(string scene, string pet = null, bool wholeBoard = false)
 	{
 		ToReadyPage();
 		if (pet != null)
@@ -286,7 +286,10 @@ static class SingleFlow
 		Assert.True(Game.Click("PandaUIButtonStartGame"));
 		Assert.True(Game.RunUntilScene("GameScene", 600));
 		SinglePlay.Settle();
-		SinglePlay.Chain(SinglePlay.SameColourPair());
+		if (wholeBoard)
+			SinglePlay.WholeBoardChain();
+		else
+			SinglePlay.Chain(SinglePlay.SameColourPair());
 		Assert.True(Game.RunUntilScene(scene, 80 * 60), "reached " + scene);
 	}
 
