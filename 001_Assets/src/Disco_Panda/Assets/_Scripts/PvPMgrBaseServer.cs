@@ -3,6 +3,9 @@ using UnityEngine;
 [RequireComponent(typeof(uLink.NetworkView))]
 public class PvPMgrBaseServer : uLink.MonoBehaviour
 {
+	// The methods that clients ask the server for (PvPMgrBaseClient.SendRPC, SendRPCWithArg); no other is called.
+	static readonly string[] ClientMethods = { "PlayerReady", "AddPower", "FeverAttack", "LastFeverAttack", "StartFeverAnim", "SetFeverValue", "StartAttackAnim", "ConsumeItem", "SetPetInfo", "UnusePet" };
+
 	public void SendRPC(string methodName, uLink.RPCMode mode = uLink.RPCMode.Others)
 	{
 		base.networkView.RPC("ReceiveRPCWithMethod", mode, methodName);
@@ -21,12 +24,14 @@ public class PvPMgrBaseServer : uLink.MonoBehaviour
 	[RPC]
 	protected void ReceiveRPCWithMethod(string targetMethod)
 	{
+		if (System.Array.IndexOf(ClientMethods, targetMethod) < 0) return;
 		SendMessage(targetMethod);
 	}
 
 	[RPC]
 	protected void ReceiveRPCWithMethodAndArg(string targetMethod, string arg)
 	{
+		if (System.Array.IndexOf(ClientMethods, targetMethod) < 0) return;
 		SendMessage(targetMethod, arg);
 	}
 
