@@ -26,12 +26,6 @@ public class PvPItemEffect : MonoBehaviour
         _image.renderer.enabled = false;
     }
 
-    IEnumerator Start()
-    {
-        yield return new WaitForSeconds(3f);
-        ShowItemEffect(EITEM_TYPE.HPUp);
-    }
-
     void ShowItemEffect(EITEM_TYPE eType)
     {
         _text.renderer.material = _texts[(int)eType];
