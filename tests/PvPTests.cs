@@ -129,6 +129,11 @@ public class PvPTests : IDisposable
 			PvPServerHost.Inst.Send("StartAttackAnim", "5");
 			Host.RunFrames(5);
 			Assert.Equal(98.9f, PvPMgrOwner.HP.Value, 3);
+			// The attack's damage sign grows to its size and goes again.
+			Transform damage = (Transform)typeof(PvPAttackEffect).GetField("_damage", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(PvPMgrProxy.AttackEffect);
+			Vector3 size = (Vector3)typeof(PvPAttackEffect).GetField("_damageInitScale", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(PvPMgrProxy.AttackEffect);
+			Assert.True(Host.RunUntil(() => damage.localScale == size, 60 * 10), "the damage sign shows");
+			Assert.True(Host.RunUntil(() => damage.localScale == Vector3.zero, 60 * 10), "the damage sign goes");
 
 			Assert.True(ChainUntil(() => ScoreBar.score > 0));
 			Assert.Equal(ScoreBar.score / PVPCONST.POW_FACTOR, PvPMgrOwner.Power.Value, 3);

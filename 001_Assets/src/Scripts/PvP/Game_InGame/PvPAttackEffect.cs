@@ -80,8 +80,6 @@ public class PvPAttackEffect : MonoBehaviour {
 	//--------------------------------------------------------------------------
 
 	IEnumerator Co_Damage(float timer) {
-		StopCoroutine("Co_Damage");
-		
 		float _time = 0f;
 		while(_time < timer) {
 			if(_time < 0.5f) {
@@ -283,6 +281,7 @@ public class PvPAttackEffect : MonoBehaviour {
 
 	void SetAttackDamage(float timer) {
 		ShowGrid();
+		StopCoroutine("Co_Damage");
 		StartCoroutine("Co_Damage", timer);
 	}
 
