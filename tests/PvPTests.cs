@@ -200,6 +200,15 @@ public class PvPTests : IDisposable
 		Assert.Equal(fevers + 1, PvPMgrOwner.Inst.NumOfFever);
 		Assert.InRange(data.HP[me], 1f, hp - 1f);
 		Assert.Equal(0f, data.Power[me]);
+		PerfectSign sign = TileFactory.GetInstance().perfectSign;
+		Assert.True(sign.perfectChain > 0);
+		// A chain that leaves a tile of its colour on the board ends the run of perfect chains.
+		Host.RunFrames(90);
+		tiles = TileFactory.GetInstance().GetTileAsPattern(TilePattern.All);
+		tiles.ForEach(t => t.SetType((Tile.Type)((pattern + (t.yPos == 0 ? 1 : 2)) % Tile.tileTypeNum), SpecialType.None, true));
+		Host.Drag(tiles.Where(t => t.yPos == 0).OrderBy(t => t.xPos).Take(4).Select(t => t.gameObject).ToArray());
+		Host.RunFrames(30);
+		Assert.Equal(0, sign.perfectChain);
 		Assert.True(Host.RunUntil(() => FeverGage.GetInstance().fevers <= 0f, 60 * 30), "the fever gauge runs out");
 		Assert.True(ChainUntil(() => !PvPMgrOwner.IsFeverMode), "the next chain ends the fever with the last fever attack");
 		Host.RunFrames(5);

@@ -115,16 +115,16 @@ public class PvPTileFactory : TileFactory
 			if( AudioPlayer.GetInstance())
 			{
 				AudioPlayer.GetInstance().PlaySound( Soundlist.TabFinishFever);
+			}
+			
+			if( leftTileCountOfSameColor == 0)
+			{
+				int newPerfect = perfectSign.PerfectChained( popPoint);
 				
-				if( leftTileCountOfSameColor == 0)
-				{
-					int newPerfect = perfectSign.PerfectChained( popPoint);
-					
-					if( newPerfect > Statics_PerfectComboMax)
-						Statics_PerfectComboMax = newPerfect;
-					
-					FeverPopSound( newPerfect);
-				}	
+				if( newPerfect > Statics_PerfectComboMax)
+					Statics_PerfectComboMax = newPerfect;
+				
+				FeverPopSound( newPerfect);
 			}
 			else
 			{
