@@ -162,11 +162,9 @@ public class PandaUIButtonRouletteStart : PandaUIButton
 			AudioPlayer.GetInstance().PlaySoundFile("WeeklyGatcha_Spin");
 		}
 		
-		if (returnData == null) {
-			returnData = new Hashtable();
-			returnData.Add("asset_name", "UI_Cash_Small");
-			returnData.Add("reward_amount", 9999);
-			returnData.Add("item_name", "cash");
+		if (returnData == null || !returnData.ContainsKey("status")) {
+			GameManager.loadingScreen.Error(STATUS.Fail, "RU044GF:");
+			return;
 		}
 
 		if (this.gambleType == GambleTypeEnum.type1) {
