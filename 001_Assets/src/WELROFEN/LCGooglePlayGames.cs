@@ -37,9 +37,9 @@ namespace WELROFEN
 			}
 			LCGooglePlayGamesObject lcGooglePlayGamesObject = LCGooglePlayGamesObject.instance;
 
-			Initialization();
-
 			onInitCallback = callback;
+
+			Initialization();
 
 			//FirstTime or SIgnout and Signin
 			if (!isLoggedIn())
