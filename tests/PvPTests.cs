@@ -190,11 +190,17 @@ public class PvPTests : IDisposable
 		// bar's marks and is still one fever attack.
 		Host.RunFrames(90);
 		int pattern = (int)typeof(TileFactory).GetField("feverPatternColor", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-		List<Tile> tiles = TileFactory.GetInstance().GetTileAsPattern(TilePattern.All);
-		tiles.ForEach(t => t.SetType((Tile.Type)((pattern + (t.yPos == 0 ? 1 : 2)) % Tile.tileTypeNum), SpecialType.None, true));
+		// Paints the bottom row one colour beside the pattern's and the rest another; the bottom row, left to right.
+		GameObject[] PaintedBottomRow()
+		{
+			List<Tile> tiles = TileFactory.GetInstance().GetTileAsPattern(TilePattern.All);
+			tiles.ForEach(t => t.SetType((Tile.Type)((pattern + (t.yPos == 0 ? 1 : 2)) % Tile.tileTypeNum), SpecialType.None, true));
+			return tiles.Where(t => t.yPos == 0).OrderBy(t => t.xPos).Select(t => t.gameObject).ToArray();
+		}
+		GameObject[] row = PaintedBottomRow();
 		int fevers = PvPMgrOwner.Inst.NumOfFever, score = ScoreBar.score;
 		float hp = data.HP[me];
-		Host.Drag(tiles.Where(t => t.yPos == 0).OrderBy(t => t.xPos).Select(t => t.gameObject).ToArray());
+		Host.Drag(row);
 		Host.RunFrames(30);
 		Assert.Equal(DiscoPandaGamePlatform.GetChainBasicScore(5) * DiscoPandaGamePlatform.FeverMode_PerfectScoreBonus, ScoreBar.score - score);
 		Assert.Equal(fevers + 1, PvPMgrOwner.Inst.NumOfFever);
@@ -204,9 +210,7 @@ public class PvPTests : IDisposable
 		Assert.True(sign.perfectChain > 0);
 		// A chain that leaves a tile of its colour on the board ends the run of perfect chains.
 		Host.RunFrames(90);
-		tiles = TileFactory.GetInstance().GetTileAsPattern(TilePattern.All);
-		tiles.ForEach(t => t.SetType((Tile.Type)((pattern + (t.yPos == 0 ? 1 : 2)) % Tile.tileTypeNum), SpecialType.None, true));
-		Host.Drag(tiles.Where(t => t.yPos == 0).OrderBy(t => t.xPos).Take(4).Select(t => t.gameObject).ToArray());
+		Host.Drag(PaintedBottomRow().Take(4).ToArray());
 		Host.RunFrames(30);
 		Assert.Equal(0, sign.perfectChain);
 		Assert.True(Host.RunUntil(() => FeverGage.GetInstance().fevers <= 0f, 60 * 30), "the fever gauge runs out");
